@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Engine {
+    /// <summary>
+    /// Has no members, so it carries no data or behaviour of its own.
+    /// </summary>
+    public class CameraCircuitRoute : MonoBehaviour {
+    }
+}

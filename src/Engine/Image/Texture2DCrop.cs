@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Engine.Image
+{
+	public class Texture2DCrop
+	{
+	
+	}
+}

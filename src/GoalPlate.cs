@@ -1,0 +1,19 @@
+using UnityEngine;
+using Assets.Scripts.Core;
+using Core;
+using Core.Types;
+using ZenriVik;
+
+public class GoalPlate : MonoBehaviour
+{
+	[SerializeField]
+	private GameObject _victoryParticle;
+
+	/// <summary>
+	/// Any collider entering signals presentation on the plate; nothing here filters for bread.
+	/// </summary>
+	private void OnTriggerEnter(Collider other)
+	{
+		LTGame.Instance.GameLogic.SendSignal(new PresentedOnPlateSignal());
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MouseCameraControlSchemeA : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RoadBuilder : MonoBehaviour
+{
+    public int MaxSegments;
+}
