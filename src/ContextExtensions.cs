@@ -1,3 +1,5 @@
+using Engine;
+
 public static class ContextExtensions
 {
     /// <summary>

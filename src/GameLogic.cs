@@ -1,5 +1,4 @@
 using Engine.Systems.FSM;
-using Engine.Systems.FSM.Attributes;
 using Engine.Messaging;
 using UnityEngine;
 

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Engine.Core.Debugging;
-using Engine.Input.Devices;
 using Engine.Core;
 using Engine.Messaging;
 using Object = UnityEngine.Object;

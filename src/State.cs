@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Engine.Messaging;
 using Engine.Systems.FSM;
-using Engine.Messaging.Base;
 using UnityEngine;
 
 public class State<T> : IState<T>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Engine.Messaging;
-using Engine.Extensions;
 using Engine.Systems.FSM;
 
 namespace ZenriVik

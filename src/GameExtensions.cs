@@ -1,0 +1,83 @@
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Helpers used across the game: null-safe invocation, component look-up and naming.
+/// </summary>
+public static class GameExtensions
+{
+    /// <summary>
+    /// Calls the action when it has listeners; a null action does nothing.
+    /// </summary>
+    public static void SafeInvoke(this Action action)
+    {
+        if (action != null)
+        {
+            action();
+        }
+    }
+
+    public static void SafeInvoke<T>(this Action<T> action, T value)
+    {
+        if (action != null)
+        {
+            action(value);
+        }
+    }
+
+    /// <summary>
+    /// Destroys the object unless it is null or already destroyed.
+    /// </summary>
+    public static void SafeDestroy(this GameObject gameObject)
+    {
+        if (gameObject)
+        {
+            Object.Destroy(gameObject);
+        }
+    }
+
+    /// <summary>
+    /// Returns the component of type T on the object, adding one when there is none.
+    /// </summary>
+    public static T EnsureComponent<T>(this GameObject gameObject) where T : Component
+    {
+        var component = gameObject.GetComponent<T>();
+        return component != null ? component : gameObject.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// Fills the reference from the object unless it is already set, adding the component when
+    /// the object has none.
+    /// </summary>
+    public static T EnsureComponent<T>(this GameObject gameObject, ref T component) where T : Component
+    {
+        if (component == null)
+        {
+            component = gameObject.EnsureComponent<T>();
+        }
+
+        return component;
+    }
+
+    /// <summary>
+    /// Calls the action with the component of type T, when the object has one.
+    /// </summary>
+    public static void TryComponent<T>(this Component component, Action<T> action) where T : Component
+    {
+        var found = component.GetComponent<T>();
+        if (found != null)
+        {
+            action(found);
+        }
+    }
+
+    /// <summary>
+    /// The object's path in the hierarchy, such as "Root/Child/Leaf".
+    /// </summary>
+    public static string LongName(this GameObject gameObject)
+    {
+        var parent = gameObject.transform.parent;
+        return parent == null ? gameObject.name : parent.gameObject.LongName() + "/" + gameObject.name;
+    }
+}

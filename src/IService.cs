@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker for a service.
+/// </summary>
+public interface IService
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Anything that ServiceProviders updates once a frame.
+/// </summary>
+public interface IServiceProvider
+{
+    void Update();
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A service that its container updates once a frame.
+/// </summary>
+public interface IUpdatableService
+{
+    void UpdateService();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The game's local users (Game.User).
+/// </summary>
+public class Users
+{
+}

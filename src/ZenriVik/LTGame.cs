@@ -1,0 +1,67 @@
+using System;
+using Engine.Messaging;
+using UnityEngine;
+
+namespace ZenriVik
+{
+    /// <summary>
+    /// The game's root component in the core scene: it holds the game's parts, carries the
+    /// game-wide signals and updates the service providers and contexts each frame.
+    /// </summary>
+    public class LTGame : MonoBehaviour
+    {
+        private static LTGame m_instance;
+
+        private static readonly SignalHandling m_signals = new SignalHandling();
+
+        /// <summary>
+        /// Found in the loaded scenes on first use, so it resolves from any Awake.
+        /// </summary>
+        public static LTGame Instance
+        {
+            get
+            {
+                if (m_instance == null)
+                {
+                    m_instance = FindObjectOfType<LTGame>();
+                }
+
+                return m_instance;
+            }
+        }
+
+        public GameLogic GameLogic;
+
+        public Camera MainCamera;
+
+        public static void Broadcast<T>(T signal) where T : ISignal
+        {
+            m_signals.Broadcast(signal);
+        }
+
+        public static void ListenForSignals(Action<ISignal> listener, out object deletionHandle)
+        {
+            m_signals.ListenForSignals(listener, out deletionHandle);
+        }
+
+        public static void StopListeningForSignals(object deletionHandle)
+        {
+            m_signals.StopListeningForSignals(deletionHandle);
+        }
+
+        public static void ListenForSignal<T>(Action<T> listener) where T : ISignal
+        {
+            m_signals.ListenForSignal(listener);
+        }
+
+        public static void UnListenForSignal<T>(Action<T> listener) where T : ISignal
+        {
+            m_signals.UnListenForSignal(listener);
+        }
+
+        private void Update()
+        {
+            Game.Update();
+        }
+    }
+}
