@@ -1,4 +1,4 @@
-using Context;
+using Engine;
 using Engine.Input;
 
 /// <summary>

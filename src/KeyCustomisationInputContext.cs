@@ -1,3 +1,4 @@
+using Engine;
 using Engine.Input;
 using Engine.Input.Devices;
 

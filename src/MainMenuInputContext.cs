@@ -1,9 +1,9 @@
+using Engine;
 using Engine.Input;
 using Engine.Input.Gestures.Gamepad;
 using UnityEngine;
 using Engine.Input.Devices;
 using Engine.Input.Devices.Generic;
-using Engine.Input.Gestures.Keyboard;
 
 /// <summary>
 /// Menu gestures; keyboard and gamepad bindings may map several inputs to one gesture.

@@ -3,6 +3,7 @@ using Engine.Input.Devices.Controllers.SteamController;
 using Engine.Input.Devices.Generic;
 using UnityEngine;
 using Engine.Input.Devices.XBox360;
+using Buttons = Engine.Input.Devices.Controllers.SteamController.Buttons;
 
 /// <summary>
 /// Input context for traversal gestures. Keyboard keys come from TraversalKeyBindings, while Steam

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Engine
@@ -11,6 +12,12 @@ namespace Engine
         public delegate bool CriteriaPredicate();
 
         private readonly List<CriteriaPredicate> m_criteria = new List<CriteriaPredicate>();
+        private bool m_wasValid;
+
+        /// <summary>
+        /// Raised by Update when the context has become valid since the last Update.
+        /// </summary>
+        public event Action Enabled;
 
         public Context()
         {
@@ -50,6 +57,12 @@ namespace Engine
         /// </summary>
         public virtual void Update()
         {
+            bool valid = IsValid;
+            if (valid && !m_wasValid && Enabled != null)
+            {
+                Enabled();
+            }
+            m_wasValid = valid;
         }
     }
 }

@@ -34,6 +34,16 @@ namespace ZenriVik
 
         public Camera MainCamera;
 
+        public Players Players = new Players();
+
+        /// <summary>
+        /// The first player.
+        /// </summary>
+        public Player Player
+        {
+            get { return Players[0]; }
+        }
+
         public static void Broadcast<T>(T signal) where T : ISignal
         {
             m_signals.Broadcast(signal);

@@ -140,7 +140,7 @@ namespace ZenriVik
 				{
 					return PlayerPrefs.GetInt(c_savedGamePadIcons);
 				}
-				return (int) GamepadIcons.Xbox360;
+				return (int) GamepadIcons.XBox360;
 			}
 			set
 			{

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-
+using ZenriVik;
 
 
 namespace Engine.Input

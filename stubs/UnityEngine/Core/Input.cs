@@ -50,5 +50,27 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static Vector3 mousePosition { get { return Vector3.zero; } }
         public static bool mousePresent { get { return true; } }
+        public static string[] GetJoystickNames() { return new string[0]; }
+
+        /// <summary>
+        /// Unity's default axes (raw, from the keys; the mouse does not move) and the project's gamepad
+        /// axes (no gamepad is attached); any other name throws, as an axis missing from the Input Manager.
+        /// </summary>
+        public static float GetAxis(string axisName)
+        {
+            switch (axisName)
+            {
+                case "Horizontal": return KeyAxis(KeyCode.LeftArrow, KeyCode.A, KeyCode.RightArrow, KeyCode.D);
+                case "Vertical": return KeyAxis(KeyCode.DownArrow, KeyCode.S, KeyCode.UpArrow, KeyCode.W);
+                case "Mouse X": case "Mouse Y": case "Mouse ScrollWheel": return 0f;
+            }
+            if (System.Text.RegularExpressions.Regex.IsMatch(axisName, @"^XBox360(Win|Mac)\d_(DPad[HV]|(Left|Right)Analog[HV]|(Left|Right)Trigger)$")) return 0f;
+            throw new System.ArgumentException("Input Axis " + axisName + " is not setup.");
+        }
+
+        static float KeyAxis(KeyCode negative, KeyCode altNegative, KeyCode positive, KeyCode altPositive)
+        {
+            return (GetKey(positive) || GetKey(altPositive) ? 1f : 0f) - (GetKey(negative) || GetKey(altNegative) ? 1f : 0f);
+        }
     }
 }

@@ -1,0 +1,9 @@
+namespace Engine.Input.Devices.Mouse
+{
+	public enum Buttons
+	{
+		Left,
+		Right,
+		Middle
+	}
+}

@@ -1,0 +1,8 @@
+namespace Engine.Input
+{
+	public interface IInputAction
+	{
+		bool IsTriggered { get; }
+		InputBindings Bindings { get; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Engine.Input
+{
+	/// <summary>
+	/// A keyboard key.
+	/// </summary>
+	public interface IInputKey : IInputButton
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace ZenriVik
+{
+	/// <summary>
+	/// The gamepad button icons shown.
+	/// </summary>
+	public enum GamepadIcons
+	{
+		XBox360 = 0,
+		PlayStation4 = 1
+	}
+}
