@@ -21,13 +21,15 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The core scene: the game's root (LTGame), kept across scene loads, with the main camera and
-    /// the start-up components.
+    /// The core scene: the game's root (LTGame), kept across scene loads, with the input service, the
+    /// main camera and the start-up components.
     /// </summary>
     static void BuildCore()
     {
         var root = new GameObject("LTGame");
         root.AddComponent<DontDestroyOnLoad>();
+        // Before LTGame, so the devices are sampled before the contexts update in each frame.
+        root.AddComponent<InputService>();
         var game = root.AddComponent<LTGame>();
         root.AddComponent<CoreInit>();
         root.AddComponent<BuildVersion>();

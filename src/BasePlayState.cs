@@ -26,6 +26,20 @@ public abstract class BasePlayState: ZenriVik.GameState
         // Makes sure a UserInputInterface component exists on this object.
         gameObject.EnsureComponent<UserInputInterface>( ref _input );
 
+        // The play states share one traversal context, valid while the pause menu is closed, and
+        // one pause menu context.
+        if (_input.Context<TraversalInputContext>() == null)
+        {
+            Engine.Context.CriteriaPredicate playing = () => Game.GameLogic.StateMachine.CurrentStateObject is BasePlayState;
+            Engine.Context.CriteriaPredicate paused = () => Game.InGamePauseMenu.IsOpen;
+            var traversal = new TraversalInputContext(_input.Devices, playing.And(paused.Negate()), _input.User.Input.KeyBindings);
+            _input.DeclareContext(traversal);
+            global::Game.Context.Add(traversal);
+            var pauseMenu = new PauseMenuInputContext(_input.Devices, playing.And(paused));
+            _input.DeclareContext(pauseMenu);
+            global::Game.Context.Add(pauseMenu);
+        }
+
         AddSignalHandler<StartLevelSignal>( OnStartLevelRequested );
         AddSignalHandler<RestartLevelSignal>( OnRestartLevelRequested );
         AddSignalHandler<ReturnToMenuSignal>( OnReturnToMenuRequested );

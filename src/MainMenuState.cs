@@ -20,6 +20,15 @@ public class MainMenuState : ZenriVik.GameState
         base.OnInit();
         // Creates the input interface if the object has none.
         gameObject.EnsureComponent<UserInputInterface>(ref _input);
+        // The menu's input contexts: the menu while the settings overlay is closed, the overlay while it is open.
+        Engine.Context.CriteriaPredicate inMenu = () => Game.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu;
+        Engine.Context.CriteriaPredicate overlayOpen = () => Game.MainSettingsMenu.IsOpen;
+        var menuContext = new MainMenuInputContext(_input.Devices, inMenu.And(overlayOpen.Negate()));
+        _input.DeclareContext(menuContext);
+        global::Game.Context.Add(menuContext);
+        var overlayContext = new MainPauseMenuInputContext(_input.Devices, inMenu.And(overlayOpen));
+        _input.DeclareContext(overlayContext);
+        global::Game.Context.Add(overlayContext);
         AddSignalHandler<StartLevelSignal>(OnStartLevelRequested);
         AddSignalHandler<ShowSettingsMenu>(OnShowSettingsRequested);
         AddSignalHandler<HideSettingsMenu>(OnHideSettingsRequested);
