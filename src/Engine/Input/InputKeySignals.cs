@@ -22,17 +22,3 @@ namespace Engine.Input
 		}
 	}
 }
-
-namespace Engine.Input
-{
-	public partial class InputKeySignals
-	{
-		public partial class HeldSignal
-		{
-			public bool IsTriggering
-			{
-				get { return false; }
-			}
-		}
-	}
-}
