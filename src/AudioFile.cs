@@ -1,4 +1,3 @@
-using Engine.Utilities;
 using UnityEngine;
 
 public interface IAudioFile

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using Assets.Scripts.Services.Interfaces;
 using UnityEngine;
 using System.Collections;
 

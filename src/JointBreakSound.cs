@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using Assets.Scripts.Services.Interfaces;
 using UnityEngine;
 
 /// <summary>

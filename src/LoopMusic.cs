@@ -1,5 +1,4 @@
 using System.Collections;
-using Assets.Scripts.Services.Interfaces;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using Engine.Statistics;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Assets.Scripts.Services.Interfaces;
 using UnityEngine;
 
 /// <summary>

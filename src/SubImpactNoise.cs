@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.Scripts.Core;
-using Assets.Scripts.Services.Interfaces;
 using UnityEngine;
 
 /// <summary>

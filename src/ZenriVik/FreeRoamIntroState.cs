@@ -50,7 +50,7 @@ public class FreeRoamIntroState : GameState
     {
         base.OnExit();
 
-        GameServices.Get<Engine.Audio.IAudioService>().LerpSfxVolume(0.8f, 5.0f);
+        GameServices.Get<IAudioService>().LerpSfxVolume(0.8f, 5.0f);
     }
 
 

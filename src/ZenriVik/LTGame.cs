@@ -34,6 +34,11 @@ namespace ZenriVik
 
         public Camera MainCamera;
 
+        /// <summary>
+        /// The mode of the level being played.
+        /// </summary>
+        public LTGameMode CurrentMode;
+
         public static void Broadcast<T>(T signal) where T : ISignal
         {
             m_signals.Broadcast(signal);

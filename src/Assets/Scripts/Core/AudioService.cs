@@ -16,6 +16,9 @@ public interface IAudioService : IGameService
     IAudioHandle Play3DSoundAtPosition(string name, Vector3 pos, bool loop);
     IAudioHandle Play3DSoundFollowingTransform(string name, Transform t);
     IAudioHandle Play3DSoundFollowingTransform(string name, Transform t, bool loop);
+    void LerpSfxVolume(float value, float time);
+    float SFXVolume { set; }
+    float SFXLowPassCutoutFrequency { set; }
 }
 
 namespace Assets.Scripts.Core
