@@ -80,4 +80,15 @@ public static class GameExtensions
         var parent = gameObject.transform.parent;
         return parent == null ? gameObject.name : parent.gameObject.LongName() + "/" + gameObject.name;
     }
+
+    /// <summary>
+    /// Moves and turns the transform so that its descendant child ends at the given position and
+    /// rotation, such as a road segment placed by its connector.
+    /// </summary>
+    public static void AlignPositionByChild(this Transform transform, Transform child, Vector3 position, Quaternion rotation)
+    {
+        var childToParent = Quaternion.Inverse(child.rotation) * transform.rotation;
+        transform.rotation = rotation * childToParent;
+        transform.position += position - child.position;
+    }
 }

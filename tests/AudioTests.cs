@@ -29,6 +29,7 @@ public class AudioTests : EngineTest, IDisposable
         File(library, "Boom", 9f, 0);
         File(library, "Track1", 0.3f, 1);
         File(library, "Track2", 0.3f, 1);
+        foreach (var id in new[] { "WaterSplashIn", "WaterSplashOut", "WaterDripping" }) File(library, id, 0.2f, 1);
         m_files = library.AddComponent<AudioFileService>();
         Set(m_files, "_mixer", m_mixer);
         Set(m_files, "_sfx", m_sfx);
@@ -207,6 +208,29 @@ public class AudioTests : EngineTest, IDisposable
         Assert.Single(Sources("Boom"));
     }
 
+    [Fact]
+    public void WaterSplashesByMovementAndABrokenJointSnaps()
+    {
+        var water = new GameObject("Water").AddComponent<WaterBodyAudio>();
+        var body = new GameObject("Crouton");
+        body.AddComponent<Rigidbody>();
+        var collider = new GameObject("Crust").AddComponent<Collider>();
+        collider.transform.SetParent(body.transform, false);
+        water.SendMessage("OnTriggerStay", collider);
+        body.transform.position = new Vector3(0, -1, 0);
+        water.SendMessage("OnTriggerStay", collider);
+        Assert.Single(Sources("WaterSplashIn"));
+        body.transform.position = new Vector3(0, -0.95f, 0);
+        water.SendMessage("OnTriggerExit", collider);
+        Assert.Single(Sources("WaterDripping"));
+        Assert.Empty(Sources("WaterSplashOut"));
+
+        var chain = new GameObject("Chain").AddComponent<JointBreakSound>();
+        Set(chain, "_breakClip", "Boom");
+        chain.SendMessage("OnJointBreak", 500f);
+        Assert.Equal(chain.transform.position, Sources("Boom").Single().transform.position);
+    }
+
     class Recorder : AnimNotify
     {
         public GameObject Target;
@@ -272,5 +296,68 @@ public class AudioTests : EngineTest, IDisposable
         Assert.NotNull(pool.Spawn());
         Assert.Equal(pool.Capacity, pool.AllocatedCount);
         Assert.Throws<Exception>(() => pool.DeSpawn(new GameObject("Stranger")));
+    }
+
+    [Fact]
+    public void SkyAndQualityTogglesFollowTheirSettings()
+    {
+        var first = new GameObject("Sky").AddComponent<SkyboxManager>();
+        Set(first, "overrideExistingSkyboxManager", true);
+        Set(first, "fog", true);
+        Set(first, "fogEnd", 50f);
+        var second = new GameObject("Sky2").AddComponent<SkyboxManager>();
+        Frames(1);
+        Assert.True(RenderSettings.fog);
+        Assert.Equal(50f, RenderSettings.fogEndDistance);
+        Assert.False(second.EnableManager);
+
+        var lamp = new GameObject("Lamp");
+        var toggle = lamp.AddComponent<ToggleByQualitySetting>();
+        toggle.SupportedQuality = new List<string> { "Fantastic" };
+        toggle._components = new List<Behaviour> { lamp.AddComponent<Light>() };
+        toggle._GOs = new List<GameObject> { new GameObject("Glow") };
+        QualitySettings.s_level = 0;
+        Frames(1);
+        Assert.False(lamp.GetComponent<Light>().enabled);
+        Assert.False(toggle._GOs[0].activeSelf);
+        QualitySettings.s_level = 5;
+        Frames(1);
+        Assert.True(lamp.GetComponent<Light>().enabled);
+    }
+
+    [Fact]
+    public void OverlayFadesItsImageAndSwipeFeedsItsMaterial()
+    {
+        var go = new GameObject("Overlay");
+        var image = go.AddComponent<UnityEngine.UI.Image>();
+        var overlay = go.AddComponent<FullScreenOverlay>();
+        Set(overlay, "OverlayImage", image);
+        overlay.FadeIn(1f);
+        Frames(30);
+        Assert.InRange(image.color.a, 0.4f, 0.6f);
+        Frames(32);
+        Assert.Equal(1f, image.color.a);
+
+        var swipe = new GameObject("Camera").AddComponent<FullscreenScreenSwipePostEffect>();
+        swipe.Material = new Material();
+        swipe.MinSwipe = 0.2f;
+        swipe.HorizontalSwipe = 0.5f;
+        Frames(1);
+        Assert.Equal(0.6f, swipe.Material.m_floats["_Swipe"], 4);
+    }
+
+    [Fact]
+    public void DelayActivationSwitchesItsObjectsOnInTurn()
+    {
+        var a = new GameObject("A");
+        var b = new GameObject("B");
+        a.SetActive(false);
+        b.SetActive(false);
+        Set(new GameObject("Delay").AddComponent<DelayActivation>(), "GOs", new[] { a, b });
+        Frames(40);
+        Assert.True(a.activeSelf);
+        Assert.False(b.activeSelf);
+        Frames(8);
+        Assert.True(b.activeSelf);
     }
 }

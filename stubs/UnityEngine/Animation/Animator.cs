@@ -11,5 +11,8 @@ namespace UnityEngine
         public float speed = 1f;
 
         public void SetBool(string name, bool value) { m_bools[name] = value; }
+
+        /// <summary>Nothing is animated, so no state is entered.</summary>
+        public void Play(string stateName, int layer, float normalizedTime) { }
     }
 }
