@@ -44,6 +44,11 @@ namespace ZenriVik
             get { return Players[0]; }
         }
 
+        /// <summary>
+        /// The mode of the level being played.
+        /// </summary>
+        public LTGameMode CurrentMode;
+
         public static void Broadcast<T>(T signal) where T : ISignal
         {
             m_signals.Broadcast(signal);
