@@ -1,6 +1,7 @@
 // The scenes, built in code in their plainest working form: the objects each scene holds, with the
 // serialized fields the game's code reads wired as the editor would.
 using UnityEngine;
+using UnityEngine.UI;
 using ZenriVik;
 
 public static class Scenes
@@ -38,7 +39,12 @@ public static class Scenes
         camera.tag = "MainCamera";
         game.MainCamera = camera.AddComponent<Camera>();
 
-        Child(root, "Debug").AddComponent<DisableDebug>();
+        var debug = Child(root, "Debug");
+        debug.AddComponent<DisableDebug>();
+        // Inactive in the scene, as DisableDebug expects of its children; it activates them.
+        var console = Child(debug, "DebugConsole");
+        console.SetActive(false);
+        console.AddComponent<DebugConsole>().LogText = Child(console, "Log").AddComponent<Text>();
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -28,7 +28,7 @@ public class VanquishCommand : ConsoleCommand
         // When omitted it defaults to 1.0, which smashes every smashable found.
         float percent = parameters.TryGet<float>("percent", 1.0f);
 
-        var smashables = FindObjectsOfType<Smashable>();
+        var smashables = UnityEngine.Object.FindObjectsOfType<Smashable>();
         if (smashables == null)
         {
             return Output.Fail("No Smashables found in this scene");
@@ -191,8 +191,8 @@ public class ConsoleCommands : MonoBehaviour
     {
         Console.AddCommand("Vanquish", new VanquishCommand());
         Console.AddCommand("AddDeliciousness", new AddScoreConsoleCommand());
-        Console.AddCommand("OpenLevel", new ZenriVik.Debug.OpenLevelConsoleCommand());
-        Console.AddCommand("Levels", new ZenriVik.Debug.ToggleLevelSelectCommand(_levelSelectGo));
+        Console.AddCommand("OpenLevel", new ZenriVik.DebugCommands.OpenLevelConsoleCommand());
+        Console.AddCommand("Levels", new ZenriVik.DebugCommands.ToggleLevelSelectCommand(_levelSelectGo));
         Console.AddCommand("SetCoverage", new SetCoverageConsoleCommand());
         Console.AddCommand("ResetSave", new ResetSaveConsoleCommand());
         Console.AddCommand("FilmModeToggle", new FilmModeConsoleCommand(_hudCanvas));
@@ -215,14 +215,14 @@ public class FlipYConsoleCommand : ConsoleCommand
     {
         // The mouse camera is checked first. If both camera scripts exist, only the mouse one is
         // flipped.
-        MouseCameraControl mouseCam = (MouseCameraControl)FindObjectOfType(typeof(MouseCameraControl));
+        MouseCameraControl mouseCam = (MouseCameraControl)UnityEngine.Object.FindObjectOfType(typeof(MouseCameraControl));
         if (mouseCam != null)
         {
             mouseCam.flipY = !mouseCam.flipY;
             return new Output(true, "Mouse Camera flip Y : " + mouseCam.flipY);
         }
 
-        CameraControl controllerCam = (CameraControl)FindObjectOfType(typeof(CameraControl));
+        CameraControl controllerCam = (CameraControl)UnityEngine.Object.FindObjectOfType(typeof(CameraControl));
         if (controllerCam != null)
         {
             controllerCam.flipY = !controllerCam.flipY;
@@ -236,14 +236,14 @@ public class FlipXConsoleCommand : ConsoleCommand
 {
     protected override Output Process(CommandParameters parameters)
     {
-        MouseCameraControl mouseCam = (MouseCameraControl)FindObjectOfType(typeof(MouseCameraControl));
+        MouseCameraControl mouseCam = (MouseCameraControl)UnityEngine.Object.FindObjectOfType(typeof(MouseCameraControl));
         if (mouseCam != null)
         {
             mouseCam.flipX = !mouseCam.flipX;
             return new Output(true, "Mouse Camera flip X : " + mouseCam.flipX);
         }
 
-        CameraControl controllerCam = (CameraControl)FindObjectOfType(typeof(CameraControl));
+        CameraControl controllerCam = (CameraControl)UnityEngine.Object.FindObjectOfType(typeof(CameraControl));
         if (controllerCam != null)
         {
             controllerCam.flipX = !controllerCam.flipX;
@@ -269,7 +269,7 @@ public class CollectAll : ConsoleCommand
             }
 
 
-        UnityEngine.Object[] cheeses = FindObjectsOfType(typeof(ZenriVik.Collectable));
+        UnityEngine.Object[] cheeses = UnityEngine.Object.FindObjectsOfType(typeof(ZenriVik.Collectable));
 
         int count = cheeses.Length;
         if (parameters.Contains("count"))

@@ -1,5 +1,7 @@
 using Engine;
 using Engine.Input;
+using Engine.Input.Devices;
+using UnityEngine;
 
 /// <summary>
 /// Input context exposing only the Submit action for the debug console.
@@ -15,4 +17,9 @@ public class DebugConsoleInputContext : InputContext<DebugConsoleInputContext.Ac
 	public DebugConsoleInputContext(InputDeviceProvider deviceProvider, CriteriaPredicate criteria)
 		: base(deviceProvider, criteria)
 	{ }
+
+	protected override void DefineKeyboardAndMouseGestures(IKeyboard keyboard, IMouse mouse)
+	{
+		DefineGesture(Actions.Submit, new ButtonPressGestureListener(keyboard.Key(KeyCode.Return)));
+	}
 }

@@ -2,7 +2,7 @@ using System;
 using ZenriVik;
 using UnityEngine;
 
-namespace ZenriVik.Debug
+namespace ZenriVik.DebugCommands
 {
     public class ToggleLevelSelectCommand : ConsoleCommand
     {
