@@ -1,6 +1,5 @@
 using Engine;
 using UnityEngine;
-using Engine.Data;
 
 /// <summary>
 /// Curves map Contribution in 0..1 to scale factors; the default flat curves give 0, so nothing

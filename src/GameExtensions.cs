@@ -80,4 +80,14 @@ public static class GameExtensions
         var parent = gameObject.transform.parent;
         return parent == null ? gameObject.name : parent.gameObject.LongName() + "/" + gameObject.name;
     }
+
+    /// <summary>
+    /// Moves and turns the transform so that its descendant child ends at the position and
+    /// rotation given.
+    /// </summary>
+    public static void AlignPositionByChild(this Transform transform, Transform child, Vector3 position, Quaternion rotation)
+    {
+        transform.rotation = rotation * Quaternion.Inverse(child.rotation) * transform.rotation;
+        transform.position += position - child.position;
+    }
 }

@@ -1,6 +1,5 @@
 using Engine;
 using ZenriVik;
-using ZenriVik.UI;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using Engine;
-using Engine.Extensions;
 using UnityEngine;
 
 /// <summary>

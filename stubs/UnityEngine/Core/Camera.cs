@@ -3,5 +3,8 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
+        public float fieldOfView = 60f;
+        public bool orthographic;
+        public float orthographicSize = 5f;
     }
 }

@@ -4,5 +4,7 @@ namespace UnityEngine
     public static class GUI
     {
         public static string TextField(Rect position, string text) { return text; }
+        public static void Box(Rect position, string text) { }
+        public static void Label(Rect position, string text) { }
     }
 }

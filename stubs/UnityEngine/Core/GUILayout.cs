@@ -1,0 +1,10 @@
+// Stand-in for Unity's scripting API: the immediate-mode GUI's automatic layout. Nothing is drawn.
+namespace UnityEngine
+{
+    public static class GUILayout
+    {
+        public static void BeginArea(Rect screenRect) { }
+        public static void EndArea() { }
+        public static void Label(string text) { }
+    }
+}
