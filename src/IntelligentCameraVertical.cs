@@ -72,7 +72,7 @@ public class IntelligentCameraVertical : ThirdPersonCamera {
 
 	void Awake () 
 	{
-		GameExtensions.EnsureComponent(gameObject, out m_transformCamera);
+		GameExtensions.EnsureComponent(gameObject, ref m_transformCamera);
 	}
 
 	protected override void Start () 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using Engine;
 using UnityEngine;
@@ -18,19 +19,39 @@ public class CameraTests : EngineTest
         return cam;
     }
 
+    /// <summary>The main view as the game joins it: a Unity camera driven by a director showing the camera.</summary>
+    static Camera Director(CameraBase active, out CameraDirector director)
+    {
+        var go = new GameObject("Director");
+        go.SetActive(false);
+        var unityCamera = go.AddComponent<Camera>();
+        director = go.AddComponent<CameraDirector>();
+        director.UnityCamera = unityCamera;
+        Set(director, "_cameraBlender", go.GetComponent<CameraBlender>());
+        Set(director, "_activeCamera", active);
+        go.SetActive(true);
+        return unityCamera;
+    }
+
+    /// <summary>The bread's gameplay camera: a play camera under the modifier chain.</summary>
+    static GameCamera Gameplay(ThirdPersonCamera play, params CameraModifier[] chain)
+    {
+        var go = new GameObject("GameCamera");
+        go.SetActive(false);
+        var gameCamera = go.AddComponent<GameCamera>();
+        gameCamera.ModifierChain = new List<CameraModifier>(chain);
+        Set(gameCamera, "_playCamera", play);
+        go.SetActive(true);
+        return gameCamera;
+    }
+
     [Fact]
     public void DirectorTransitionBlendsTheUnityCameraToTheNewCameraOverTheBlendTime()
     {
         var a = Fixed("A", Vector3.zero, 40f);
         var b = Fixed("B", new Vector3(10, 0, 0), 50f);
-        var go = new GameObject("Director");
-        go.SetActive(false);
-        var unityCamera = go.AddComponent<Camera>();
-        var director = go.AddComponent<CameraDirector>();
-        director.UnityCamera = unityCamera;
-        Set(director, "_cameraBlender", go.GetComponent<CameraBlender>());
-        Set(director, "_activeCamera", a);
-        go.SetActive(true);
+        CameraDirector director;
+        var unityCamera = Director(a, out director);
         Frames(2);
         Assert.Equal(Vector3.zero, unityCamera.transform.position);
         Assert.Equal(40f, unityCamera.fieldOfView);
@@ -47,28 +68,44 @@ public class CameraTests : EngineTest
     public void ShakeModifierMovesTheGameplayViewAndSettlesBackAfterItsDuration()
     {
         new GameObject("Core").AddComponent<CoreInit>();
-        var go = new GameObject("GameCamera");
-        go.SetActive(false);
         var play = new GameObject("Play").AddComponent<IsometricCamera>();
         var shake = new GameObject("Shake").AddComponent<CameraShakeCamera>();
         var shakeTransform = new GameObject("ShakeTransform").transform;
         shakeTransform.localPosition = new Vector3(0, 1, 0);
         Set(shake, "_shakeTransform", shakeTransform);
         shake.Influence = 0f;
-        var gameCamera = go.AddComponent<GameCamera>();
+        var gameCamera = Gameplay(play, shake);
         gameCamera.ShakeCamera = shake;
-        gameCamera.ModifierChain = new System.Collections.Generic.List<CameraModifier> { shake };
-        Set(gameCamera, "_playCamera", play);
-        go.SetActive(true);
-        Frames(1);
-        Vector3 rest = gameCamera.POV.Position;
+        CameraDirector director;
+        var view = Director(gameCamera, out director).transform;
+        Frames(2);
+        Vector3 rest = view.position;
         Assert.Equal(play.POV.Position, rest);
 
         gameCamera.ShakeCamera.PlayShake(1f, 0.1f, 0.45f);
         Frames(7);
-        Assert.InRange((gameCamera.POV.Position - rest).y, 0.9f, 1.01f);
+        Assert.InRange((view.position - rest).y, 0.9f, 1.01f);
         Frames(30);
-        Assert.True((gameCamera.POV.Position - rest).magnitude < 1e-4f);
+        Assert.True((view.position - rest).magnitude < 1e-4f);
+    }
+
+    [Fact]
+    public void CollisionModifierPullsTheViewInFrontOfAWallUntilToggledOff()
+    {
+        var play = new GameObject("Play").AddComponent<IsometricCamera>();
+        play.TiltAngle = 0f;
+        var wall = new GameObject("Wall").AddComponent<BoxCollider>();
+        wall.transform.position = new Vector3(0, 0, -9);
+        wall.size = new Vector3(10, 10, 10);
+        var collision = new GameObject("Collision").AddComponent<OrbitCameraCollision>();
+        CameraDirector director;
+        var view = Director(Gameplay(play, collision), out director).transform;
+        Frames(600);
+        Assert.InRange(view.position.z, -3.5f, -2.5f);
+
+        collision.IsActive = false;
+        Frames(1);
+        Assert.Equal(new Vector3(0, 0, -10), view.position);
     }
 
     [Fact]

@@ -6,5 +6,8 @@ namespace UnityEngine
         public static void BeginArea(Rect screenRect) { }
         public static void EndArea() { }
         public static void Label(string text) { }
+        public static void BeginVertical() { }
+        public static void EndVertical() { }
+        public static string TextField(string text) { return text; }
     }
 }
