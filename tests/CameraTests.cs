@@ -134,4 +134,49 @@ public class CameraTests : EngineTest
         Assert.Equal(45f, pov.FOV, 3);
         Assert.Equal(22.5f, pov.Orientation.eulerAngles.y, 2);
     }
+
+    [Fact]
+    public void MainMenuPlaysANamedSplineTransitionToItsTargetView()
+    {
+        var spline = new GameObject("Path").AddComponent<CurvySpline>();
+        var ends = new CameraBase[2];
+        for (int i = 0; i < 2; i++)
+        {
+            var cp = new GameObject("CP" + i);
+            cp.transform.SetParent(spline.transform);
+            cp.transform.position = new Vector3(0, 0, i * 10f);
+            cp.AddComponent<CurvySplineSegment>();
+            ends[i] = cp.AddComponent<FixedSplineCamera>();
+        }
+        var splineCamera = new GameObject("SplineCamera").AddComponent<SplineCamera>();
+        Set(splineCamera, "_pathSpline", spline);
+        var curve = new GameObject("Curve").AddComponent<AnimatedSplineCameraCurve>();
+        curve.Camera = splineCamera;
+        var transition = new GameObject("ToCredits").AddComponent<AnimatedSplineCameraTransition>();
+        Set(transition, "_camera", curve);
+        Set(transition, "_target", ends[1]);
+        var go = new GameObject("Menu");
+        go.SetActive(false);
+        var menu = go.AddComponent<MainMenuCameraController>();
+        Set(menu, "_communityCamera", ends[0]);
+        Set(menu, "_creditsCamera", ends[1]);
+        menu._communityToCreditsCamera = transition;
+        go.SetActive(true);
+        CameraDirector director;
+        var view = Director(menu, out director).transform;
+        menu.JumpTo(MainMenuCameraController.Views.Community);
+        Frames(2);
+        Assert.Equal(Vector3.zero, view.position);
+
+        bool done = false;
+        Assert.True(menu.AttemptTransition("credits", () => done = true));
+        Assert.False(menu.AttemptTransition("credits"));
+        Frames(30);
+        Assert.InRange(view.position.z, 2f, 8f);
+        Assert.False(done);
+        Frames(32);
+        Assert.True(done);
+        Assert.False(menu.IsTransitioning);
+        Assert.Equal(new Vector3(0, 0, 10), view.position);
+    }
 }
