@@ -179,4 +179,26 @@ public class CameraTests : EngineTest
         Assert.False(menu.IsTransitioning);
         Assert.Equal(new Vector3(0, 0, 10), view.position);
     }
+
+    [Fact]
+    public void SnapshotsRenderACameraIntoATextureAndRestoreTheCamera()
+    {
+        var go = new GameObject("Snapshot");
+        go.SetActive(false);
+        var actual = go.AddComponent<Camera>();
+        actual.targetTexture = new RenderTexture(32, 16, 24);
+        var renderer = go.AddComponent<CameraSnapShotRenderer>();
+        Set(renderer, "ActualCamera", actual);
+        go.SetActive(true);
+        var texture = new Texture2D(8, 8);
+        renderer.Render(Fixed("Shot", new Vector3(1, 2, 3), 30f), ref texture);
+        Assert.Equal(new Vector3(1, 2, 3), actual.transform.position);
+        Assert.Equal(30f, actual.fieldOfView);
+        Assert.Equal(32, texture.width);
+
+        var texture2 = CameraSnapshot.Render(actual, 64, 48, 1);
+        Assert.Equal(48, texture2.height);
+        Assert.True(actual.enabled);
+        Assert.Null(RenderTexture.active);
+    }
 }

@@ -6,5 +6,10 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
+        public int cullingMask = -1;
+        public RenderTexture targetTexture;
+
+        /// <summary>Renders into the target texture: the stand-in draws nothing.</summary>
+        public void Render() { }
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for Unity's scripting API: TextureFormat.
+namespace UnityEngine
+{
+    public enum TextureFormat
+    {
+        RGB24 = 3
+    }
+}
