@@ -201,4 +201,25 @@ public class CameraTests : EngineTest
         Assert.True(actual.enabled);
         Assert.Null(RenderTexture.active);
     }
+
+    [Fact]
+    public void OccluderBetweenViewerAndTargetTurnsToItsTransparentMaterials()
+    {
+        var wall = new GameObject("Wall");
+        wall.transform.position = new Vector3(0, 0, 5);
+        wall.AddComponent<BoxCollider>();
+        var renderer = wall.AddComponent<Renderer>();
+        renderer.materials = new[] { new Material(new Shader()) };
+        var occludable = wall.AddComponent<OccludableObject>();
+        var transparent = new Shader();
+        occludable.TransparentShader = transparent;
+        var occluders = new GameObject("Occluders").AddComponent<AlphaOccluders>();
+        occluders.Viewer = new GameObject("Viewer").AddComponent<Camera>();
+        occluders.Target = new GameObject("Target").AddComponent<BoxCollider>();
+        occluders.Target.transform.position = new Vector3(0, 0, 10);
+        Frames(2);
+        Assert.True(occludable.IsOccluded);
+        Assert.Same(transparent, renderer.materials[0].shader);
+        Assert.Equal(0.5f, renderer.materials[0].color.a);
+    }
 }

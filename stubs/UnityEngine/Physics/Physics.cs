@@ -19,6 +19,11 @@ namespace UnityEngine
             return SphereCast(ray, 0f, out hitInfo, maxDistance, layerMask);
         }
 
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
+        {
+            return Cast(ray, 0f, maxDistance, DefaultRaycastLayers).ToArray();
+        }
+
         /// <summary>The nearest hit of a sphere of the radius moved along the ray.</summary>
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
