@@ -222,4 +222,38 @@ public class CameraTests : EngineTest
         Assert.Same(transparent, renderer.materials[0].shader);
         Assert.Equal(0.5f, renderer.materials[0].color.a);
     }
+
+    [Fact]
+    public void CameraCircuitShowsTheTransitionCameraThenBlendsIntoTheTargetNode()
+    {
+        var nodeA = new GameObject("A").AddComponent<CameraCircuitNode>();
+        var nodeB = new GameObject("B").AddComponent<CameraCircuitNode>();
+        nodeA.Camera = Fixed("CamA", Vector3.zero, 60f);
+        nodeB.Camera = Fixed("CamB", new Vector3(0, 0, 10), 60f);
+        var transition = new GameObject("AtoB").AddComponent<CameraCircuitLerpTransition>();
+        transition.transform.SetParent(nodeA.transform);
+        transition.Camera = Fixed("Mid", new Vector3(0, 5, 0), 60f);
+        transition.TargetNode = nodeB;
+        transition.BlendOut = new BlendParams(0f);
+        transition.BlendIn = new BlendParams(0.25f);
+        transition.Duration = 0.5f;
+        var circuit = new GameObject("Circuit").AddComponent<CameraCircuit>();
+        circuit.CameraBlender = new GameObject("Blender").AddComponent<CameraBlender>();
+        circuit.ActiveNode = nodeA;
+        CameraDirector director;
+        var view = Director(circuit, out director).transform;
+        Frames(2);
+        Assert.Equal(Vector3.zero, view.position);
+
+        CameraCircuitTransition done = null;
+        Assert.True(circuit.TransitionTo("B", t => done = t));
+        Frames(12);
+        Assert.Equal(new Vector3(0, 5, 0), view.position);
+        Assert.True(circuit.IsTransitioning);
+        Frames(36);
+        Assert.Same(transition, done);
+        Assert.Same(nodeB, circuit.ActiveNode);
+        Assert.Equal(new Vector3(0, 0, 10), view.position);
+        Assert.False(circuit.TransitionTo("A"));
+    }
 }
