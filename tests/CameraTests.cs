@@ -20,12 +20,12 @@ public class CameraTests : EngineTest
     }
 
     /// <summary>The main view as the game joins it: a Unity camera driven by a director showing the camera.</summary>
-    static Camera Director(CameraBase active, out CameraDirector director)
+    static Camera Director(CameraBase active)
     {
         var go = new GameObject("Director");
         go.SetActive(false);
         var unityCamera = go.AddComponent<Camera>();
-        director = go.AddComponent<CameraDirector>();
+        var director = go.AddComponent<CameraDirector>();
         director.UnityCamera = unityCamera;
         Set(director, "_cameraBlender", go.GetComponent<CameraBlender>());
         Set(director, "_activeCamera", active);
@@ -50,8 +50,8 @@ public class CameraTests : EngineTest
     {
         var a = Fixed("A", Vector3.zero, 40f);
         var b = Fixed("B", new Vector3(10, 0, 0), 50f);
-        CameraDirector director;
-        var unityCamera = Director(a, out director);
+        var unityCamera = Director(a);
+        var director = unityCamera.GetComponent<CameraDirector>();
         Frames(2);
         Assert.Equal(Vector3.zero, unityCamera.transform.position);
         Assert.Equal(40f, unityCamera.fieldOfView);
@@ -76,8 +76,7 @@ public class CameraTests : EngineTest
         shake.Influence = 0f;
         var gameCamera = Gameplay(play, shake);
         gameCamera.ShakeCamera = shake;
-        CameraDirector director;
-        var view = Director(gameCamera, out director).transform;
+        var view = Director(gameCamera).transform;
         Frames(2);
         Vector3 rest = view.position;
         Assert.Equal(play.POV.Position, rest);
@@ -98,8 +97,7 @@ public class CameraTests : EngineTest
         wall.transform.position = new Vector3(0, 0, -9);
         wall.size = new Vector3(10, 10, 10);
         var collision = new GameObject("Collision").AddComponent<OrbitCameraCollision>();
-        CameraDirector director;
-        var view = Director(Gameplay(play, collision), out director).transform;
+        var view = Director(Gameplay(play, collision)).transform;
         Frames(600);
         Assert.InRange(view.position.z, -3.5f, -2.5f);
 
@@ -162,8 +160,7 @@ public class CameraTests : EngineTest
         Set(menu, "_creditsCamera", ends[1]);
         menu._communityToCreditsCamera = transition;
         go.SetActive(true);
-        CameraDirector director;
-        var view = Director(menu, out director).transform;
+        var view = Director(menu).transform;
         menu.JumpTo(MainMenuCameraController.Views.Community);
         Frames(2);
         Assert.Equal(Vector3.zero, view.position);
@@ -240,8 +237,7 @@ public class CameraTests : EngineTest
         var circuit = new GameObject("Circuit").AddComponent<CameraCircuit>();
         circuit.CameraBlender = new GameObject("Blender").AddComponent<CameraBlender>();
         circuit.ActiveNode = nodeA;
-        CameraDirector director;
-        var view = Director(circuit, out director).transform;
+        var view = Director(circuit).transform;
         Frames(2);
         Assert.Equal(Vector3.zero, view.position);
 
