@@ -6,11 +6,11 @@ namespace Engine
     public class BlendStackEntry<T>
     {
         public T ActualObject;
-        public IBlendFactor Factor;
+        internal IBlendFactor Factor;
 
         /// <summary>
         /// The share of the whole, set by the stack's update.
         /// </summary>
-        public float Contribution;
+        internal float Contribution;
     }
 }
