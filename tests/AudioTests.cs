@@ -339,7 +339,7 @@ public class AudioTests : EngineTest, IDisposable
         Assert.Equal(1f, image.color.a);
 
         var swipe = new GameObject("Camera").AddComponent<FullscreenScreenSwipePostEffect>();
-        swipe.Material = new Material();
+        swipe.Material = new Material((Shader)null);
         swipe.MinSwipe = 0.2f;
         swipe.HorizontalSwipe = 0.5f;
         Frames(1);

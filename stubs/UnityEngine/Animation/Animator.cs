@@ -1,5 +1,4 @@
-// Part of the stand-in for Unity's scripting API: UnityEngine.Animator. Nothing is animated; it
-// keeps its parameters and speed.
+// Stand-in for Unity's scripting API: Animator. It keeps the state it is told to play; no clip is sampled.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,11 +7,20 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
 
-        public float speed = 1f;
-
         public void SetBool(string name, bool value) { m_bools[name] = value; }
 
-        /// <summary>Nothing is animated, so no state is entered.</summary>
-        public void Play(string stateName, int layer, float normalizedTime) { }
+
+        public float speed { get; set; } = 1f;
+        public bool applyRootMotion { get; set; }
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        internal string m_state;
+        internal float m_normalizedTime;
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            m_state = stateName;
+            m_normalizedTime = normalizedTime;
+        }
     }
 }

@@ -1,9 +1,14 @@
-// Part of the stand-in for Unity's scripting API: UnityEngine.Collider.
+// Stand-in for Unity's scripting API: Collider, the base of the collider shapes. Queries test its bounds.
 namespace UnityEngine
 {
     public class Collider : Component
     {
         /// <summary>The rigidbody on this object or the nearest parent that has one.</summary>
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+
+        public bool enabled = true;
+
+        /// <summary>The world-space box around the shape.</summary>
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 }

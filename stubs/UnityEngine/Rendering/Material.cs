@@ -1,4 +1,4 @@
-// Part of the stand-in for Unity's scripting API: UnityEngine.Material, which keeps the shader values set on it.
+// Stand-in for Unity's scripting API: Material, a shader and its colour.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,5 +8,10 @@ namespace UnityEngine
         internal readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
 
         public void SetFloat(string name, float value) { m_floats[name] = value; }
+
+        public Material(Shader shader) { this.shader = shader; }
+
+        public Shader shader { get; set; }
+        public Color color { get; set; } = Color.white;
     }
 }
