@@ -22,7 +22,7 @@ public static class Scenes
 
     /// <summary>
     /// The core scene: the game's root (LTGame), kept across scene loads, with the main camera and
-    /// the start-up components.
+    /// the start-up components, and the Steam manager.
     /// </summary>
     static void BuildCore()
     {
@@ -37,6 +37,8 @@ public static class Scenes
         game.MainCamera = camera.AddComponent<Camera>();
 
         Child(root, "Debug").AddComponent<DisableDebug>();
+
+        new GameObject("SteamManager").AddComponent<SteamworksDotNet>();
     }
 
     static GameObject Child(GameObject parent, string name)

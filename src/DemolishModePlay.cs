@@ -295,7 +295,7 @@ public class DemolishModePlay : BasePlayState
         else
         {
             LTVenue[] originallyUnlocked = GetUnlockedVenues(LTGameMode.Demolish);
-            LTProgress.OnDemolishModeLevelCleared(venueId, grade, rampageScore);
+            LTProgress.OnDemolishLevelCleared(venueId, grade, rampageScore);
             BasePlayState.UploadScore((int)rampageScore);
             OnWon(grade, (int)rampageScore, GetNewlyUnlockedVenue(originallyUnlocked, LTGameMode.Demolish));
             GameServices.Get<AchievementsService>().OnDemolishLevelCleared(venueId, grade);

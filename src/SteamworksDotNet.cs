@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Text;
-using Assets.Scripts.Core;
 using ZenriVik.Server.Auth;
 using Steamworks;
 using UnityEngine;

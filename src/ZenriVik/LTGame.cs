@@ -34,6 +34,19 @@ namespace ZenriVik
 
         public Camera MainCamera;
 
+        /// <summary>
+        /// Where the game keeps its own files on this machine (logs, event data).
+        /// </summary>
+        public static string LocalStorageRoot
+        {
+            get { return Application.persistentDataPath; }
+        }
+
+        private void Awake()
+        {
+            LTProgress.ListenForSteam();
+        }
+
         public static void Broadcast<T>(T signal) where T : ISignal
         {
             m_signals.Broadcast(signal);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Context;
 using Engine.Services;
 
 namespace Engine.Services

@@ -1,6 +1,4 @@
 using System.Runtime.CompilerServices;
-using Assets.Scripts.Core;
-using Core.ProjectDeveloper;
 using Engine;
 using Engine.Storage;
 using Steamworks;

@@ -275,7 +275,7 @@ namespace ZenriVik.Server.Leaderboard
 
                                     onResponse?.Invoke(leaderboardData);
                                 },
-                            useJwtToken: false);
+                            disconnectOnFail: false);
         }
 
         public void GetGlobalScoreBoardInfo(string boardName, Action<SteamLeaderboard> onReponse)

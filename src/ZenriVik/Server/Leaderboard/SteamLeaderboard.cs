@@ -1,4 +1,4 @@
-#if STANDALONE
+#if UNITY_STANDALONE
 using ZenriVik.Leaderboards;
 using UnityEngine;
 using ILeaderboard = ZenriVik.Leaderboards.ILeaderboard;

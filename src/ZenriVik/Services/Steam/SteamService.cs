@@ -1,13 +1,10 @@
 using System.IO;
 using System;
-using ZenriVik.Server.Responses;
 using Steamworks;
 using Server;
-using Server.Response;
 using UnityEngine;
 using ZenriVik.Server.Auth;
-using ZenriVik.Server.Interfaces;
-using ZenriVik.Server.Steam;
+using ISteamApiRequest = ZenriVik.Server.Leaderboard.LeaderboardService.ISteamApiRequest;
 
 namespace ZenriVik.Services.Steam
 {
