@@ -55,10 +55,11 @@ public static class LTProgress
     }
 
     /// <summary>
-    /// Loads the save each time Steam connects.
+    /// Starts the game's progress unloaded; it loads the save each time Steam connects.
     /// </summary>
     public static void ListenForSteam()
     {
+        s_saveFile = null;
         SteamworksDotNet.Connected -= Load;
         SteamworksDotNet.Connected += Load;
     }

@@ -341,7 +341,7 @@ public class SaveFileVersion3
         string timeKey = CreateKey(venue, LTGameMode.Story, LTPlaySessionAttribute.BestTime);
         // Unlike version 2, there is no negative "unset" marker here. A missing key means no time
         // has been recorded yet.
-        if (!_floats.ContainsKey(timeKey) || _floats[timeKey] > time) {
+        if (!_floats.ContainsKey(timeKey) || _floats[timeKey] < 0 || _floats[timeKey] > time) {
             _floats[timeKey] = time;
         }
     }
