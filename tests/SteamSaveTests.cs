@@ -56,7 +56,7 @@ public class SteamSaveTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void WithoutASignedInUserProgressStaysUnloaded()
+    public void WithoutASignedInUserProgressStaysUnloadedAndSteamCallsFail()
     {
         Program.Start(Program.BootScene);
         Frames(40);
@@ -64,6 +64,12 @@ public class SteamSaveTests : EngineTest, IDisposable
         Assert.False(LTProgress.IsLoaded);
         Assert.False(LTProgress.HasUnlockedMode(LTGameMode.Story));
         Assert.False(File.Exists(SavePath));
+
+        int failures = 0;
+        Remote.Services.Register(new LeaderboardService());
+        Remote.Request<LeaderboardService>(s => s.UploadGlobalScore("kitchen_best_times", 1000, true, null, () => failures++), null);
+        new SteamAuthenticationService().getToken(t => failures += 10, () => failures++);
+        Assert.Equal(2, failures);
     }
 
     [Fact]
