@@ -85,7 +85,7 @@ namespace ZenriVik.Leaderboards
 
                 m_entries.Add(entries);
                 var user = entries.FirstOrDefault(e => e.IsUser);
-                if (user != null && user.Rank != PivotEntry.Rank)
+                if (user != null && (m_pivotEntry == null || m_pivotEntry.Rank != user.Rank))
                 {
                     m_pivotEntry = user;
                     GameExtensions.SafeInvoke(Updated);
