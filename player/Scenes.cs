@@ -23,7 +23,7 @@ public static class Scenes
 
     /// <summary>
     /// The core scene: the game's root (LTGame), kept across scene loads, with the input service, the
-    /// main camera and the start-up components.
+    /// main camera and the start-up components, and the Steam manager.
     /// </summary>
     static void BuildCore()
     {
@@ -45,6 +45,8 @@ public static class Scenes
         var console = Child(debug, "DebugConsole");
         console.SetActive(false);
         console.AddComponent<DebugConsole>().LogText = Child(console, "Log").AddComponent<Text>();
+
+        new GameObject("SteamManager").AddComponent<SteamworksDotNet>();
     }
 
     static GameObject Child(GameObject parent, string name)

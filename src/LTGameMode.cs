@@ -1,15 +1,15 @@
 /// <summary>
-/// The ways a level can be played. Undefined outside a level.
+/// The ways to play a venue. The names are part of the save keys and of the leaderboard names.
 /// </summary>
 public enum LTGameMode
 {
     Undefined,
+    Tutorial,
     Story,
+    CheeseHunt,
+    Demolish,
+    Circuit,
+    ZeroGravity,
     FreeRoam,
     FreeRoamWholemeal,
-    Circuit,
-    Demolish,
-    CheeseHunt,
-    ZeroGravity,
-    Tutorial
 }
