@@ -12,8 +12,12 @@ public static class Program
 
     public static int Main(string[] args)
     {
+        // The game's server is its loopback stand-in, started here; UserService sends to it.
+        var server = new GameServer();
+        UserService.ApiHost = server.Address;
         Start(args.Length > 0 ? args[0] : BootScene);
         Run(Console.In, Console.Out);
+        server.Dispose();
         return 0;
     }
 

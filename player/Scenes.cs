@@ -23,7 +23,7 @@ public static class Scenes
 
     /// <summary>
     /// The core scene: the game's root (LTGame), kept across scene loads, with the input service, the
-    /// main camera and the start-up components, and the Steam manager.
+    /// main camera and the start-up components, the Steam manager and the game server's client.
     /// </summary>
     static void BuildCore()
     {
@@ -47,6 +47,7 @@ public static class Scenes
         console.AddComponent<DebugConsole>().LogText = Child(console, "Log").AddComponent<Text>();
 
         new GameObject("SteamManager").AddComponent<SteamworksDotNet>();
+        new GameObject("UserService").AddComponent<UserService>().gameObject.AddComponent<DontDestroyOnLoad>();
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Server;
-using Server.Response;
 
 /// <summary>
 /// Holds no members; it only fills the IRemoteService role.

@@ -11,6 +11,12 @@ public class UserService : MonoBehaviour
 	/// Every request built without a hostname goes to this address.
 	/// </summary>
 	private const string apiHostAddress = "http://api.game-backend.example/";
+
+	/// <summary>
+	/// Where those requests are sent instead: the loopback stand-in of the game's server, whose
+	/// address the player and the tests set here.
+	/// </summary>
+	public static string ApiHost = "http://127.0.0.1/";
 	
 	public bool developer;
 	public bool debug;
@@ -85,7 +91,7 @@ public class UserService : MonoBehaviour
 		{
 			Request request = null;
 			if (hostname == null)
-				request = CreateGetRequest(apiHostAddress, req);
+				request = CreateGetRequest(ApiHost, req);
 			else
 				request = CreateGetRequest(hostname, req);
 		
@@ -165,7 +171,7 @@ public class UserService : MonoBehaviour
 	
 	private static bool PrefetchSocketPolicy()
 	{
-		Uri uri = new Uri(apiHostAddress);
+		Uri uri = new Uri(ApiHost);
 		// Takes the first resolved address for the API host; if lookup throws, the request routine
 		// stops.
 		string host = System.Net.Dns.GetHostAddresses(uri.Host)[0].ToString();
@@ -190,7 +196,7 @@ public class UserService : MonoBehaviour
 	{
 		string jsonEncodedData = MiniJSON.jsonEncode(data);
 		
-		Request request = new Request("POST", apiHostAddress + req);
+		Request request = new Request("POST", ApiHost + req);
 		request.headers.Add("Content-Type", "application/json");
 		// Length counts characters, which equals bytes only while the JSON is plain ASCII.
 		request.headers.Add("Content-Length", jsonEncodedData.Length.ToString());

@@ -2,6 +2,7 @@
 // which a coroutine waits for by yielding what Send returns.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -47,7 +48,11 @@ namespace HTTP
                     if (!message.Headers.TryAddWithoutValidation(header.Key, header.Value) && message.Content != null && header.Key != "Content-Length")
                         message.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
                 using (var answer = await s_client.SendAsync(message).ConfigureAwait(false))
-                    response = new Response((int)answer.StatusCode, await answer.Content.ReadAsByteArrayAsync().ConfigureAwait(false));
+                {
+                    var received = new Headers();
+                    foreach (var header in answer.Headers.Concat(answer.Content.Headers)) received.Add(header.Key, string.Join(", ", header.Value));
+                    response = new Response((int)answer.StatusCode, await answer.Content.ReadAsByteArrayAsync().ConfigureAwait(false), received);
+                }
             }
             catch (Exception e)
             {
@@ -61,5 +66,12 @@ namespace HTTP
         internal readonly List<KeyValuePair<string, string>> All = new List<KeyValuePair<string, string>>();
 
         public void Add(string name, string value) { All.Add(new KeyValuePair<string, string>(name, value)); }
+
+        /// <summary>The first value of the named header (names match in any case), or null.</summary>
+        public string Get(string name)
+        {
+            foreach (var header in All) if (string.Equals(header.Key, name, StringComparison.OrdinalIgnoreCase)) return header.Value;
+            return null;
+        }
     }
 }

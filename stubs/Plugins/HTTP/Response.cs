@@ -5,11 +5,14 @@ namespace HTTP
 {
     public class Response
     {
-        public Response(int status, byte[] bytes)
+        public Response(int status, byte[] bytes, Headers headers)
         {
             this.status = status;
             Bytes = bytes;
+            this.headers = headers;
         }
+
+        public Headers headers { get; private set; }
 
         public int status { get; private set; }
         public byte[] Bytes { get; private set; }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's scripting API: Texture2D, a texture whose pixels the code reads in.
 namespace UnityEngine
 {
-    public class Texture2D : Texture
+    public partial class Texture2D : Texture
     {
         public Texture2D(int width, int height) { Allocate(width, height); }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) { Allocate(width, height); }
