@@ -28,6 +28,7 @@ public class LTGameServices : MonoBehaviour {
     protected void Awake() {
 		Server.Remote.Services.Register<RemoteImageService>(_remoteImageUploadService);
 		Server.Remote.Services.Register<ZenriVik.Server.NoticeboardService>(new ZenriVik.Server.NoticeboardService());
+		Server.Remote.Services.Register<ZenriVik.Server.Analytics.AnalyticsService>(new ZenriVik.Server.Analytics.AnalyticsService(new ZenriVik.Server.Analytics.AnalyticsProviderS3()));
 		Server.Remote.Services.Register<ZenriVik.Server.Leaderboard.LeaderboardService>(new ZenriVik.Server.Leaderboard.LeaderboardService());
 		Server.Remote.Services.Register<ZenriVik.Server.Auth.SteamAuthenticationService>(new ZenriVik.Server.Auth.SteamAuthenticationService());
 

@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.ComponentModel;
 using UnityEngine;
-using Server.Response;
 using Server;
 using Newtonsoft.Json; // Used for image upload url response.
 using Newtonsoft.Json.Linq;
-using ZenriVik.GameState;
 using ZenriVik.Server.Auth;
 
 /// <summary>
@@ -81,7 +79,7 @@ public class RemoteImageService : MonoBehaviour, IRemoteService
 		getUserAuthTicket( authTicket => {
 		string contentString = ContentTypeString(contentType);
 		string route = string.Format("/image/auth/get_upload_url?contentType={0}&auth_ticket={1}", contentString, authTicket);
-		UserService.Get(route, callback);
+		UserService.Get(route, callback, false);
 		});
 	}
 	
@@ -181,7 +179,7 @@ public class RemoteImageService : MonoBehaviour, IRemoteService
 						onResult(fileMeta);
 				}
 			};
-			UserService.Get(route, callback);
+			UserService.Get(route, callback, false);
 		});
 	}
 	

@@ -1,4 +1,3 @@
-using ZenriVik.Server.Sharing;
 using Server;
 using UnityEngine;
 using System;
@@ -35,7 +34,7 @@ public class SharingService : MonoBehaviour, IService, IGameService, ISharingSer
 			break;
 		case SocialNetwork.Facebook:
 			// The uploaded URL is passed as both the link and the picture.
-			FacebookService.Share(url, url, title: "I am Bread", caption: "I am Bread", description: _accompanyingFacebookMessage);
+			FacebookService.Share(url, url, name: "I am Bread", caption: "I am Bread", description: _accompanyingFacebookMessage);
 			break;
 		}
 		

@@ -1,4 +1,3 @@
-using ZenriVik.LTUISystem.Page;
 using Steamworks;
 using InControl;
 using UnityEngine;
@@ -55,7 +54,7 @@ public class SnapshotController : MonoBehaviour {
 
 		if (showPolaroid) {
 			var polaroidTexture = new Texture2D(256, 256, TextureFormat.RGB24, true);
-			snapshotService.CapturePolaroidNoOverlays(ref polaroidTexture, 256, 256, flipY: false);
+			snapshotService.CapturePolaroidNoOverlays(ref polaroidTexture, 256, 256, screenshot: false);
 
 			PolaroidView.RevealAnimated(polaroidTexture);
 		}
@@ -75,7 +74,7 @@ public class SnapshotController : MonoBehaviour {
 
 			// Writes into the cache's current frame, so OnNewGifFrame must run first to advance
 			// it.
-			snapshotService.CapturePolaroidNoOverlays(ref polaroidTexture, 256, 256, flipY: false);
+			snapshotService.CapturePolaroidNoOverlays(ref polaroidTexture, 256, 256, screenshot: false);
 
 			// Reset to zero rather than subtracting the interval, so leftover time is dropped and
 			// the rate runs slightly under target.

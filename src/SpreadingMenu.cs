@@ -1,7 +1,4 @@
-using AssemblyCSharp;
 using Assets.Scripts.Core;
-using Assets.Scripts.Services;
-using Engine.Data;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,6 @@
 // Stand-in for MiniJSON (the small JSON encoder for Unity): encodes Hashtables, lists, strings,
-// numbers, booleans and null as JSON text.
+// numbers, booleans and null as JSON text, and decodes JSON (through Newtonsoft.Json) to Hashtables,
+// ArrayLists, strings, doubles, booleans and null.
 using System.Collections;
 using System.Globalization;
 using System.Text;
@@ -11,6 +12,39 @@ public static class MiniJSON
         var builder = new StringBuilder();
         Encode(json, builder);
         return builder.ToString();
+    }
+
+    /// <summary>The JSON text as Hashtables, ArrayLists, strings, doubles and booleans; null when it does not parse.</summary>
+    public static object jsonDecode(string json)
+    {
+        try
+        {
+            return Decode(Newtonsoft.Json.Linq.JToken.Parse(json));
+        }
+        catch (Newtonsoft.Json.JsonException)
+        {
+            return null;
+        }
+    }
+
+    static object Decode(Newtonsoft.Json.Linq.JToken token)
+    {
+        var obj = token as Newtonsoft.Json.Linq.JObject;
+        if (obj != null)
+        {
+            var table = new Hashtable();
+            foreach (var property in obj.Properties()) table[property.Name] = Decode(property.Value);
+            return table;
+        }
+        var array = token as Newtonsoft.Json.Linq.JArray;
+        if (array != null)
+        {
+            var list = new ArrayList();
+            foreach (var item in array) list.Add(Decode(item));
+            return list;
+        }
+        var value = ((Newtonsoft.Json.Linq.JValue)token).Value;
+        return value is long || value is double ? System.Convert.ToDouble(value, CultureInfo.InvariantCulture) : value;
     }
 
     static void Encode(object value, StringBuilder builder)

@@ -141,3 +141,20 @@ namespace Steamworks
         k_ELeaderboardDisplayTypeTimeMilliSeconds = 3,
     }
 }
+
+namespace Steamworks
+{
+    /// <summary>Sent when the user asks for a screenshot with screenshots hooked; no overlay runs here, so it is never sent.</summary>
+    public struct ScreenshotRequested_t
+    {
+    }
+
+    /// <summary>Steam's screenshot hook; with no overlay here, hooking changes nothing.</summary>
+    public static class SteamScreenshots
+    {
+        public static void HookScreenshots(bool hook)
+        {
+            InteropHelp.TestIfAvailableClient();
+        }
+    }
+}

@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 using System.Text;
 using Engine.Core;
 using ZenriVik.Server.Analytics;
-using ZenriVik.Utils;
 using Server;
 using Steamworks;
 using UnityEngine;

@@ -1,0 +1,8 @@
+/// <summary>
+/// Where an uploaded snapshot is shared.
+/// </summary>
+public enum SocialNetwork
+{
+    Twitter,
+    Facebook,
+}
