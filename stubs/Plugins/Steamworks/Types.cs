@@ -14,6 +14,14 @@ namespace Steamworks
         public ulong m_SteamID;
         public CSteamID(ulong value) { m_SteamID = value; }
         public override string ToString() { return m_SteamID.ToString(); }
+
+        /// <summary>The account number: the low 32 bits of the id.</summary>
+        public AccountID_t GetAccountID() { return new AccountID_t { m_AccountID = (uint)m_SteamID }; }
+    }
+
+    public struct AccountID_t
+    {
+        public uint m_AccountID;
     }
 
     public struct HAuthTicket
