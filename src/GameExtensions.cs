@@ -80,4 +80,19 @@ public static class GameExtensions
         var parent = gameObject.transform.parent;
         return parent == null ? gameObject.name : parent.gameObject.LongName() + "/" + gameObject.name;
     }
+
+    /// <summary>
+    /// Calls the action on each child of the object, and on their children too when recursive.
+    /// </summary>
+    public static void EnumerateChildren(this GameObject gameObject, Action<GameObject> action, bool recursive)
+    {
+        foreach (Transform child in gameObject.transform)
+        {
+            action(child.gameObject);
+            if (recursive)
+            {
+                child.gameObject.EnumerateChildren(action, true);
+            }
+        }
+    }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ZenriVik.Leaderboards;
 using UnityEngine;
 using UnityEngine.UI;
 

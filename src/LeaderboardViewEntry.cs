@@ -1,4 +1,3 @@
-using ZenriVik.Leaderboards;
 using UnityEngine;
 using UnityEngine.UI;
 

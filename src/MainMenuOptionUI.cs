@@ -1,7 +1,4 @@
 using Engine;
-using Engine.Animation;
-using Engine.Audio;
-using Engine.Utilities;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Core;
 using UnityEngine.EventSystems;
 
 /// <summary>

@@ -34,6 +34,13 @@ namespace ZenriVik
 
         public Camera MainCamera;
 
+        public Camera HUDCamera;
+
+        /// <summary>
+        /// The main menu's screens; set by MainMenuNavigation's Awake.
+        /// </summary>
+        public static UI.MainMenuNavigation MainMenuLogic;
+
         public static void Broadcast<T>(T signal) where T : ISignal
         {
             m_signals.Broadcast(signal);

@@ -70,6 +70,7 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            if (type == typeof(RectTransform)) return ToRectTransform();
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && GetComponent(t) == null && !t.IsAbstract) AddComponent(t);
@@ -234,6 +235,7 @@ namespace UnityEngine
             map[source] = go;
             map[source.transform] = go.transform;
             var st = source.transform;
+            if (st is RectTransform) go.ToRectTransform();
             go.transform.SetParent(parent, false);
             go.transform.CopyLocal(st);
             foreach (var c in source.m_components.Skip(1))
@@ -294,6 +296,26 @@ namespace UnityEngine
                 return copy;
             }
             return value;
+        }
+    
+        /// <summary>
+        /// Puts a RectTransform in place of the plain Transform, keeping its place in the
+        /// hierarchy, as Unity does when a UI component is added.
+        /// </summary>
+        RectTransform ToRectTransform()
+        {
+            var old = transform;
+            var rt = old as RectTransform;
+            if (rt != null) return rt;
+            rt = new RectTransform();
+            rt.m_gameObject = this;
+            rt.CopyLocal(old);
+            rt.m_parent = old.m_parent;
+            if (old.m_parent != null) old.m_parent.m_children[old.m_parent.m_children.IndexOf(old)] = rt;
+            foreach (var c in old.m_children) { c.m_parent = rt; rt.m_children.Add(c); }
+            m_components[0] = rt;
+            old.m_destroyed = true;
+            return rt;
         }
     }
 }

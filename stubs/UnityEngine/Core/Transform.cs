@@ -22,6 +22,7 @@ namespace UnityEngine
             m_localPosition = other.m_localPosition;
             m_localRotation = other.m_localRotation;
             m_localScale = other.m_localScale;
+            if (this is RectTransform && other is RectTransform) ((RectTransform)this).CopyRect((RectTransform)other);
         }
 
         public Transform parent

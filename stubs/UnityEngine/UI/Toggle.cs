@@ -1,0 +1,18 @@
+// Part of the stand-in for Unity's scripting API: Toggle; a change of isOn runs onValueChanged.
+namespace UnityEngine.UI
+{
+    public class Toggle : Selectable
+    {
+        public class ToggleEvent : Events.UnityEvent<bool> { }
+
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        public Graphic graphic;
+        [SerializeField] bool m_IsOn;
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); }
+        }
+    }
+}
