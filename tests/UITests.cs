@@ -1,0 +1,192 @@
+using System.Reflection;
+using Engine.Systems.FSM;
+using UnityEngine;
+using Xunit;
+using ZenriVik;
+using ZenriVik.MainMenu.Signals;
+using ZenriVik.UI;
+
+public class UITests : EngineTest
+{
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    static SlideUITweener SlideX(RectTransform target, float inX, float outX)
+    {
+        var go = new GameObject("Tweener");
+        go.SetActive(false);
+        var tweener = go.AddComponent<SlideUITweener>();
+        Set(tweener, "_target", target);
+        foreach (var name in new[] { "_yPosition", "_pitch", "_roll", "_xScale", "_yScale" })
+            Set(tweener, name, new SlideUITweener.Component());
+        var linear = AnimationCurve.Linear(0, 0, 1, 1);
+        Set(tweener, "_xPosition", new SlideUITweener.Component { Tween = true, In = new SlideUITweener.Tween { Target = inX, Curve = linear }, Out = new SlideUITweener.Tween { Target = outX, Curve = linear } });
+        go.SetActive(true);
+        return tweener;
+    }
+
+    static RectTransform Panel(string name)
+    {
+        return new GameObject(name).AddComponent<RectTransform>();
+    }
+
+    [Fact]
+    public void SlideTweenerMovesItsTargetToTheEndPositionOverItsDuration()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var panel = Panel("Panel");
+        var tweener = SlideX(panel, 0f, 100f);
+        Frames(1);
+
+        tweener.SlideOut(0.5f);
+        Frames(15);
+        Assert.InRange(panel.anchoredPosition.x, 40f, 60f);
+        Frames(20);
+        Assert.Equal(100f, panel.anchoredPosition.x);
+        tweener.SlideIn(0f);
+        Frames(2);
+        Assert.Equal(0f, panel.anchoredPosition.x);
+    }
+
+    [Fact]
+    public void StatsBarShowsAndHidesItsPanels()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var bar = new GameObject("StatsBar").AddComponent<HUDStatsBar>();
+        var panels = new[] { Panel("Time"), Panel("Edibility"), Panel("Grip") };
+        var animators = new BasicHudElementAnimator[3];
+        for (int i = 0; i < 3; i++)
+        {
+            animators[i] = new GameObject("Animator").AddComponent<BasicHudElementAnimator>();
+            Set(animators[i], "_tweener", SlideX(panels[i], -200f, 20f));
+        }
+        bar.TimeAnimator = animators[0];
+        bar.EdibilityAnimator = animators[1];
+        bar.GripMeterAnimator = animators[2];
+        Frames(1);
+
+        bar.Show(immediate: true);
+        Frames(2);
+        Assert.All(panels, p => Assert.Equal(20f, p.anchoredPosition.x));
+        bar.Hide();
+        Frames(30);
+        Assert.All(panels, p => Assert.Equal(-200f, p.anchoredPosition.x));
+    }
+
+    static MainMenuOptionUI Options()
+    {
+        var go = new GameObject("Options");
+        go.SetActive(false);
+        var ui = go.AddComponent<MainMenuOptionUI>();
+        System.Func<OverlayMenuOptions, OverlayMenuOptions, OverlayMenuOptions, MainMenuOption> make = (o, next, prev) =>
+        {
+            var option = new GameObject(o.ToString()).AddComponent<MainMenuOption>();
+            option.Option = o;
+            option.NextOption = next;
+            option.PreviousOption = prev;
+            option.Highlight = new GameObject(o + "Highlight");
+            return option;
+        };
+        ui.StartOption = make(OverlayMenuOptions.Resume, OverlayMenuOptions.Tutorial, OverlayMenuOptions.Quit);
+        ui.TutorialOption = make(OverlayMenuOptions.Tutorial, OverlayMenuOptions.Settings, OverlayMenuOptions.Resume);
+        ui.SettingsOption = make(OverlayMenuOptions.Settings, OverlayMenuOptions.Leaderboard, OverlayMenuOptions.Tutorial);
+        ui.LeaderboardOption = make(OverlayMenuOptions.Leaderboard, OverlayMenuOptions.Credits, OverlayMenuOptions.Settings);
+        ui.CreditsOption = make(OverlayMenuOptions.Credits, OverlayMenuOptions.Quit, OverlayMenuOptions.Leaderboard);
+        ui.QuitOption = make(OverlayMenuOptions.Quit, OverlayMenuOptions.Resume, OverlayMenuOptions.Credits);
+        go.SetActive(true);
+        return ui;
+    }
+
+    [Fact]
+    public void SettingsOverlayOpensAtAnOptionShowingItsPageAndCloses()
+    {
+        var options = Options();
+        var overlay = new GameObject("Overlay").AddComponent<MainMenuOverlayController>();
+        overlay.Overlay = new GameObject("Root");
+        overlay.Options = options;
+        overlay.Pages = new[]
+        {
+            new MainMenuOverlayController.Page { Option = OverlayMenuOptions.Settings, Screen = new GameObject("SettingsPage") },
+            new MainMenuOverlayController.Page { Option = OverlayMenuOptions.Quit, Screen = new GameObject("QuitPage") },
+        };
+        overlay.Hide();
+        Assert.False(overlay.IsOpen);
+
+        overlay.Show(OverlayMenuOptions.Settings);
+        Assert.True(overlay.IsOpen);
+        Assert.True(overlay.Overlay.activeSelf);
+        Assert.True(overlay.Pages[0].Screen.activeSelf);
+        Assert.False(overlay.Pages[1].Screen.activeSelf);
+        Assert.True(options.SettingsOption.Highlight.activeSelf);
+        Assert.False(options.StartOption.Highlight.activeSelf);
+
+        overlay.Hide();
+        Assert.False(overlay.IsOpen);
+        Assert.False(overlay.Overlay.activeSelf);
+    }
+
+    [Fact]
+    public void MenuOptionsStepUpAndDownAlongTheirLinksAndWrap()
+    {
+        var options = Options();
+        Assert.Equal(OverlayMenuOptions.Resume, options.Selection);
+        options.SelectPrevious();
+        Assert.Equal(OverlayMenuOptions.Quit, options.Selection);
+        options.SelectNext();
+        options.SelectNext();
+        Assert.Equal(OverlayMenuOptions.Tutorial, options.Selection);
+        Assert.True(options.TutorialOption.Highlight.activeSelf);
+        Assert.False(options.QuitOption.Highlight.activeSelf);
+    }
+
+    class TestScreen : MainMenuUIState
+    {
+        public MainMenuStates Next;
+        public int Entered;
+
+        protected override void OnInit()
+        {
+            AddSignalHandler<SelectMenuOptionSignal>(s => Menu.MainMenuOptions.Selection = ((SelectMenuOptionSignal)s).Option.Option);
+            AddSignalHandler<SubmitMenuOptionSignal>(s => GotoState(Next));
+        }
+
+        protected override void OnEnter()
+        {
+            Entered++;
+        }
+    }
+
+    [Fact]
+    public void MenuNavigationMovesBetweenScreensOnBroadcastSignals()
+    {
+        var options = Options();
+        var go = new GameObject("Menu");
+        go.SetActive(false);
+        var menu = go.AddComponent<MainMenuNavigation>();
+        menu.Data = new MainMenuData { MainMenuOptions = options };
+        var community = go.AddComponent<TestScreen>();
+        var credits = go.AddComponent<TestScreen>();
+        community.Next = MainMenuStates.Credits;
+        credits.Next = MainMenuStates.Community;
+        menu.Community = community;
+        menu.Credits = credits;
+        go.SetActive(true);
+        Assert.Same(menu, LTGame.MainMenuLogic);
+
+        LTGame.MainMenuLogic.Goto(MainMenuStates.Community);
+        Assert.True(community.IsActive);
+        LTGame.Broadcast(new SelectMenuOptionSignal(options.CreditsOption));
+        Assert.Equal(OverlayMenuOptions.Credits, options.Selection);
+
+        LTGame.Broadcast(new SubmitMenuOptionSignal(options.CreditsOption));
+        Assert.Equal(MainMenuStates.Credits, menu.StateMachine.CurrentState);
+        Assert.False(community.IsActive);
+        Assert.Equal(1, credits.Entered);
+        LTGame.Broadcast(new SelectMenuOptionSignal(options.QuitOption));
+        Assert.Equal(OverlayMenuOptions.Quit, options.Selection);
+        Assert.Throws<System.Exception>(() => menu.Goto(MainMenuStates.Title));
+        Assert.Equal(MainMenuStates.Credits, menu.StateMachine.CurrentState);
+    }
+}
