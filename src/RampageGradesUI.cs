@@ -1,4 +1,3 @@
-using Assets.Scripts.ViewModels.UI;
 using UnityEngine;
 
 /// <summary>
@@ -7,7 +6,7 @@ using UnityEngine;
 public class RampageGradesUI: MonoBehaviour
 {
     public RampageGradesUIAnimator Animator;
-    public CameraShake Shake;
+    public CameraShakeCamera Shake;
 
     public RampageGradeUI GradeAPlus;
     public RampageGradeUI GradeA;

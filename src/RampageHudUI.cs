@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 using System.Collections;
 using Engine;
-using Assets.Scripts.Core;
 
 public class RampageHudUI: MonoBehaviour
 {
@@ -15,13 +14,13 @@ public class RampageHudUI: MonoBehaviour
     [SerializeField]
     public Animator _animator;
 
-    public RampageMultiplyUI RampageCommitedScore;
-    public RampageMultiplyUI RampageComboBaseScore; 
+    public RampageMultiplierUI RampageCommitedScore;
+    public RampageMultiplierUI RampageComboBaseScore; 
 
     [SerializeField]
     private RectTransform _rampageComboTimeBar;
 
-    public ZenriVik.RampageScoreUI RampageMultiply;
+    public RampageScoreUI RampageMultiply;
 
     public CountdownTimerUI CountdownTimer;
     public RampageGradesUI Grades;

@@ -18,6 +18,11 @@ public class RampageMultiplierUI : MonoBehaviour
         }
     }
 
+    public int Score
+    {
+        set { Value = value; }
+    }
+
     public void Reveal()
     {
         _animator.SetBool("Visible",true);

@@ -31,6 +31,14 @@ public class RampageScoreUI: MonoBehaviour
         _timeBar.localScale = Vector3.one;
     }
 
+    /// <summary>
+    /// Shows the combo multiplier, as SetValues does.
+    /// </summary>
+    public int Score
+    {
+        set { _comboMultiplier.text = "x" + value.ToString(CultureInfo.InvariantCulture); }
+    }
+
     public void SetValues(DemolishModeScoring score)
     {
         // The bar shrinks as the combo timer runs down.
