@@ -19,7 +19,7 @@ public class InitialGameState : ZenriVik.GameState
 
     protected override void OnEnter()
     {
-        ZenriVik.LTGame.Instance.HUDView.StatsBar.Hide(animate: false);
+        ZenriVik.LTGame.Instance.HUDView.StatsBar.Hide(immediate: true);
         // Fades in from the menu scene; the pad prompt slides in once the transition completes.
         GameServices.Get<ZenriVik.Services.ILevelTransition>()
             .TransitionToMenu(fadeInTime: 0f, fadeOutTime: 1f, onTransitionCompleted: ShowPadSplash);

@@ -90,7 +90,7 @@ public class MainMenuState : ZenriVik.GameState
         // Fisheye is off in the menu; the level intro turns it back on.
         Game.MainCamera.TryComponent<CameraEffectController>(fx => fx.FishEyeEffect.enabled = false);
 
-        ZenriVik.LTGame.Instance.HUDView.StatsBar.Hide(animate: false);
+        ZenriVik.LTGame.Instance.HUDView.StatsBar.Hide(immediate: true);
         Game.Cursor.Visible = true;
         Game.HUDView.ToastMeter.Hide();
         Game.IntroUI.Clear();

@@ -90,7 +90,7 @@ public class PlayState : BasePlayState
         if (Game.Levels.Current.Title == "Epilogue")
         {
             Game.HUDView.StatsBar.Hide(true);
-            Game.HUDView.StatsBar.GripMeterAnimator.Reveal(animate: false);
+            Game.HUDView.StatsBar.GripMeterAnimator.Reveal(immediate: true);
 
             // The car reference is resolved now, and its bump fires 3 seconds later.
             var theCar = GameObject.FindObjectOfType<RunningCar>();
@@ -101,7 +101,7 @@ public class PlayState : BasePlayState
         }
         else
         {
-            Game.HUDView.StatsBar.Show(animated: false);
+            Game.HUDView.StatsBar.Show(immediate: true);
         }
 
         Game.StoryEndLevelController.ConcealToastPrompt();

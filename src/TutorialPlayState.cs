@@ -26,7 +26,7 @@ public class TutorialPlayState : BasePlayState
         base.OnEnter();
         Game.MainCamera.GetComponent<CameraEffectController>().DepthOfFieldOn = true;
 
-        Game.HUDView.StatsBar.Show(animated: false);
+        Game.HUDView.StatsBar.Show(immediate: true);
         // The timer is hidden in the tutorial, yet time is still uploaded on a win.
         Game.HUDView.StatsBar.TimeRoot.SetActive(false);
     }

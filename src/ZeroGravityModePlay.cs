@@ -42,7 +42,7 @@ public class ZeroGravityModePlay : BasePlayState
         // "Fuel" is set and then immediately overwritten with "Edibility", so "Edibility" is the
         // text that stays.
         Game.HUDView.SetHealthText("Fuel");
-        Game.HUDView.StatsBar.Show(animated: false);
+        Game.HUDView.StatsBar.Show(immediate: true);
         LTGame.Instance.HUDView.SetHealthText("Edibility");
         Game.HUDView.ShowFuelMeter();
         

@@ -189,4 +189,27 @@ public class UITests : EngineTest
         Assert.Throws<System.Exception>(() => menu.Goto(MainMenuStates.Title));
         Assert.Equal(MainMenuStates.Credits, menu.StateMachine.CurrentState);
     }
+
+    [Fact]
+    public void LoadingScreenFadesInToCoverTheScreenAndOutAgain()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var go = new GameObject("Loading");
+        go.SetActive(false);
+        var fade = go.AddComponent<LoadingScreenUI>();
+        var image = new GameObject("Image").AddComponent<UnityEngine.UI.Image>();
+        typeof(FullScreenOverlay).GetField("OverlayImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(fade, image);
+        go.SetActive(true);
+        Frames(1);
+        Assert.Equal(0f, image.color.a);
+
+        fade.FadeIn(0.5f);
+        Frames(15);
+        Assert.InRange(image.color.a, 0.3f, 0.7f);
+        Frames(20);
+        Assert.Equal(1f, image.color.a);
+        fade.FadeOut(0.5f);
+        Frames(35);
+        Assert.Equal(0f, image.color.a);
+    }
 }

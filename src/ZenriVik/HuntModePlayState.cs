@@ -167,7 +167,7 @@ namespace ZenriVik
             // Counter is reset before base entry so the HUD shows the new capacity.
             ResetCrackerCounter();
             base.OnEnter();
-            Game.HUDView.StatsBar.Show(animate: false);
+            Game.HUDView.StatsBar.Show(immediate: true);
             Game.HUDView.SetHealthText("Integrity");
             Game.HUDView.CrackerCounter.Show();
         }
