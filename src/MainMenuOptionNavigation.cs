@@ -1,7 +1,5 @@
 using InControl;
 using Engine;
-using Engine.Animation;
-using Engine.Audio;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

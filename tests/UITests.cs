@@ -8,6 +8,8 @@ using ZenriVik.UI;
 
 public class UITests : EngineTest
 {
+    static void Play(string commands) { Program.Run(new System.IO.StringReader(commands), System.IO.TextWriter.Null); }
+
     static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
@@ -211,5 +213,40 @@ public class UITests : EngineTest
         fade.FadeOut(0.5f);
         Frames(35);
         Assert.Equal(0f, image.color.a);
+    }
+
+    [Fact]
+    public void ArrowKeysStepTheMenuOptionsOnTheCommunityScreen()
+    {
+        Program.Start(Program.BootScene);
+        var context = new MainMenuInputContext(Game.User[0].Input.Devices, () => true);
+        Game.User[0].Input.DeclareContext(context);
+        Game.Context.Add(context);
+        try
+        {
+            var menuObject = new GameObject("Menu");
+            menuObject.SetActive(false);
+            var menu = menuObject.AddComponent<MainMenuNavigation>();
+            menu.Community = menuObject.AddComponent<MainMenuUIState>();
+            menu.Credits = menuObject.AddComponent<MainMenuUIState>();
+            menuObject.SetActive(true);
+            menu.Goto(MainMenuStates.Credits);
+            var options = Options();
+            var go = new GameObject("Navigation");
+            go.SetActive(false);
+            Set(go.AddComponent<MainMenuOptionNavigation>(), "_optionUI", options);
+            go.SetActive(true);
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().SetSelectedGameObject(options.StartOption.gameObject);
+
+            Play("press DownArrow\nwait 0.1");
+            Assert.Equal(OverlayMenuOptions.Resume, options.Selection);
+            menu.Goto(MainMenuStates.Community);
+            Play("press DownArrow\nwait 0.1\npress DownArrow\nwait 0.1\npress UpArrow\nwait 0.1");
+            Assert.Equal(OverlayMenuOptions.Tutorial, options.Selection);
+        }
+        finally
+        {
+            Game.Context.Remove(context);
+        }
     }
 }
