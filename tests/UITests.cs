@@ -249,4 +249,34 @@ public class UITests : EngineTest
             Game.Context.Remove(context);
         }
     }
+
+    [Fact]
+    public void GradesIntroPlaysItsPositionTweensAfterTheDelay()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var panel = Panel("Grade");
+        var go = new GameObject("Tweens");
+        go.SetActive(false);
+        var tweener = go.AddComponent<PositionTweener>();
+        Set(tweener, "_target", panel);
+        tweener.XAxis = new PositionTweener.Component { Active = true, Tween = new PositionTweener.TweenStyle { ForceStart = true, Start = -50f, Target = 10f, Curve = AnimationCurve.Linear(0, 0, 1, 1) } };
+        tweener.YAxis = new PositionTweener.Component { Tween = new PositionTweener.TweenStyle() };
+        tweener.ZAxis = new PositionTweener.Component { Tween = new PositionTweener.TweenStyle() };
+        tweener.Duration = 0.5f;
+        var collection = go.AddComponent<UITweenCollection>();
+        collection.Tweens = new UITweener[] { tweener };
+        var animator = go.AddComponent<RampageGradesUIAnimator>();
+        Set(animator, "_introTweens", collection);
+        go.SetActive(true);
+        Frames(1);
+
+        animator.PlayIntro(0.5f);
+        Frames(20);
+        Assert.Equal(-50f, panel.anchoredPosition.x);
+        Frames(30);
+        Assert.InRange(panel.anchoredPosition.x, -40f, 0f);
+        Frames(20);
+        Assert.Equal(10f, panel.anchoredPosition.x);
+        Assert.False(tweener.IsPlaying);
+    }
 }
