@@ -1,7 +1,7 @@
 /// <summary>
-/// An inclusive span of values from Min to Max.
+/// An inclusive range of values, from Min to Max.
 /// </summary>
-public struct Range<T>
+public class Range<T>
 {
     public T Min;
     public T Max;

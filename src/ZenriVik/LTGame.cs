@@ -51,6 +51,24 @@ namespace ZenriVik
             get { return Players[0]; }
         }
 
+        /// <summary>
+        /// The mode of the level being played.
+        /// </summary>
+        public LTGameMode CurrentMode;
+
+        /// <summary>
+        /// Where the game keeps its own files on this machine (logs, event data).
+        /// </summary>
+        public static string LocalStorageRoot
+        {
+            get { return Application.persistentDataPath; }
+        }
+
+        private void Awake()
+        {
+            LTProgress.ListenForSteam();
+        }
+
         public static void Broadcast<T>(T signal) where T : ISignal
         {
             m_signals.Broadcast(signal);

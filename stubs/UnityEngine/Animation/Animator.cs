@@ -1,5 +1,4 @@
-// Part of the stand-in for Unity's scripting API: UnityEngine.Animator. Nothing is animated; it
-// keeps its parameters and speed.
+// Stand-in for Unity's scripting API: Animator. It keeps the state it is told to play; no clip is sampled.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,14 +7,22 @@ namespace UnityEngine
     {
         internal readonly Dictionary<string, bool> m_bools = new Dictionary<string, bool>();
 
-        public float speed = 1f;
-
         public void SetBool(string name, bool value) { m_bools[name] = value; }
 
-        /// <summary>The name of the state last played or cross-faded to.</summary>
-        internal string m_state;
 
-        public void Play(string stateName) { m_state = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { m_state = stateName; }
+        public float speed { get; set; } = 1f;
+        public bool applyRootMotion { get; set; }
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        internal string m_state;
+        internal float m_normalizedTime;
+
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            m_state = stateName;
+            m_normalizedTime = normalizedTime;
+        }
     }
 }

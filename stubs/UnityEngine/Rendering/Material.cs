@@ -1,0 +1,17 @@
+// Stand-in for Unity's scripting API: Material, a shader and its colour.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+        internal readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
+
+        public void SetFloat(string name, float value) { m_floats[name] = value; }
+
+        public Material(Shader shader) { this.shader = shader; }
+
+        public Shader shader { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+}
