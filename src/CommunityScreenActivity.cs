@@ -1,4 +1,3 @@
-using Engine.Animation;
 using Engine.Systems.FSM;
 using ZenriVik.MainMenu.Signals;
 using ZenriVik.UI;

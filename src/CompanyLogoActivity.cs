@@ -1,7 +1,5 @@
-using Engine.Animation;
 using ZenriVik.UI;
 using UnityEngine;
-using Engine.Animation.Tweening;
 using Engine;
 using InControl;
 

@@ -9,5 +9,6 @@ namespace ZenriVik.UI
     public class MainMenuData
     {
         public MainMenuOptionUI MainMenuOptions;
+        public MainMenuCameraController Camera;
     }
 }

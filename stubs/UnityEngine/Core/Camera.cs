@@ -28,6 +28,7 @@ namespace UnityEngine
 
         float TanHalfFov { get { return (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); } }
         float Aspect { get { return (float)Screen.width / Screen.height; } }
+        public float aspect { get { return Aspect; } }
 
         /// <summary>Pixels from the bottom left of the screen; z is the distance in front of the camera.</summary>
         public Vector3 WorldToScreenPoint(Vector3 position)
