@@ -1,5 +1,5 @@
 using System.Reflection;
-using Engine.Systems.FSM;
+using Engine;
 using UnityEngine;
 using Xunit;
 using ZenriVik;
@@ -143,53 +143,93 @@ public class UITests : EngineTest
         Assert.False(options.QuitOption.Highlight.activeSelf);
     }
 
-    class TestScreen : MainMenuUIState
+    /// <summary>A named camera move of the menu: a spline from the origin to the target's fixed camera.</summary>
+    static TransitionCamera Move(CameraBase target)
     {
-        public MainMenuStates Next;
-        public int Entered;
-
-        protected override void OnInit()
+        var spline = new GameObject("Path").AddComponent<CurvySpline>();
+        for (int i = 0; i < 2; i++)
         {
-            AddSignalHandler<SelectMenuOptionSignal>(s => Menu.MainMenuOptions.Selection = ((SelectMenuOptionSignal)s).Option.Option);
-            AddSignalHandler<SubmitMenuOptionSignal>(s => GotoState(Next));
+            var cp = new GameObject("CP" + i);
+            cp.transform.SetParent(spline.transform);
+            cp.transform.position = i == 0 ? Vector3.zero : target.transform.position;
+            cp.AddComponent<CurvySplineSegment>();
         }
-
-        protected override void OnEnter()
-        {
-            Entered++;
-        }
+        var splineCamera = new GameObject("SplineCamera").AddComponent<SplineCamera>();
+        Set(splineCamera, "_pathSpline", spline);
+        var curve = new GameObject("Curve").AddComponent<AnimatedSplineCameraCurve>();
+        curve.Camera = splineCamera;
+        var transition = new GameObject("Move").AddComponent<AnimatedSplineCameraTransition>();
+        Set(transition, "_camera", curve);
+        Set(transition, "_target", target);
+        return transition;
     }
 
     [Fact]
-    public void MenuNavigationMovesBetweenScreensOnBroadcastSignals()
+    public void MenuScreensMoveOnKeysAndSignalsAfterTheirCameraMoves()
     {
-        var options = Options();
-        var go = new GameObject("Menu");
-        go.SetActive(false);
-        var menu = go.AddComponent<MainMenuNavigation>();
-        menu.Data = new MainMenuData { MainMenuOptions = options };
-        var community = go.AddComponent<TestScreen>();
-        var credits = go.AddComponent<TestScreen>();
-        community.Next = MainMenuStates.Credits;
-        credits.Next = MainMenuStates.Community;
-        menu.Community = community;
-        menu.Credits = credits;
-        go.SetActive(true);
-        Assert.Same(menu, LTGame.MainMenuLogic);
+        Program.Start(Program.BootScene);
+        var context = new MainMenuInputContext(Game.User[0].Input.Devices, () => true);
+        Game.User[0].Input.DeclareContext(context);
+        Game.Context.Add(context);
+        try
+        {
+            var cameras = new GameObject("Cameras");
+            cameras.SetActive(false);
+            var camera = cameras.AddComponent<MainMenuCameraController>();
+            var views = new CameraBase[3];
+            for (int i = 0; i < 3; i++)
+            {
+                views[i] = new GameObject("View" + i).AddComponent<FixedCamera>();
+                views[i].transform.position = new Vector3(0, 0, 10f * (i + 1));
+            }
+            Set(camera, "_companyLogoCamera", views[0]);
+            Set(camera, "_creditsCamera", views[1]);
+            Set(camera, "_communityCamera", views[2]);
+            camera._companyLogoToGameLogoCamera = Move(views[2]);
+            camera._creditsToCommunityCamera = Move(views[2]);
+            cameras.SetActive(true);
+            var director = new GameObject("Director");
+            director.SetActive(false);
+            var cameraDirector = director.AddComponent<CameraDirector>();
+            cameraDirector.UnityCamera = director.AddComponent<Camera>();
+            Set(cameraDirector, "_cameraBlender", director.GetComponent<CameraBlender>());
+            Set(cameraDirector, "_activeCamera", camera);
+            director.SetActive(true);
 
-        LTGame.MainMenuLogic.Goto(MainMenuStates.Community);
-        Assert.True(community.IsActive);
-        LTGame.Broadcast(new SelectMenuOptionSignal(options.CreditsOption));
-        Assert.Equal(OverlayMenuOptions.Credits, options.Selection);
+            var go = new GameObject("Menu");
+            go.SetActive(false);
+            var menu = go.AddComponent<MainMenuNavigation>();
+            menu.Data = new MainMenuData { Camera = camera };
+            var logo = go.AddComponent<CompanyLogoActivity>();
+            Set(logo, "_titleScreenDollyCamera", go.AddComponent<DollyZoomCameraModifier>());
+            menu.CompanyLogo = logo;
+            menu.Title = go.AddComponent<MainMenuUIState>();
+            menu.Credits = go.AddComponent<CreditsScreenActivity>();
+            menu.Community = go.AddComponent<MainMenuUIState>();
+            go.SetActive(true);
+            Assert.Same(menu, LTGame.MainMenuLogic);
 
-        LTGame.Broadcast(new SubmitMenuOptionSignal(options.CreditsOption));
-        Assert.Equal(MainMenuStates.Credits, menu.StateMachine.CurrentState);
-        Assert.False(community.IsActive);
-        Assert.Equal(1, credits.Entered);
-        LTGame.Broadcast(new SelectMenuOptionSignal(options.QuitOption));
-        Assert.Equal(OverlayMenuOptions.Quit, options.Selection);
-        Assert.Throws<System.Exception>(() => menu.Goto(MainMenuStates.Title));
-        Assert.Equal(MainMenuStates.Credits, menu.StateMachine.CurrentState);
+            menu.Goto(MainMenuStates.CompanyLogo);
+            Play("press Escape\nwait 0.2");
+            Assert.Equal(MainMenuStates.CompanyLogo, menu.StateMachine.CurrentState);
+            Play("press Space\nwait 0.5");
+            Assert.True(camera.IsTransitioning);
+            Play("wait 1.5");
+            Assert.Equal(MainMenuStates.Title, menu.StateMachine.CurrentState);
+
+            menu.Goto(MainMenuStates.Credits);
+            Play("wait 0.1");
+            LTGame.Broadcast(new ViewCommunity());
+            Assert.True(camera.IsTransitioning);
+            Assert.Equal(MainMenuStates.Credits, menu.StateMachine.CurrentState);
+            Play("wait 2");
+            Assert.Equal(MainMenuStates.Community, menu.StateMachine.CurrentState);
+            Assert.Throws<System.Exception>(() => menu.Goto(MainMenuStates.LevelSelect));
+        }
+        finally
+        {
+            Game.Context.Remove(context);
+        }
     }
 
     [Fact]
