@@ -12,7 +12,9 @@ public class UITests : EngineTest
 
     static void Set(object target, string field, object value)
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        var type = target.GetType();
+        while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) type = type.BaseType;
+        type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     static SlideUITweener SlideX(RectTransform target, float inX, float outX)
@@ -318,5 +320,35 @@ public class UITests : EngineTest
         Frames(20);
         Assert.Equal(10f, panel.anchoredPosition.x);
         Assert.False(tweener.IsPlaying);
+    }
+
+    [Fact]
+    public void ZeroGravityPopupFadesTheBackdropAndSwipesTheScreenAfterItsIntro()
+    {
+        Program.Start(Program.BootScene);
+        var backdrop = new GameObject("Backdrop").AddComponent<UnityEngine.UI.Image>();
+        var intro = new GameObject("Intro").AddComponent<IntroUI>();
+        intro.NoteBackdrop = intro.gameObject.AddComponent<GraphicAlphaTweener>();
+        Set(intro.NoteBackdrop, "_graphics", new System.Collections.Generic.List<UnityEngine.UI.Graphic> { backdrop });
+        LTGame.Instance.IntroUI = intro;
+        var camera = new GameObject("SwipeCamera");
+        camera.AddComponent<Camera>().enabled = false;
+        var swipe = camera.AddComponent<FullscreenScreenSwipePostEffect>();
+        swipe.Material = new Material((Shader)null);
+        swipe.enabled = false;
+        var popup = new GameObject("Popup").AddComponent<ZeroGravityIntroPopup>();
+        popup.Animator = popup.gameObject.AddComponent<Animator>();
+        popup.CameraSwipe = swipe;
+        Set(popup, "_duration", 1f);
+        Set(popup, "_swipeDuration", 0.5f);
+
+        popup.Play();
+        Assert.Equal(0f, backdrop.canvasRenderer.GetAlpha());
+        Assert.True(swipe.enabled && swipe.Camera.enabled);
+        Frames(75);
+        Assert.InRange(swipe.HorizontalSwipe, 0.2f, 0.8f);
+        Frames(30);
+        Assert.Equal(0f, swipe.HorizontalSwipe);
+        Assert.False(swipe.enabled || swipe.Camera.enabled);
     }
 }

@@ -36,6 +36,8 @@ namespace ZenriVik
 
         public Camera HUDCamera;
 
+        public IntroUI IntroUI;
+
         /// <summary>
         /// The main menu's screens; set by MainMenuNavigation's Awake.
         /// </summary>
