@@ -351,4 +351,44 @@ public class UITests : EngineTest
         Assert.Equal(0f, swipe.HorizontalSwipe);
         Assert.False(swipe.enabled || swipe.Camera.enabled);
     }
+
+    [Fact]
+    public void LeaderboardPageFillsItsRowsHighlightsThePlayerAndClearsTheRest()
+    {
+        var table = new GameObject("Table");
+        table.SetActive(false);
+        var view = table.AddComponent<LeaderboardTableView>();
+        view.EntryHighlightColor = Color.red;
+        view.EntryDefaultColor = Color.white;
+        var rows = new System.Collections.Generic.List<LeaderboardViewEntry>();
+        var names = new UnityEngine.UI.Text[3];
+        for (int i = 0; i < 3; i++)
+        {
+            rows.Add(new GameObject("Row" + i).AddComponent<LeaderboardViewEntry>());
+            foreach (var field in new[] { "_rankText", "_scoreText", "_nameText" })
+                Set(rows[i], field, names[i] = new GameObject(field).AddComponent<UnityEngine.UI.Text>());
+            Set(rows[i], "_bgImage", new GameObject("Background").AddComponent<UnityEngine.UI.Image>());
+        }
+        Set(view, "_playerEntries", rows);
+        table.SetActive(true);
+
+        view.PopulateLeaderboardTable(new System.Collections.Generic.List<LeaderboardRecordData>
+        {
+            new LeaderboardRecordData { Rank = "1", Name = "Ann", Score = "01:00" },
+            new LeaderboardRecordData { Rank = "2", Name = "Me", Score = "01:05", Highlight = true },
+        });
+        Assert.Equal(new[] { "Ann", "Me", "" }, System.Array.ConvertAll(names, t => t.text));
+        Assert.Equal(Color.red, rows[1].BackgroundImage.color);
+        Assert.Equal(Color.white, rows[0].BackgroundImage.color);
+
+        var pages = new PageIterator(10, 1);
+        pages.Mid = 3;
+        Assert.Equal(1, pages.Current.Min);
+        pages.Mid = 25;
+        Assert.Equal(20, pages.Current.Min);
+        Assert.Equal(30, pages.Current.Max);
+        pages.MovePrevious();
+        pages.MovePrevious();
+        Assert.Equal(1, pages.Current.Min);
+    }
 }
