@@ -82,6 +82,21 @@ public static class GameExtensions
     }
 
     /// <summary>
+    /// Calls the action on each child of the object, and on their children too when recursive.
+    /// </summary>
+    public static void EnumerateChildren(this GameObject gameObject, Action<GameObject> action, bool recursive)
+    {
+        foreach (Transform child in gameObject.transform)
+        {
+            action(child.gameObject);
+            if (recursive)
+            {
+                child.gameObject.EnumerateChildren(action, true);
+            }
+        }
+    }
+
+    /// <summary>
     /// Moves and turns the transform so that its descendant child ends at the given position and
     /// rotation, such as a road segment placed by its connector.
     /// </summary>

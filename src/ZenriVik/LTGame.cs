@@ -34,6 +34,15 @@ namespace ZenriVik
 
         public Camera MainCamera;
 
+        public Camera HUDCamera;
+
+        public IntroUI IntroUI;
+
+        /// <summary>
+        /// The main menu's screens; set by MainMenuNavigation's Awake.
+        /// </summary>
+        public static UI.MainMenuNavigation MainMenuLogic;
+
         public Players Players = new Players();
 
         /// <summary>

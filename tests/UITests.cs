@@ -1,0 +1,394 @@
+using System.Reflection;
+using Engine;
+using UnityEngine;
+using Xunit;
+using ZenriVik;
+using ZenriVik.MainMenu.Signals;
+using ZenriVik.UI;
+
+public class UITests : EngineTest
+{
+    static void Play(string commands) { Program.Run(new System.IO.StringReader(commands), System.IO.TextWriter.Null); }
+
+    static void Set(object target, string field, object value)
+    {
+        var type = target.GetType();
+        while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) type = type.BaseType;
+        type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
+    static SlideUITweener SlideX(RectTransform target, float inX, float outX)
+    {
+        var go = new GameObject("Tweener");
+        go.SetActive(false);
+        var tweener = go.AddComponent<SlideUITweener>();
+        Set(tweener, "_target", target);
+        foreach (var name in new[] { "_yPosition", "_pitch", "_roll", "_xScale", "_yScale" })
+            Set(tweener, name, new SlideUITweener.Component());
+        var linear = AnimationCurve.Linear(0, 0, 1, 1);
+        Set(tweener, "_xPosition", new SlideUITweener.Component { Tween = true, In = new SlideUITweener.Tween { Target = inX, Curve = linear }, Out = new SlideUITweener.Tween { Target = outX, Curve = linear } });
+        go.SetActive(true);
+        return tweener;
+    }
+
+    static RectTransform Panel(string name)
+    {
+        return new GameObject(name).AddComponent<RectTransform>();
+    }
+
+    [Fact]
+    public void SlideTweenerMovesItsTargetToTheEndPositionOverItsDuration()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var panel = Panel("Panel");
+        var tweener = SlideX(panel, 0f, 100f);
+        Frames(1);
+
+        tweener.SlideOut(0.5f);
+        Frames(15);
+        Assert.InRange(panel.anchoredPosition.x, 40f, 60f);
+        Frames(20);
+        Assert.Equal(100f, panel.anchoredPosition.x);
+        tweener.SlideIn(0f);
+        Frames(2);
+        Assert.Equal(0f, panel.anchoredPosition.x);
+    }
+
+    [Fact]
+    public void StatsBarShowsAndHidesItsPanels()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var bar = new GameObject("StatsBar").AddComponent<HUDStatsBar>();
+        var panels = new[] { Panel("Time"), Panel("Edibility"), Panel("Grip") };
+        var animators = new BasicHudElementAnimator[3];
+        for (int i = 0; i < 3; i++)
+        {
+            animators[i] = new GameObject("Animator").AddComponent<BasicHudElementAnimator>();
+            Set(animators[i], "_tweener", SlideX(panels[i], -200f, 20f));
+        }
+        bar.TimeAnimator = animators[0];
+        bar.EdibilityAnimator = animators[1];
+        bar.GripMeterAnimator = animators[2];
+        Frames(1);
+
+        bar.Show(immediate: true);
+        Frames(2);
+        Assert.All(panels, p => Assert.Equal(20f, p.anchoredPosition.x));
+        bar.Hide();
+        Frames(30);
+        Assert.All(panels, p => Assert.Equal(-200f, p.anchoredPosition.x));
+    }
+
+    static MainMenuOptionUI Options()
+    {
+        var go = new GameObject("Options");
+        go.SetActive(false);
+        var ui = go.AddComponent<MainMenuOptionUI>();
+        System.Func<OverlayMenuOptions, OverlayMenuOptions, OverlayMenuOptions, MainMenuOption> make = (o, next, prev) =>
+        {
+            var option = new GameObject(o.ToString()).AddComponent<MainMenuOption>();
+            option.Option = o;
+            option.NextOption = next;
+            option.PreviousOption = prev;
+            option.Highlight = new GameObject(o + "Highlight");
+            return option;
+        };
+        ui.StartOption = make(OverlayMenuOptions.Resume, OverlayMenuOptions.Tutorial, OverlayMenuOptions.Quit);
+        ui.TutorialOption = make(OverlayMenuOptions.Tutorial, OverlayMenuOptions.Settings, OverlayMenuOptions.Resume);
+        ui.SettingsOption = make(OverlayMenuOptions.Settings, OverlayMenuOptions.Leaderboard, OverlayMenuOptions.Tutorial);
+        ui.LeaderboardOption = make(OverlayMenuOptions.Leaderboard, OverlayMenuOptions.Credits, OverlayMenuOptions.Settings);
+        ui.CreditsOption = make(OverlayMenuOptions.Credits, OverlayMenuOptions.Quit, OverlayMenuOptions.Leaderboard);
+        ui.QuitOption = make(OverlayMenuOptions.Quit, OverlayMenuOptions.Resume, OverlayMenuOptions.Credits);
+        go.SetActive(true);
+        return ui;
+    }
+
+    [Fact]
+    public void SettingsOverlayOpensAtAnOptionShowingItsPageAndCloses()
+    {
+        var options = Options();
+        var overlay = new GameObject("Overlay").AddComponent<MainMenuOverlayController>();
+        overlay.Overlay = new GameObject("Root");
+        overlay.Options = options;
+        overlay.Pages = new[]
+        {
+            new MainMenuOverlayController.Page { Option = OverlayMenuOptions.Settings, Screen = new GameObject("SettingsPage") },
+            new MainMenuOverlayController.Page { Option = OverlayMenuOptions.Quit, Screen = new GameObject("QuitPage") },
+        };
+        overlay.Hide();
+        Assert.False(overlay.IsOpen);
+
+        overlay.Show(OverlayMenuOptions.Settings);
+        Assert.True(overlay.IsOpen);
+        Assert.True(overlay.Overlay.activeSelf);
+        Assert.True(overlay.Pages[0].Screen.activeSelf);
+        Assert.False(overlay.Pages[1].Screen.activeSelf);
+        Assert.True(options.SettingsOption.Highlight.activeSelf);
+        Assert.False(options.StartOption.Highlight.activeSelf);
+
+        overlay.Hide();
+        Assert.False(overlay.IsOpen);
+        Assert.False(overlay.Overlay.activeSelf);
+    }
+
+    [Fact]
+    public void MenuOptionsStepUpAndDownAlongTheirLinksAndWrap()
+    {
+        var options = Options();
+        Assert.Equal(OverlayMenuOptions.Resume, options.Selection);
+        options.SelectPrevious();
+        Assert.Equal(OverlayMenuOptions.Quit, options.Selection);
+        options.SelectNext();
+        options.SelectNext();
+        Assert.Equal(OverlayMenuOptions.Tutorial, options.Selection);
+        Assert.True(options.TutorialOption.Highlight.activeSelf);
+        Assert.False(options.QuitOption.Highlight.activeSelf);
+    }
+
+    /// <summary>A named camera move of the menu: a spline from the origin to the target's fixed camera.</summary>
+    static TransitionCamera Move(CameraBase target)
+    {
+        var spline = new GameObject("Path").AddComponent<CurvySpline>();
+        for (int i = 0; i < 2; i++)
+        {
+            var cp = new GameObject("CP" + i);
+            cp.transform.SetParent(spline.transform);
+            cp.transform.position = i == 0 ? Vector3.zero : target.transform.position;
+            cp.AddComponent<CurvySplineSegment>();
+        }
+        var splineCamera = new GameObject("SplineCamera").AddComponent<SplineCamera>();
+        Set(splineCamera, "_pathSpline", spline);
+        var curve = new GameObject("Curve").AddComponent<AnimatedSplineCameraCurve>();
+        curve.Camera = splineCamera;
+        var transition = new GameObject("Move").AddComponent<AnimatedSplineCameraTransition>();
+        Set(transition, "_camera", curve);
+        Set(transition, "_target", target);
+        return transition;
+    }
+
+    [Fact]
+    public void MenuScreensMoveOnKeysAndSignalsAfterTheirCameraMoves()
+    {
+        Program.Start(Program.BootScene);
+        var context = new MainMenuInputContext(Game.User[0].Input.Devices, () => true);
+        Game.User[0].Input.DeclareContext(context);
+        Game.Context.Add(context);
+        try
+        {
+            var cameras = new GameObject("Cameras");
+            cameras.SetActive(false);
+            var camera = cameras.AddComponent<MainMenuCameraController>();
+            var views = new CameraBase[3];
+            for (int i = 0; i < 3; i++)
+            {
+                views[i] = new GameObject("View" + i).AddComponent<FixedCamera>();
+                views[i].transform.position = new Vector3(0, 0, 10f * (i + 1));
+            }
+            Set(camera, "_companyLogoCamera", views[0]);
+            Set(camera, "_creditsCamera", views[1]);
+            Set(camera, "_communityCamera", views[2]);
+            camera._companyLogoToGameLogoCamera = Move(views[2]);
+            camera._creditsToCommunityCamera = Move(views[2]);
+            cameras.SetActive(true);
+            var director = new GameObject("Director");
+            director.SetActive(false);
+            var cameraDirector = director.AddComponent<CameraDirector>();
+            cameraDirector.UnityCamera = director.AddComponent<Camera>();
+            Set(cameraDirector, "_cameraBlender", director.GetComponent<CameraBlender>());
+            Set(cameraDirector, "_activeCamera", camera);
+            director.SetActive(true);
+
+            var go = new GameObject("Menu");
+            go.SetActive(false);
+            var menu = go.AddComponent<MainMenuNavigation>();
+            menu.Data = new MainMenuData { Camera = camera };
+            var logo = go.AddComponent<CompanyLogoActivity>();
+            Set(logo, "_titleScreenDollyCamera", go.AddComponent<DollyZoomCameraModifier>());
+            menu.CompanyLogo = logo;
+            menu.Title = go.AddComponent<MainMenuUIState>();
+            menu.Credits = go.AddComponent<CreditsScreenActivity>();
+            menu.Community = go.AddComponent<MainMenuUIState>();
+            go.SetActive(true);
+            Assert.Same(menu, LTGame.MainMenuLogic);
+
+            menu.Goto(MainMenuStates.CompanyLogo);
+            Play("press Escape\nwait 0.2");
+            Assert.Equal(MainMenuStates.CompanyLogo, menu.StateMachine.CurrentState);
+            Play("press Space\nwait 0.5");
+            Assert.True(camera.IsTransitioning);
+            Play("wait 1.5");
+            Assert.Equal(MainMenuStates.Title, menu.StateMachine.CurrentState);
+
+            menu.Goto(MainMenuStates.Credits);
+            Play("wait 0.1");
+            LTGame.Broadcast(new ViewCommunity());
+            Assert.True(camera.IsTransitioning);
+            Assert.Equal(MainMenuStates.Credits, menu.StateMachine.CurrentState);
+            Play("wait 2");
+            Assert.Equal(MainMenuStates.Community, menu.StateMachine.CurrentState);
+            Assert.Throws<System.Exception>(() => menu.Goto(MainMenuStates.LevelSelect));
+        }
+        finally
+        {
+            Game.Context.Remove(context);
+        }
+    }
+
+    [Fact]
+    public void LoadingScreenFadesInToCoverTheScreenAndOutAgain()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var go = new GameObject("Loading");
+        go.SetActive(false);
+        var fade = go.AddComponent<LoadingScreenUI>();
+        var image = new GameObject("Image").AddComponent<UnityEngine.UI.Image>();
+        typeof(FullScreenOverlay).GetField("OverlayImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(fade, image);
+        go.SetActive(true);
+        Frames(1);
+        Assert.Equal(0f, image.color.a);
+
+        fade.FadeIn(0.5f);
+        Frames(15);
+        Assert.InRange(image.color.a, 0.3f, 0.7f);
+        Frames(20);
+        Assert.Equal(1f, image.color.a);
+        fade.FadeOut(0.5f);
+        Frames(35);
+        Assert.Equal(0f, image.color.a);
+    }
+
+    [Fact]
+    public void ArrowKeysStepTheMenuOptionsOnTheCommunityScreen()
+    {
+        Program.Start(Program.BootScene);
+        var context = new MainMenuInputContext(Game.User[0].Input.Devices, () => true);
+        Game.User[0].Input.DeclareContext(context);
+        Game.Context.Add(context);
+        try
+        {
+            var menuObject = new GameObject("Menu");
+            menuObject.SetActive(false);
+            var menu = menuObject.AddComponent<MainMenuNavigation>();
+            menu.Community = menuObject.AddComponent<MainMenuUIState>();
+            menu.Credits = menuObject.AddComponent<MainMenuUIState>();
+            menuObject.SetActive(true);
+            menu.Goto(MainMenuStates.Credits);
+            var options = Options();
+            var go = new GameObject("Navigation");
+            go.SetActive(false);
+            Set(go.AddComponent<MainMenuOptionNavigation>(), "_optionUI", options);
+            go.SetActive(true);
+            new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>().SetSelectedGameObject(options.StartOption.gameObject);
+
+            Play("press DownArrow\nwait 0.1");
+            Assert.Equal(OverlayMenuOptions.Resume, options.Selection);
+            menu.Goto(MainMenuStates.Community);
+            Play("press DownArrow\nwait 0.1\npress DownArrow\nwait 0.1\npress UpArrow\nwait 0.1");
+            Assert.Equal(OverlayMenuOptions.Tutorial, options.Selection);
+        }
+        finally
+        {
+            Game.Context.Remove(context);
+        }
+    }
+
+    [Fact]
+    public void GradesIntroPlaysItsPositionTweensAfterTheDelay()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var panel = Panel("Grade");
+        var go = new GameObject("Tweens");
+        go.SetActive(false);
+        var tweener = go.AddComponent<PositionTweener>();
+        Set(tweener, "_target", panel);
+        tweener.XAxis = new PositionTweener.Component { Active = true, Tween = new PositionTweener.TweenStyle { ForceStart = true, Start = -50f, Target = 10f, Curve = AnimationCurve.Linear(0, 0, 1, 1) } };
+        tweener.YAxis = new PositionTweener.Component { Tween = new PositionTweener.TweenStyle() };
+        tweener.ZAxis = new PositionTweener.Component { Tween = new PositionTweener.TweenStyle() };
+        tweener.Duration = 0.5f;
+        var collection = go.AddComponent<UITweenCollection>();
+        collection.Tweens = new UITweener[] { tweener };
+        var animator = go.AddComponent<RampageGradesUIAnimator>();
+        Set(animator, "_introTweens", collection);
+        go.SetActive(true);
+        Frames(1);
+
+        animator.PlayIntro(0.5f);
+        Frames(20);
+        Assert.Equal(-50f, panel.anchoredPosition.x);
+        Frames(30);
+        Assert.InRange(panel.anchoredPosition.x, -40f, 0f);
+        Frames(20);
+        Assert.Equal(10f, panel.anchoredPosition.x);
+        Assert.False(tweener.IsPlaying);
+    }
+
+    [Fact]
+    public void ZeroGravityPopupFadesTheBackdropAndSwipesTheScreenAfterItsIntro()
+    {
+        Program.Start(Program.BootScene);
+        var backdrop = new GameObject("Backdrop").AddComponent<UnityEngine.UI.Image>();
+        var intro = new GameObject("Intro").AddComponent<IntroUI>();
+        intro.NoteBackdrop = intro.gameObject.AddComponent<GraphicAlphaTweener>();
+        Set(intro.NoteBackdrop, "_graphics", new System.Collections.Generic.List<UnityEngine.UI.Graphic> { backdrop });
+        LTGame.Instance.IntroUI = intro;
+        var camera = new GameObject("SwipeCamera");
+        camera.AddComponent<Camera>().enabled = false;
+        var swipe = camera.AddComponent<FullscreenScreenSwipePostEffect>();
+        swipe.Material = new Material((Shader)null);
+        swipe.enabled = false;
+        var popup = new GameObject("Popup").AddComponent<ZeroGravityIntroPopup>();
+        popup.Animator = popup.gameObject.AddComponent<Animator>();
+        popup.CameraSwipe = swipe;
+        Set(popup, "_duration", 1f);
+        Set(popup, "_swipeDuration", 0.5f);
+
+        popup.Play();
+        Assert.Equal(0f, backdrop.canvasRenderer.GetAlpha());
+        Assert.True(swipe.enabled && swipe.Camera.enabled);
+        Frames(75);
+        Assert.InRange(swipe.HorizontalSwipe, 0.2f, 0.8f);
+        Frames(30);
+        Assert.Equal(0f, swipe.HorizontalSwipe);
+        Assert.False(swipe.enabled || swipe.Camera.enabled);
+    }
+
+    [Fact]
+    public void LeaderboardPageFillsItsRowsHighlightsThePlayerAndClearsTheRest()
+    {
+        var table = new GameObject("Table");
+        table.SetActive(false);
+        var view = table.AddComponent<LeaderboardTableView>();
+        view.EntryHighlightColor = Color.red;
+        view.EntryDefaultColor = Color.white;
+        var rows = new System.Collections.Generic.List<LeaderboardViewEntry>();
+        var names = new UnityEngine.UI.Text[3];
+        for (int i = 0; i < 3; i++)
+        {
+            rows.Add(new GameObject("Row" + i).AddComponent<LeaderboardViewEntry>());
+            foreach (var field in new[] { "_rankText", "_scoreText", "_nameText" })
+                Set(rows[i], field, names[i] = new GameObject(field).AddComponent<UnityEngine.UI.Text>());
+            Set(rows[i], "_bgImage", new GameObject("Background").AddComponent<UnityEngine.UI.Image>());
+        }
+        Set(view, "_playerEntries", rows);
+        table.SetActive(true);
+
+        view.PopulateLeaderboardTable(new System.Collections.Generic.List<LeaderboardRecordData>
+        {
+            new LeaderboardRecordData { Rank = "1", Name = "Ann", Score = "01:00" },
+            new LeaderboardRecordData { Rank = "2", Name = "Me", Score = "01:05", Highlight = true },
+        });
+        Assert.Equal(new[] { "Ann", "Me", "" }, System.Array.ConvertAll(names, t => t.text));
+        Assert.Equal(Color.red, rows[1].BackgroundImage.color);
+        Assert.Equal(Color.white, rows[0].BackgroundImage.color);
+
+        var pages = new PageIterator(10, 1);
+        pages.Mid = 3;
+        Assert.Equal(1, pages.Current.Min);
+        pages.Mid = 25;
+        Assert.Equal(20, pages.Current.Min);
+        Assert.Equal(30, pages.Current.Max);
+        pages.MovePrevious();
+        pages.MovePrevious();
+        Assert.Equal(1, pages.Current.Min);
+    }
+}
