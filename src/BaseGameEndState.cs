@@ -1,7 +1,6 @@
 // BaseGameEndState
 
 using UnityEngine;
-using Assets.Scripts.Utility.Extensions;
 using ZenriVik.Services;
 
 

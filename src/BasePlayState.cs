@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
 using ZenriVik;
-using ZenriVik.Assets.Scripts.Game.Orbits;
-using Assets.Scripts.Utility.Extensions;
 using ZenriVik.UI;
 using ZenriVik.MainMenu;
 using ZenriVik.Server.Leaderboard;

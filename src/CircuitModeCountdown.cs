@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.Scripts.Utility.Extensions;
 using System.Collections;
 using Assets.Scripts.Core;
 

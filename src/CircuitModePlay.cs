@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using Engine.Activators;
 using Engine.Cameras;
 using Engine.Systems.FSM;
 using ZenriVik;

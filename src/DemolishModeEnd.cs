@@ -1,6 +1,4 @@
 using UnityEngine;
-using Engine.Utility;
-using Engine.Audio;
 using ZenriVik;
 
 /// <summary>

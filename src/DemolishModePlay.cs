@@ -1,11 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using Engine.Activators;
 using ZenriVik;
 using System.Linq;
 using System.Collections.Generic;
 using System;
-using Engine.Events;
 
 /// <summary>
 /// Timed smash mode: impacts add points, smashes add to the multiplier, and when the countdown runs

@@ -1,5 +1,4 @@
 using Assets.Scripts.Core;
-using Engine.Utilities;
 using ZenriVik.UI;
 using UnityEngine;
 

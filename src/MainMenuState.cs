@@ -1,5 +1,4 @@
 using System;
-using Client.Meta;
 using Engine.Systems.FSM;
 using ZenriVik.MainMenu;
 using ZenriVik.MainMenu.Signals;

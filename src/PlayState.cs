@@ -1,8 +1,6 @@
 using System.Linq;
 using Engine.Systems.FSM;
-using GameLogic;
 using UnityEngine;
-using UniExtensions;
 using ZenriVik;
 
 /// <summary>

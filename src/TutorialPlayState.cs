@@ -1,7 +1,5 @@
 using UnityEngine;
 using Engine.Systems.FSM;
-using Update = GameLogic.Update;
-using GameLogic;
 using ZenriVik;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameLogic;
 using ZenriVik;
 
 public class ZeroGravityModeIntro : BaseLevelIntroState

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Engine.Cameras;
-using Engine.Activators;
 using ZenriVik;
 
 

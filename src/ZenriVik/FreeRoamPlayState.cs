@@ -1,4 +1,3 @@
-using Engine.Activators;
 using Engine.Systems.FSM;
 using ZenriVik;
 using UnityEngine;

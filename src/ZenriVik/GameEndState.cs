@@ -1,7 +1,5 @@
-using Client.Meta;
 using Engine.Messaging;
 using Engine.Systems.FSM;
-using Engine.Systems.GameStates;
 using ZenriVik.Services;
 using ZenriVik.UI;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Client.Meta;
 using Engine.Systems.FSM;
 using ZenriVik.UI;
 using UnityEngine;

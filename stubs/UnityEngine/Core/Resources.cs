@@ -1,0 +1,18 @@
+// Part of the stand-in for Unity's scripting API: Resources.
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        /// <summary>Every loaded object of the type, inactive and disabled ones too.</summary>
+        public static Object[] FindObjectsOfTypeAll(System.Type type)
+        {
+            var found = new System.Collections.Generic.List<Object>();
+            foreach (var go in PlayerLoop.AllGameObjects())
+            {
+                if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
+                foreach (var c in go.m_components) if (type.IsInstanceOfType(c)) found.Add(c);
+            }
+            return found.ToArray();
+        }
+    }
+}
