@@ -5,6 +5,7 @@ using System.Linq;
 using ZenriVik;
 using ZenriVik.UI;
 using ZenriVik.MainMenu;
+using ZenriVik.MainMenu.Signals;
 using ZenriVik.Server.Leaderboard;
 using ZenriVik.Services;
 using InControl;

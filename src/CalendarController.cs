@@ -607,7 +607,7 @@ public class CalendarController : MonoBehaviour
 
     public void OnBack()
     {
-        LTGame.Broadcast(new MainMenu.Signals.ViewCommunity());
+        LTGame.Broadcast(new ZenriVik.MainMenu.Signals.ViewCommunity());
     }
 
     protected void Update()

@@ -14,7 +14,7 @@ public class HuntModeIntroState : ZenriVik.GameState
 
         Game.IntroSequence.FadeInBackdrop();
         // The level starts only after the transition finishes, then play begins.
-        Game.IntroSequence.PlayTransitionToLevel(Game.Levels.Current.Title, OnTransitionedToLevel, showNavigationControls: true);
+        Game.IntroSequence.PlayTransitionToLevel(Game.Levels.Current.Title, OnTransitionedToLevel, true);
     }
 
     private void OnTransitionedToLevel()

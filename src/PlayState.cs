@@ -1,5 +1,6 @@
 using System.Linq;
 using Engine.Systems.FSM;
+using static GameLogic;
 using UnityEngine;
 using ZenriVik;
 

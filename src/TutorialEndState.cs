@@ -21,7 +21,7 @@ public class TutorialEndState : GameEndState
 
     protected override void OnMainMenuLevelLoaded()
     {
-        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.ModeSelect, includeAnimation: true);
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.ModeSelect, true);
         GotoState(GameLogic.States.MainMenu);
     }
 }

@@ -1,5 +1,7 @@
 using UnityEngine;
 using Engine.Systems.FSM;
+using static GameLogic;
+using ZenriVik.UI;
 using ZenriVik;
 
 /// <summary>
@@ -39,7 +41,7 @@ public class TutorialPlayState : BasePlayState
     {
         // Leaving the tutorial for the main menu preselects Story mode.
         MainMenuState.SelectedMode = LTGameMode.Story;
-        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.ModeSelect, includeAnimation: false);
+        LTGame.MainMenuLogic.StateMachine.Goto(MainMenuStates.ModeSelect, false);
         GotoState(GameLogic.States.MainMenu);
     }
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static GameLogic;
 using ZenriVik;
 
 public class ZeroGravityModeIntro : BaseLevelIntroState
@@ -15,7 +16,7 @@ public class ZeroGravityModeIntro : BaseLevelIntroState
         Game.IntroSequence.PlayTransitionToLevel(
             Game.Levels.Current.Title,
             OnTransitionedToLevel,
-            showIntroText: true);
+            true);
 
         Game.DoFTarget.Target = Game.HUDView.ZeroGravityIntroPopup.transform;
         Game.MainCamera.GetComponent<CameraEffectController>().DepthOfFieldOn = true;

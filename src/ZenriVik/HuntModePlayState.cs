@@ -49,7 +49,7 @@ namespace ZenriVik
         private void PlayDamageShake()
         {
             // Shake is delayed 0.45 s and lasts 0.1 s.
-            Game.Bread.Camera.ShakeCamera.PlayShake(strength: 1f, shakeDuration: 0.1f, delay: 0.45f);
+            Game.Bread.Camera.ShakeCamera.PlayShake(1f, 0.1f, 0.45f);
         }
 
         private void OnBreadCracked(IStateSignal stateSignal)

@@ -96,6 +96,20 @@ namespace ZenriVik
             m_signals.UnListenForSignal(listener);
         }
 
+        public static readonly Engine.Core.EventSystem<GameEvents> Events = new Engine.Core.EventSystem<GameEvents>();
+
+        public Engine.CameraDirector MasterCamera;
+
+        public SplashScreenUI SplashScreenUI;
+
+        public MainMenuOverlayController MainSettingsMenu;
+
+        public PauseMenuController InGamePauseMenu;
+
+        public GameCursor Cursor = new GameCursor();
+
+        public DoFTarget DoFTarget;
+
         private void Update()
         {
             Game.Update();

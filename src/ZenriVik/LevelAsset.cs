@@ -15,5 +15,10 @@ namespace ZenriVik
         public string Title;
 
         public string LeaderboardName;
+
+        /// <summary>
+        /// The music played in the level, if any.
+        /// </summary>
+        public PlaylistAsset MusicPlaylist;
     }
 }
