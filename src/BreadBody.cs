@@ -1,6 +1,4 @@
-using RTEditor;
 using UnityEngine;
-using Bouncyfatman;
 
 public class BreadBody : MonoBehaviour
 {

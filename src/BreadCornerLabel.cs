@@ -1,4 +1,3 @@
-using Engine.Motion;
 using Holoville.HOTween;
 using UnityEngine;
 using UnityEngine.Events;

@@ -1,6 +1,4 @@
 using System.Linq;
-using UniExtensions;
-using Events;
 using UnityEngine;
 using UnityEngine.Assertions;
 
@@ -55,7 +53,7 @@ public abstract class BreadGenericController : MonoBehaviour
             return;
         }
 
-        if (ZenriVik.LTGame.Instance.CurrentLevel.GameMode == LTGameMode.ZeroGravity)
+        if (ZenriVik.LTGame.Instance.CurrentMode == LTGameMode.ZeroGravity)
         {
             DoZeroGravityFixedUpdate(bread);
         }
@@ -87,7 +85,7 @@ public abstract class BreadGenericController : MonoBehaviour
             ZenriVik.LTGame.Instance.GameLogic.SendSignal(new PresentedOnPlateSignal());
         }
 
-        var mode = ZenriVik.LTGame.Instance.CurrentLevel.GameMode;
+        var mode = ZenriVik.LTGame.Instance.CurrentMode;
 
         if (mode == LTGameMode.ZeroGravity)
         {
@@ -256,7 +254,7 @@ public abstract class BreadGenericController : MonoBehaviour
             }
 
             // HACK
-            if (ZenriVik.LTGame.Instance.CurrentLevel.GameMode != LTGameMode.Circuit)
+            if (ZenriVik.LTGame.Instance.CurrentMode != LTGameMode.Circuit)
             {
                 DoGrabUpdate(bread, corner);
             }

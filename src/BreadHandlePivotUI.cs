@@ -1,4 +1,3 @@
-using Engine.Constants;
 using Holoville.HOTween;
 using UnityEngine;
 using UnityEngine.UI;

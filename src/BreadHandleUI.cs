@@ -1,7 +1,5 @@
 using UnityEngine;
-using Engine.Constants;
 using Holoville.HOTween;
-using Engine.Motion;
 using UnityEngine.UI;
 
 /// <summary>

@@ -83,7 +83,7 @@ public class BreadSection : MonoBehaviour
             {
                 // The first contact normal becomes the burn direction when the effector asks for
                 // it.
-                textureEffector.burnDir = collision.contacts[0].normal;
+                textureEffector.burnDirection = collision.contacts[0].normal;
             }
         }
         if (collision.collider.GetComponent<Hurter>())

@@ -91,4 +91,99 @@ public static class GameExtensions
         transform.rotation = rotation * childToParent;
         transform.position += position - child.position;
     }
+
+    /// <summary>
+    /// Adds a component to the component's game object.
+    /// </summary>
+    public static T AddComponent<T>(this Component component) where T : Component
+    {
+        return component.gameObject.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// Calls the action on each child's game object, and on their children when recursive.
+    /// </summary>
+    public static void EnumerateChildren(this Transform transform, Action<GameObject> action, bool recursive = false)
+    {
+        foreach (Transform child in transform)
+        {
+            action(child.gameObject);
+            if (recursive)
+            {
+                child.EnumerateChildren(action, true);
+            }
+        }
+    }
+
+    public static void EnumerateChildren(this GameObject gameObject, Action<GameObject> action, bool recursive = false)
+    {
+        gameObject.transform.EnumerateChildren(action, recursive);
+    }
+
+    /// <summary>
+    /// Calls the action on every component of the type on the object and its descendants.
+    /// </summary>
+    public static void EnumerateWithChildren<T>(this GameObject gameObject, Action<T> action)
+    {
+        foreach (T component in gameObject.GetComponentsInChildren<T>(true))
+        {
+            action(component);
+        }
+    }
+
+    /// <summary>
+    /// Instantiates the prefab under the game object.
+    /// </summary>
+    public static T Spawn<T>(this GameObject parent, T prefab) where T : Component
+    {
+        T instance = Object.Instantiate(prefab);
+        instance.transform.SetParent(parent.transform, false);
+        return instance;
+    }
+
+    public static void ParentTo(this Component component, Transform parent, bool worldPositionStays = true)
+    {
+        component.transform.SetParent(parent, worldPositionStays);
+    }
+
+    public static void ParentTo(this GameObject gameObject, Component parent, bool worldPositionStays = true)
+    {
+        gameObject.transform.SetParent(parent.transform, worldPositionStays);
+    }
+
+    public static void ParentTo(this Component component, GameObject parent, bool worldPositionStays)
+    {
+        component.transform.SetParent(parent.transform, worldPositionStays);
+    }
+
+    /// <summary>
+    /// Moves and turns the transform onto the target's position and rotation.
+    /// </summary>
+    public static void AlignTo(this Transform transform, Transform target)
+    {
+        transform.position = target.position;
+        transform.rotation = target.rotation;
+    }
+
+    /// <summary>
+    /// The vector with its part along the surface normal removed.
+    /// </summary>
+    public static Vector3 ProjectOnSurface(this Vector3 vector, Vector3 normal)
+    {
+        Vector3 n = normal.normalized;
+        return vector - n * Vector3.Dot(vector, n);
+    }
+
+    /// <summary>
+    /// The value, with its sign flipped at random half the time.
+    /// </summary>
+    public static float RandomSign(this float value)
+    {
+        return UnityEngine.Random.value < 0.5f ? -value : value;
+    }
+
+    public static float DistanceTo(Vector3 from, Vector3 to)
+    {
+        return Vector3.Distance(from, to);
+    }
 }

@@ -2,10 +2,6 @@ using UnityEngine;
 
 using ZenriVik;
 using ZenriVik.Server;
-using ZenriVik.Server.Models;
-using ZenriVik.Common.Extensions;
-using ZenriVik.Extensions;
-using Engine.Utility;
 
 public class RespawnVolume : MonoBehaviour {
 	public Transform RespawnPoint;

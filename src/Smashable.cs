@@ -3,7 +3,6 @@ using UnityEngine;
 using Assets.Scripts.Core;
 
 using ZenriVik;
-using UnityEngine.Assertions.Comparers;
 
 
 /// <summary>
@@ -80,7 +79,7 @@ public class Smashable : MonoBehaviour, ISmashable
 
         // Returns without spawning anything and the object stays intact. A dead flag already set
         // by the caller stays true.
-        if (!LTGame.Instance || !LTGame.Instance.CurrentLevel)
+        if (!LTGame.Instance || !GameManager.Instance.inGame)
         {
             // Can't smash outside of a level.
             return;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Assertions.Must;
 
 public class SpreadParticle : MonoBehaviour {
 

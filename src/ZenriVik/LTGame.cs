@@ -50,6 +50,29 @@ namespace ZenriVik
         public LTGameMode CurrentMode;
 
         /// <summary>
+        /// The session of the level being played, if any.
+        /// </summary>
+        public GameSession Session = new GameSession();
+
+        /// <summary>
+        /// The bread the player controls in the running level.
+        /// </summary>
+        public BreadControl Bread;
+
+        /// <summary>
+        /// The score of the running level.
+        /// </summary>
+        public LTScore Score
+        {
+            get { return Session.Level != null ? Session.Level.Score : null; }
+        }
+
+        /// <summary>
+        /// The red overlay shown while the bread is hurt.
+        /// </summary>
+        public HurtOverlay HurtOverlay;
+
+        /// <summary>
         /// Where the game keeps its own files on this machine (logs, event data).
         /// </summary>
         public static string LocalStorageRoot

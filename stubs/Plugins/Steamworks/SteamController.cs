@@ -17,15 +17,3 @@ namespace Steamworks
         }
     }
 }
-
-namespace Steamworks
-{
-    /// <summary>No Steam client runs here: the check throws, as Steamworks.NET does then.</summary>
-    public static class InteropHelp
-    {
-        public static void TestIfAvailableClient()
-        {
-            throw new System.InvalidOperationException("Steamworks is not initialized.");
-        }
-    }
-}

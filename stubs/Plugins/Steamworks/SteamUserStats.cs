@@ -79,6 +79,14 @@ namespace Steamworks
             return s_statsReceived;
         }
 
+        /// <summary>Clears the user's stats, and the achievements too when asked.</summary>
+        public static bool ResetAllStats(bool bAchievementsToo)
+        {
+            InteropHelp.TestIfAvailableClient();
+            if (bAchievementsToo) s_achievements.Clear();
+            return s_statsReceived;
+        }
+
         static Board BoardNamed(string name)
         {
             var board = s_boards.FirstOrDefault(b => b.Name == name);

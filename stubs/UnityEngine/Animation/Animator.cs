@@ -22,5 +22,9 @@ namespace UnityEngine
             m_state = stateName;
             m_normalizedTime = normalizedTime;
         }
+
+        internal readonly HashSet<string> m_triggers = new HashSet<string>();
+
+        public void SetTrigger(string name) { m_triggers.Add(name); }
     }
 }

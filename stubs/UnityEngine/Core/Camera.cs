@@ -41,5 +41,11 @@ namespace UnityEngine
             var dir = new Vector3((position.x / Screen.width * 2f - 1f) * TanHalfFov * Aspect, (position.y / Screen.height * 2f - 1f) * TanHalfFov, 1f);
             return new Ray(transform.position, transform.rotation * dir);
         }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 p = WorldToScreenPoint(position);
+            return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+        }
     }
 }

@@ -7,8 +7,11 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
         public bool enabled = true;
+        public bool isTrigger;
 
         /// <summary>The world-space box around the shape.</summary>
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+        public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
     }
 }

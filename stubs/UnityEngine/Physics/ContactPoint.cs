@@ -4,5 +4,7 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Collider thisCollider { get; internal set; }
+        public Vector3 point { get; internal set; }
+        public Vector3 normal { get; internal set; }
     }
 }

@@ -33,6 +33,13 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
+        /// <summary>The enabled colliders on the mask's layers whose bounds reach within the radius of the position.</summary>
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers)
+        {
+            return Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0
+                && c.bounds.SqrDistance(position) <= radius * radius).ToArray();
+        }
+
         static IEnumerable<RaycastHit> Cast(Ray ray, float radius, float maxDistance, int layerMask)
         {
             foreach (var c in Object.FindObjectsOfType<Collider>())
@@ -48,6 +55,11 @@ namespace UnityEngine
                     : Mathf.Abs(r.y) >= Mathf.Abs(r.z) ? new Vector3(0, Mathf.Sign(r.y), 0) : new Vector3(0, 0, Mathf.Sign(r.z));
                 yield return new RaycastHit { point = p - n * radius, normal = n, distance = d, collider = c };
             }
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
     }
 }

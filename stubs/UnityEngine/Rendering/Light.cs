@@ -3,5 +3,6 @@ namespace UnityEngine
 {
     public class Light : Behaviour
     {
+        public float intensity = 1f;
     }
 }

@@ -9,6 +9,10 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { m_floats[name] = value; }
 
+        internal readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
+
+        public void SetColor(string name, Color value) { m_colors[name] = value; }
+
         public Material(Shader shader) { this.shader = shader; }
 
         public Shader shader { get; set; }

@@ -11,5 +11,14 @@ namespace UnityEngine
             get { return (Material[])m_materials.Clone(); }
             set { m_materials = value != null ? (Material[])value.Clone() : new Material[0]; }
         }
+
+        public bool enabled = true;
+
+        /// <summary>The first material; setting it replaces the first.</summary>
+        public Material material
+        {
+            get { return m_materials.Length > 0 ? m_materials[0] : null; }
+            set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; }
+        }
     }
 }

@@ -8,5 +8,7 @@ namespace UnityEngine
         internal readonly Dictionary<int, float> m_blendShapeWeights = new Dictionary<int, float>();
 
         public void SetBlendShapeWeight(int index, float value) { m_blendShapeWeights[index] = value; }
+
+        public float GetBlendShapeWeight(int index) { float w; m_blendShapeWeights.TryGetValue(index, out w); return w; }
     }
 }

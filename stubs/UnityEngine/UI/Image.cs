@@ -1,7 +1,9 @@
-// Part of the stand-in for Unity's UI: UnityEngine.UI.Image. Nothing is drawn; it keeps its colour.
+// Part of the stand-in for Unity's scripting API: Image. It keeps its sprite and fill; nothing is drawn.
 namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic
     {
+        public Sprite sprite;
+        public float fillAmount = 1f;
     }
 }

@@ -1,0 +1,7 @@
+// Part of the stand-in for Unity's scripting API: MeshRenderer.
+namespace UnityEngine
+{
+    public class MeshRenderer : Renderer
+    {
+    }
+}

@@ -1,0 +1,29 @@
+// Part of the stand-in for Unity's scripting API: RectTransform. No layout runs: the anchored
+// position is the local position, and the size is kept as given.
+namespace UnityEngine
+{
+    public sealed class RectTransform : Transform
+    {
+        Vector2 m_sizeDelta = new Vector2(100f, 100f);
+        Vector2 m_pivot = new Vector2(0.5f, 0.5f);
+
+        internal RectTransform() { }
+
+        public Vector2 anchoredPosition
+        {
+            get { return localPosition; }
+            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+        }
+
+        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+        public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
+        public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
+        public Rect rect { get { return new Rect(-m_pivot.x * m_sizeDelta.x, -m_pivot.y * m_sizeDelta.y, m_sizeDelta.x, m_sizeDelta.y); } }
+
+        internal void CopyRect(RectTransform other)
+        {
+            m_sizeDelta = other.m_sizeDelta;
+            m_pivot = other.m_pivot;
+        }
+    }
+}
