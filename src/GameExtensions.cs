@@ -82,6 +82,21 @@ public static class GameExtensions
     }
 
     /// <summary>
+    /// Calls the action on each child of the object, and on their children too when recursive.
+    /// </summary>
+    public static void EnumerateChildren(this GameObject gameObject, Action<GameObject> action, bool recursive)
+    {
+        foreach (Transform child in gameObject.transform)
+        {
+            action(child.gameObject);
+            if (recursive)
+            {
+                child.gameObject.EnumerateChildren(action, true);
+            }
+        }
+    }
+
+    /// <summary>
     /// Moves and turns the transform so that its descendant child ends at the given position and
     /// rotation, such as a road segment placed by its connector.
     /// </summary>
@@ -100,24 +115,9 @@ public static class GameExtensions
         return component.gameObject.AddComponent<T>();
     }
 
-    /// <summary>
-    /// Calls the action on each child's game object, and on their children when recursive.
-    /// </summary>
     public static void EnumerateChildren(this Transform transform, Action<GameObject> action, bool recursive = false)
     {
-        foreach (Transform child in transform)
-        {
-            action(child.gameObject);
-            if (recursive)
-            {
-                child.EnumerateChildren(action, true);
-            }
-        }
-    }
-
-    public static void EnumerateChildren(this GameObject gameObject, Action<GameObject> action, bool recursive = false)
-    {
-        gameObject.transform.EnumerateChildren(action, recursive);
+        transform.gameObject.EnumerateChildren(action, recursive);
     }
 
     /// <summary>

@@ -17,6 +17,8 @@ namespace UnityEngine
         internal string m_state;
         internal float m_normalizedTime;
 
+        public void Play(string stateName) { Play(stateName, -1, 0f); }
+
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_state = stateName;
