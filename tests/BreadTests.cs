@@ -14,20 +14,63 @@ public class BreadTests : EngineTest, IDisposable
 
     public BreadTests()
     {
-        var files = new GameObject("Audio").AddComponent<AudioFileService>();
-        typeof(AudioFileService).GetField("_mixer", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(files, new UnityEngine.Audio.AudioMixer());
+        var library = new GameObject("Audio");
+        foreach (var id in new[] { "BreadAttach", "BreadDettach", "BreadBurning" })
+        {
+            var file = new GameObject(id).AddComponent<AudioFile>();
+            file.transform.SetParent(library.transform, false);
+            Set(file, "_clip", new AudioClip(id, 1f));
+        }
+
+        var files = library.AddComponent<AudioFileService>();
+        Set(files, "_mixer", new UnityEngine.Audio.AudioMixer());
         GameServices.Register<IAudioFileService>(files);
         GameServices.Register<IAudioService>(new AudioService());
-        new GameObject("LTGame").AddComponent<LTGame>().MainCamera = new GameObject("Main Camera").AddComponent<Camera>();
+        var core = new GameObject("LTGame");
+        core.AddComponent<InputService>();
+        core.AddComponent<LTGame>().MainCamera = new GameObject("Main Camera").AddComponent<Camera>();
         GameManager.Instance.inGame = GameManager.Instance.Playable = true;
+        LTGame.Instance.CurrentMode = GameManager.Instance.Mode = LTGameMode.Story;
         m_bread = Scenes.BuildBread(Vector3.zero);
         Frames(2);
+        // The level unfreezes the bread's bodies once its venue has loaded.
+        m_bread.Model.IsKinematic = false;
+        GameManager.Instance.breadHealth = m_bread.health;
+    }
+
+    /// <summary>Sends a contact to a body each physics step, after its counter has cleared, as the engine would.</summary>
+    class Contact : MonoBehaviour
+    {
+        public GameObject Body;
+        public Collider Other;
+
+        void FixedUpdate() { Body.SendMessage("OnCollisionStay", Hit(Other)); }
+    }
+
+    /// <summary>The level's spawner, as SpawnerService hands spawns to the level.</summary>
+    class Spawner : ISpawner
+    {
+        public GameObject Spawn(UnityEngine.Object prefab, Vector3 position, Quaternion rotation) { return ((Component)UnityEngine.Object.Instantiate(prefab)).gameObject; }
+        public T Spawn<T>(UnityEngine.Object prefab, Vector3 position, Quaternion rotation) where T : Component { return Spawn(prefab, position, rotation).GetComponent<T>(); }
+    }
+
+    static T Set<T>(object target, string field)
+    {
+        return (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+    }
+
+    static void Set(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
     }
 
     void IDisposable.Dispose()
     {
         GameManager.Instance.inGame = GameManager.Instance.Playable = false;
         Input.Release(KeyCode.Alpha3);
+        Input.Release(KeyCode.UpArrow);
+        GameServices.UnRegister<ISpawner>(null);
+        GameServices.UnRegister<SmashingService>(null);
         GameServices.UnRegister<IAudioService>(null);
         GameServices.UnRegister<IAudioFileService>(null);
         Dispose();
@@ -58,8 +101,139 @@ public class BreadTests : EngineTest, IDisposable
         Assert.True(corner.attached);
         Assert.Same(wall.transform, corner.attachJoint.connectedBody.transform.parent);
         Input.Release(KeyCode.Alpha3);
+        Input.Release(KeyCode.UpArrow);
+        GameServices.UnRegister<ISpawner>(null);
+        GameServices.UnRegister<SmashingService>(null);
         Frames(2);
         Assert.False(corner.attached);
         Assert.Null(corner.rb.GetComponent<ConfigurableJoint>());
+    }
+
+    [Fact]
+    public void TheStickSteersInTheAirAndBumpsOnTheGround()
+    {
+        var root = m_bread.Model.RootRigidbody;
+        Input.Hold(KeyCode.UpArrow);
+        Frames(40);
+        // Airborne: air control pushes along the stick made camera-relative (the camera looks along +z).
+        Assert.True(root.velocity.y > 0f);
+        Assert.Equal(0f, root.velocity.z);
+        var before = root.velocity;
+        var contact = new GameObject("Ground").AddComponent<Contact>();
+        contact.Body = root.gameObject;
+        contact.Other = Box("Floor", new Vector3(0f, -1f, 0f), new Vector3(10f, 1f, 10f));
+        Frames(3);
+        Assert.False(m_bread.IsAirborne);
+        Assert.Equal(m_bread.bumpPower, root.velocity.z - before.z, 3);
+    }
+
+    [Fact]
+    public void GripDrainsFasterOnASlippySurfaceAndLetsGoOfEverythingWhenEmpty()
+    {
+        var corner = m_bread.GetCorner(BreadCorners.BottomLeft);
+        var wall = Box("Wall", corner.attachPoint.position, Vector3.one * 0.2f);
+        wall.gameObject.AddComponent<SlippySurface>().gripDecayMultiplier = 2f;
+        Input.Hold(KeyCode.Alpha3);
+        Frames(78);
+        Assert.True(corner.attached);
+        Assert.InRange(m_bread.GrabTime, 0.01f, 0.5f);
+        Frames(20);
+        Assert.False(corner.attached);
+        Assert.Equal(0f, m_bread.GrabTime);
+        Frames(10);
+        Assert.False(corner.attached);
+    }
+
+    [Fact]
+    public void ABurnerUnderASectionToastsItsBottomFaceAndTheToastMeterShowsIt()
+    {
+        var meterGo = new GameObject("ToastMeter");
+        meterGo.AddComponent<RectTransform>();
+        var meter = meterGo.AddComponent<ToastMeter>();
+        foreach (var side in new[] { "_bottom", "_top" })
+        {
+            var text = new GameObject(side).AddComponent<UnityEngine.UI.Text>();
+            text.gameObject.AddComponent<UnityEngine.UI.Outline>();
+            Set(meter, side + "ToastPercentage", text);
+            Set(meter, side + "ToastImage", new GameObject(side + "Image").AddComponent<RectTransform>());
+        }
+
+        var burner = Box("Hob", new Vector3(0f, -0.1f, 0f), Vector3.one);
+        burner.isTrigger = true;
+        var effector = burner.gameObject.AddComponent<BreadTextureEffector>();
+        effector.burnStrength = 60f;
+        var section = m_bread.sections.First(s => s.section == DynamicBreadTexture.BreadSectionBasic.BL);
+        section.SendMessage("OnTriggerEnter", burner);
+        Frames(60);
+        var texture = m_bread.health.GetComponent<DynamicBreadTexture>();
+        Assert.True(texture.GetToastStateForSection(DynamicBreadTexture.BreadSection.BBL) > 0.5f);
+        Assert.Equal(0f, texture.GetToastStateForSection(DynamicBreadTexture.BreadSection.TBL));
+        Assert.Equal(0f, m_bread.health.toastStateTop);
+        var percent = Set<UnityEngine.UI.Text>(meter, "_bottomToastPercentage").text;
+        Assert.Equal(Mathf.Min(99f, 100f * m_bread.health.toastStateBottom / 0.7f).ToString("0") + "%", percent);
+        Assert.NotEqual("0%", percent);
+    }
+
+    [Fact]
+    public void AHardHitSmashesASmashableThroughTheQueueAndBroadcastsIt()
+    {
+        GameServices.Register<ISpawner>(new Spawner());
+        var service = new GameObject("Smashing").AddComponent<SmashingService>();
+        GameServices.Register<SmashingService>(service);
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        var vase = Box("Vase", new Vector3(5f, 0f, 0f), Vector3.one);
+        vase.gameObject.AddComponent<Rigidbody>();
+        var smashable = vase.gameObject.AddComponent<Smashable>();
+        smashable.smashThreshold = 4f;
+        smashable.smashPoint = vase.transform;
+        smashable.smashedPrefab = new GameObject("Shards").transform;
+        smashable.smashedPrefab.SetParent(prefabs.transform);
+        Set(smashable, "_maSoundFile", "");
+        SmashableSmashedSignal smashed = null;
+        Action<SmashableSmashedSignal> listener = s => smashed = s;
+        LTGame.ListenForSignal(listener);
+        try
+        {
+            Frames(190);
+            var hit = Hit(m_bread.Model.RootRigidbody.GetComponent<Collider>(), Vector3.right * 3f);
+            vase.SendMessage("OnCollisionEnter", hit);
+            Assert.False(smashable.dead);
+            hit = Hit(m_bread.Model.RootRigidbody.GetComponent<Collider>(), Vector3.right * 5f);
+            vase.SendMessage("OnCollisionEnter", hit);
+            Frames(1);
+            Assert.True(vase == null);
+            Assert.Same(smashable, smashed.Smashable);
+            Assert.Same(hit, smashed.Smashable.Smasher);
+            Assert.Equal("Shards", smashed.New.name.Replace("(Clone)", ""));
+        }
+        finally
+        {
+            LTGame.UnListenForSignal(listener);
+        }
+    }
+
+    [Fact]
+    public void HurtingDrainsEdibilityAndTheBreadBecomesInedibleOnce()
+    {
+        int inedible = 0;
+        Action<BreadBecameInedibleSignal> listener = s => { if (s.Bread == m_bread) inedible++; };
+        LTGame.ListenForSignal(listener);
+        try
+        {
+            var knife = Box("Knife", Vector3.zero, Vector3.one * 0.1f);
+            knife.gameObject.AddComponent<Hurter>();
+            m_bread.sections[0].SendMessage("OnTriggerEnter", knife);
+            Frames(60);
+            Assert.InRange(m_bread.health.edibility.Percent, 75f, 85f);
+            Assert.Equal(0, inedible);
+            Frames(250);
+            Assert.Equal(0f, m_bread.health.edibility.Percent);
+            Assert.Equal(1, inedible);
+        }
+        finally
+        {
+            LTGame.UnListenForSignal(listener);
+        }
     }
 }
