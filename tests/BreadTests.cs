@@ -236,4 +236,28 @@ public class BreadTests : EngineTest, IDisposable
             LTGame.UnListenForSignal(listener);
         }
     }
+
+    [Fact]
+    public void ACheeseSliceTouchingTheBreadsStickySurfaceSticksToItAndIsCollected()
+    {
+        int sticky = LayerMask.NameToLayer("StickySurface");
+        var breadSurface = Box("Sticky", Vector3.zero, new Vector3(1f, 0.1f, 1f), sticky);
+        breadSurface.gameObject.AddComponent<StickySurface>();
+        breadSurface.transform.SetParent(m_bread.Model.RootRigidbody.transform, true);
+        var slice = new GameObject("Cheese");
+        slice.transform.position = new Vector3(0.2f, 0.3f, 0f);
+        slice.AddComponent<Rigidbody>();
+        var sliceSurface = Box("Underside", slice.transform.position, Vector3.one * 0.1f, sticky);
+        sliceSurface.transform.SetParent(slice.transform, true);
+        sliceSurface.transform.rotation = Quaternion.Euler(180f, 0f, 0f);
+        var surface = sliceSurface.gameObject.AddComponent<StickySurface>();
+        var cheese = slice.AddComponent<StickyCheeseSlice>();
+        sliceSurface.SendMessage("OnTriggerEnter", breadSurface);
+        Frames(1);
+        Assert.True(cheese.Collected);
+        Assert.Same(m_bread.Model.RootRigidbody.transform, slice.transform.parent);
+        Assert.Null(slice.GetComponent<Rigidbody>());
+        Assert.False(sliceSurface.enabled);
+        Assert.Equal(0f, sliceSurface.transform.position.y, 3);
+    }
 }
