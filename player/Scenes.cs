@@ -38,6 +38,9 @@ public static class Scenes
         var camera = Child(root, "Main Camera");
         camera.tag = "MainCamera";
         game.MainCamera = camera.AddComponent<Camera>();
+        var hurtOverlay = Child(root, "HurtOverlay").AddComponent<HurtOverlay>();
+        Set(hurtOverlay, "_hurtOverlayImage", hurtOverlay.gameObject.AddComponent<Image>());
+        game.HurtOverlay = hurtOverlay;
 
         var debug = Child(root, "Debug");
         debug.AddComponent<DisableDebug>();
@@ -134,7 +137,8 @@ public static class Scenes
         control.totalGrabTime = 3f;
         control.grabTimeIncreaseRate = 1f;
         control.delayBeforeGrabRegenerates = 1f;
-        go.AddComponent<BreadHurtController>().Bread = control;
+        var hurt = go.AddComponent<BreadHurtController>();
+        hurt.Bread = control;
         foreach (var t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = toast;
 
         var cameraGo = Child(go, "GameCamera");
@@ -144,12 +148,27 @@ public static class Scenes
         control.Camera.TensionModifier = Child(cameraGo, "Tension").AddComponent<DollyZoomCameraModifier>();
         control.Camera.ModifierChain = new System.Collections.Generic.List<Engine.CameraModifier> { control.Camera.TensionModifier };
         Set(control.Camera, "_playCamera", orbit);
+        var damage = Child(go, "Damage").AddComponent<BreadDamageEffector>();
+        damage.Bread = control;
+        damage.HurtController = hurt;
+        var throb = Child(cameraGo, "Throb").AddComponent<HurtImpactThrob>();
+        Set(throb, "_throbAnimator", throb.gameObject.AddComponent<Animator>());
+        Set(throb, "_cameraModifier", throb.gameObject.AddComponent<DollyZoomCameraModifier>());
+        Set(damage, "_hurtPulseModifier", throb);
+        Set(damage, "_vertigoCamera", control.Camera.TensionModifier);
+        Set(damage, "_damageTimeCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
 
+        // The play states' traversal context, as BasePlayState declares it on the first user.
         var user = Game.User[0];
-        if (user.Input.Context<TraversalInputContext>() == null)
+        var traversal = user.Input.Context<TraversalInputContext>();
+        if (traversal == null)
         {
-            var traversal = new TraversalInputContext(user.Input.Devices, () => true, user.Input.KeyBindings);
+            traversal = new TraversalInputContext(user.Input.Devices, () => true, user.Input.KeyBindings);
             user.Input.DeclareContext(traversal);
+        }
+
+        if (Game.Context.Get<TraversalInputContext>() == null)
+        {
             Game.Context.Add(traversal);
         }
 

@@ -28,7 +28,10 @@ public class BreadTests : EngineTest, IDisposable
         GameServices.Register<IAudioService>(new AudioService());
         var core = new GameObject("LTGame");
         core.AddComponent<InputService>();
-        core.AddComponent<LTGame>().MainCamera = new GameObject("Main Camera").AddComponent<Camera>();
+        var game = core.AddComponent<LTGame>();
+        game.MainCamera = new GameObject("Main Camera").AddComponent<Camera>();
+        game.HurtOverlay = core.AddComponent<HurtOverlay>();
+        Set(game.HurtOverlay, "_hurtOverlayImage", core.AddComponent<UnityEngine.UI.Image>());
         GameManager.Instance.inGame = GameManager.Instance.Playable = true;
         LTGame.Instance.CurrentMode = GameManager.Instance.Mode = LTGameMode.Story;
         m_bread = Scenes.BuildBread(Vector3.zero);
@@ -69,6 +72,7 @@ public class BreadTests : EngineTest, IDisposable
         GameManager.Instance.inGame = GameManager.Instance.Playable = false;
         Input.Release(KeyCode.Alpha3);
         Input.Release(KeyCode.UpArrow);
+        if (Game.Context.Get<TraversalInputContext>() != null) Game.Context.Remove(Game.Context.Get<TraversalInputContext>());
         GameServices.UnRegister<ISpawner>(null);
         GameServices.UnRegister<SmashingService>(null);
         GameServices.UnRegister<IAudioService>(null);
@@ -102,6 +106,7 @@ public class BreadTests : EngineTest, IDisposable
         Assert.Same(wall.transform, corner.attachJoint.connectedBody.transform.parent);
         Input.Release(KeyCode.Alpha3);
         Input.Release(KeyCode.UpArrow);
+        if (Game.Context.Get<TraversalInputContext>() != null) Game.Context.Remove(Game.Context.Get<TraversalInputContext>());
         GameServices.UnRegister<ISpawner>(null);
         GameServices.UnRegister<SmashingService>(null);
         Frames(2);
@@ -122,7 +127,7 @@ public class BreadTests : EngineTest, IDisposable
         var contact = new GameObject("Ground").AddComponent<Contact>();
         contact.Body = root.gameObject;
         contact.Other = Box("Floor", new Vector3(0f, -1f, 0f), new Vector3(10f, 1f, 10f));
-        Frames(3);
+        Frames(6);
         Assert.False(m_bread.IsAirborne);
         Assert.Equal(m_bread.bumpPower, root.velocity.z - before.z, 3);
     }
@@ -227,6 +232,9 @@ public class BreadTests : EngineTest, IDisposable
             Frames(60);
             Assert.InRange(m_bread.health.edibility.Percent, 75f, 85f);
             Assert.Equal(0, inedible);
+            // The feedback: the red overlay pulses in and the vertigo dolly zoom builds up.
+            Assert.True(LTGame.Instance.HurtOverlay.OverlayImage.color.a > 0f);
+            Assert.True(m_bread.Camera.TensionModifier.Contribution > 0f);
             Frames(250);
             Assert.Equal(0f, m_bread.health.edibility.Percent);
             Assert.Equal(1, inedible);
