@@ -41,6 +41,7 @@ public static class Scenes
         var hurtOverlay = Child(root, "HurtOverlay").AddComponent<HurtOverlay>();
         Set(hurtOverlay, "_hurtOverlayImage", hurtOverlay.gameObject.AddComponent<Image>());
         game.HurtOverlay = hurtOverlay;
+        game.DoFTarget = Child(root, "DoFTarget").AddComponent<DoFTarget>();
 
         var debug = Child(root, "Debug");
         debug.AddComponent<DisableDebug>();

@@ -30,6 +30,8 @@ public class BreadTests : EngineTest, IDisposable
         core.AddComponent<InputService>();
         var game = core.AddComponent<LTGame>();
         game.MainCamera = new GameObject("Main Camera").AddComponent<Camera>();
+        game.MainCamera.tag = "MainCamera";
+        game.DoFTarget = core.AddComponent<DoFTarget>();
         game.HurtOverlay = core.AddComponent<HurtOverlay>();
         Set(game.HurtOverlay, "_hurtOverlayImage", core.AddComponent<UnityEngine.UI.Image>());
         GameManager.Instance.inGame = GameManager.Instance.Playable = true;
@@ -267,5 +269,25 @@ public class BreadTests : EngineTest, IDisposable
         Assert.Null(slice.GetComponent<Rigidbody>());
         Assert.False(sliceSurface.enabled);
         Assert.Equal(0f, sliceSurface.transform.position.y, 3);
+    }
+
+    [Fact]
+    public void ATutorialNoteTheBreadIsInPullsTheFocusUntilItLeaves()
+    {
+        var tutorial = m_bread.gameObject.AddComponent<TutorialBread>();
+        tutorial.Model = m_bread.Model;
+        var note = Box("Note", Vector3.zero, Vector3.one * 3f);
+        var volume = note.gameObject.AddComponent<TutorialNoteVolume>();
+        volume.DepthOfFieldTarget = new GameObject("Page").transform;
+        volume.DepthOfFieldTarget.position = new Vector3(0f, 0f, 5f);
+        Frames(1);
+        var breadCollider = m_bread.Model.RootRigidbody.GetComponent<Collider>();
+        note.SendMessage("OnTriggerEnter", breadCollider);
+        Frames(1);
+        Assert.Same(volume.DepthOfFieldTarget, LTGame.Instance.DoFTarget.Target);
+        Assert.Equal(new Vector3(0f, 0f, 5f), LTGame.Instance.DoFTarget.transform.position);
+        note.SendMessage("OnTriggerExit", breadCollider);
+        Frames(1);
+        Assert.Same(m_bread.Model.RootRigidbody.transform, LTGame.Instance.DoFTarget.Target);
     }
 }

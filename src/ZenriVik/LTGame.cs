@@ -82,6 +82,11 @@ namespace ZenriVik
         public HurtOverlay HurtOverlay;
 
         /// <summary>
+        /// What the depth of field focuses on.
+        /// </summary>
+        public DoFTarget DoFTarget;
+
+        /// <summary>
         /// Where the game keeps its own files on this machine (logs, event data).
         /// </summary>
         public static string LocalStorageRoot
