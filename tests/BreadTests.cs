@@ -74,6 +74,7 @@ public class BreadTests : EngineTest, IDisposable
         GameManager.Instance.inGame = GameManager.Instance.Playable = false;
         Input.Release(KeyCode.Alpha3);
         Input.Release(KeyCode.UpArrow);
+        LTGame.Instance.Session.Level = null;
         if (Game.Context.Get<TraversalInputContext>() != null) Game.Context.Remove(Game.Context.Get<TraversalInputContext>());
         GameServices.UnRegister<ISpawner>(null);
         GameServices.UnRegister<SmashingService>(null);
@@ -108,6 +109,7 @@ public class BreadTests : EngineTest, IDisposable
         Assert.Same(wall.transform, corner.attachJoint.connectedBody.transform.parent);
         Input.Release(KeyCode.Alpha3);
         Input.Release(KeyCode.UpArrow);
+        LTGame.Instance.Session.Level = null;
         if (Game.Context.Get<TraversalInputContext>() != null) Game.Context.Remove(Game.Context.Get<TraversalInputContext>());
         GameServices.UnRegister<ISpawner>(null);
         GameServices.UnRegister<SmashingService>(null);
@@ -289,5 +291,37 @@ public class BreadTests : EngineTest, IDisposable
         note.SendMessage("OnTriggerExit", breadCollider);
         Frames(1);
         Assert.Same(m_bread.Model.RootRigidbody.transform, LTGame.Instance.DoFTarget.Target);
+    }
+
+    [Fact]
+    public void DoublePressingACornersGrabKeyCarriesALooseObjectAndAgainDropsIt()
+    {
+        var corner = m_bread.GetCorner(BreadCorners.BottomLeft);
+        var cup = Box("Cup", corner.attachPoint.position, Vector3.one * 0.2f);
+        var body = cup.gameObject.AddComponent<Rigidbody>();
+        Action doublePress = () => { Input.Press(KeyCode.E); Frames(6); Input.Press(KeyCode.E); Frames(2); };
+        doublePress();
+        Assert.True(corner.dynamicAttach);
+        Assert.Same(body, corner.carryJoint.connectedBody);
+        Assert.False(corner.attached);
+        Frames(20);
+        doublePress();
+        Assert.False(corner.dynamicAttach);
+        Assert.Null(corner.rb.GetComponent<ConfigurableJoint>());
+    }
+
+    [Fact]
+    public void AKnifeSpreadsJamOnTheFaceItTouchesOnce()
+    {
+        LTGame.Instance.Session.Level = new LevelSession(LTVenue.Kitchen, LTGameMode.Story);
+        var knife = new GameObject("Knife");
+        knife.transform.position = new Vector3(-0.25f, 0.5f, -0.375f);
+        Set(knife.AddComponent<Spreader>(), "_spread", Spread.Jam);
+        var section = m_bread.sections.First(s => s.section == DynamicBreadTexture.BreadSectionBasic.BL);
+        knife.SendMessage("OnCollisionEnter", Hit(section.collider));
+        knife.SendMessage("OnCollisionEnter", Hit(section.collider));
+        var texture = m_bread.health.GetComponent<DynamicBreadTexture>();
+        Assert.Equal(0.125f, texture.jamPercentTop);
+        Assert.Equal(0f, texture.jamPercentBottom + texture.butterPercentTop);
     }
 }
