@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public class ToasterActivator : MonoBehaviour
 {
+    [SerializeField]
     private Launcher _launcher;
     private BreadTextureEffector _burner;
     private bool _breadPresent;

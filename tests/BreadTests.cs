@@ -324,4 +324,26 @@ public class BreadTests : EngineTest, IDisposable
         Assert.Equal(0.125f, texture.jamPercentTop);
         Assert.Equal(0f, texture.jamPercentBottom + texture.butterPercentTop);
     }
+
+    [Fact]
+    public void AToasterToastsBothSidesOfTheBreadInsideAndPopsItWhenDone()
+    {
+        var slot = Box("Toaster", Vector3.zero, new Vector3(1f, 2f, 1f));
+        slot.isTrigger = true;
+        var effector = slot.gameObject.AddComponent<BreadTextureEffector>();
+        effector.bothSides = true;
+        effector.burnStrength = 60f;
+        var toaster = slot.gameObject.AddComponent<ToasterActivator>();
+        Set(toaster, "_launcher", slot.gameObject.AddComponent<Launcher>());
+        Frames(1);
+        slot.SendMessage("OnTriggerEnter", m_bread.Model.RootRigidbody.GetComponent<Collider>());
+        foreach (var section in m_bread.sections) section.SendMessage("OnTriggerEnter", slot);
+        Frames(30);
+        Assert.InRange(m_bread.health.toastStateTop, 0.01f, 0.99f);
+        Assert.Equal(m_bread.health.toastStateTop, m_bread.health.toastStateBottom);
+        Assert.False(m_bread.health.IsToasted);
+        Frames(270);
+        Assert.True(m_bread.health.IsToasted);
+        Assert.Equal(5f, m_bread.Model.RootRigidbody.velocity.y, 3);
+    }
 }
