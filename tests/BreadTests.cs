@@ -346,4 +346,37 @@ public class BreadTests : EngineTest, IDisposable
         Assert.True(m_bread.health.IsToasted);
         Assert.Equal(5f, m_bread.Model.RootRigidbody.velocity.y, 3);
     }
+
+    [Fact]
+    public void ABoosterPadPushesACircuitRacerAlongItsForwardAxis()
+    {
+        var root = m_bread.Model.RootRigidbody;
+        root.gameObject.AddComponent<CircuitRacer>();
+        var pad = Box("Booster", Vector3.zero, Vector3.one);
+        pad.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
+        pad.gameObject.AddComponent<BoosterPad>().BoostForce = 4f;
+        pad.SendMessage("OnTriggerStay", root.GetComponent<Collider>());
+        Frames(3);
+        Assert.Equal(4f, root.velocity.x, 3);
+        Assert.Equal(0f, root.velocity.z, 3);
+    }
+
+    [Fact]
+    public void AWindVolumeBlowsTheBreadAlongItsDirectionWhileItIsInside()
+    {
+        var root = m_bread.Model.RootRigidbody;
+        var turbulence = root.gameObject.AddComponent<AirTurbulence>();
+        var volume = Box("Wind", Vector3.zero, Vector3.one * 4f);
+        var wind = volume.gameObject.AddComponent<WindVolume>();
+        wind.WindDirection = volume.transform;
+        wind.Strength = 10f;
+        Frames(1);
+        Assert.True(volume.isTrigger);
+        volume.SendMessage("OnTriggerStay", root.GetComponent<Collider>());
+        Assert.Equal(new Vector3(0f, 0f, 10f), turbulence.WindForce);
+        Frames(30);
+        Assert.True(root.velocity.z > 1f);
+        volume.SendMessage("OnTriggerExit", root.GetComponent<Collider>());
+        Assert.Equal(Vector3.zero, turbulence.WindForce);
+    }
 }
