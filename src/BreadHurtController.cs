@@ -4,7 +4,7 @@ using ZenriVik;
 
 /// <summary>
 /// Times how long any section of the bread is being hurt and lowers its edibility meanwhile;
-/// the first time edibility reaches zero, <see cref="BreadBecameInedibleSignal"/> is raised.
+/// each time edibility reaches zero, <see cref="BreadBecameInedibleSignal"/> is raised once.
 /// </summary>
 public class BreadHurtController : MonoBehaviour
 {
@@ -22,6 +22,7 @@ public class BreadHurtController : MonoBehaviour
 
     protected void Update()
     {
+        m_inedible &= Bread.health.edibility.Percent <= 0f;
         if (!GameManager.Instance.Playable || Bread.sections.All(section => !section.IsHurting))
         {
             HurtDuration = 0f;

@@ -379,4 +379,20 @@ public class BreadTests : EngineTest, IDisposable
         volume.SendMessage("OnTriggerExit", root.GetComponent<Collider>());
         Assert.Equal(Vector3.zero, turbulence.WindForce);
     }
+
+    [Fact]
+    public void AnInedibleBreadRespawnsWholeAtTheRespawnPoint()
+    {
+        var volume = new GameObject("Respawn").AddComponent<RespawnVolume>();
+        volume.RespawnPoint = new GameObject("Point").transform;
+        volume.RespawnPoint.position = new Vector3(3f, 1f, 0f);
+        var knife = Box("Knife", Vector3.zero, Vector3.one * 0.1f);
+        knife.gameObject.AddComponent<Hurter>();
+        m_bread.sections[0].SendMessage("OnTriggerEnter", knife);
+        Frames(310);
+        Assert.Equal(100f, m_bread.health.edibility.Percent);
+        Assert.Null(m_bread.sections[0].hurter);
+        Assert.Equal(new Vector3(3f, 1f, 0f), m_bread.Model.transform.position);
+        Assert.False(m_bread.Model.IsKinematic);
+    }
 }
