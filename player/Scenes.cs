@@ -179,6 +179,16 @@ public static class Scenes
         Set(keyboard, "_bread", controller.GetComponent<BreadLocator>());
         Set(keyboard, "_input", controller.AddComponent<UserInputInterface>());
         Set(keyboard, "_camera", orbit.gameObject.AddComponent<Camera>());
+        // The zero-gravity thrusters' prefabs: a corner thruster with a forward and a side rocket.
+        var particles = Child(prefabs, "ThrustParticles");
+        particles.AddComponent<ParticleSystem>();
+        var rocket = Child(prefabs, "BreadRocket").AddComponent<BreadRocket>();
+        Set(rocket, "_zeroGThrustParticleSystemPrefab", particles);
+        var thruster = Child(prefabs, "ZeroGThruster").AddComponent<ZeroGCornerThruster>();
+        Set(thruster, "_breadRocketPrefab", rocket.gameObject);
+        Set(thruster, "_forward", new[] { Child(thruster.gameObject, "Forward").transform });
+        Set(thruster, "_right", new[] { Child(thruster.gameObject, "Right").transform });
+        Set(keyboard, "_zeroGThrusterPrefab", thruster.gameObject);
         go.AddComponent<PlayableBread>().Bread = control;
         go.SetActive(true);
         return control;

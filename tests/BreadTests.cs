@@ -15,7 +15,7 @@ public class BreadTests : EngineTest, IDisposable
     public BreadTests()
     {
         var library = new GameObject("Audio");
-        foreach (var id in new[] { "BreadAttach", "BreadDettach", "BreadBurning" })
+        foreach (var id in new[] { "BreadAttach", "BreadDettach", "BreadBurning", "BreadRocket" })
         {
             var file = new GameObject(id).AddComponent<AudioFile>();
             file.transform.SetParent(library.transform, false);
@@ -394,5 +394,26 @@ public class BreadTests : EngineTest, IDisposable
         Assert.Null(m_bread.sections[0].hurter);
         Assert.Equal(new Vector3(3f, 1f, 0f), m_bread.Model.transform.position);
         Assert.False(m_bread.Model.IsKinematic);
+    }
+
+    [Fact]
+    public void InZeroGravityTheStickFiresTheCentreThrustersAndAHeldCornerItsOwnUsingFuel()
+    {
+        LTGame.Instance.CurrentMode = LTGameMode.ZeroGravity;
+        var root = m_bread.Model.RootRigidbody;
+        Input.Hold(KeyCode.UpArrow);
+        Frames(30);
+        var thrusters = m_bread.GetComponent<BreadZeroGThrustersController>();
+        var up = m_bread.corners[0].ZeroGCornerThruster.transform.up;
+        Assert.True(Vector3.Dot(root.velocity, up) > 0f);
+        float fuel = thrusters.Fuel;
+        Assert.True(fuel > 0f);
+        var corner = m_bread.GetCorner(BreadCorners.BottomLeft);
+        var rootVelocity = root.velocity;
+        Input.Hold(KeyCode.Alpha3);
+        Frames(30);
+        Assert.Equal(rootVelocity, root.velocity);
+        Assert.True(Vector3.Dot(corner.rb.velocity, corner.ZeroGCornerThruster.transform.forward) > 0f);
+        Assert.InRange(thrusters.Fuel - fuel, 0.01f, fuel);
     }
 }
