@@ -15,7 +15,7 @@ public class BreadTests : EngineTest, IDisposable
     public BreadTests()
     {
         var library = new GameObject("Audio");
-        foreach (var id in new[] { "BreadAttach", "BreadDettach", "BreadBurning", "BreadRocket" })
+        foreach (var id in new[] { "BreadAttach", "BreadDettach", "BreadAttachDynamic", "BreadDettachDynamic", "BreadBurning", "BreadRocket", "BreadHurting" })
         {
             var file = new GameObject(id).AddComponent<AudioFile>();
             file.transform.SetParent(library.transform, false);
