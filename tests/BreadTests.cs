@@ -416,4 +416,50 @@ public class BreadTests : EngineTest, IDisposable
         Assert.True(Vector3.Dot(corner.rb.velocity, corner.ZeroGCornerThruster.transform.forward) > 0f);
         Assert.InRange(thrusters.Fuel - fuel, 0.01f, fuel);
     }
+
+    [Fact]
+    public void BurnersSwitchOnABumpedThermostatHeatsTheBoilerAndAStruckMatchLightsTheBBQ()
+    {
+        var dial = new GameObject("Thermostat").AddComponent<ThermostatDial>();
+        Set(dial, "_heatGaugeTransform", new GameObject("Gauge").transform);
+        var boiler = new GameObject("Boiler").AddComponent<Boiler>();
+        var hob = new GameObject("Hob").AddComponent<BreadTextureEffector>();
+        hob.burnRate = hob.burnStrength = 0f;
+        Set(boiler, "_heatNeedle", new GameObject("Needle").transform);
+        Set(boiler, "_thermostatDial", dial);
+        Set(boiler, "_burners", new[] { hob });
+        Set(boiler, "_burnRate", 2f);
+        Set(boiler, "_burnStrength", 30f);
+        Set(boiler, "_heatHaze", boiler.gameObject.AddComponent<ParticleSystem>());
+        Frames(2);
+        Assert.Equal(0f, hob.burnStrength);
+        Assert.False(dial.IsThermostatOn);
+        dial.SendMessage("OnCollisionEnter", Hit(m_bread.Model.RootRigidbody.GetComponent<Collider>()));
+        Frames(60);
+        Assert.Equal(2f, hob.burnRate);
+        Assert.Equal(30f, hob.burnStrength);
+
+        var grill = Box("Grill", Vector3.zero, Vector3.one).gameObject.AddComponent<BBQGrill>();
+        var burner = Box("Burner", Vector3.zero, Vector3.one);
+        Set(grill, "_grillBurner", burner);
+        Set(grill, "_fireParticles", new System.Collections.Generic.List<GameObject>());
+        Set(grill, "_coalMaterial", new Material((Shader)null));
+        Set(grill, "_coalHeatTime", 1f);
+        var matches = new BBQMatch[2];
+        for (int i = 0; i < 2; i++)
+        {
+            matches[i] = new GameObject("Match").AddComponent<BBQMatch>();
+            Set(matches[i], "_fireParticle", new GameObject("Flame"));
+        }
+
+        Frames(1);
+        Assert.False(burner.enabled);
+        matches[0].SendMessage("OnTriggerEnter", grill.GetComponent<Collider>());
+        Assert.False(burner.enabled);
+        matches[0].SendMessage("OnTriggerEnter", Box("Strip", Vector3.zero, Vector3.one).gameObject.AddComponent<BBQMatchBoxStrip>().GetComponent<Collider>());
+        matches[1].SendMessage("OnTriggerEnter", matches[0].gameObject.AddComponent<BoxCollider>());
+        Assert.True(matches[1]._ignited);
+        matches[1].SendMessage("OnTriggerEnter", grill.GetComponent<Collider>());
+        Assert.True(burner.enabled);
+    }
 }
