@@ -462,4 +462,21 @@ public class BreadTests : EngineTest, IDisposable
         matches[1].SendMessage("OnTriggerEnter", grill.GetComponent<Collider>());
         Assert.True(burner.enabled);
     }
+
+    [Fact]
+    public void FallingOnTheMovingRoadKnocksTheBreadUpOnceAndTheCarMovesOn()
+    {
+        var roadGo = new GameObject("Road");
+        roadGo.SetActive(false);
+        var road = roadGo.AddComponent<DynamicRoad>();
+        road.RecycleRoad = true;
+        new GameObject("Epilogue").AddComponent<BreadRoadKill>().Road = road;
+        var surface = Box("Tarmac", new Vector3(0f, -1f, 0f), new Vector3(10f, 1f, 10f)).gameObject.AddComponent<MovingRoadSurface>();
+        var root = m_bread.Model.RootRigidbody;
+        surface.SendMessage("OnCollisionEnter", Hit(root.GetComponent<Collider>()));
+        surface.SendMessage("OnCollisionEnter", Hit(root.GetComponent<Collider>()));
+        Assert.True(road.DisplaceCar);
+        Assert.False(road.RecycleRoad);
+        Assert.Equal(new Vector3(0f, 10f, -1f), root.velocity);
+    }
 }
