@@ -479,4 +479,44 @@ public class BreadTests : EngineTest, IDisposable
         Assert.False(road.RecycleRoad);
         Assert.Equal(new Vector3(0f, 10f, -1f), root.velocity);
     }
+
+    [Fact]
+    public void PhysicalPropsAForkStabsHeadOnADoorIsPushedShutAHangingGroupFallsOnItsFirstHit()
+    {
+        var fork = new GameObject("Fork");
+        var stabber = fork.AddComponent<Stabber>();
+        Set(stabber, "_objectRigidbody", fork.AddComponent<Rigidbody>());
+        Set(stabber, "_velocityRequired", 2f);
+        Set(stabber, "_stabAngleRange", 20f);
+        var table = Box("Table", Vector3.zero, Vector3.one);
+        var tableBody = table.gameObject.AddComponent<Rigidbody>();
+        Func<Vector3, Vector3, Collision> hit = (normal, velocity) => new Collision { collider = table, relativeVelocity = velocity, contacts = new[] { new ContactPoint { normal = normal } } };
+        fork.SendMessage("OnCollisionEnter", hit(Vector3.up, Vector3.forward * 5f));
+        fork.SendMessage("OnCollisionEnter", hit(new Vector3(0f, 0f, -1f), Vector3.forward * 1f));
+        Assert.Null(fork.GetComponent<FixedJoint>());
+        fork.SendMessage("OnCollisionEnter", hit(new Vector3(0f, 0f, -1f), Vector3.forward * 5f));
+        Assert.Same(tableBody, fork.GetComponent<FixedJoint>().connectedBody);
+
+        var door = Box("Door", Vector3.zero, Vector3.one);
+        var doorBody = door.gameObject.AddComponent<Rigidbody>();
+        var closer = new GameObject("Closer").AddComponent<DoorCloser>();
+        Set(closer, "_doorRigidbody", doorBody);
+        Set(closer, "_forceMagnitude", 50f);
+        closer.SendMessage("OnTriggerStay", door);
+        Assert.Equal(1f, doorBody.velocity.z, 3);
+
+        var rack = new GameObject("Rack");
+        var pans = new Rigidbody[2];
+        for (int i = 0; i < 2; i++)
+        {
+            pans[i] = new GameObject("Pan").AddComponent<Rigidbody>();
+            pans[i].isKinematic = true;
+            pans[i].transform.SetParent(rack.transform);
+        }
+
+        pans[0].gameObject.AddComponent<DetatchableSuspendedObject>().SendMessage("OnCollisionEnter", hit(Vector3.up, new Vector3(1f, 2f, 0f)));
+        Assert.False(pans[1].isKinematic);
+        Assert.Equal(new Vector3(0.8f, 0f, 0f), pans[1].velocity);
+        Assert.Null(pans[0].transform.parent);
+    }
 }
