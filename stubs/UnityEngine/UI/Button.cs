@@ -1,4 +1,4 @@
-// Part of the stand-in for Unity's scripting API: Button; Press runs its onClick as a click would.
+// Part of the stand-in for Unity's scripting API: Button, whose onClick a click runs.
 namespace UnityEngine.UI
 {
     public class Button : Selectable
@@ -6,7 +6,5 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : Events.UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-
-        internal void Press() { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
     }
 }

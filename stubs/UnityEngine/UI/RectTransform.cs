@@ -5,7 +5,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         Vector2 m_sizeDelta = new Vector2(100f, 100f);
-        Vector2 m_pivot = new Vector2(0.5f, 0.5f);
 
         internal RectTransform() { }
 
@@ -17,13 +16,10 @@ namespace UnityEngine
 
         public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
-        public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
-        public Rect rect { get { return new Rect(-m_pivot.x * m_sizeDelta.x, -m_pivot.y * m_sizeDelta.y, m_sizeDelta.x, m_sizeDelta.y); } }
 
         internal void CopyRect(RectTransform other)
         {
             m_sizeDelta = other.m_sizeDelta;
-            m_pivot = other.m_pivot;
         }
     }
 }

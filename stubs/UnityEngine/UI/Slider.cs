@@ -1,5 +1,4 @@
-// Part of the stand-in for Unity's scripting API: Slider; a change of value (clamped to its range)
-// runs onValueChanged.
+// Part of the stand-in for Unity's scripting API: Slider; a change of value runs onValueChanged.
 namespace UnityEngine.UI
 {
     public class Slider : Selectable
@@ -7,8 +6,6 @@ namespace UnityEngine.UI
         public class SliderEvent : Events.UnityEvent<float> { }
 
         public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue;
-        public float maxValue = 1f;
         [SerializeField] float m_Value;
 
         public float value
@@ -16,10 +13,9 @@ namespace UnityEngine.UI
             get { return m_Value; }
             set
             {
-                float v = Mathf.Clamp(value, minValue, maxValue);
-                if (m_Value == v) return;
-                m_Value = v;
-                onValueChanged.Invoke(v);
+                if (m_Value == value) return;
+                m_Value = value;
+                onValueChanged.Invoke(value);
             }
         }
     }
