@@ -391,4 +391,34 @@ public class UITests : EngineTest
         pages.MovePrevious();
         Assert.Equal(1, pages.Current.Min);
     }
+
+    [Fact]
+    public void CrackerCounterShowsCountOverCapacityAndFlashesItsText()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var panel = Panel("Counter");
+        var go = new GameObject("CrackerCounter");
+        go.SetActive(false);
+        var counter = go.AddComponent<CrackerCounterUI>();
+        counter.Animator = go.AddComponent<CrackerCounterAnimator>();
+        Set(counter.Animator, "_tweener", SlideX(panel, 0f, 300f));
+        Set(counter, "_animator", go.AddComponent<Animator>());
+        var text = new GameObject("Text").AddComponent<UnityEngine.UI.Text>();
+        text.color = Color.black;
+        text.gameObject.AddComponent<FlashColour>().FlashColor = Color.red;
+        Set(counter, "_counterText", text);
+        go.SetActive(true);
+        Frames(2);
+        Assert.Equal(300f, panel.anchoredPosition.x);
+
+        counter.Show();
+        counter.SetCapacity(10);
+        counter.SetCount(3);
+        Assert.Equal("3/10", text.text);
+        counter.FlashText();
+        Assert.Equal(Color.red, text.color);
+        Frames(40);
+        Assert.Equal(Color.black, text.color);
+        Assert.Equal(0f, panel.anchoredPosition.x);
+    }
 }
