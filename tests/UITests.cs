@@ -421,4 +421,36 @@ public class UITests : EngineTest
         Assert.Equal(Color.black, text.color);
         Assert.Equal(0f, panel.anchoredPosition.x);
     }
+
+    [Fact]
+    public void RampageGradesShowOneGradeWhoseFillCreepsToItsProgress()
+    {
+        var go = new GameObject("Grades");
+        go.SetActive(false);
+        var grades = go.AddComponent<RampageGradesUI>();
+        System.Func<string, RampageGradeUI> grade = name =>
+        {
+            var ui = new GameObject(name).AddComponent<RampageGradeUI>();
+            ui.transform.SetParent(go.transform);
+            ui.GradeGraphic = ui.gameObject.AddComponent<UnityEngine.UI.Image>();
+            ui.GradeActualPctFill = new GameObject("Actual").AddComponent<UnityEngine.UI.Image>();
+            ui.GradeIncrementPctFill = new GameObject("Increment").AddComponent<UnityEngine.UI.Image>();
+            return ui;
+        };
+        grades.GradeB = grade("B");
+        grades.GradeF = grade("F");
+        go.SetActive(true);
+        Assert.False(grades.GradeB.gameObject.activeSelf || grades.GradeF.gameObject.activeSelf);
+
+        grades.Show(EGrades.F);
+        grades.Show(EGrades.B);
+        Assert.True(grades.GradeB.gameObject.activeSelf);
+        Assert.False(grades.GradeF.gameObject.activeSelf);
+        grades.ProgressPct = 0.5f;
+        Assert.Equal(0.5f, grades.GradeB.GradeIncrementPctFill.fillAmount);
+        Frames(30);
+        Assert.InRange(grades.GradeB.GradeActualPctFill.fillAmount, 0.1f, 0.4f);
+        grades.ProgressPct = 0.1f;
+        Assert.Equal(0.1f, grades.GradeB.GradeActualPctFill.fillAmount);
+    }
 }
