@@ -134,6 +134,7 @@ public class RotateTweener : UITweener
 	
 	private void OnTweenComplete(TweenEvent pCallbackData)
 	{
+		_target.localRotation = Quaternion.Euler(Pitch, Yaw, Roll);
 		// With Looping, each completion restarts the whole tween from the rotation read at that
 		// moment, so a relative tween keeps turning further each cycle.
 		if (Looping && IsPlaying)

@@ -177,6 +177,7 @@ public class ScaleTweener : UITweener
 	
 	private void OnTweenComplete(TweenEvent pCallbackData)
 	{
+		_target.localScale = new Vector3(ScaleX, ScaleY, ScaleZ);
 		IsPlaying = false;
 	}
 	

@@ -453,4 +453,41 @@ public class UITests : EngineTest
         grades.ProgressPct = 0.1f;
         Assert.Equal(0.1f, grades.GradeB.GradeActualPctFill.fillAmount);
     }
+
+    [Fact]
+    public void ModeIntroPopupMovesScalesAndTurnsItsPanelIntoPlace()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var panel = Panel("Popup");
+        var go = new GameObject("Intro");
+        go.SetActive(false);
+        var linear = AnimationCurve.Linear(0, 0, 1, 1);
+        var move = go.AddComponent<PositionTweener>();
+        move.XAxis = new PositionTweener.Component { Active = true, Tween = new PositionTweener.TweenStyle { ForceStart = true, Start = -100f, Curve = linear } };
+        move.YAxis = move.ZAxis = new PositionTweener.Component { Tween = new PositionTweener.TweenStyle() };
+        var scale = go.AddComponent<ScaleTweener>();
+        scale.XAxis = new ScaleTweener.Component { Active = true, Tween = new ScaleTweener.TweenStyle { ForceStart = true, Target = 1f, Curve = linear } };
+        scale.YAxis = new ScaleTweener.Component { Tween = new ScaleTweener.TweenStyle() };
+        var turn = go.AddComponent<RotateTweener>();
+        turn.RollTween = new RotateTweener.Component { Active = true, Tween = new RotateTweener.TweenStyle { Target = 90f, Curve = linear } };
+        turn.PitchTween = turn.YawTween = new RotateTweener.Component { Tween = new RotateTweener.TweenStyle() };
+        foreach (UITweener tweener in new UITweener[] { move, scale, turn })
+            Set(tweener, "_target", panel);
+        move.Duration = scale.Duration = turn.Duration = 0.5f;
+        var popup = go.AddComponent<LevelIntroPopupUI>();
+        Set(popup, "_positionTweener", move);
+        Set(popup, "_scaleTweener", scale);
+        Set(popup, "_rotateTweener", turn);
+        go.SetActive(true);
+        Frames(1);
+
+        popup.Play();
+        Frames(15);
+        Assert.InRange(panel.anchoredPosition.x, -70f, -30f);
+        Assert.InRange(panel.localScale.x, 0.3f, 0.7f);
+        Frames(30);
+        Assert.Equal(0f, panel.anchoredPosition.x);
+        Assert.Equal(1f, panel.localScale.x);
+        Assert.Equal(90f, panel.localRotation.eulerAngles.z, 3);
+    }
 }
