@@ -215,6 +215,7 @@ public class LocalScaleTweener : MonoBehaviour
 	
 	private void OnTweenComplete(TweenEvent pCallbackData)
 	{
+		_target.localScale = new Vector3(ScaleX, ScaleY, ScaleZ);
 		IsPlaying = false;
 	}
 

@@ -24,7 +24,7 @@ public class TweenTests : EngineTest
         Assert.InRange(target.localScale.x, 1.9f, 2.1f);
         Assert.True(tweener.IsPlaying);
         Frames(31);
-        Assert.Equal(3f, tweener.ScaleX);
+        Assert.Equal(3f, target.localScale.x);
         Assert.False(tweener.IsPlaying);
     }
 
