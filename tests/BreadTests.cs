@@ -503,7 +503,7 @@ public class BreadTests : EngineTest, IDisposable
         Set(closer, "_doorRigidbody", doorBody);
         Set(closer, "_forceMagnitude", 50f);
         closer.SendMessage("OnTriggerStay", door);
-        Assert.Equal(1f, doorBody.velocity.z, 3);
+        Assert.Equal(50f * Time.fixedDeltaTime, doorBody.velocity.z, 3);
 
         var rack = new GameObject("Rack");
         var pans = new Rigidbody[2];

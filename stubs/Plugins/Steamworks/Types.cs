@@ -14,6 +14,14 @@ namespace Steamworks
         public ulong m_SteamID;
         public CSteamID(ulong value) { m_SteamID = value; }
         public override string ToString() { return m_SteamID.ToString(); }
+
+        /// <summary>The account number: the low 32 bits of the id.</summary>
+        public AccountID_t GetAccountID() { return new AccountID_t { m_AccountID = (uint)m_SteamID }; }
+    }
+
+    public struct AccountID_t
+    {
+        public uint m_AccountID;
     }
 
     public struct HAuthTicket
@@ -139,5 +147,22 @@ namespace Steamworks
         k_ELeaderboardDisplayTypeNumeric = 1,
         k_ELeaderboardDisplayTypeTimeSeconds = 2,
         k_ELeaderboardDisplayTypeTimeMilliSeconds = 3,
+    }
+}
+
+namespace Steamworks
+{
+    /// <summary>Sent when the user asks for a screenshot with screenshots hooked; no overlay runs here, so it is never sent.</summary>
+    public struct ScreenshotRequested_t
+    {
+    }
+
+    /// <summary>Steam's screenshot hook; with no overlay here, hooking changes nothing.</summary>
+    public static class SteamScreenshots
+    {
+        public static void HookScreenshots(bool hook)
+        {
+            InteropHelp.TestIfAvailableClient();
+        }
     }
 }

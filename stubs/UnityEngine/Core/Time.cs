@@ -36,7 +36,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             frameCount = 0; time = 0f; unscaledTime = 0f; s_deltaTime = 0f; unscaledDeltaTime = 0f;
-            s_levelLoadTime = 0f; timeScale = 1f;
+            s_levelLoadTime = 0f; timeScale = 1f; fixedDeltaTime = 0.02f;
         }
     }
 }
