@@ -59,7 +59,7 @@ public class BreadTests : EngineTest, IDisposable
         public T Spawn<T>(UnityEngine.Object prefab, Vector3 position, Quaternion rotation) where T : Component { return Spawn(prefab, position, rotation).GetComponent<T>(); }
     }
 
-    static T Set<T>(object target, string field)
+    static T Get<T>(object target, string field)
     {
         return (T)target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
     }
@@ -72,6 +72,7 @@ public class BreadTests : EngineTest, IDisposable
     void IDisposable.Dispose()
     {
         GameManager.Instance.inGame = GameManager.Instance.Playable = false;
+        GameManager.Instance.breadHealth = null;
         Input.Release(KeyCode.Alpha3);
         Input.Release(KeyCode.UpArrow);
         LTGame.Instance.Session.Level = null;
@@ -178,7 +179,7 @@ public class BreadTests : EngineTest, IDisposable
         Assert.True(texture.GetToastStateForSection(DynamicBreadTexture.BreadSection.BBL) > 0.5f);
         Assert.Equal(0f, texture.GetToastStateForSection(DynamicBreadTexture.BreadSection.TBL));
         Assert.Equal(0f, m_bread.health.toastStateTop);
-        var percent = Set<UnityEngine.UI.Text>(meter, "_bottomToastPercentage").text;
+        var percent = Get<UnityEngine.UI.Text>(meter, "_bottomToastPercentage").text;
         Assert.Equal(Mathf.Min(99f, 100f * m_bread.health.toastStateBottom / 0.7f).ToString("0") + "%", percent);
         Assert.NotEqual("0%", percent);
     }
