@@ -391,4 +391,103 @@ public class UITests : EngineTest
         pages.MovePrevious();
         Assert.Equal(1, pages.Current.Min);
     }
+
+    [Fact]
+    public void CrackerCounterShowsCountOverCapacityAndFlashesItsText()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var panel = Panel("Counter");
+        var go = new GameObject("CrackerCounter");
+        go.SetActive(false);
+        var counter = go.AddComponent<CrackerCounterUI>();
+        counter.Animator = go.AddComponent<CrackerCounterAnimator>();
+        Set(counter.Animator, "_tweener", SlideX(panel, 0f, 300f));
+        Set(counter, "_animator", go.AddComponent<Animator>());
+        var text = new GameObject("Text").AddComponent<UnityEngine.UI.Text>();
+        text.color = Color.black;
+        text.gameObject.AddComponent<FlashColour>().FlashColor = Color.red;
+        Set(counter, "_counterText", text);
+        go.SetActive(true);
+        Frames(2);
+        Assert.Equal(300f, panel.anchoredPosition.x);
+
+        counter.Show();
+        counter.SetCapacity(10);
+        counter.SetCount(3);
+        Assert.Equal("3/10", text.text);
+        counter.FlashText();
+        Assert.Equal(Color.red, text.color);
+        Frames(40);
+        Assert.Equal(Color.black, text.color);
+        Assert.Equal(0f, panel.anchoredPosition.x);
+    }
+
+    [Fact]
+    public void RampageGradesShowOneGradeWhoseFillCreepsToItsProgress()
+    {
+        var go = new GameObject("Grades");
+        go.SetActive(false);
+        var grades = go.AddComponent<RampageGradesUI>();
+        System.Func<string, RampageGradeUI> grade = name =>
+        {
+            var ui = new GameObject(name).AddComponent<RampageGradeUI>();
+            ui.transform.SetParent(go.transform);
+            ui.GradeGraphic = ui.gameObject.AddComponent<UnityEngine.UI.Image>();
+            ui.GradeActualPctFill = new GameObject("Actual").AddComponent<UnityEngine.UI.Image>();
+            ui.GradeIncrementPctFill = new GameObject("Increment").AddComponent<UnityEngine.UI.Image>();
+            return ui;
+        };
+        grades.GradeB = grade("B");
+        grades.GradeF = grade("F");
+        go.SetActive(true);
+        Assert.False(grades.GradeB.gameObject.activeSelf || grades.GradeF.gameObject.activeSelf);
+
+        grades.Show(EGrades.F);
+        grades.Show(EGrades.B);
+        Assert.True(grades.GradeB.gameObject.activeSelf);
+        Assert.False(grades.GradeF.gameObject.activeSelf);
+        grades.ProgressPct = 0.5f;
+        Assert.Equal(0.5f, grades.GradeB.GradeIncrementPctFill.fillAmount);
+        Frames(30);
+        Assert.InRange(grades.GradeB.GradeActualPctFill.fillAmount, 0.1f, 0.4f);
+        grades.ProgressPct = 0.1f;
+        Assert.Equal(0.1f, grades.GradeB.GradeActualPctFill.fillAmount);
+    }
+
+    [Fact]
+    public void ModeIntroPopupMovesScalesAndTurnsItsPanelIntoPlace()
+    {
+        new GameObject("Core").AddComponent<CoreInit>();
+        var panel = Panel("Popup");
+        var go = new GameObject("Intro");
+        go.SetActive(false);
+        var linear = AnimationCurve.Linear(0, 0, 1, 1);
+        var move = go.AddComponent<PositionTweener>();
+        move.XAxis = new PositionTweener.Component { Active = true, Tween = new PositionTweener.TweenStyle { ForceStart = true, Start = -100f, Curve = linear } };
+        move.YAxis = move.ZAxis = new PositionTweener.Component { Tween = new PositionTweener.TweenStyle() };
+        var scale = go.AddComponent<ScaleTweener>();
+        scale.XAxis = new ScaleTweener.Component { Active = true, Tween = new ScaleTweener.TweenStyle { ForceStart = true, Target = 1f, Curve = linear } };
+        scale.YAxis = new ScaleTweener.Component { Tween = new ScaleTweener.TweenStyle() };
+        var turn = go.AddComponent<RotateTweener>();
+        turn.RollTween = new RotateTweener.Component { Active = true, Tween = new RotateTweener.TweenStyle { Target = 90f, Curve = linear } };
+        turn.PitchTween = turn.YawTween = new RotateTweener.Component { Tween = new RotateTweener.TweenStyle() };
+        foreach (UITweener tweener in new UITweener[] { move, scale, turn })
+            Set(tweener, "_target", panel);
+        move.Duration = scale.Duration = turn.Duration = 0.5f;
+        var popup = go.AddComponent<LevelIntroPopupUI>();
+        Set(popup, "_positionTweener", move);
+        Set(popup, "_scaleTweener", scale);
+        Set(popup, "_rotateTweener", turn);
+        go.SetActive(true);
+        Frames(1);
+
+        popup.Play();
+        Frames(15);
+        Assert.InRange(panel.anchoredPosition.x, -70f, -30f);
+        Assert.InRange(panel.localScale.x, 0.3f, 0.7f);
+        Frames(30);
+        Assert.Equal(0f, panel.anchoredPosition.x);
+        Assert.Equal(1f, panel.localScale.x);
+        Assert.Equal(90f, panel.localRotation.eulerAngles.z, 3);
+    }
 }
