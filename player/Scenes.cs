@@ -9,10 +9,23 @@ public static class Scenes
     /// <summary>The core scene, named by c_coreSceneName in LTCoreLoader.cs.</summary>
     public const string Core = "iab_persistent";
 
+    /// <summary>The main menu's scene, named by SceneManager.LoadMainMenu.</summary>
+    public const string MainMenu = "MainMenu";
+
     public static void Register()
     {
         PlayerLoop.RegisterScene(Program.BootScene, BuildBoot);
         PlayerLoop.RegisterScene(Core, BuildCore);
+        PlayerLoop.RegisterScene(MainMenu, BuildMainMenu);
+        foreach (var mode in BuildGameModes())
+        {
+            foreach (var level in mode.LevelList)
+            {
+                var asset = level;
+                PlayerLoop.RegisterScene(asset.SceneName, () => BuildLevel(asset));
+                PlayerLoop.RegisterScene(VenueScene(asset.Venue), () => BuildVenue(asset.Venue));
+            }
+        }
     }
 
     /// <summary>The boot scene only loads the core scene.</summary>
@@ -33,11 +46,49 @@ public static class Scenes
         root.AddComponent<InputService>();
         var game = root.AddComponent<LTGame>();
         root.AddComponent<CoreInit>();
-        root.AddComponent<BuildVersion>();
+        game.Version = root.AddComponent<BuildVersion>();
+
+        root.AddComponent<Scene>().SceneName = Core;
+        game.GameModes = root.AddComponent<GameModes>();
+        game.GameModes.Modes = BuildGameModes();
 
         var camera = Child(root, "Main Camera");
+        camera.SetActive(false);
         camera.tag = "MainCamera";
         game.MainCamera = camera.AddComponent<Camera>();
+        game.MasterCamera = camera.AddComponent<Engine.CameraDirector>();
+        game.MasterCamera.UnityCamera = game.MainCamera;
+        Set(game.MasterCamera, "_cameraBlender", camera.GetComponent<Engine.CameraBlender>());
+        camera.SetActive(true);
+
+        var scenes = Child(root, "SceneManager");
+        scenes.SetActive(false);
+        game.SceneManager = scenes.AddComponent<SceneManager>();
+        Set(game.SceneManager, "_levels", scenes.AddComponent<Levels>());
+        scenes.SetActive(true);
+
+        var fade = Child(root, "LoadingScreen").AddComponent<LoadingScreenUI>();
+        Set(fade, "OverlayImage", fade.gameObject.AddComponent<Image>());
+        var transition = Child(root, "LevelTransition").AddComponent<ZenriVik.Services.LevelTransition>();
+        Set(transition, "_camera", game.MasterCamera);
+        Set(transition, "_fadeController", fade);
+        Set(transition, "_sceneManager", game.SceneManager);
+
+        BuildHud(game, root);
+        var overlay = Child(root, "SettingsOverlay");
+        game.MainSettingsMenu = overlay.AddComponent<MainMenuOverlayController>();
+        game.MainSettingsMenu.Overlay = Child(overlay, "Overlay");
+        game.MainSettingsMenu.Options = Options(game.MainSettingsMenu.Overlay);
+        var pages = new System.Collections.Generic.List<MainMenuOverlayController.Page>();
+        foreach (OverlayMenuOptions option in System.Enum.GetValues(typeof(OverlayMenuOptions)))
+        {
+            var page = Child(game.MainSettingsMenu.Overlay, option + "Page");
+            Child(page, "Title").AddComponent<Text>().text = option.ToString();
+            pages.Add(new MainMenuOverlayController.Page { Option = option, Screen = page });
+        }
+
+        game.MainSettingsMenu.Pages = pages.ToArray();
+        game.MainSettingsMenu.Hide();
         var hurtOverlay = Child(root, "HurtOverlay").AddComponent<HurtOverlay>();
         Set(hurtOverlay, "_hurtOverlayImage", hurtOverlay.gameObject.AddComponent<Image>());
         game.HurtOverlay = hurtOverlay;
@@ -193,6 +244,234 @@ public static class Scenes
         go.AddComponent<PlayableBread>().Bread = control;
         go.SetActive(true);
         return control;
+    }
+
+    /// <summary>
+    /// The HUD: the stats bar with its time, edibility and grip panels, the toast meter and the intro overlay.
+    /// </summary>
+    static void BuildHud(LTGame game, GameObject root)
+    {
+        var hud = Child(root, "HUD");
+        hud.SetActive(false);
+        game.HUDView = hud.AddComponent<HUDView>();
+        var bar = game.HUDView.StatsBar = Child(hud, "StatsBar").AddComponent<HUDStatsBar>();
+        bar.TimeAnimator = Child(bar.gameObject, "Time").AddComponent<BasicHudElementAnimator>();
+        bar.EdibilityAnimator = Child(bar.gameObject, "Edibility").AddComponent<BasicHudElementAnimator>();
+        bar.GripMeterAnimator = Child(bar.gameObject, "Grip").AddComponent<BasicHudElementAnimator>();
+        foreach (var animator in new[] { bar.TimeAnimator, bar.EdibilityAnimator, bar.GripMeterAnimator })
+        {
+            Set(animator, "_tweener", Slide(animator.gameObject, 0f, -300f));
+        }
+
+        var meterGo = Child(hud, "ToastMeter");
+        meterGo.AddComponent<RectTransform>();
+        var meter = game.HUDView.ToastMeter = meterGo.AddComponent<ToastMeter>();
+        foreach (var side in new[] { "_bottom", "_top" })
+        {
+            var text = Child(meterGo, side).AddComponent<Text>();
+            text.gameObject.AddComponent<Outline>();
+            Set(meter, side + "ToastPercentage", text);
+            Set(meter, side + "ToastImage", Child(meterGo, side + "Image").AddComponent<RectTransform>());
+        }
+
+        var intro = Child(hud, "Intro");
+        game.IntroUI = intro.AddComponent<IntroUI>();
+        game.IntroUI.NoteBackdrop = intro.AddComponent<GraphicAlphaTweener>();
+        Set(game.IntroUI.NoteBackdrop, "_graphics", new System.Collections.Generic.List<Graphic> { intro.AddComponent<Image>() });
+        game.IntroUI.LevelNameIndicator = Child(intro, "LevelName").AddComponent<LevelNameIndicatorUI>();
+        game.IntroUI.LevelNameIndicator.Text = game.IntroUI.LevelNameIndicator.gameObject.AddComponent<Text>();
+        Set(game.IntroUI.LevelNameIndicator, "_tweener", Slide(game.IntroUI.LevelNameIndicator.gameObject, 0f, -400f));
+        game.IntroSequence = intro.AddComponent<LevelIntroSequence>();
+        hud.SetActive(true);
+    }
+
+    /// <summary>The menu's options, each with its label, in their stepping order.</summary>
+    static MainMenuOptionUI Options(GameObject parent)
+    {
+        var go = Child(parent, "Options");
+        go.SetActive(false);
+        var ui = go.AddComponent<MainMenuOptionUI>();
+        System.Func<OverlayMenuOptions, OverlayMenuOptions, OverlayMenuOptions, MainMenuOption> make = (o, next, previous) =>
+        {
+            var option = Child(go, o.ToString()).AddComponent<MainMenuOption>();
+            option.Option = o;
+            option.NextOption = next;
+            option.PreviousOption = previous;
+            option.Highlight = Child(option.gameObject, "Highlight");
+            Child(option.gameObject, "Label").AddComponent<Text>().text = o == OverlayMenuOptions.Resume ? "Start" : o.ToString();
+            return option;
+        };
+        ui.StartOption = make(OverlayMenuOptions.Resume, OverlayMenuOptions.Tutorial, OverlayMenuOptions.Quit);
+        ui.TutorialOption = make(OverlayMenuOptions.Tutorial, OverlayMenuOptions.Settings, OverlayMenuOptions.Resume);
+        ui.SettingsOption = make(OverlayMenuOptions.Settings, OverlayMenuOptions.Leaderboard, OverlayMenuOptions.Tutorial);
+        ui.LeaderboardOption = make(OverlayMenuOptions.Leaderboard, OverlayMenuOptions.Credits, OverlayMenuOptions.Settings);
+        ui.CreditsOption = make(OverlayMenuOptions.Credits, OverlayMenuOptions.Quit, OverlayMenuOptions.Leaderboard);
+        ui.QuitOption = make(OverlayMenuOptions.Quit, OverlayMenuOptions.Resume, OverlayMenuOptions.Credits);
+        go.SetActive(true);
+        return ui;
+    }
+
+    /// <summary>A camera move along a straight spline to the target view.</summary>
+    static TransitionCamera Move(GameObject parent, Engine.CameraBase target)
+    {
+        var spline = Child(parent, "Path").AddComponent<CurvySpline>();
+        for (int i = 0; i < 2; i++)
+        {
+            var point = Child(spline.gameObject, "CP" + i);
+            point.transform.position = i == 0 ? Vector3.zero : target.transform.position;
+            point.AddComponent<CurvySplineSegment>();
+        }
+
+        var splineCamera = Child(parent, "SplineCamera").AddComponent<Engine.SplineCamera>();
+        Set(splineCamera, "_pathSpline", spline);
+        var curve = Child(parent, "Curve").AddComponent<AnimatedSplineCameraCurve>();
+        curve.Camera = splineCamera;
+        var transition = Child(parent, "Move").AddComponent<AnimatedSplineCameraTransition>();
+        Set(transition, "_camera", curve);
+        Set(transition, "_target", target);
+        return transition;
+    }
+
+    /// <summary>A tweener that slides the object's panel across, between its in and out places.</summary>
+    static SlideUITweener Slide(GameObject target, float inX, float outX)
+    {
+        var panel = target.GetComponent<RectTransform>() ?? target.AddComponent<RectTransform>();
+        var go = Child(target, "Tweener");
+        go.SetActive(false);
+        var tweener = go.AddComponent<SlideUITweener>();
+        Set(tweener, "_target", panel);
+        foreach (var name in new[] { "_yPosition", "_pitch", "_roll", "_xScale", "_yScale" })
+        {
+            Set(tweener, name, new SlideUITweener.Component());
+        }
+
+        var linear = AnimationCurve.Linear(0, 0, 1, 1);
+        Set(tweener, "_xPosition", new SlideUITweener.Component { Tween = true, In = new SlideUITweener.Tween { Target = inX, Curve = linear }, Out = new SlideUITweener.Tween { Target = outX, Curve = linear } });
+        go.SetActive(true);
+        return tweener;
+    }
+
+    /// <summary>
+    /// The main menu: its marker, the menu camera with a shot for each view, and the menu's screens.
+    /// </summary>
+    static void BuildMainMenu()
+    {
+        var root = new GameObject(MainMenu);
+        root.AddComponent<Scene>().SceneName = MainMenu;
+        var cameras = Child(root, "Cameras");
+        cameras.SetActive(false);
+        var camera = cameras.AddComponent<MainMenuCameraController>();
+        var views = new System.Collections.Generic.Dictionary<string, Engine.CameraBase>();
+        float z = 0f;
+        foreach (var view in new[] { "companyLogo", "sky", "logo", "community", "levelSelect", "credits", "modeSelect" })
+        {
+            views[view] = Child(cameras, view).AddComponent<Engine.FixedCamera>();
+            views[view].transform.position = new Vector3(0f, 0f, z += 10f);
+            Set(camera, "_" + view + "Camera", views[view]);
+        }
+
+        // Each named move ends at the view after "To" in its field's name.
+        views["gameLogo"] = views["logo"];
+        foreach (var field in typeof(MainMenuCameraController).GetFields())
+        {
+            if (field.FieldType == typeof(TransitionCamera))
+            {
+                string to = field.Name.Substring(field.Name.IndexOf("To") + 2).Replace("Camera", "");
+                field.SetValue(camera, Move(cameras, views[char.ToLower(to[0]) + to.Substring(1)]));
+            }
+        }
+
+        cameras.SetActive(true);
+        var go = Child(root, "Menu");
+        go.SetActive(false);
+        var menu = go.AddComponent<ZenriVik.UI.MainMenuNavigation>();
+        menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root) };
+        var logo = go.AddComponent<CompanyLogoActivity>();
+        Set(logo, "_titleScreenDollyCamera", go.AddComponent<DollyZoomCameraModifier>());
+        menu.CompanyLogo = logo;
+        menu.Title = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
+        menu.Community = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
+        menu.Credits = go.AddComponent<CreditsScreenActivity>();
+        menu.ModeSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
+        menu.LevelSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
+        go.SetActive(true);
+    }
+
+    /// <summary>
+    /// The game's modes and levels, as the editor's assets hold them: each mode's levels in its
+    /// calendar order, each level in the scene "Mode_Venue" with its venue in "Venue_Venue".
+    /// </summary>
+    public static System.Collections.Generic.List<GameModeAsset> BuildGameModes()
+    {
+        var story = new[] { LTVenue.Kitchen, LTVenue.Lounge, LTVenue.Bedroom, LTVenue.Bathroom, LTVenue.Garage, LTVenue.Garden, LTVenue.PetrolStation, LTVenue.Epilogue };
+        var house = new[] { LTVenue.Kitchen, LTVenue.Lounge, LTVenue.Bedroom, LTVenue.Bathroom, LTVenue.Garage, LTVenue.Garden };
+        return new System.Collections.Generic.List<GameModeAsset>
+        {
+            Mode(new GameModeAsset(), LTGameMode.Story, "Story", GameLogic.States.LevelIntro, GameLogic.States.GamePlay, story),
+            Mode(new GameModeAsset(), LTGameMode.CheeseHunt, "Cheese Hunt", GameLogic.States.HuntModeIntro, GameLogic.States.HuntModePlay, house),
+            Mode(new DemolishModeAsset(), LTGameMode.Demolish, "Rampage", GameLogic.States.DemolishModeIntro, GameLogic.States.DemolishModePlay, house),
+            Mode(new GameModeAsset(), LTGameMode.Circuit, "Circuit", GameLogic.States.CircuitModeIntro, GameLogic.States.CircuitModePlay, house),
+            Mode(new GameModeAsset(), LTGameMode.ZeroGravity, "Zero Gravity", GameLogic.States.ZeroGravityModeIntro, GameLogic.States.ZeroGravityModePlay, house),
+            Mode(new GameModeAsset(), LTGameMode.FreeRoam, "Free Roam", GameLogic.States.FreeRoamIntro, GameLogic.States.FreeRoamPlay, story),
+            Mode(new GameModeAsset(), LTGameMode.Tutorial, "Tutorial", GameLogic.States.TutorialPlay, GameLogic.States.TutorialPlay, new[] { LTVenue.Tutorial }),
+        };
+    }
+
+    static GameModeAsset Mode(GameModeAsset mode, LTGameMode id, string name, GameLogic.States intro, GameLogic.States play, LTVenue[] venues)
+    {
+        mode.Mode = id;
+        mode.Name = name;
+        mode.Intro = intro;
+        mode.Play = play;
+        foreach (var venue in venues)
+        {
+            LevelAsset level = id == LTGameMode.Story ? new StoryLevelAsset()
+                : id == LTGameMode.Circuit ? new CircuitModeLevelAsset { Scoring = { Scores = new[] { 60f, 90f, 120f, 150f, 180f, 240f } } }
+                : id == LTGameMode.Demolish ? new DemolishLevelAsset { Time = 120f, Scoring = { Scores = new[] { 50000f, 30000f, 20000f, 10000f, 5000f, 2000f } } }
+                : new LevelAsset();
+            level.Venue = venue;
+            level.GameMode = id;
+            level.SceneName = id + "_" + venue;
+            level.Title = venue.ToString();
+            level.LeaderboardName = (id == LTGameMode.Story ? "" : id.ToString().ToLower() + "_") + venue.ToString().ToLower() + "_best_times";
+            mode.LevelList.Add(level);
+        }
+
+        return mode;
+    }
+
+    public static string VenueScene(LTVenue venue)
+    {
+        return "Venue_" + venue;
+    }
+
+    /// <summary>
+    /// A level scene: its Level marker, which streams in the venue, and the bread it hands to the player.
+    /// </summary>
+    static void BuildLevel(LevelAsset asset)
+    {
+        var go = new GameObject(asset.SceneName);
+        go.SetActive(false);
+        var venue = go.AddComponent<SceneReference>();
+        venue.SceneName = venue.ScenePath = VenueScene(asset.Venue);
+        go.AddComponent<LTCoreLoader>();
+        var level = go.AddComponent<Level>();
+        level.SceneName = level.ScenePath = asset.SceneName;
+        level.Venue = asset.Venue;
+        level.GameMode = asset.GameMode;
+        var bread = BuildBread(new Vector3(0f, 1f, 0f));
+        bread.transform.SetParent(go.transform, true);
+        level.PlayableBread = bread.GetComponent<PlayableBread>();
+        go.SetActive(true);
+    }
+
+    /// <summary>A venue scene: its marker and a floor.</summary>
+    static void BuildVenue(LTVenue venue)
+    {
+        var go = new GameObject(VenueScene(venue));
+        var marker = go.AddComponent<Venue>();
+        marker.SceneName = marker.ScenePath = VenueScene(venue);
+        Child(go, "Floor").AddComponent<BoxCollider>().size = new Vector3(20f, 0.1f, 20f);
     }
 
     /// <summary>Sets a serialized private field, as the editor would.</summary>

@@ -10,4 +10,21 @@ public class BobTheDriver : MonoBehaviour
     public bool IsAccelerating;
 
     public bool IsClutching;
+
+    [SerializeField]
+    private float _shockDuration = 2f;
+
+    /// <summary>
+    /// The driver's fright at the bread on his windscreen; onComplete runs when it has played.
+    /// </summary>
+    public void PlayShockSequence(System.Action onComplete)
+    {
+        StartCoroutine(ShockRoutine(onComplete));
+    }
+
+    private System.Collections.IEnumerator ShockRoutine(System.Action onComplete)
+    {
+        yield return new WaitForSeconds(_shockDuration);
+        onComplete.SafeInvoke();
+    }
 }

@@ -10,6 +10,91 @@ public class GameManager
         get { return s_instance; }
     }
 
+    public bool Paused;
+
+    /// <summary>The time played in the running level, in seconds of game time.</summary>
+    public float gameTimer;
+
+    public bool ShowControlOverlays;
+
+    /// <summary>Raised as the player quits.</summary>
+    public event System.Action OnUnityQuit;
+
+    public void Quit()
+    {
+        if (OnUnityQuit != null)
+        {
+            OnUnityQuit();
+        }
+    }
+
+    /// <summary>The bread picked for free roam on the calendar.</summary>
+    public ZenriVik.BreadTypes _selectedFreeRoamBreadType;
+
+    /// <summary>
+    /// Starts the level's session and timer and raises LevelStarted.
+    /// </summary>
+    public void StartLevel(LTVenue venue, LTGameMode mode)
+    {
+        var game = ZenriVik.LTGame.Instance;
+        Mode = game.CurrentMode = mode;
+        inGame = Playable = true;
+        gameTimer = 0f;
+        game.Session.Level = new LevelSession(venue, mode);
+        game.Session.Level.Begin();
+        ZenriVik.LTGame.Events.Raise(ZenriVik.GameEvents.LevelStarted, "level", game.CurrentLevel);
+    }
+
+    /// <summary>
+    /// Leaves the running level: its session ends and the bread stops.
+    /// </summary>
+    public void AbandonLevel()
+    {
+        inGame = Playable = false;
+        var session = ZenriVik.LTGame.Instance.Session;
+        if (session.Level != null)
+        {
+            session.Level.End();
+        }
+    }
+
+    public void RestartLevel(System.Action onReloaded)
+    {
+        GameServices.Get<ZenriVik.Services.ILevelTransition>().Reload(0.5f, 1f, onReloaded);
+    }
+
+    public void PauseGame()
+    {
+        Paused = true;
+        UnityEngine.Time.timeScale = 0f;
+    }
+
+    public void UnpauseGame()
+    {
+        UnpauseGame(null);
+    }
+
+    public void UnpauseGame(System.Action onUnpaused)
+    {
+        Paused = false;
+        UnityEngine.Time.timeScale = 1f;
+        if (onUnpaused != null)
+        {
+            onUnpaused();
+        }
+    }
+
+    /// <summary>
+    /// Each frame: the level's timer runs while it is played.
+    /// </summary>
+    public void Update()
+    {
+        if (inGame && Playable && !Paused)
+        {
+            gameTimer += UnityEngine.Time.deltaTime;
+        }
+    }
+
     public bool ControlOverlaysHiddenByOption;
 
     public bool MouseDragIndicatorHiddenByOption;

@@ -124,9 +124,27 @@ namespace ZenriVik
             m_signals.UnListenForSignal(listener);
         }
 
+        public SceneManager SceneManager;
+
+        public GameModes GameModes;
+
+        /// <summary>
+        /// The level scene loaded now; set by the SceneManager.
+        /// </summary>
+        public Level CurrentLevel;
+
+        public Levels Levels
+        {
+            get { return SceneManager.Levels; }
+        }
+
         public static readonly Engine.Core.EventSystem<GameEvents> Events = new Engine.Core.EventSystem<GameEvents>();
 
         public Engine.CameraDirector MasterCamera;
+
+        public HUDView HUDView;
+
+        public LevelIntroSequence IntroSequence;
 
         public SplashScreenUI SplashScreenUI;
 
@@ -136,9 +154,25 @@ namespace ZenriVik
 
         public GameCursor Cursor = new GameCursor();
 
+        public BuildVersion Version;
+
+        /// <summary>
+        /// Whether the bread is toasted enough to be presented on the plate.
+        /// </summary>
+        public bool HasMinimumCoverageToEndLevel
+        {
+            get { return GameManager.Instance.breadHealth.HasMinimumCoverageToFinishLevel; }
+        }
+
+        private void OnApplicationQuit()
+        {
+            GameManager.Instance.Quit();
+        }
+
         private void Update()
         {
             Game.Update();
+            GameManager.Instance.Update();
         }
     }
 }

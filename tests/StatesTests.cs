@@ -1,0 +1,42 @@
+using System;
+using UnityEngine;
+using Xunit;
+using ZenriVik;
+using ZenriVik.Services;
+
+public class StatesTests : EngineTest, IDisposable
+{
+    /// <summary>The game's statics outlive a test's engine, as they outlive a scene.</summary>
+    void IDisposable.Dispose()
+    {
+        LTCore.IsLoaded = false;
+        GameManager.Instance.breadHealth = null;
+        if (Game.Context.Get<TraversalInputContext>() != null) Game.Context.Remove(Game.Context.Get<TraversalInputContext>());
+        Dispose();
+    }
+
+    [Fact]
+    public void ALevelLoadsWithItsVenueAndReturningToTheMenuUnloadsThem()
+    {
+        Program.Start(Program.BootScene);
+        Frames(3);
+        var game = LTGame.Instance;
+        var transition = UnityEngine.Object.FindObjectOfType<LevelTransition>();
+
+        transition.TransitionTo(LTVenue.Kitchen, LTGameMode.Story, 0.5f, 0.5f, null);
+        Frames(60);
+        Assert.Equal("Story_Kitchen", game.CurrentLevel.SceneName);
+        Assert.Equal("Story_Kitchen", game.Levels.Current.SceneName);
+        Assert.Same(game.CurrentLevel.PlayableBread.Bread, game.CurrentLevel.Bread);
+        Assert.NotNull(Scene.FindMarker("Venue_Kitchen"));
+
+        bool back = false;
+        transition.TransitionToMenu(0.5f, 0.5f, () => back = true);
+        Frames(60);
+        Assert.True(back);
+        Assert.Null(game.CurrentLevel);
+        Assert.Null(Scene.FindMarker("Story_Kitchen"));
+        Assert.Null(Scene.FindMarker("Venue_Kitchen"));
+        Assert.NotNull(Scene.FindMarker(Scenes.MainMenu));
+    }
+}
