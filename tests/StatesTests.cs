@@ -30,6 +30,15 @@ public class StatesTests : EngineTest, IDisposable
         Assert.Same(game.CurrentLevel.PlayableBread.Bread, game.CurrentLevel.Bread);
         Assert.NotNull(Scene.FindMarker("Venue_Kitchen"));
 
+        var first = game.CurrentLevel;
+        bool reloaded = false;
+        transition.Reload(0.5f, 0.5f, () => reloaded = true);
+        Frames(200);
+        Assert.True(reloaded);
+        Assert.True(first == null);
+        Assert.Equal("Story_Kitchen", game.CurrentLevel.SceneName);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Level>());
+
         bool back = false;
         transition.TransitionToMenu(0.5f, 0.5f, () => back = true);
         Frames(60);
@@ -38,5 +47,18 @@ public class StatesTests : EngineTest, IDisposable
         Assert.Null(Scene.FindMarker("Story_Kitchen"));
         Assert.Null(Scene.FindMarker("Venue_Kitchen"));
         Assert.NotNull(Scene.FindMarker(Scenes.MainMenu));
+    }
+
+    [Fact]
+    public void ALevelSceneStartedDirectlyLoadsTheCoreBesideItAsTheLoadedLevel()
+    {
+        Program.Start("CheeseHunt_Garage");
+        Frames(10);
+        Assert.True(LTCore.IsLoaded);
+        var game = LTGame.Instance;
+        Assert.Equal("CheeseHunt_Garage", game.CurrentLevel.SceneName);
+        Assert.Equal(LTGameMode.CheeseHunt, game.SceneManager.LoadedLTGameMode);
+        Assert.Equal(LTVenue.Garage, game.Levels.Current.Venue);
+        Assert.NotNull(Scene.FindMarker("Venue_Garage"));
     }
 }
