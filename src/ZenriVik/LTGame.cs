@@ -156,6 +156,12 @@ namespace ZenriVik
 
         public BuildVersion Version;
 
+        public StoryEndLevelController StoryEndLevelController;
+
+        public CheeseEndLevelController CheeseEndLevelController;
+
+        public SnapshotController SnapshotController;
+
         /// <summary>
         /// Whether the bread is toasted enough to be presented on the plate.
         /// </summary>

@@ -10,5 +10,6 @@ namespace ZenriVik.UI
     {
         public MainMenuOptionUI MainMenuOptions;
         public MainMenuCameraController Camera;
+        public CalendarController CalendarController;
     }
 }

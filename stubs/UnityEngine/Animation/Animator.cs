@@ -28,5 +28,10 @@ namespace UnityEngine
         internal readonly HashSet<string> m_triggers = new HashSet<string>();
 
         public void SetTrigger(string name) { m_triggers.Add(name); }
+
+        /// <summary>Goes to the state at once: nothing is blended here.</summary>
+        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(m_state); }
     }
 }

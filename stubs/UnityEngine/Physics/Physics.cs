@@ -26,6 +26,11 @@ namespace UnityEngine
             return Cast(ray, 0f, maxDistance, DefaultRaycastLayers).ToArray();
         }
 
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+        {
+            return Cast(new Ray(origin, direction), 0f, maxDistance, layerMask).ToArray();
+        }
+
         /// <summary>The nearest hit of a sphere of the radius moved along the ray.</summary>
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {

@@ -1,0 +1,58 @@
+using UnityEngine;
+using ZenriVik;
+
+/// <summary>
+/// The zero-gravity end: the toast prompt while the bread is toasted enough, and the win and lose
+/// screens.
+/// </summary>
+public class ZeroGravityEndLevelController : EndLevelController
+{
+    [SerializeField] private ToastPromptUI _toastPrompt;
+
+    public void ShowLoseScreen(float toastCoverage)
+    {
+        RefreshNextLevelButton(LTGameMode.ZeroGravity);
+        _endScreenUI.Title.Title = EndScreenTitles.NotToast;
+        _toastPrompt.Conceal();
+        LTGame.Instance.HUDView.StatsBar.Hide();
+        _endScreenUI.SetLabelsToScores(true);
+        _endScreenUiAnimator.DropIn();
+        _endScreenUI.SelectButton(_endScreenUI.ReplayButton);
+    }
+
+    public void ShowWinScreen(LTVenue? venueUnlocked, LTVenue venue)
+    {
+        RefreshNextLevelButton(LTGameMode.ZeroGravity);
+        _endScreenUI.Title.Title = EndScreenTitles.Toast;
+        _toastPrompt.Conceal();
+        LTGame.Instance.HUDView.StatsBar.Hide();
+        _endScreenUI.SetLabelsToScores(false);
+        _endScreenUiAnimator.PopOut();
+        _endScreenUiAnimator.AnimateUnlocksIn(null, venueUnlocked, null, venue, LTGameMode.ZeroGravity);
+        _endScreenUI.SelectButton(_endScreenUI.NextLevelButton.gameObject.activeSelf ? _endScreenUI.NextLevelButton : _endScreenUI.MainMenuButton);
+    }
+
+    public void ConcealToastPrompt()
+    {
+        if (!_toastPrompt.IsVisible)
+        {
+            return;
+        }
+
+        _toastPrompt.Conceal();
+        _endScreenUiAnimator.Hide();
+    }
+
+    public void RevealToastPrompt()
+    {
+        if (_toastPrompt.IsVisible)
+        {
+            return;
+        }
+
+        _endScreenUiAnimator.Hide();
+        _endScreenUI.Title.Title = EndScreenTitles.None;
+        _toastPrompt.Reveal();
+        _endScreenUiAnimator.PeekUp();
+    }
+}
