@@ -89,6 +89,98 @@ public static class Scenes
 
         game.MainSettingsMenu.Pages = pages.ToArray();
         game.MainSettingsMenu.Hide();
+
+        var audio = Child(root, "Audio");
+        audio.SetActive(false);
+        // The sounds the states play, as blank clips of their length.
+        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit" })
+        {
+            var file = Child(audio, id).AddComponent<AudioFile>();
+            Set(file, "_clip", new AudioClip(id, id.StartsWith("Music") ? 120f : 1f));
+        }
+
+        var files = audio.AddComponent<AudioFileService>();
+        var mixer = new UnityEngine.Audio.AudioMixer();
+        Set(files, "_mixer", mixer);
+        Set(files, "_sfx", new UnityEngine.Audio.AudioMixerGroup(mixer, "SFX"));
+        Set(files, "_music", new UnityEngine.Audio.AudioMixerGroup(mixer, "Music"));
+        Set(files, "_ui", new UnityEngine.Audio.AudioMixerGroup(mixer, "UI"));
+        audio.SetActive(true);
+        var services = Child(root, "Services");
+        services.SetActive(false);
+        var registry = services.AddComponent<LTGameServices>();
+        Set(registry, "_imageStreamer", services.AddComponent<ImageStreamer>());
+        Set(registry, "_remoteImageUploadService", services.AddComponent<RemoteImageService>());
+        Set(registry, "_levelTransitionService", transition);
+        Set(registry, "_sharingService", services.AddComponent<SharingService>());
+        Set(registry, "_audioFileService", files);
+        Set(registry, "_smashingService", services.AddComponent<SmashingService>());
+        Set(registry, "_achievementsService", services.AddComponent<AchievementsService>());
+        services.SetActive(true);
+
+        var snapshots = Child(root, "Snapshots");
+        snapshots.SetActive(false);
+        var snapshot = game.SnapshotController = snapshots.AddComponent<SnapshotController>();
+        snapshot.SnapshotService = snapshots.AddComponent<SnapshotService>();
+        snapshot.SnapshotCache = snapshots.AddComponent<SnapshotCache>();
+        var polaroid = Child(snapshots, "Polaroid");
+        snapshot.PolaroidView = snapshot.SnapshotService.SnapshotPolaroidView = polaroid.AddComponent<SnapshotPolaroidView>();
+        Set(polaroid.GetComponent<SnapshotPolaroidView>(), "SnapshotImage", polaroid.AddComponent<RawImage>());
+        Set(polaroid.GetComponent<SnapshotPolaroidView>(), "_polaroidAnimator", polaroid.AddComponent<Animator>());
+        Set(polaroid.GetComponent<SnapshotPolaroidView>(), "_recordingButton", Child(polaroid, "Record").AddComponent<Button>());
+        snapshots.SetActive(true);
+
+        var prefabs = Child(root, "Prefabs");
+        prefabs.SetActive(false);
+        var day = Child(prefabs, "Day");
+        var dayUI = day.AddComponent<InteractableCalendarDayUI>();
+        Set(dayUI, "_venueName", Child(day, "Venue").AddComponent<Text>());
+        Set(dayUI, "_highlight", Child(day, "Highlight"));
+        day.AddComponent<BoxCollider>();
+        foreach (var mode in game.GameModes.Modes)
+        {
+            mode.DayPrefab = day;
+        }
+
+        var splash = Child(root, "Splash");
+        game.SplashScreenUI = splash.AddComponent<SplashScreenUI>();
+        Set(game.SplashScreenUI, "OverlayImage", splash.AddComponent<Image>());
+        var pad = Child(Child(root, "PadSplash"), "UseAPad");
+        Child(pad, "Text").AddComponent<Text>().text = "Press any button";
+        var padTween = Slide(pad, 0f, -720f);
+
+        var logicGo = Child(root, "GameLogic");
+        logicGo.SetActive(false);
+        var logic = game.GameLogic = logicGo.AddComponent<GameLogic>();
+        var start = logicGo.AddComponent<InitialGameState>();
+        Set(start, "_splashScreen", game.SplashScreenUI);
+        Set(start, "_useAPadSplashScreen", padTween);
+        logic.StartState = start;
+        logic.MainMenuState = logicGo.AddComponent<MainMenuState>();
+        logic.GameStartState = logicGo.AddComponent<GameStartState>();
+        logic.LevelIntroState = logicGo.AddComponent<LevelIntroState>();
+        logic.GamePlayState = logicGo.AddComponent<PlayState>();
+        logic.GameEndState = logicGo.AddComponent<StoryGameEndState>();
+        logic.HuntModeIntro = logicGo.AddComponent<HuntModeIntroState>();
+        logic.HuntModePlayState = logicGo.AddComponent<ZenriVik.HuntModePlayState>();
+        logic.HuntModeEndState = logicGo.AddComponent<HuntModeGameoverState>();
+        logic.DemolishModeIntro = logicGo.AddComponent<DemolishModeIntro>();
+        logic.DemolishModePlayState = logicGo.AddComponent<DemolishModePlay>();
+        logic.DemolishModeEndState = logicGo.AddComponent<DemolishModeEnd>();
+        logic.CircuitModeIntro = logicGo.AddComponent<CircuitModeIntro>();
+        logic.CircuitModeCountdown = logicGo.AddComponent<CircuitModeCountdown>();
+        logic.CircuitModePlay = logicGo.AddComponent<CircuitModePlay>();
+        logic.CircuitModeEnd = logicGo.AddComponent<CircuitModeEnd>();
+        logic.ZeroGravityModeIntro = logicGo.AddComponent<ZeroGravityModeIntro>();
+        logic.ZeroGravityModePlay = logicGo.AddComponent<ZeroGravityModePlay>();
+        logic.ZeroGravityModeEnd = logicGo.AddComponent<ZeroGravityModeEnd>();
+        logic.FreeRoamIntroState = logicGo.AddComponent<FreeRoamIntroState>();
+        logic.FreeRoamPlayState = logicGo.AddComponent<FreeRoamPlayState>();
+        logic.TutorialPlayState = logicGo.AddComponent<TutorialPlayState>();
+        logic.TutorialEndState = logicGo.AddComponent<TutorialEndState>();
+        logic.EpilogueCarCrashState = logicGo.AddComponent<EpilogueCarCrashState>();
+        logicGo.SetActive(true);
+        root.AddComponent<LTCore>();
         var hurtOverlay = Child(root, "HurtOverlay").AddComponent<HurtOverlay>();
         Set(hurtOverlay, "_hurtOverlayImage", hurtOverlay.gameObject.AddComponent<Image>());
         game.HurtOverlay = hurtOverlay;
@@ -311,6 +403,52 @@ public static class Scenes
         return ui;
     }
 
+    /// <summary>
+    /// The level select's calendar: a page with a place for each day, the markers of locked and coming
+    /// levels, a tab for each mode and the cover.
+    /// </summary>
+    static CalendarController BuildCalendar(GameObject parent)
+    {
+        var go = Child(parent, "Calendar");
+        go.SetActive(false);
+        var calendar = go.AddComponent<CalendarController>();
+        Set(calendar, "_calendarPagePlane", Child(go, "PagePlane").transform);
+        Set(calendar, "_breadDisplayPosition", Child(go, "BreadDisplay").transform);
+        var prefabs = Child(go, "Prefabs");
+        prefabs.SetActive(false);
+        var page = Child(prefabs, "Page").AddComponent<CalendarPage>();
+        foreach (var day in new[] { "monday", "tuesday", "wednesday", "thursday", "friday", "saturday", "sunday", "nextMonday" })
+        {
+            Set(page, "_" + day + "Position", Child(page.gameObject, day).transform);
+        }
+
+        Set(calendar, "_calendarPagePrefab", page.gameObject);
+        foreach (var marker in new[] { "comingSoon", "locked", "completeInStoryMode" })
+        {
+            var prefab = Child(prefabs, marker);
+            Child(prefab, "Label").AddComponent<Text>().text = marker == "locked" ? "Locked" : marker == "comingSoon" ? "Coming soon" : "Complete in story mode";
+            Set(calendar, "_" + marker + "Prefab", prefab);
+        }
+
+        calendar.CalendarCover = Child(go, "Cover").AddComponent<CalendarCover>();
+        var tabs = Child(go, "Tabs");
+        var tabList = new System.Collections.Generic.List<CalendarGameModeInteraction>();
+        foreach (var mode in new[] { LTGameMode.Story, LTGameMode.CheeseHunt, LTGameMode.Demolish, LTGameMode.Circuit, LTGameMode.ZeroGravity, LTGameMode.FreeRoam })
+        {
+            var tab = Child(tabs, mode.ToString());
+            tab.AddComponent<BoxCollider>();
+            tab.AddComponent<ModeUnlockIndicator>();
+            var interaction = tab.AddComponent<CalendarGameModeInteraction>();
+            interaction.Mode = mode;
+            Set(interaction, "_movable", Child(tab, "Movable").transform);
+            tabList.Add(interaction);
+        }
+
+        Set(tabs.AddComponent<CalendarTabsController>(), "_tabs", tabList);
+        go.SetActive(true);
+        return calendar;
+    }
+
     /// <summary>A camera move along a straight spline to the target view.</summary>
     static TransitionCamera Move(GameObject parent, Engine.CameraBase target)
     {
@@ -385,7 +523,7 @@ public static class Scenes
         var go = Child(root, "Menu");
         go.SetActive(false);
         var menu = go.AddComponent<ZenriVik.UI.MainMenuNavigation>();
-        menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root) };
+        menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root), CalendarController = BuildCalendar(root) };
         var logo = go.AddComponent<CompanyLogoActivity>();
         Set(logo, "_titleScreenDollyCamera", go.AddComponent<DollyZoomCameraModifier>());
         menu.CompanyLogo = logo;

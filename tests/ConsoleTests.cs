@@ -56,10 +56,10 @@ public class ConsoleTests : EngineTest
 
         Play("press BackQuote\ntype Score 2 3\npress Return\ntype Score\npress Return\ntype Nothing\npress Return");
         Assert.Equal("LTGame/Debug/DebugConsole/Log: > Score 2 3\n6\n> Score\nMissing parameters for Score\n> Nothing\nUnknown command Nothing\n> ",
-            Program.Screen().Single());
+            Program.Screen().Single(line => line.StartsWith("LTGame/Debug")));
 
         Play("press BackQuote");
-        Assert.Empty(Program.Screen());
+        Assert.DoesNotContain(Program.Screen(), line => line.StartsWith("LTGame/Debug"));
     }
 
     static void Play(string commands) { Program.Run(new StringReader(commands), TextWriter.Null); }

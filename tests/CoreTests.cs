@@ -22,7 +22,7 @@ public class CoreTests : EngineTest
         int before = Time.frameCount;
         Program.Run(new StringReader("wait 1\nscreen\n"), output);
         Assert.Equal(before + 60, Time.frameCount);
-        Assert.Equal("", output.ToString());
+        Assert.Equal("LTGame/PadSplash/UseAPad/Text: Press any button" + System.Environment.NewLine, output.ToString());
     }
 
     static string SceneManagerOf() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }

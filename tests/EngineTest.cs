@@ -15,8 +15,21 @@ public abstract class EngineTest : IDisposable
     protected EngineTest()
     {
         PlayerLoop.Reset();
+        // The game's contexts and users are static: each test starts with none declared, as a run of the player does.
+        Game.Context = new Engine.GameContext();
+        Game.User = new Users();
+        // So is the flag that starts the game once per run: set, a boot loads the core scene without
+        // starting the game (as a level scene's loader does); the states tests clear it.
+        LTCore.IsLoaded = true;
         Application.persistentDataPath = DataPath;
         PlayerPrefs.Reload();
+    }
+
+    /// <summary>Adds a test's own context in place of the one of its type the game declared.</summary>
+    protected static void AddContext<T>(T context) where T : Engine.Context
+    {
+        if (Game.Context.Get<T>() != null) Game.Context.Remove(Game.Context.Get<T>());
+        Game.Context.Add(context);
     }
 
     protected static void Frames(int count)

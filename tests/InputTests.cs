@@ -17,8 +17,8 @@ public class InputTests : EngineTest
         var closed = new PauseMenuInputContext(input.Devices, () => false);
         input.DeclareContext(menu);
         input.DeclareContext(closed);
-        Game.Context.Add(menu);
-        Game.Context.Add(closed);
+        AddContext(menu);
+        AddContext(closed);
         try
         {
             Play("hold Return");
@@ -46,7 +46,7 @@ public class InputTests : EngineTest
         var input = new UserInput();
         var traversal = new TraversalInputContext(() => true, input.KeyBindings);
         input.DeclareContext(traversal);
-        Game.Context.Add(traversal);
+        AddContext(traversal);
         try
         {
             input.KeyBindings.SetBinding(TraversalKeyBindings.Actions.GrabTL, KeyCode.G);

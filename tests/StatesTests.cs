@@ -6,10 +6,14 @@ using ZenriVik.Services;
 
 public class StatesTests : EngineTest, IDisposable
 {
-    /// <summary>The game's statics outlive a test's engine, as they outlive a scene.</summary>
-    void IDisposable.Dispose()
+    public StatesTests()
     {
         LTCore.IsLoaded = false;
+    }
+
+    /// <summary>The bread's statics outlive a test's engine, as they outlive a scene.</summary>
+    void IDisposable.Dispose()
+    {
         GameManager.Instance.breadHealth = null;
         if (Game.Context.Get<TraversalInputContext>() != null) Game.Context.Remove(Game.Context.Get<TraversalInputContext>());
         Dispose();

@@ -172,7 +172,7 @@ public class UITests : EngineTest
         Program.Start(Program.BootScene);
         var context = new MainMenuInputContext(Game.User[0].Input.Devices, () => true);
         Game.User[0].Input.DeclareContext(context);
-        Game.Context.Add(context);
+        AddContext(context);
         try
         {
             var cameras = new GameObject("Cameras");
@@ -263,7 +263,7 @@ public class UITests : EngineTest
         Program.Start(Program.BootScene);
         var context = new MainMenuInputContext(Game.User[0].Input.Devices, () => true);
         Game.User[0].Input.DeclareContext(context);
-        Game.Context.Add(context);
+        AddContext(context);
         try
         {
             var menuObject = new GameObject("Menu");
