@@ -1,8 +1,10 @@
 using System;
+using Steamworks;
 using UnityEngine;
 using Xunit;
 using ZenriVik;
 using ZenriVik.Services;
+using ZenriVik.UI;
 
 public class StatesTests : EngineTest, IDisposable
 {
@@ -15,7 +17,7 @@ public class StatesTests : EngineTest, IDisposable
     void IDisposable.Dispose()
     {
         GameManager.Instance.breadHealth = null;
-        if (Game.Context.Get<TraversalInputContext>() != null) Game.Context.Remove(Game.Context.Get<TraversalInputContext>());
+        SteamAPI.TestSignOut();
         Dispose();
     }
 
@@ -64,5 +66,45 @@ public class StatesTests : EngineTest, IDisposable
         Assert.Equal(LTGameMode.CheeseHunt, game.SceneManager.LoadedLTGameMode);
         Assert.Equal(LTVenue.Garage, game.Levels.Current.Venue);
         Assert.NotNull(Scene.FindMarker("Venue_Garage"));
+    }
+
+    static GameLogic.States State
+    {
+        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
+    }
+
+    [Fact]
+    public void BootWaitsForAKeyThenReachesTheMainMenu()
+    {
+        Program.Start(Program.BootScene);
+        Frames(180);
+        Assert.Equal(GameLogic.States.RunGame, State);
+        Assert.NotNull(Scene.FindMarker(Scenes.MainMenu));
+
+        Input.Press(KeyCode.Return);
+        Frames(60);
+        Assert.Equal(GameLogic.States.MainMenu, State);
+        Assert.Equal(MainMenuStates.CompanyLogo, LTGame.MainMenuLogic.StateMachine.CurrentState);
+    }
+
+    [Fact]
+    public void StartLevelIsAcceptedOnLevelSelectOnlyAndEntersTheModesIntro()
+    {
+        SteamAPI.TestSignIn("Tester");
+        Program.Start(Program.BootScene);
+        Frames(120);
+        Input.Press(KeyCode.Return);
+        Frames(60);
+        Assert.True(LTProgress.IsLoaded);
+
+        LTGame.Broadcast(new StartLevelSignal(LTVenue.Kitchen, LTGameMode.Story));
+        Frames(120);
+        Assert.Null(LTGame.Instance.CurrentLevel);
+
+        LTGame.MainMenuLogic.Goto(MainMenuStates.LevelSelect);
+        LTGame.Broadcast(new StartLevelSignal(LTVenue.Kitchen, LTGameMode.Story));
+        Frames(120);
+        Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
+        Assert.Equal(GameLogic.States.LevelIntro, State);
     }
 }
