@@ -179,6 +179,24 @@ public static class Scenes
         logic.TutorialPlayState = logicGo.AddComponent<TutorialPlayState>();
         logic.TutorialEndState = logicGo.AddComponent<TutorialEndState>();
         logic.EpilogueCarCrashState = logicGo.AddComponent<EpilogueCarCrashState>();
+        var hud = game.HUDView.gameObject;
+        game.StoryEndLevelController = EndScreen<StoryEndLevelController>(hud, "StoryEnd");
+        game.CheeseEndLevelController = EndScreen<CheeseEndLevelController>(hud, "CheeseEnd");
+        var counterGo = Child(hud, "CrackerCounter");
+        counterGo.SetActive(false);
+        var counter = game.HUDView.CrackerCounter = counterGo.AddComponent<CrackerCounterUI>();
+        counter.Animator = counterGo.AddComponent<CrackerCounterAnimator>();
+        Set(counter.Animator, "_tweener", Slide(counterGo, 0f, 300f));
+        Set(counter, "_animator", counterGo.AddComponent<Animator>());
+        Set(counter, "_counterText", Child(counterGo, "Count").AddComponent<Text>());
+        counterGo.SetActive(true);
+        Set(game.CheeseEndLevelController, "_crackerCounter", counter);
+        Set(logic.TutorialPlayState, "_endLevelController", EndScreen<TutorialEndLevelController>(hud, "TutorialEnd"));
+        Set(logic.ZeroGravityModePlay, "_endLevelController", EndScreen<ZeroGravityEndLevelController>(hud, "ZeroGravityEnd"));
+        Set(logic.CircuitModePlay, "_endLevelController", EndScreen<CircuitEndLevelController, CircuitModeEndScreenUI>(hud, "CircuitEnd"));
+        var demolishEnd = EndScreen<DemolishEndLevelController, DemolishModeEndScreenUI>(hud, "DemolishEnd");
+        demolishEnd.EndScreenUI = demolishEnd.GetComponentInChildren<DemolishModeEndScreenUI>(true);
+        Set(logic.DemolishModePlayState, "_endLevelController", demolishEnd);
         logicGo.SetActive(true);
         root.AddComponent<LTCore>();
         var hurtOverlay = Child(root, "HurtOverlay").AddComponent<HurtOverlay>();
@@ -355,6 +373,12 @@ public static class Scenes
             Set(animator, "_tweener", Slide(animator.gameObject, 0f, -300f));
         }
 
+        foreach (var label in new[] { "_healthText", "_edibilityLabel", "_coverageLabel", "_timeLabel", "_fuelLabel", "_scoreText" })
+        {
+            Set(game.HUDView, label, Child(bar.gameObject, label.Substring(1)).AddComponent<Text>());
+        }
+
+        Set(game.HUDView, "_edibilitySlider", Child(bar.gameObject, "EdibilitySlider").AddComponent<Slider>());
         var meterGo = Child(hud, "ToastMeter");
         meterGo.AddComponent<RectTransform>();
         var meter = game.HUDView.ToastMeter = meterGo.AddComponent<ToastMeter>();
@@ -447,6 +471,59 @@ public static class Scenes
         Set(tabs.AddComponent<CalendarTabsController>(), "_tabs", tabList);
         go.SetActive(true);
         return calendar;
+    }
+
+    static T EndScreen<T>(GameObject parent, string name) where T : EndLevelController
+    {
+        return EndScreen<T, EndScreen>(parent, name);
+    }
+
+    /// <summary>
+    /// A mode's end: the controller, its screen (the verdict, the level's time, the replay, next-level
+    /// and menu buttons), the screen's animator and the toast prompt. The screen starts hidden.
+    /// </summary>
+    static T EndScreen<T, TScreen>(GameObject parent, string name) where T : EndLevelController where TScreen : EndScreen
+    {
+        var go = Child(parent, name);
+        go.SetActive(false);
+        var controller = go.AddComponent<T>();
+        var screenGo = Child(go, "Screen");
+        var screen = screenGo.AddComponent<TScreen>();
+        screen.Title = Child(screenGo, "Title").AddComponent<EndScreenTitleUI>();
+        Set(screen.Title, "_text", screen.Title.gameObject.AddComponent<Text>());
+        foreach (var label in new[] { "_timeLabel", "_gradeLabel", "_bestTimeLabel", "_smashesLabel", "_scoreLabel" })
+        {
+            if (screen.GetType().GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null)
+            {
+                Set(screen, label, Child(screenGo, label.Substring(1)).AddComponent<Text>());
+            }
+        }
+
+        screen.ReplayButton = Child(screenGo, "Replay").AddComponent<Button>();
+        screen.NextLevelButton = Child(screenGo, "NextLevel").AddComponent<Button>();
+        screen.MainMenuButton = Child(screenGo, "MainMenu").AddComponent<Button>();
+        Child(screen.ReplayButton.gameObject, "Label").AddComponent<Text>().text = "Replay";
+        Child(screen.NextLevelButton.gameObject, "Label").AddComponent<Text>().text = "Next level";
+        Child(screen.MainMenuButton.gameObject, "Label").AddComponent<Text>().text = "Main menu";
+        var animator = go.AddComponent<EndScreenAnimator>();
+        Set(animator, "_screen", screenGo);
+        Set(animator, "_unlocksLabel", Child(go, "Unlocks").AddComponent<Text>());
+        Set(controller, "_endScreenUI", screen);
+        Set(controller, "_endScreenUiAnimator", animator);
+        if (controller.GetType().GetField("_toastPrompt", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null)
+        {
+            var prompt = Child(go, "ToastPrompt").AddComponent<ToastPromptUI>();
+            var instructions = Child(prompt.gameObject, "Instructions");
+            Child(instructions, "Text").AddComponent<Text>().text = "Present the toast on the plate";
+            Set(prompt, "_toastPromptInstructions", instructions.AddComponent<ChildGraphicAlphaTweener>());
+            Set(prompt, "_gradesRoot", Child(prompt.gameObject, "Grades"));
+            instructions.SetActive(false);
+            Set(controller, "_toastPrompt", prompt);
+        }
+
+        screenGo.SetActive(false);
+        go.SetActive(true);
+        return controller;
     }
 
     /// <summary>A camera move along a straight spline to the target view.</summary>

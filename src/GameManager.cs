@@ -40,6 +40,7 @@ public class GameManager
         Mode = game.CurrentMode = mode;
         inGame = Playable = true;
         gameTimer = 0f;
+        breadHealth = game.Bread.health;
         game.Session.Level = new LevelSession(venue, mode);
         game.Session.Level.Begin();
         ZenriVik.LTGame.Events.Raise(ZenriVik.GameEvents.LevelStarted, "level", game.CurrentLevel);

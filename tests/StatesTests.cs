@@ -103,8 +103,8 @@ public class StatesTests : EngineTest, IDisposable
 
         LTGame.MainMenuLogic.Goto(MainMenuStates.LevelSelect);
         LTGame.Broadcast(new StartLevelSignal(LTVenue.Kitchen, LTGameMode.Story));
-        Frames(120);
-        Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
+        for (int i = 0; i < 120 && State == GameLogic.States.MainMenu; i++) Frames(1);
         Assert.Equal(GameLogic.States.LevelIntro, State);
+        Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
     }
 }

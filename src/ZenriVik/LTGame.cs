@@ -128,10 +128,20 @@ namespace ZenriVik
 
         public GameModes GameModes;
 
+        private Level m_currentLevel;
+
         /// <summary>
-        /// The level scene loaded now; set by the SceneManager.
+        /// The level scene loaded now; set by the SceneManager. Its bread becomes the game's bread.
         /// </summary>
-        public Level CurrentLevel;
+        public Level CurrentLevel
+        {
+            get { return m_currentLevel; }
+            set
+            {
+                m_currentLevel = value;
+                Bread = value != null ? value.Bread : null;
+            }
+        }
 
         public Levels Levels
         {
