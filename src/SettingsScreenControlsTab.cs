@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using PlayerPrefs = UnityEngine.PlayerPrefs;
 using Controls = ZenriVik.ControlSchemes;
+using ZenriVik;
 
 /// <summary>
 /// Controls tab of the settings screen. Update re-reads the saved preferences every frame, so the

@@ -173,6 +173,11 @@ namespace ZenriVik
         public SnapshotController SnapshotController;
 
         /// <summary>
+        /// The in-world leaderboard of the main menu's community screen.
+        /// </summary>
+        public LeaderboardController Leaderboard;
+
+        /// <summary>
         /// Whether the bread is toasted enough to be presented on the plate.
         /// </summary>
         public bool HasMinimumCoverageToEndLevel
