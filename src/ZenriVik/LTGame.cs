@@ -178,6 +178,11 @@ namespace ZenriVik
         public LeaderboardController Leaderboard;
 
         /// <summary>
+        /// The orbit camera the mouse steers in a level.
+        /// </summary>
+        public OrbitCamera GameOrbitCamera;
+
+        /// <summary>
         /// Whether the bread is toasted enough to be presented on the plate.
         /// </summary>
         public bool HasMinimumCoverageToEndLevel

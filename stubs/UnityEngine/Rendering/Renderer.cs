@@ -5,6 +5,9 @@ namespace UnityEngine
     {
         Material[] m_materials = new Material[0];
 
+        /// <summary>No camera draws anything here, so no renderer is seen.</summary>
+        public bool isVisible { get { return false; } }
+
         /// <summary>A copy of the renderer's materials; setting it replaces them.</summary>
         public Material[] materials
         {
