@@ -428,6 +428,49 @@ public static class Scenes
     }
 
     /// <summary>
+    /// The community screen's in-world leaderboard: the board's and mode's names, a global and a
+    /// friends table of ten rows, and the sort toggles.
+    /// </summary>
+    static LeaderboardController BuildLeaderboard(GameObject parent)
+    {
+        var go = Child(parent, "Leaderboard");
+        go.SetActive(false);
+        var view = go.AddComponent<LeaderboardView>();
+        Set(view, "_boardNameLabel", Child(go, "BoardName").AddComponent<Text>());
+        Set(view, "_gameModeNameLabel", Child(go, "ModeName").AddComponent<Text>());
+        Set(view, "_loadingCanvas", Child(go, "Loading"));
+        foreach (var table in new[] { "_allTabView", "_friendTabView" })
+        {
+            var tableGo = Child(go, table.Substring(1));
+            tableGo.AddComponent<RectTransform>();
+            var rows = new System.Collections.Generic.List<LeaderboardViewEntry>();
+            for (int i = 0; i < 10; i++)
+            {
+                var row = Child(tableGo, "Row" + i).AddComponent<LeaderboardViewEntry>();
+                foreach (var field in new[] { "_rankText", "_nameText", "_scoreText" })
+                {
+                    Set(row, field, Child(row.gameObject, field.Substring(1)).AddComponent<Text>());
+                }
+
+                Set(row, "_bgImage", row.gameObject.AddComponent<Image>());
+                rows.Add(row);
+            }
+
+            Set(tableGo.AddComponent<LeaderboardTableView>(), "_playerEntries", rows);
+            tableGo.GetComponent<LeaderboardTableView>().RectTransform = tableGo.GetComponent<RectTransform>();
+            Set(view, table, tableGo.GetComponent<LeaderboardTableView>());
+        }
+
+        Set(view, "_SortTopToggle", Child(go, "SortTop").AddComponent<Toggle>());
+        Set(view, "_sortUserToggle", Child(go, "SortUser").AddComponent<Toggle>());
+        var controller = go.AddComponent<LeaderboardController>();
+        Set(controller, "_levels", LTGame.Instance.SceneManager.Levels);
+        Set(controller, "_view", view);
+        go.SetActive(true);
+        return controller;
+    }
+
+    /// <summary>
     /// The level select's calendar: a page with a place for each day, the markers of locked and coming
     /// levels, a tab for each mode and the cover.
     /// </summary>
@@ -601,11 +644,13 @@ public static class Scenes
         go.SetActive(false);
         var menu = go.AddComponent<ZenriVik.UI.MainMenuNavigation>();
         menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root), CalendarController = BuildCalendar(root) };
+        menu.Data.Credits = Child(root, "Credits").AddComponent<CreditsRoll>();
+        LTGame.Instance.Leaderboard = BuildLeaderboard(root);
         var logo = go.AddComponent<CompanyLogoActivity>();
         Set(logo, "_titleScreenDollyCamera", go.AddComponent<DollyZoomCameraModifier>());
         menu.CompanyLogo = logo;
-        menu.Title = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
-        menu.Community = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
+        menu.Title = go.AddComponent<TitleScreenActivity>();
+        menu.Community = go.AddComponent<CommunityScreenActivity>();
         menu.Credits = go.AddComponent<CreditsScreenActivity>();
         menu.ModeSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
         menu.LevelSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
