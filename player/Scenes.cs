@@ -1,5 +1,6 @@
 // The scenes, built in code in their plainest working form: the objects each scene holds, with the
 // serialized fields the game's code reads wired as the editor would.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using ZenriVik;
@@ -89,6 +90,17 @@ public static class Scenes
 
         game.MainSettingsMenu.Pages = pages.ToArray();
         game.MainSettingsMenu.Hide();
+        var pause = Child(root, "PauseMenu").AddComponent<PauseMenuController>();
+        pause.Overlay = Child(pause.gameObject, "Overlay");
+        pause.PauseList = Child(pause.Overlay, "List");
+        foreach (PauseMenuOptions option in System.Enum.GetValues(typeof(PauseMenuOptions)))
+        {
+            Child(Child(pause.PauseList, option.ToString()), "Label").AddComponent<Text>().text = option.ToString();
+        }
+
+        pause.Pages = new[] { PauseMenuOptions.Settings, PauseMenuOptions.Sharing }.Select(o => new PauseMenuController.Page { Option = o, Screen = Child(pause.Overlay, o + "Page") }).ToArray();
+        game.InGamePauseMenu = pause;
+        pause.Hide();
 
         var audio = Child(root, "Audio");
         audio.SetActive(false);
@@ -210,7 +222,14 @@ public static class Scenes
         var console = Child(debug, "DebugConsole");
         console.SetActive(false);
         console.AddComponent<DebugConsole>().LogText = Child(console, "Log").AddComponent<Text>();
+        var commands = console.AddComponent<ConsoleCommands>();
+        Set(commands, "Console", console.GetComponent<DebugConsole>());
+        Set(commands, "_hudCanvas", game.HUDView.GetComponent<Canvas>() ?? game.HUDView.gameObject.AddComponent<Canvas>());
+        var debugLabel = Child(debug, "DebugLabel").AddComponent<Text>();
+        debugLabel.enabled = false;
+        Set(commands, "_debugText", debugLabel);
 
+        Child(root, "EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         new GameObject("SteamManager").AddComponent<SteamworksDotNet>();
         new GameObject("UserService").AddComponent<UserService>().gameObject.AddComponent<DontDestroyOnLoad>();
     }
@@ -398,6 +417,14 @@ public static class Scenes
         game.IntroUI.LevelNameIndicator.Text = game.IntroUI.LevelNameIndicator.gameObject.AddComponent<Text>();
         Set(game.IntroUI.LevelNameIndicator, "_tweener", Slide(game.IntroUI.LevelNameIndicator.gameObject, 0f, -400f));
         game.IntroSequence = intro.AddComponent<LevelIntroSequence>();
+        // The demolish mode's rampage HUD, which every play state hides on exit.
+        var rampage = game.HUDView.RampageHUD = Child(hud, "Rampage").AddComponent<RampageHudUI>();
+        Set(rampage, "_rampageComboTimeBar", Child(rampage.gameObject, "TimeBar").AddComponent<RectTransform>());
+        rampage.RampageCommitedScore = Child(rampage.gameObject, "Commited").AddComponent<RampageMultiplierUI>();
+        rampage.RampageComboBaseScore = Child(rampage.gameObject, "ComboBase").AddComponent<RampageMultiplierUI>();
+        rampage.RampageMultiply = Child(rampage.gameObject, "Multiply").AddComponent<RampageScoreUI>();
+        rampage.CountdownTimer = Child(rampage.gameObject, "Countdown").AddComponent<CountdownTimerUI>();
+        rampage.Grades = Child(rampage.gameObject, "Grades").AddComponent<RampageGradesUI>();
         hud.SetActive(true);
     }
 
@@ -548,6 +575,12 @@ public static class Scenes
         Child(screen.ReplayButton.gameObject, "Label").AddComponent<Text>().text = "Replay";
         Child(screen.NextLevelButton.gameObject, "Label").AddComponent<Text>().text = "Next level";
         Child(screen.MainMenuButton.gameObject, "Label").AddComponent<Text>().text = "Main menu";
+        screen.ReplayButton.navigation = new Navigation { selectOnDown = screen.NextLevelButton };
+        screen.NextLevelButton.navigation = new Navigation { selectOnUp = screen.ReplayButton, selectOnDown = screen.MainMenuButton };
+        screen.MainMenuButton.navigation = new Navigation { selectOnUp = screen.ReplayButton };
+        screen.ReplayButton.onClick.AddListener(() => LTGame.Broadcast(new RestartLevelSignal()));
+        screen.NextLevelButton.onClick.AddListener(() => LTGame.Broadcast(new NextLevelSignal()));
+        screen.MainMenuButton.onClick.AddListener(() => LTGame.Broadcast(new ReturnToMenuSignal()));
         var animator = go.AddComponent<EndScreenAnimator>();
         Set(animator, "_screen", screenGo);
         Set(animator, "_unlocksLabel", Child(go, "Unlocks").AddComponent<Text>());
@@ -559,6 +592,7 @@ public static class Scenes
             var instructions = Child(prompt.gameObject, "Instructions");
             Child(instructions, "Text").AddComponent<Text>().text = "Present the toast on the plate";
             Set(prompt, "_toastPromptInstructions", instructions.AddComponent<ChildGraphicAlphaTweener>());
+            instructions.GetComponent<ChildGraphicAlphaTweener>().RootGO = instructions;
             Set(prompt, "_gradesRoot", Child(prompt.gameObject, "Grades"));
             instructions.SetActive(false);
             Set(controller, "_toastPrompt", prompt);

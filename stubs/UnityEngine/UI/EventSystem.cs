@@ -1,4 +1,6 @@
-// Part of the stand-in for Unity's scripting API: EventSystem, the current one and its selection.
+// Part of the stand-in for Unity's scripting API: EventSystem, the current one and its selection;
+// as the standalone input module does, the arrows move the selection by its navigation and Return submits
+// the selected button.
 namespace UnityEngine.EventSystems
 {
     public class EventSystem : UIBehaviour
@@ -10,6 +12,15 @@ namespace UnityEngine.EventSystems
         public GameObject currentSelectedGameObject { get { return m_selected; } }
 
         public void SetSelectedGameObject(GameObject selected) { m_selected = selected; }
+
+        void Update()
+        {
+            var selectable = m_selected != null ? m_selected.GetComponent<UI.Selectable>() : null;
+            var next = selectable == null ? null : Input.GetKeyDown(KeyCode.UpArrow) ? selectable.navigation.selectOnUp : Input.GetKeyDown(KeyCode.DownArrow) ? selectable.navigation.selectOnDown : null;
+            if (next != null && next.gameObject.activeInHierarchy) next.Select();
+            var button = m_selected != null && m_selected.activeInHierarchy && Input.GetKeyDown(KeyCode.Return) ? m_selected.GetComponent<UI.Button>() : null;
+            if (button != null && button.interactable) button.onClick.Invoke();
+        }
 
         void OnEnable() { current = this; }
 
