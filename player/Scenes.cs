@@ -759,13 +759,18 @@ public static class Scenes
         go.SetActive(true);
     }
 
-    /// <summary>A venue scene: its marker and a floor.</summary>
+    /// <summary>A venue scene: its marker, a floor, the goal plate with its trigger and a pickup.</summary>
     static void BuildVenue(LTVenue venue)
     {
         var go = new GameObject(VenueScene(venue));
         var marker = go.AddComponent<Venue>();
         marker.SceneName = marker.ScenePath = VenueScene(venue);
         Child(go, "Floor").AddComponent<BoxCollider>().size = new Vector3(20f, 0.1f, 20f);
+        var plate = Child(go, "Plate");
+        plate.transform.position = new Vector3(4f, 0.1f, 0f);
+        plate.AddComponent<BoxCollider>().isTrigger = true;
+        plate.AddComponent<GoalPlate>();
+        Set(Child(go, "Pickup").AddComponent<PickupScore>(), "_scoreValue", 50f);
     }
 
     /// <summary>Sets a serialized private field, as the editor would.</summary>

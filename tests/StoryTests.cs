@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using Engine.Services;
+using Server;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+using ZenriVik;
+using ZenriVik.Server.Auth;
+using ZenriVik.Server.Leaderboard;
+
+/// <summary>A story level started as the player starts it, with a test user signed in to Steam.</summary>
+public class StoryTests : EngineTest, IDisposable
+{
+    readonly List<string> m_log = new List<string>();
+
+    public StoryTests()
+    {
+        LTCore.IsLoaded = false;
+        SteamAPI.TestSignIn("Tester");
+        Remote.Services.Register(new LeaderboardService());
+        Remote.Services.Register(new SteamAuthenticationService());
+        UnityEngine.Debug.Logged += OnLogged;
+    }
+
+    void OnLogged(LogType type, string message) { m_log.Add(message); }
+
+    void IDisposable.Dispose()
+    {
+        UnityEngine.Debug.Logged -= OnLogged;
+        GameManager.Instance.breadHealth = null;
+        SteamAPI.TestSignOut();
+        Dispose();
+    }
+
+    static GameLogic.States State
+    {
+        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
+    }
+
+    static void Play(string scene)
+    {
+        Program.Start(scene);
+        Frames(60);
+        Assert.Equal(GameLogic.States.GamePlay, State);
+    }
+
+    static void PresentOnPlate()
+    {
+        var plate = UnityEngine.Object.FindObjectOfType<GoalPlate>();
+        plate.SendMessage("OnTriggerEnter", LTGame.Instance.Bread.sections[0].collider);
+        Frames(10);
+    }
+
+    [Fact]
+    public void AWinOnThePlateWithEnoughToastSavesTheClearWithItsGradeAndUploadsTheTime()
+    {
+        Play("Story_Kitchen");
+        GameManager.Instance.breadHealth.coverage = 100f;
+        Frames(2);
+        var grade = LTScore.GetGradeFromScore(LTGame.Instance.Score.CalculateFinalScore());
+        PresentOnPlate();
+        Assert.Equal(GameLogic.States.GameEnd, State);
+        Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.Story));
+        Assert.Equal(grade, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
+        Assert.Contains("Leaderboard upload result: 1", m_log);
+        Assert.True(LTGame.Instance.StoryEndLevelController.transform.Find("Screen").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ThePlateWithoutEnoughToastDoesNotEndTheLevel()
+    {
+        Play("Story_Kitchen");
+        PresentOnPlate();
+        Assert.Equal(GameLogic.States.GamePlay, State);
+        Assert.True(GameManager.Instance.inGame);
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.Story));
+    }
+
+    [Fact]
+    public void InedibleBreadShowsTheLoseScreen()
+    {
+        Play("Story_Kitchen");
+        var knife = new GameObject("Knife").AddComponent<BoxCollider>();
+        knife.gameObject.AddComponent<Hurter>();
+        LTGame.Instance.Bread.sections[0].SendMessage("OnTriggerEnter", knife);
+        Frames(400);
+        Assert.Equal(GameLogic.States.GameEnd, State);
+        Assert.False(GameManager.Instance.inGame);
+        var screen = LTGame.Instance.StoryEndLevelController.GetComponentInChildren<EndScreen>();
+        Assert.Equal("--:--", screen.transform.Find("timeLabel").GetComponent<UnityEngine.UI.Text>().text);
+    }
+
+    [Fact]
+    public void NextLevelOnTheWinScreenEntersTheNextVenuesIntro()
+    {
+        Play("Story_Kitchen");
+        GameManager.Instance.breadHealth.coverage = 100f;
+        Frames(2);
+        PresentOnPlate();
+        var screen = LTGame.Instance.StoryEndLevelController.GetComponentInChildren<EndScreen>();
+        Assert.True(screen.NextLevelButton.gameObject.activeSelf);
+        screen.NextLevelButton.onClick.Invoke();
+        for (int i = 0; i < 300 && State != GameLogic.States.LevelIntro; i++) Frames(1);
+        Assert.Equal(GameLogic.States.LevelIntro, State);
+        Assert.Equal("Story_Lounge", LTGame.Instance.CurrentLevel.SceneName);
+    }
+
+    [Fact]
+    public void TheEpiloguesBreadHittingTheRoadRestartsTheLevel()
+    {
+        Play("Story_Epilogue");
+        var first = LTGame.Instance.CurrentLevel;
+        LTGame.Broadcast(new BreadHitRoad(LTGame.Instance.Bread));
+        Frames(400);
+        Assert.True(first == null);
+        Assert.Equal("Story_Epilogue", LTGame.Instance.CurrentLevel.SceneName);
+        Assert.Equal(GameLogic.States.GamePlay, State);
+    }
+}
