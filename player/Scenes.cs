@@ -89,6 +89,23 @@ public static class Scenes
 
         game.MainSettingsMenu.Pages = pages.ToArray();
         game.MainSettingsMenu.Hide();
+        var pause = Child(root, "PauseMenu");
+        game.InGamePauseMenu = pause.AddComponent<PauseMenuController>();
+        game.InGamePauseMenu.Overlay = Child(pause, "Overlay");
+        game.InGamePauseMenu.PauseList = Child(game.InGamePauseMenu.Overlay, "PauseList");
+        foreach (var option in new[] { "Resume", "Restart", "Main menu" })
+        {
+            Child(game.InGamePauseMenu.PauseList, option).AddComponent<Text>().text = option;
+        }
+
+        var pausePages = new System.Collections.Generic.List<PauseMenuController.Page>();
+        foreach (PauseMenuOptions option in System.Enum.GetValues(typeof(PauseMenuOptions)))
+        {
+            pausePages.Add(new PauseMenuController.Page { Option = option, Screen = Child(game.InGamePauseMenu.Overlay, option + "Page") });
+        }
+
+        game.InGamePauseMenu.Pages = pausePages.ToArray();
+        game.InGamePauseMenu.Hide();
 
         var audio = Child(root, "Audio");
         audio.SetActive(false);
@@ -379,6 +396,16 @@ public static class Scenes
         }
 
         Set(game.HUDView, "_edibilitySlider", Child(bar.gameObject, "EdibilitySlider").AddComponent<Slider>());
+        var rampage = Child(hud, "RampageHUD");
+        rampage.SetActive(false);
+        var rampageHud = game.HUDView.RampageHUD = rampage.AddComponent<RampageHudUI>();
+        Child(rampage, "TimeBar");
+        rampageHud.RampageCommitedScore = Child(rampage, "Commited").AddComponent<RampageMultiplierUI>();
+        rampageHud.RampageComboBaseScore = Child(rampage, "ComboBase").AddComponent<RampageMultiplierUI>();
+        rampageHud.RampageMultiply = Child(rampage, "Multiply").AddComponent<RampageScoreUI>();
+        rampageHud.CountdownTimer = Child(rampage, "Countdown").AddComponent<CountdownTimerUI>();
+        rampageHud.Grades = Child(rampage, "Grades").AddComponent<RampageGradesUI>();
+        rampage.SetActive(true);
         var meterGo = Child(hud, "ToastMeter");
         meterGo.AddComponent<RectTransform>();
         var meter = game.HUDView.ToastMeter = meterGo.AddComponent<ToastMeter>();

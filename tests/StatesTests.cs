@@ -88,7 +88,7 @@ public class StatesTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void StartLevelIsAcceptedOnLevelSelectOnlyAndEntersTheModesIntro()
+    public void ALevelStartedFromLevelSelectOnlyPlaysThroughItsIntroAndTheMenuUnloadsIt()
     {
         SteamAPI.TestSignIn("Tester");
         Program.Start(Program.BootScene);
@@ -106,5 +106,13 @@ public class StatesTests : EngineTest, IDisposable
         for (int i = 0; i < 120 && State == GameLogic.States.MainMenu; i++) Frames(1);
         Assert.Equal(GameLogic.States.LevelIntro, State);
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
+
+        for (int i = 0; i < 600 && State != GameLogic.States.GamePlay; i++) Frames(1);
+        LTGame.Broadcast(new ReturnToMenuSignal());
+        Frames(180);
+        Assert.Equal(GameLogic.States.MainMenu, State);
+        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Assert.Null(LTGame.Instance.CurrentLevel);
+        Assert.Null(Scene.FindMarker("Story_Kitchen"));
     }
 }
