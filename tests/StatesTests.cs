@@ -13,6 +13,11 @@ public class StatesTests : EngineTest, IDisposable
         LTCore.IsLoaded = false;
     }
 
+    static GameLogic.States State
+    {
+        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
+    }
+
     /// <summary>The bread's statics outlive a test's engine, as they outlive a scene.</summary>
     void IDisposable.Dispose()
     {
@@ -56,7 +61,7 @@ public class StatesTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void ALevelSceneStartedDirectlyLoadsTheCoreBesideItAsTheLoadedLevel()
+    public void ALevelSceneStartedDirectlyLoadsTheCoreBesideItAndEntersItsModesPlay()
     {
         Program.Start("CheeseHunt_Garage");
         Frames(10);
@@ -66,11 +71,8 @@ public class StatesTests : EngineTest, IDisposable
         Assert.Equal(LTGameMode.CheeseHunt, game.SceneManager.LoadedLTGameMode);
         Assert.Equal(LTVenue.Garage, game.Levels.Current.Venue);
         Assert.NotNull(Scene.FindMarker("Venue_Garage"));
-    }
-
-    static GameLogic.States State
-    {
-        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
+        Frames(40);
+        Assert.Equal(GameLogic.States.HuntModePlay, State);
     }
 
     [Fact]
