@@ -141,9 +141,9 @@ public static class GameExtensions
         return instance;
     }
 
-    public static void ParentTo(this Component component, Transform parent, bool worldPositionStays = true)
+    public static void ParentTo(this Component component, Component parent, bool worldPositionStays = true)
     {
-        component.transform.SetParent(parent, worldPositionStays);
+        component.transform.SetParent(parent.transform, worldPositionStays);
     }
 
     public static void ParentTo(this GameObject gameObject, Component parent, bool worldPositionStays = true)

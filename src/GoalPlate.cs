@@ -1,7 +1,5 @@
 using UnityEngine;
 using Assets.Scripts.Core;
-using Core;
-using Core.Types;
 using ZenriVik;
 
 public class GoalPlate : MonoBehaviour

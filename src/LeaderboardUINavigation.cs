@@ -1,5 +1,6 @@
 using ZenriVik;
 using ZenriVik.MainMenu;
+using ZenriVik.MainMenu.Signals;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -8,4 +8,12 @@ using ZenriVik;
 public class Player
 {
     public ControlSchemeSelection ControlSelection = new ControlSchemeSelection();
+
+    /// <summary>
+    /// The style of the bread's corner handles: the game has one player, so the single-player one.
+    /// </summary>
+    public BreadCornerUIStyles DetermineControlUIStyle()
+    {
+        return BreadCornerUIStyles.SinglePlayer;
+    }
 }

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using ZenriVik;
 using PlayerPrefs = UnityEngine.PlayerPrefs;
 using Controls = ZenriVik.ControlSchemes;
 

@@ -163,6 +163,16 @@ namespace ZenriVik
         public SnapshotController SnapshotController;
 
         /// <summary>
+        /// The in-world leaderboard of the main menu's community screen.
+        /// </summary>
+        public LeaderboardController Leaderboard;
+
+        /// <summary>
+        /// The orbit camera that the mouse's camera control moves, if the scene has one.
+        /// </summary>
+        public OrbitCamera GameOrbitCamera;
+
+        /// <summary>
         /// Whether the bread is toasted enough to be presented on the plate.
         /// </summary>
         public bool HasMinimumCoverageToEndLevel

@@ -11,5 +11,6 @@ namespace ZenriVik.UI
         public MainMenuOptionUI MainMenuOptions;
         public MainMenuCameraController Camera;
         public CalendarController CalendarController;
+        public CreditsBoard Credits;
     }
 }

@@ -9,6 +9,10 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { m_bools[name] = value; }
 
+        internal readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
+
+        public void SetFloat(string name, float value) { m_floats[name] = value; }
+
 
         public float speed { get; set; } = 1f;
         public bool applyRootMotion { get; set; }

@@ -29,6 +29,11 @@ namespace UnityEngine
             if (m > 1E-05f) this = this / m; else this = zero;
         }
 
+        public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
+        {
+            return vector.sqrMagnitude > maxLength * maxLength ? vector.normalized * maxLength : vector;
+        }
+
         public void Set(float newX, float newY) { x = newX; y = newY; }
 
         public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }

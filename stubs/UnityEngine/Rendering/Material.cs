@@ -13,6 +13,10 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) { m_colors[name] = value; }
 
+        internal readonly Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
+
+        public void SetTexture(string name, Texture value) { m_textures[name] = value; }
+
         public Material(Shader shader) { this.shader = shader; }
 
         public Shader shader { get; set; }

@@ -17,6 +17,8 @@ namespace UnityEngine
 
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
+        public void Play(bool withChildren) { Play(); }
+        public void Stop(bool withChildren) { Stop(); }
         public void Emit(int count) { particleCount += count; }
         public int GetSafeCollisionEventSize() { return 0; }
         public int GetCollisionEvents(GameObject go, ParticleCollisionEvent[] collisionEvents) { return 0; }

@@ -14,6 +14,9 @@ namespace UnityEngine
 
         public bool enabled = true;
 
+        /// <summary>No camera draws here: an enabled renderer on an active object counts as seen.</summary>
+        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+
         /// <summary>The first material; setting it replaces the first.</summary>
         public Material material
         {

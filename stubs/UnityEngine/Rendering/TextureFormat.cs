@@ -3,6 +3,7 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
+        Alpha8 = 1,
         RGB24 = 3
     }
 }
