@@ -799,7 +799,7 @@ public class BreadControl : MonoBehaviour
             
             // The achievement fires on every frame past 5 seconds in the air. Zero-gravity levels
             // are excluded, since floating there is the normal state.
-            if(m_airTime > 5.0f && ZenriVik.LTGame.Instance.CurrentMode != LTGameMode.ZeroGravity)
+            if(m_airTime > 5.0f && ZenriVik.LTGame.Instance.CurrentLevel.GameMode != LTGameMode.ZeroGravity)
             {
                 GameServices.Try<AchievementsService>((service) => { service.UnlockAchievement(LTAchievements.AirborneForNSeconds); } );
             }

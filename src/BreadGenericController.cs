@@ -53,7 +53,7 @@ public abstract class BreadGenericController : MonoBehaviour
             return;
         }
 
-        if (ZenriVik.LTGame.Instance.CurrentMode == LTGameMode.ZeroGravity)
+        if (ZenriVik.LTGame.Instance.CurrentLevel.GameMode == LTGameMode.ZeroGravity)
         {
             DoZeroGravityFixedUpdate(bread);
         }
@@ -85,7 +85,7 @@ public abstract class BreadGenericController : MonoBehaviour
             ZenriVik.LTGame.Instance.GameLogic.SendSignal(new PresentedOnPlateSignal());
         }
 
-        var mode = ZenriVik.LTGame.Instance.CurrentMode;
+        var mode = ZenriVik.LTGame.Instance.CurrentLevel.GameMode;
 
         if (mode == LTGameMode.ZeroGravity)
         {
@@ -254,7 +254,7 @@ public abstract class BreadGenericController : MonoBehaviour
             }
 
             // HACK
-            if (ZenriVik.LTGame.Instance.CurrentMode != LTGameMode.Circuit)
+            if (ZenriVik.LTGame.Instance.CurrentLevel.GameMode != LTGameMode.Circuit)
             {
                 DoGrabUpdate(bread, corner);
             }

@@ -79,7 +79,7 @@ public class Smashable : MonoBehaviour, ISmashable
 
         // Returns without spawning anything and the object stays intact. A dead flag already set
         // by the caller stays true.
-        if (!LTGame.Instance || !GameManager.Instance.inGame)
+        if (!LTGame.Instance || !LTGame.Instance.CurrentLevel)
         {
             // Can't smash outside of a level.
             return;

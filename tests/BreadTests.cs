@@ -36,6 +36,11 @@ public class BreadTests : EngineTest, IDisposable
         Set(game.HurtOverlay, "_hurtOverlayImage", core.AddComponent<UnityEngine.UI.Image>());
         GameManager.Instance.inGame = GameManager.Instance.Playable = true;
         LTGame.Instance.CurrentMode = GameManager.Instance.Mode = LTGameMode.Story;
+        // The level of a level scene, its loading left asleep.
+        var level = new GameObject("Level");
+        level.SetActive(false);
+        game.CurrentLevel = level.AddComponent<Level>();
+        game.CurrentLevel.GameMode = LTGameMode.Story;
         m_bread = Scenes.BuildBread(Vector3.zero);
         Frames(2);
         // The level unfreezes the bread's bodies once its venue has loaded.
@@ -400,7 +405,7 @@ public class BreadTests : EngineTest, IDisposable
     [Fact]
     public void InZeroGravityTheStickFiresTheCentreThrustersAndAHeldCornerItsOwnUsingFuel()
     {
-        LTGame.Instance.CurrentMode = LTGameMode.ZeroGravity;
+        LTGame.Instance.CurrentMode = LTGame.Instance.CurrentLevel.GameMode = LTGameMode.ZeroGravity;
         var root = m_bread.Model.RootRigidbody;
         Input.Hold(KeyCode.UpArrow);
         Frames(30);
