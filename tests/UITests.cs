@@ -353,6 +353,54 @@ public class UITests : EngineTest
     }
 
     [Fact]
+    public void TheCommunityScreenShowsTheLeaderboardWhoseButtonsTurnItsBoards()
+    {
+        Program.Start(Program.BootScene);
+        var board = new GameObject("Leaderboard");
+        board.SetActive(false);
+        var view = board.AddComponent<LeaderboardView>();
+        var labels = new UnityEngine.UI.Text[2];
+        Set(view, "_boardNameLabel", labels[0] = new GameObject("Board").AddComponent<UnityEngine.UI.Text>());
+        Set(view, "_gameModeNameLabel", labels[1] = new GameObject("Mode").AddComponent<UnityEngine.UI.Text>());
+        Set(view, "_loadingCanvas", new GameObject("Loading"));
+        Set(view, "_SortTopToggle", new GameObject("Top").AddComponent<UnityEngine.UI.Toggle>());
+        Set(view, "_sortUserToggle", new GameObject("User").AddComponent<UnityEngine.UI.Toggle>());
+        foreach (var field in new[] { "_allTabView", "_friendTabView" })
+        {
+            var table = new GameObject(field).AddComponent<LeaderboardTableView>();
+            table.RectTransform = table.gameObject.AddComponent<RectTransform>();
+            Set(table, "_playerEntries", new System.Collections.Generic.List<LeaderboardViewEntry>());
+            Set(view, field, table);
+        }
+        var controller = board.AddComponent<LeaderboardController>();
+        Set(controller, "_view", view);
+        var buttons = board.AddComponent<LeaderboardUINavigation>();
+        Set(buttons, "_controller", controller);
+        board.SetActive(true);
+        LTGame.Instance.Leaderboard = controller;
+
+        var cameras = new GameObject("Cameras");
+        cameras.SetActive(false);
+        var camera = cameras.AddComponent<MainMenuCameraController>();
+        Set(camera, "_communityCamera", new GameObject("Community").AddComponent<FixedCamera>());
+        cameras.SetActive(true);
+        var go = new GameObject("Menu");
+        go.SetActive(false);
+        var menu = go.AddComponent<MainMenuNavigation>();
+        menu.Data = new MainMenuData { Camera = camera };
+        menu.Community = go.AddComponent<CommunityScreenActivity>();
+        go.SetActive(true);
+
+        menu.Goto(MainMenuStates.Community);
+        Assert.Equal(new[] { "Tutorial", "Story" }, System.Array.ConvertAll(labels, t => t.text));
+        buttons.NextLeaderboardButton();
+        Assert.Equal("kitchen_best_times", controller.LeaderboardId);
+        Assert.Equal("Kitchen", labels[0].text);
+        buttons.PreviousLeaderboardButton();
+        Assert.Equal("tutorial_best_times", controller.LeaderboardId);
+    }
+
+    [Fact]
     public void LeaderboardPageFillsItsRowsHighlightsThePlayerAndClearsTheRest()
     {
         var table = new GameObject("Table");
