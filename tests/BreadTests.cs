@@ -317,6 +317,28 @@ public class BreadTests : EngineTest, IDisposable
     }
 
     [Fact]
+    public void AStickyItemHittingTheToastSticksToItCostingEdibilityWhichTheHudFlashes()
+    {
+        LTGame.Instance.Session.Level = new LevelSession(LTVenue.Kitchen, LTGameMode.Story);
+        var hud = new GameObject("HUD");
+        hud.SetActive(false);
+        LTGame.Instance.HUDView = hud.AddComponent<HUDView>();
+        var label = new GameObject("Edibility").AddComponent<UnityEngine.UI.Text>();
+        label.gameObject.AddComponent<FlashColour>().FlashColor = Color.red;
+        Set(LTGame.Instance.HUDView, "_edibilityLabel", label);
+        var gum = new GameObject("Gum");
+        gum.AddComponent<Rigidbody>();
+        Set(gum.AddComponent<Sticky>(), "_damage", 10f);
+        Frames(1);
+        float edibility = m_bread.health.edibility.Percent;
+        var section = m_bread.sections[0];
+        gum.SendMessage("OnCollisionEnter", Hit(section.collider));
+        Assert.Equal(edibility - 10f, m_bread.health.edibility.Percent, 3);
+        Assert.Same(section.transform.parent, gum.transform.parent);
+        Assert.Equal(Color.red, label.color);
+    }
+
+    [Fact]
     public void AKnifeSpreadsJamOnTheFaceItTouchesOnce()
     {
         LTGame.Instance.Session.Level = new LevelSession(LTVenue.Kitchen, LTGameMode.Story);
