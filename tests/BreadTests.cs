@@ -339,6 +339,34 @@ public class BreadTests : EngineTest, IDisposable
     }
 
     [Fact]
+    public void HoldingTheMouseShowsTheDragPadInPlaceOfTheCursorUntilLetGo()
+    {
+        var go = new GameObject("DragPad");
+        go.SetActive(false);
+        var pad = go.AddComponent<VirtualDPad>();
+        var scheme = LTGame.Instance.Player.ControlSelection;
+        scheme.ActiveScheme = ZenriVik.ControlSchemes.KeyboardAndMouse;
+        Set(pad, "_controlScheme", scheme);
+        Set(pad, "_controller", UnityEngine.Object.FindObjectOfType<KeyboardAndMouseBreadController>());
+        Set(pad, "_virtualDPad", go.AddComponent<UnityEngine.UI.Image>());
+        var group = go.AddComponent<CanvasGroup>();
+        Set(pad, "_canvasGroup", group);
+        Set(pad, "_baseTransform", go.GetComponent<RectTransform>());
+        Set(pad, "_dpadBaseTransform", go.GetComponent<RectTransform>());
+        Set(pad, "_renderer", go.AddComponent<SpriteRenderer>());
+        Set(pad, "_stretchAnimator", go.AddComponent<Animator>());
+        go.SetActive(true);
+        Input.Hold(KeyCode.Mouse0);
+        Frames(30);
+        Assert.False(LTGame.Instance.Cursor.Visible);
+        Assert.True(group.alpha > 0.9f);
+        Input.Release(KeyCode.Mouse0);
+        Frames(30);
+        Assert.True(LTGame.Instance.Cursor.Visible);
+        Assert.True(group.alpha < 0.1f);
+    }
+
+    [Fact]
     public void AKnifeSpreadsJamOnTheFaceItTouchesOnce()
     {
         LTGame.Instance.Session.Level = new LevelSession(LTVenue.Kitchen, LTGameMode.Story);
