@@ -89,6 +89,116 @@ public static class Scenes
 
         game.MainSettingsMenu.Pages = pages.ToArray();
         game.MainSettingsMenu.Hide();
+
+        var audio = Child(root, "Audio");
+        audio.SetActive(false);
+        // The sounds the states play, as blank clips of their length.
+        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit" })
+        {
+            var file = Child(audio, id).AddComponent<AudioFile>();
+            Set(file, "_clip", new AudioClip(id, id.StartsWith("Music") ? 120f : 1f));
+        }
+
+        var files = audio.AddComponent<AudioFileService>();
+        var mixer = new UnityEngine.Audio.AudioMixer();
+        Set(files, "_mixer", mixer);
+        Set(files, "_sfx", new UnityEngine.Audio.AudioMixerGroup(mixer, "SFX"));
+        Set(files, "_music", new UnityEngine.Audio.AudioMixerGroup(mixer, "Music"));
+        Set(files, "_ui", new UnityEngine.Audio.AudioMixerGroup(mixer, "UI"));
+        audio.SetActive(true);
+        var services = Child(root, "Services");
+        services.SetActive(false);
+        var registry = services.AddComponent<LTGameServices>();
+        Set(registry, "_imageStreamer", services.AddComponent<ImageStreamer>());
+        Set(registry, "_remoteImageUploadService", services.AddComponent<RemoteImageService>());
+        Set(registry, "_levelTransitionService", transition);
+        Set(registry, "_sharingService", services.AddComponent<SharingService>());
+        Set(registry, "_audioFileService", files);
+        Set(registry, "_smashingService", services.AddComponent<SmashingService>());
+        Set(registry, "_achievementsService", services.AddComponent<AchievementsService>());
+        services.SetActive(true);
+
+        var snapshots = Child(root, "Snapshots");
+        snapshots.SetActive(false);
+        var snapshot = game.SnapshotController = snapshots.AddComponent<SnapshotController>();
+        snapshot.SnapshotService = snapshots.AddComponent<SnapshotService>();
+        snapshot.SnapshotCache = snapshots.AddComponent<SnapshotCache>();
+        var polaroid = Child(snapshots, "Polaroid");
+        snapshot.PolaroidView = snapshot.SnapshotService.SnapshotPolaroidView = polaroid.AddComponent<SnapshotPolaroidView>();
+        Set(polaroid.GetComponent<SnapshotPolaroidView>(), "SnapshotImage", polaroid.AddComponent<RawImage>());
+        Set(polaroid.GetComponent<SnapshotPolaroidView>(), "_polaroidAnimator", polaroid.AddComponent<Animator>());
+        Set(polaroid.GetComponent<SnapshotPolaroidView>(), "_recordingButton", Child(polaroid, "Record").AddComponent<Button>());
+        snapshots.SetActive(true);
+
+        var prefabs = Child(root, "Prefabs");
+        prefabs.SetActive(false);
+        var day = Child(prefabs, "Day");
+        var dayUI = day.AddComponent<InteractableCalendarDayUI>();
+        Set(dayUI, "_venueName", Child(day, "Venue").AddComponent<Text>());
+        Set(dayUI, "_highlight", Child(day, "Highlight"));
+        day.AddComponent<BoxCollider>();
+        foreach (var mode in game.GameModes.Modes)
+        {
+            mode.DayPrefab = day;
+        }
+
+        var splash = Child(root, "Splash");
+        game.SplashScreenUI = splash.AddComponent<SplashScreenUI>();
+        Set(game.SplashScreenUI, "OverlayImage", splash.AddComponent<Image>());
+        var pad = Child(Child(root, "PadSplash"), "UseAPad");
+        Child(pad, "Text").AddComponent<Text>().text = "Press any button";
+        var padTween = Slide(pad, 0f, -720f);
+
+        var logicGo = Child(root, "GameLogic");
+        logicGo.SetActive(false);
+        var logic = game.GameLogic = logicGo.AddComponent<GameLogic>();
+        var start = logicGo.AddComponent<InitialGameState>();
+        Set(start, "_splashScreen", game.SplashScreenUI);
+        Set(start, "_useAPadSplashScreen", padTween);
+        logic.StartState = start;
+        logic.MainMenuState = logicGo.AddComponent<MainMenuState>();
+        logic.GameStartState = logicGo.AddComponent<GameStartState>();
+        logic.LevelIntroState = logicGo.AddComponent<LevelIntroState>();
+        logic.GamePlayState = logicGo.AddComponent<PlayState>();
+        logic.GameEndState = logicGo.AddComponent<StoryGameEndState>();
+        logic.HuntModeIntro = logicGo.AddComponent<HuntModeIntroState>();
+        logic.HuntModePlayState = logicGo.AddComponent<ZenriVik.HuntModePlayState>();
+        logic.HuntModeEndState = logicGo.AddComponent<HuntModeGameoverState>();
+        logic.DemolishModeIntro = logicGo.AddComponent<DemolishModeIntro>();
+        logic.DemolishModePlayState = logicGo.AddComponent<DemolishModePlay>();
+        logic.DemolishModeEndState = logicGo.AddComponent<DemolishModeEnd>();
+        logic.CircuitModeIntro = logicGo.AddComponent<CircuitModeIntro>();
+        logic.CircuitModeCountdown = logicGo.AddComponent<CircuitModeCountdown>();
+        logic.CircuitModePlay = logicGo.AddComponent<CircuitModePlay>();
+        logic.CircuitModeEnd = logicGo.AddComponent<CircuitModeEnd>();
+        logic.ZeroGravityModeIntro = logicGo.AddComponent<ZeroGravityModeIntro>();
+        logic.ZeroGravityModePlay = logicGo.AddComponent<ZeroGravityModePlay>();
+        logic.ZeroGravityModeEnd = logicGo.AddComponent<ZeroGravityModeEnd>();
+        logic.FreeRoamIntroState = logicGo.AddComponent<FreeRoamIntroState>();
+        logic.FreeRoamPlayState = logicGo.AddComponent<FreeRoamPlayState>();
+        logic.TutorialPlayState = logicGo.AddComponent<TutorialPlayState>();
+        logic.TutorialEndState = logicGo.AddComponent<TutorialEndState>();
+        logic.EpilogueCarCrashState = logicGo.AddComponent<EpilogueCarCrashState>();
+        var hud = game.HUDView.gameObject;
+        game.StoryEndLevelController = EndScreen<StoryEndLevelController>(hud, "StoryEnd");
+        game.CheeseEndLevelController = EndScreen<CheeseEndLevelController>(hud, "CheeseEnd");
+        var counterGo = Child(hud, "CrackerCounter");
+        counterGo.SetActive(false);
+        var counter = game.HUDView.CrackerCounter = counterGo.AddComponent<CrackerCounterUI>();
+        counter.Animator = counterGo.AddComponent<CrackerCounterAnimator>();
+        Set(counter.Animator, "_tweener", Slide(counterGo, 0f, 300f));
+        Set(counter, "_animator", counterGo.AddComponent<Animator>());
+        Set(counter, "_counterText", Child(counterGo, "Count").AddComponent<Text>());
+        counterGo.SetActive(true);
+        Set(game.CheeseEndLevelController, "_crackerCounter", counter);
+        Set(logic.TutorialPlayState, "_endLevelController", EndScreen<TutorialEndLevelController>(hud, "TutorialEnd"));
+        Set(logic.ZeroGravityModePlay, "_endLevelController", EndScreen<ZeroGravityEndLevelController>(hud, "ZeroGravityEnd"));
+        Set(logic.CircuitModePlay, "_endLevelController", EndScreen<CircuitEndLevelController, CircuitModeEndScreenUI>(hud, "CircuitEnd"));
+        var demolishEnd = EndScreen<DemolishEndLevelController, DemolishModeEndScreenUI>(hud, "DemolishEnd");
+        demolishEnd.EndScreenUI = demolishEnd.GetComponentInChildren<DemolishModeEndScreenUI>(true);
+        Set(logic.DemolishModePlayState, "_endLevelController", demolishEnd);
+        logicGo.SetActive(true);
+        root.AddComponent<LTCore>();
         var hurtOverlay = Child(root, "HurtOverlay").AddComponent<HurtOverlay>();
         Set(hurtOverlay, "_hurtOverlayImage", hurtOverlay.gameObject.AddComponent<Image>());
         game.HurtOverlay = hurtOverlay;
@@ -263,6 +373,12 @@ public static class Scenes
             Set(animator, "_tweener", Slide(animator.gameObject, 0f, -300f));
         }
 
+        foreach (var label in new[] { "_healthText", "_edibilityLabel", "_coverageLabel", "_timeLabel", "_fuelLabel", "_scoreText" })
+        {
+            Set(game.HUDView, label, Child(bar.gameObject, label.Substring(1)).AddComponent<Text>());
+        }
+
+        Set(game.HUDView, "_edibilitySlider", Child(bar.gameObject, "EdibilitySlider").AddComponent<Slider>());
         var meterGo = Child(hud, "ToastMeter");
         meterGo.AddComponent<RectTransform>();
         var meter = game.HUDView.ToastMeter = meterGo.AddComponent<ToastMeter>();
@@ -309,6 +425,148 @@ public static class Scenes
         ui.QuitOption = make(OverlayMenuOptions.Quit, OverlayMenuOptions.Resume, OverlayMenuOptions.Credits);
         go.SetActive(true);
         return ui;
+    }
+
+    /// <summary>
+    /// The community screen's in-world leaderboard: the board's and mode's names, a global and a
+    /// friends table of ten rows, and the sort toggles.
+    /// </summary>
+    static LeaderboardController BuildLeaderboard(GameObject parent)
+    {
+        var go = Child(parent, "Leaderboard");
+        go.SetActive(false);
+        var view = go.AddComponent<LeaderboardView>();
+        Set(view, "_boardNameLabel", Child(go, "BoardName").AddComponent<Text>());
+        Set(view, "_gameModeNameLabel", Child(go, "ModeName").AddComponent<Text>());
+        Set(view, "_loadingCanvas", Child(go, "Loading"));
+        foreach (var table in new[] { "_allTabView", "_friendTabView" })
+        {
+            var tableGo = Child(go, table.Substring(1));
+            tableGo.AddComponent<RectTransform>();
+            var rows = new System.Collections.Generic.List<LeaderboardViewEntry>();
+            for (int i = 0; i < 10; i++)
+            {
+                var row = Child(tableGo, "Row" + i).AddComponent<LeaderboardViewEntry>();
+                foreach (var field in new[] { "_rankText", "_nameText", "_scoreText" })
+                {
+                    Set(row, field, Child(row.gameObject, field.Substring(1)).AddComponent<Text>());
+                }
+
+                Set(row, "_bgImage", row.gameObject.AddComponent<Image>());
+                rows.Add(row);
+            }
+
+            Set(tableGo.AddComponent<LeaderboardTableView>(), "_playerEntries", rows);
+            tableGo.GetComponent<LeaderboardTableView>().RectTransform = tableGo.GetComponent<RectTransform>();
+            Set(view, table, tableGo.GetComponent<LeaderboardTableView>());
+        }
+
+        Set(view, "_SortTopToggle", Child(go, "SortTop").AddComponent<Toggle>());
+        Set(view, "_sortUserToggle", Child(go, "SortUser").AddComponent<Toggle>());
+        var controller = go.AddComponent<LeaderboardController>();
+        Set(controller, "_levels", LTGame.Instance.SceneManager.Levels);
+        Set(controller, "_view", view);
+        go.SetActive(true);
+        return controller;
+    }
+
+    /// <summary>
+    /// The level select's calendar: a page with a place for each day, the markers of locked and coming
+    /// levels, a tab for each mode and the cover.
+    /// </summary>
+    static CalendarController BuildCalendar(GameObject parent)
+    {
+        var go = Child(parent, "Calendar");
+        go.SetActive(false);
+        var calendar = go.AddComponent<CalendarController>();
+        Set(calendar, "_calendarPagePlane", Child(go, "PagePlane").transform);
+        Set(calendar, "_breadDisplayPosition", Child(go, "BreadDisplay").transform);
+        var prefabs = Child(go, "Prefabs");
+        prefabs.SetActive(false);
+        var page = Child(prefabs, "Page").AddComponent<CalendarPage>();
+        foreach (var day in new[] { "monday", "tuesday", "wednesday", "thursday", "friday", "saturday", "sunday", "nextMonday" })
+        {
+            Set(page, "_" + day + "Position", Child(page.gameObject, day).transform);
+        }
+
+        Set(calendar, "_calendarPagePrefab", page.gameObject);
+        foreach (var marker in new[] { "comingSoon", "locked", "completeInStoryMode" })
+        {
+            var prefab = Child(prefabs, marker);
+            Child(prefab, "Label").AddComponent<Text>().text = marker == "locked" ? "Locked" : marker == "comingSoon" ? "Coming soon" : "Complete in story mode";
+            Set(calendar, "_" + marker + "Prefab", prefab);
+        }
+
+        calendar.CalendarCover = Child(go, "Cover").AddComponent<CalendarCover>();
+        var tabs = Child(go, "Tabs");
+        var tabList = new System.Collections.Generic.List<CalendarGameModeInteraction>();
+        foreach (var mode in new[] { LTGameMode.Story, LTGameMode.CheeseHunt, LTGameMode.Demolish, LTGameMode.Circuit, LTGameMode.ZeroGravity, LTGameMode.FreeRoam })
+        {
+            var tab = Child(tabs, mode.ToString());
+            tab.AddComponent<BoxCollider>();
+            tab.AddComponent<ModeUnlockIndicator>();
+            var interaction = tab.AddComponent<CalendarGameModeInteraction>();
+            interaction.Mode = mode;
+            Set(interaction, "_movable", Child(tab, "Movable").transform);
+            tabList.Add(interaction);
+        }
+
+        Set(tabs.AddComponent<CalendarTabsController>(), "_tabs", tabList);
+        go.SetActive(true);
+        return calendar;
+    }
+
+    static T EndScreen<T>(GameObject parent, string name) where T : EndLevelController
+    {
+        return EndScreen<T, EndScreen>(parent, name);
+    }
+
+    /// <summary>
+    /// A mode's end: the controller, its screen (the verdict, the level's time, the replay, next-level
+    /// and menu buttons), the screen's animator and the toast prompt. The screen starts hidden.
+    /// </summary>
+    static T EndScreen<T, TScreen>(GameObject parent, string name) where T : EndLevelController where TScreen : EndScreen
+    {
+        var go = Child(parent, name);
+        go.SetActive(false);
+        var controller = go.AddComponent<T>();
+        var screenGo = Child(go, "Screen");
+        var screen = screenGo.AddComponent<TScreen>();
+        screen.Title = Child(screenGo, "Title").AddComponent<EndScreenTitleUI>();
+        Set(screen.Title, "_text", screen.Title.gameObject.AddComponent<Text>());
+        foreach (var label in new[] { "_timeLabel", "_gradeLabel", "_bestTimeLabel", "_smashesLabel", "_scoreLabel" })
+        {
+            if (screen.GetType().GetField(label, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null)
+            {
+                Set(screen, label, Child(screenGo, label.Substring(1)).AddComponent<Text>());
+            }
+        }
+
+        screen.ReplayButton = Child(screenGo, "Replay").AddComponent<Button>();
+        screen.NextLevelButton = Child(screenGo, "NextLevel").AddComponent<Button>();
+        screen.MainMenuButton = Child(screenGo, "MainMenu").AddComponent<Button>();
+        Child(screen.ReplayButton.gameObject, "Label").AddComponent<Text>().text = "Replay";
+        Child(screen.NextLevelButton.gameObject, "Label").AddComponent<Text>().text = "Next level";
+        Child(screen.MainMenuButton.gameObject, "Label").AddComponent<Text>().text = "Main menu";
+        var animator = go.AddComponent<EndScreenAnimator>();
+        Set(animator, "_screen", screenGo);
+        Set(animator, "_unlocksLabel", Child(go, "Unlocks").AddComponent<Text>());
+        Set(controller, "_endScreenUI", screen);
+        Set(controller, "_endScreenUiAnimator", animator);
+        if (controller.GetType().GetField("_toastPrompt", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null)
+        {
+            var prompt = Child(go, "ToastPrompt").AddComponent<ToastPromptUI>();
+            var instructions = Child(prompt.gameObject, "Instructions");
+            Child(instructions, "Text").AddComponent<Text>().text = "Present the toast on the plate";
+            Set(prompt, "_toastPromptInstructions", instructions.AddComponent<ChildGraphicAlphaTweener>());
+            Set(prompt, "_gradesRoot", Child(prompt.gameObject, "Grades"));
+            instructions.SetActive(false);
+            Set(controller, "_toastPrompt", prompt);
+        }
+
+        screenGo.SetActive(false);
+        go.SetActive(true);
+        return controller;
     }
 
     /// <summary>A camera move along a straight spline to the target view.</summary>
@@ -385,12 +643,14 @@ public static class Scenes
         var go = Child(root, "Menu");
         go.SetActive(false);
         var menu = go.AddComponent<ZenriVik.UI.MainMenuNavigation>();
-        menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root) };
+        menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root), CalendarController = BuildCalendar(root) };
+        menu.Data.Credits = Child(root, "Credits").AddComponent<CreditsRoll>();
+        LTGame.Instance.Leaderboard = BuildLeaderboard(root);
         var logo = go.AddComponent<CompanyLogoActivity>();
         Set(logo, "_titleScreenDollyCamera", go.AddComponent<DollyZoomCameraModifier>());
         menu.CompanyLogo = logo;
-        menu.Title = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
-        menu.Community = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
+        menu.Title = go.AddComponent<TitleScreenActivity>();
+        menu.Community = go.AddComponent<CommunityScreenActivity>();
         menu.Credits = go.AddComponent<CreditsScreenActivity>();
         menu.ModeSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
         menu.LevelSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();

@@ -1,9 +1,9 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using ZenriVik;
 using PlayerPrefs = UnityEngine.PlayerPrefs;
 using Controls = ZenriVik.ControlSchemes;
+using ZenriVik;
 
 /// <summary>
 /// Controls tab of the settings screen. Update re-reads the saved preferences every frame, so the

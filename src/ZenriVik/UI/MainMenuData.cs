@@ -11,6 +11,6 @@ namespace ZenriVik.UI
         public MainMenuOptionUI MainMenuOptions;
         public MainMenuCameraController Camera;
         public CalendarController CalendarController;
-        public CreditsBoard Credits;
+        public CreditsRoll Credits;
     }
 }

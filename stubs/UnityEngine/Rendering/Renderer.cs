@@ -5,6 +5,9 @@ namespace UnityEngine
     {
         Material[] m_materials = new Material[0];
 
+        /// <summary>No camera draws anything here, so no renderer is seen.</summary>
+        public bool isVisible { get { return false; } }
+
         /// <summary>A copy of the renderer's materials; setting it replaces them.</summary>
         public Material[] materials
         {
@@ -13,9 +16,6 @@ namespace UnityEngine
         }
 
         public bool enabled = true;
-
-        /// <summary>No camera draws here: an enabled renderer on an active object counts as seen.</summary>
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
         /// <summary>The first material; setting it replaces the first.</summary>
         public Material material
