@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using ZenriVik;
 
-public static class Scenes
+public static partial class Scenes
 {
     /// <summary>The core scene, named by c_coreSceneName in LTCoreLoader.cs.</summary>
     public const string Core = "iab_persistent";
