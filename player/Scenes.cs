@@ -1,11 +1,10 @@
 // The scenes, built in code in their plainest working form: the objects each scene holds, with the
 // serialized fields the game's code reads wired as the editor would.
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using ZenriVik;
 
-public static class Scenes
+public static partial class Scenes
 {
     /// <summary>The core scene, named by c_coreSceneName in LTCoreLoader.cs.</summary>
     public const string Core = "iab_persistent";
@@ -90,17 +89,23 @@ public static class Scenes
 
         game.MainSettingsMenu.Pages = pages.ToArray();
         game.MainSettingsMenu.Hide();
-        var pause = Child(root, "PauseMenu").AddComponent<PauseMenuController>();
-        pause.Overlay = Child(pause.gameObject, "Overlay");
-        pause.PauseList = Child(pause.Overlay, "List");
-        foreach (PauseMenuOptions option in System.Enum.GetValues(typeof(PauseMenuOptions)))
+        var pause = Child(root, "PauseMenu");
+        game.InGamePauseMenu = pause.AddComponent<PauseMenuController>();
+        game.InGamePauseMenu.Overlay = Child(pause, "Overlay");
+        game.InGamePauseMenu.PauseList = Child(game.InGamePauseMenu.Overlay, "PauseList");
+        foreach (var option in new[] { "Resume", "Restart", "Main menu" })
         {
-            Child(Child(pause.PauseList, option.ToString()), "Label").AddComponent<Text>().text = option.ToString();
+            Child(game.InGamePauseMenu.PauseList, option).AddComponent<Text>().text = option;
         }
 
-        pause.Pages = new[] { PauseMenuOptions.Settings, PauseMenuOptions.Sharing }.Select(o => new PauseMenuController.Page { Option = o, Screen = Child(pause.Overlay, o + "Page") }).ToArray();
-        game.InGamePauseMenu = pause;
-        pause.Hide();
+        var pausePages = new System.Collections.Generic.List<PauseMenuController.Page>();
+        foreach (PauseMenuOptions option in System.Enum.GetValues(typeof(PauseMenuOptions)))
+        {
+            pausePages.Add(new PauseMenuController.Page { Option = option, Screen = Child(game.InGamePauseMenu.Overlay, option + "Page") });
+        }
+
+        game.InGamePauseMenu.Pages = pausePages.ToArray();
+        game.InGamePauseMenu.Hide();
 
         var audio = Child(root, "Audio");
         audio.SetActive(false);
@@ -398,6 +403,16 @@ public static class Scenes
         }
 
         Set(game.HUDView, "_edibilitySlider", Child(bar.gameObject, "EdibilitySlider").AddComponent<Slider>());
+        var rampage = Child(hud, "RampageHUD");
+        rampage.SetActive(false);
+        var rampageHud = game.HUDView.RampageHUD = rampage.AddComponent<RampageHudUI>();
+        Child(rampage, "TimeBar");
+        rampageHud.RampageCommitedScore = Child(rampage, "Commited").AddComponent<RampageMultiplierUI>();
+        rampageHud.RampageComboBaseScore = Child(rampage, "ComboBase").AddComponent<RampageMultiplierUI>();
+        rampageHud.RampageMultiply = Child(rampage, "Multiply").AddComponent<RampageScoreUI>();
+        rampageHud.CountdownTimer = Child(rampage, "Countdown").AddComponent<CountdownTimerUI>();
+        rampageHud.Grades = Child(rampage, "Grades").AddComponent<RampageGradesUI>();
+        rampage.SetActive(true);
         var meterGo = Child(hud, "ToastMeter");
         meterGo.AddComponent<RectTransform>();
         var meter = game.HUDView.ToastMeter = meterGo.AddComponent<ToastMeter>();
@@ -417,14 +432,6 @@ public static class Scenes
         game.IntroUI.LevelNameIndicator.Text = game.IntroUI.LevelNameIndicator.gameObject.AddComponent<Text>();
         Set(game.IntroUI.LevelNameIndicator, "_tweener", Slide(game.IntroUI.LevelNameIndicator.gameObject, 0f, -400f));
         game.IntroSequence = intro.AddComponent<LevelIntroSequence>();
-        // The demolish mode's rampage HUD, which every play state hides on exit.
-        var rampage = game.HUDView.RampageHUD = Child(hud, "Rampage").AddComponent<RampageHudUI>();
-        Set(rampage, "_rampageComboTimeBar", Child(rampage.gameObject, "TimeBar").AddComponent<RectTransform>());
-        rampage.RampageCommitedScore = Child(rampage.gameObject, "Commited").AddComponent<RampageMultiplierUI>();
-        rampage.RampageComboBaseScore = Child(rampage.gameObject, "ComboBase").AddComponent<RampageMultiplierUI>();
-        rampage.RampageMultiply = Child(rampage.gameObject, "Multiply").AddComponent<RampageScoreUI>();
-        rampage.CountdownTimer = Child(rampage.gameObject, "Countdown").AddComponent<CountdownTimerUI>();
-        rampage.Grades = Child(rampage.gameObject, "Grades").AddComponent<RampageGradesUI>();
         hud.SetActive(true);
     }
 

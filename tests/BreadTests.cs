@@ -36,6 +36,11 @@ public class BreadTests : EngineTest, IDisposable
         Set(game.HurtOverlay, "_hurtOverlayImage", core.AddComponent<UnityEngine.UI.Image>());
         GameManager.Instance.inGame = GameManager.Instance.Playable = true;
         LTGame.Instance.CurrentMode = GameManager.Instance.Mode = LTGameMode.Story;
+        // The level of a level scene, its loading left asleep.
+        var level = new GameObject("Level");
+        level.SetActive(false);
+        game.CurrentLevel = level.AddComponent<Level>();
+        game.CurrentLevel.GameMode = LTGameMode.Story;
         m_bread = Scenes.BuildBread(Vector3.zero);
         Frames(2);
         // The level unfreezes the bread's bodies once its venue has loaded.
@@ -312,6 +317,56 @@ public class BreadTests : EngineTest, IDisposable
     }
 
     [Fact]
+    public void AStickyItemHittingTheToastSticksToItCostingEdibilityWhichTheHudFlashes()
+    {
+        LTGame.Instance.Session.Level = new LevelSession(LTVenue.Kitchen, LTGameMode.Story);
+        var hud = new GameObject("HUD");
+        hud.SetActive(false);
+        LTGame.Instance.HUDView = hud.AddComponent<HUDView>();
+        var label = new GameObject("Edibility").AddComponent<UnityEngine.UI.Text>();
+        label.gameObject.AddComponent<FlashColour>().FlashColor = Color.red;
+        Set(LTGame.Instance.HUDView, "_edibilityLabel", label);
+        var gum = new GameObject("Gum");
+        gum.AddComponent<Rigidbody>();
+        Set(gum.AddComponent<Sticky>(), "_damage", 10f);
+        Frames(1);
+        float edibility = m_bread.health.edibility.Percent;
+        var section = m_bread.sections[0];
+        gum.SendMessage("OnCollisionEnter", Hit(section.collider));
+        Assert.Equal(edibility - 10f, m_bread.health.edibility.Percent, 3);
+        Assert.Same(section.transform.parent, gum.transform.parent);
+        Assert.Equal(Color.red, label.color);
+    }
+
+    [Fact]
+    public void HoldingTheMouseShowsTheDragPadInPlaceOfTheCursorUntilLetGo()
+    {
+        var go = new GameObject("DragPad");
+        go.SetActive(false);
+        var pad = go.AddComponent<VirtualDPad>();
+        var scheme = LTGame.Instance.Player.ControlSelection;
+        scheme.ActiveScheme = ZenriVik.ControlSchemes.KeyboardAndMouse;
+        Set(pad, "_controlScheme", scheme);
+        Set(pad, "_controller", UnityEngine.Object.FindObjectOfType<KeyboardAndMouseBreadController>());
+        Set(pad, "_virtualDPad", go.AddComponent<UnityEngine.UI.Image>());
+        var group = go.AddComponent<CanvasGroup>();
+        Set(pad, "_canvasGroup", group);
+        Set(pad, "_baseTransform", go.GetComponent<RectTransform>());
+        Set(pad, "_dpadBaseTransform", go.GetComponent<RectTransform>());
+        Set(pad, "_renderer", go.AddComponent<SpriteRenderer>());
+        Set(pad, "_stretchAnimator", go.AddComponent<Animator>());
+        go.SetActive(true);
+        Input.Hold(KeyCode.Mouse0);
+        Frames(30);
+        Assert.False(LTGame.Instance.Cursor.Visible);
+        Assert.True(group.alpha > 0.9f);
+        Input.Release(KeyCode.Mouse0);
+        Frames(30);
+        Assert.True(LTGame.Instance.Cursor.Visible);
+        Assert.True(group.alpha < 0.1f);
+    }
+
+    [Fact]
     public void AKnifeSpreadsJamOnTheFaceItTouchesOnce()
     {
         LTGame.Instance.Session.Level = new LevelSession(LTVenue.Kitchen, LTGameMode.Story);
@@ -400,7 +455,7 @@ public class BreadTests : EngineTest, IDisposable
     [Fact]
     public void InZeroGravityTheStickFiresTheCentreThrustersAndAHeldCornerItsOwnUsingFuel()
     {
-        LTGame.Instance.CurrentMode = LTGameMode.ZeroGravity;
+        LTGame.Instance.CurrentMode = LTGame.Instance.CurrentLevel.GameMode = LTGameMode.ZeroGravity;
         var root = m_bread.Model.RootRigidbody;
         Input.Hold(KeyCode.UpArrow);
         Frames(30);

@@ -13,6 +13,11 @@ public class StatesTests : EngineTest, IDisposable
         LTCore.IsLoaded = false;
     }
 
+    static GameLogic.States State
+    {
+        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
+    }
+
     /// <summary>The bread's statics outlive a test's engine, as they outlive a scene.</summary>
     void IDisposable.Dispose()
     {
@@ -56,7 +61,7 @@ public class StatesTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void ALevelSceneStartedDirectlyLoadsTheCoreBesideItAsTheLoadedLevel()
+    public void ALevelSceneStartedDirectlyLoadsTheCoreBesideItAndEntersItsModesPlay()
     {
         Program.Start("CheeseHunt_Garage");
         Frames(10);
@@ -66,11 +71,8 @@ public class StatesTests : EngineTest, IDisposable
         Assert.Equal(LTGameMode.CheeseHunt, game.SceneManager.LoadedLTGameMode);
         Assert.Equal(LTVenue.Garage, game.Levels.Current.Venue);
         Assert.NotNull(Scene.FindMarker("Venue_Garage"));
-    }
-
-    static GameLogic.States State
-    {
-        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
+        Frames(40);
+        Assert.Equal(GameLogic.States.HuntModePlay, State);
     }
 
     [Fact]
@@ -88,7 +90,7 @@ public class StatesTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void StartLevelIsAcceptedOnLevelSelectOnlyAndEntersTheModesIntro()
+    public void ALevelStartedFromLevelSelectOnlyPlaysThroughItsIntroAndTheMenuUnloadsIt()
     {
         SteamAPI.TestSignIn("Tester");
         Program.Start(Program.BootScene);
@@ -106,5 +108,13 @@ public class StatesTests : EngineTest, IDisposable
         for (int i = 0; i < 120 && State == GameLogic.States.MainMenu; i++) Frames(1);
         Assert.Equal(GameLogic.States.LevelIntro, State);
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
+
+        for (int i = 0; i < 600 && State != GameLogic.States.GamePlay; i++) Frames(1);
+        LTGame.Broadcast(new ReturnToMenuSignal());
+        Frames(180);
+        Assert.Equal(GameLogic.States.MainMenu, State);
+        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Assert.Null(LTGame.Instance.CurrentLevel);
+        Assert.Null(Scene.FindMarker("Story_Kitchen"));
     }
 }
