@@ -232,6 +232,7 @@ public static partial class Scenes
         Set(commands, "_hudCanvas", game.HUDView.GetComponent<Canvas>() ?? game.HUDView.gameObject.AddComponent<Canvas>());
         var debugLabel = Child(debug, "DebugLabel").AddComponent<Text>();
         debugLabel.enabled = false;
+        debugLabel.gameObject.SetActive(false);
         Set(commands, "_debugText", debugLabel);
 
         Child(root, "EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
@@ -280,6 +281,7 @@ public static partial class Scenes
         }
 
         var control = go.AddComponent<BreadControl>();
+        root.AddComponent<BreadBody>().Controller = control;
         var corners = new BreadModel.Corner[4];
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
@@ -766,7 +768,7 @@ public static partial class Scenes
         go.SetActive(true);
     }
 
-    /// <summary>A venue scene: its marker, a floor, the goal plate with its trigger and a pickup.</summary>
+    /// <summary>A venue scene: its marker, a floor, the goal plate with its trigger, a pickup and the epilogue's road.</summary>
     static void BuildVenue(LTVenue venue)
     {
         var go = new GameObject(VenueScene(venue));
@@ -778,6 +780,10 @@ public static partial class Scenes
         plate.AddComponent<BoxCollider>().isTrigger = true;
         plate.AddComponent<GoalPlate>();
         Set(Child(go, "Pickup").AddComponent<PickupScore>(), "_scoreValue", 50f);
+        if (venue == LTVenue.Epilogue)
+        {
+            Child(go, "Road").AddComponent<BoxCollider>().gameObject.AddComponent<MovingRoadSurface>();
+        }
     }
 
     /// <summary>Sets a serialized private field, as the editor would.</summary>

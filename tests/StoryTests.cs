@@ -111,7 +111,8 @@ public class StoryTests : EngineTest, IDisposable
     {
         Play("Story_Epilogue");
         var first = LTGame.Instance.CurrentLevel;
-        LTGame.Broadcast(new BreadHitRoad(LTGame.Instance.Bread));
+        var road = UnityEngine.Object.FindObjectOfType<MovingRoadSurface>();
+        road.SendMessage("OnCollisionEnter", new Collision { collider = LTGame.Instance.Bread.Model.RootRigidbody.GetComponent<Collider>() });
         Frames(400);
         Assert.True(first == null);
         Assert.Equal("Story_Epilogue", LTGame.Instance.CurrentLevel.SceneName);
