@@ -282,6 +282,7 @@ public static partial class Scenes
 
         var control = go.AddComponent<BreadControl>();
         root.AddComponent<BreadBody>().Controller = control;
+        Set(control, "_invincibilityParticleSystemParent", Child(go, "InvincibilityParticles"));
         var corners = new BreadModel.Corner[4];
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);

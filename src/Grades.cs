@@ -53,6 +53,7 @@ public class Grades
 			case EGrades.E:
 				return 5;
 			case EGrades.F:
+			case EGrades.ZeroStars:
 				return 4;
 		}
 		throw new Exception("Unknown grade \"" + grade + "\"");

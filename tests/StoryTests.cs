@@ -118,4 +118,17 @@ public class StoryTests : EngineTest, IDisposable
         Assert.Equal("Story_Epilogue", LTGame.Instance.CurrentLevel.SceneName);
         Assert.Equal(GameLogic.States.GamePlay, State);
     }
+
+    [Fact]
+    public void ACheatedClearIsSavedAtTheLowestGradeAndUploadsNoTime()
+    {
+        Play("Story_Kitchen");
+        LTGame.Instance.Bread.OnTouchedInvincibilityCheat();
+        GameManager.Instance.breadHealth.coverage = 100f;
+        Frames(2);
+        PresentOnPlate();
+        Assert.Equal(GameLogic.States.GameEnd, State);
+        Assert.Equal(EGrades.F, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
+        Assert.DoesNotContain(m_log, l => l.StartsWith("Leaderboard upload result"));
+    }
 }
