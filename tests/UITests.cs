@@ -538,4 +538,17 @@ public class UITests : EngineTest
         Assert.Equal(1f, panel.localScale.x);
         Assert.Equal(90f, panel.localRotation.eulerAngles.z, 3);
     }
+
+    [Fact]
+    public void StatsBarShowsThePlayTimeAndTheEdibilityTheHudIsGiven()
+    {
+        LTCore.IsLoaded = false;
+        Program.Start("Story_Kitchen");
+        Frames(120);
+        Assert.Contains("LTGame/HUD/StatsBar/timeLabel: 00:01", Program.Screen());
+        LTGame.Instance.Bread.health.edibility.Percent = 42f;
+        Frames(1);
+        Assert.Contains("LTGame/HUD/StatsBar/edibilityLabel: 42%", Program.Screen());
+        GameManager.Instance.breadHealth = null;
+    }
 }
