@@ -53,7 +53,7 @@ public class StoryTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void AWinOnThePlateWithEnoughToastSavesTheClearWithItsGradeAndUploadsTheTime()
+    public void AWinOnThePlateWithEnoughToastSavesTheClearWithItsGradeUploadsTheTimeAndStoresItsAchievement()
     {
         Play("Story_Kitchen");
         GameManager.Instance.breadHealth.coverage = 100f;
@@ -65,6 +65,10 @@ public class StoryTests : EngineTest, IDisposable
         Assert.Equal(grade, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
         Assert.Contains("Leaderboard upload result: 1", m_log);
         Assert.True(LTGame.Instance.StoryEndLevelController.transform.Find("Screen").gameObject.activeSelf);
+        Frames(2);
+        bool achieved;
+        SteamUserStats.GetAchievement("StoryRunFullEdibilityWithNoInvincibilityCheat", out achieved);
+        Assert.True(achieved);
     }
 
     [Fact]
