@@ -140,6 +140,8 @@ public static partial class Scenes
         var snapshot = game.SnapshotController = snapshots.AddComponent<SnapshotController>();
         snapshot.SnapshotService = snapshots.AddComponent<SnapshotService>();
         snapshot.SnapshotCache = snapshots.AddComponent<SnapshotCache>();
+        Set(snapshot.SnapshotService, "_gameSnapshotCamera", Child(snapshots, "GameCamera").AddComponent<Camera>());
+        Set(snapshot.SnapshotService, "_polaroidSnapshotCamera", Child(snapshots, "PolaroidCamera").AddComponent<Camera>());
         var polaroid = Child(snapshots, "Polaroid");
         snapshot.PolaroidView = snapshot.SnapshotService.SnapshotPolaroidView = polaroid.AddComponent<SnapshotPolaroidView>();
         Set(polaroid.GetComponent<SnapshotPolaroidView>(), "SnapshotImage", polaroid.AddComponent<RawImage>());
