@@ -130,6 +130,11 @@ public static partial class Scenes
         Set(registry, "_remoteImageUploadService", services.AddComponent<RemoteImageService>());
         Set(registry, "_levelTransitionService", transition);
         Set(registry, "_sharingService", services.AddComponent<SharingService>());
+        var progress = Child(game.InGamePauseMenu.Overlay.transform.Find("SharingPage").gameObject, "Progress").AddComponent<SharingProgressScreenNavigationView>();
+        foreach (var text in new[] { "_progressText", "_percentText", "_buttonText", "_successText" }) Set(progress, text, Child(progress.gameObject, text.Substring(1)).AddComponent<Text>());
+        Set(progress, "_loadingBar", Child(progress.gameObject, "LoadingBar").AddComponent<Slider>());
+        Set(progress, "_workingIcon", Child(progress.gameObject, "WorkingIcon").AddComponent<Image>());
+        Set(services.GetComponent<SharingService>(), "_uploadingScreenNavigation", progress);
         Set(registry, "_audioFileService", files);
         Set(registry, "_smashingService", services.AddComponent<SmashingService>());
         Set(registry, "_achievementsService", services.AddComponent<AchievementsService>());

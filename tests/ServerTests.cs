@@ -21,6 +21,8 @@ public class ServerTests : EngineTest, IDisposable
     public ServerTests()
     {
         UserService.ApiHost = m_server.Address;
+        // UserService keeps its instance in a static with `??`, which sees an earlier test's destroyed one as set.
+        typeof(UserService).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
     }
 
     /// <summary>Starts the game as the player does with a signed-in test user; returns the scene's UserService.</summary>
@@ -141,6 +143,46 @@ public class ServerTests : EngineTest, IDisposable
         Assert.All(frames, f => Assert.Equal(40 * 30, f.Length));
         Assert.Equal(new[] { 255, 0, 0 }, Palette(gif, frames[0][0]));
         Assert.Equal(new[] { 0, 0, 255 }, Palette(gif, frames[2][40 * 30 - 1]));
+    }
+
+    [Fact]
+    public void APngShareIsStoredUnderTheHandedOutKeyAndOpensTheTweetPageWithItsLink()
+    {
+        Connect();
+        var output = new StringWriter();
+        var console = Console.Out;
+        Console.SetOut(output);
+        bool shared = false;
+        GameServices.Get<ISharingService>().StartSharePNGCoroutine(SocialNetwork.Twitter, Picture(Color.green), () => shared = true);
+        try { Until(() => shared); } finally { Console.SetOut(console); }
+        string url = Uri.UnescapeDataString(output.ToString().Split("&url=")[1].Split('&')[0]);
+        Assert.StartsWith(m_server.Address + "images/", url);
+        Assert.Equal(Color.green, Texture(m_server.Image(url.Substring((m_server.Address + "images/").Length))).GetPixel(2, 1));
+    }
+
+    static Texture2D Texture(byte[] png)
+    {
+        var texture = new Texture2D(1, 1);
+        texture.LoadImage(png);
+        return texture;
+    }
+
+    [Fact]
+    public void AStoryWinSendsTheLevelCompleteEventWithTheVenueAndGrade()
+    {
+        LTCore.IsLoaded = false;
+        SteamAPI.TestSignIn("Tester");
+        Program.Start("Story_Kitchen");
+        Frames(60);
+        GameManager.Instance.breadHealth.coverage = 100f;
+        Frames(2);
+        var grade = LTScore.GetGradeFromScore(ZenriVik.LTGame.Instance.Score.CalculateFinalScore());
+        UnityEngine.Object.FindObjectOfType<GoalPlate>().SendMessage("OnTriggerEnter", ZenriVik.LTGame.Instance.Bread.sections[0].collider);
+        Frames(10);
+        var won = Bossalytics.Recorded.Last(e => e.Key == "level-complete-story").Value;
+        GameManager.Instance.breadHealth = null;
+        Assert.Equal("kitchen", won["level_id"]);
+        Assert.Equal(grade.ToString(), won["grade"]);
     }
 
     static int[] Palette(byte[] gif, int index)
