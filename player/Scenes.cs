@@ -110,7 +110,7 @@ public static partial class Scenes
         var audio = Child(root, "Audio");
         audio.SetActive(false);
         // The sounds the states play, as blank clips of their length.
-        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit" })
+        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit", "BreadRocket" })
         {
             var file = Child(audio, id).AddComponent<AudioFile>();
             Set(file, "_clip", new AudioClip(id, id.StartsWith("Music") ? 120f : 1f));
@@ -214,6 +214,7 @@ public static partial class Scenes
         var demolishEnd = EndScreen<DemolishEndLevelController, DemolishModeEndScreenUI>(hud, "DemolishEnd");
         demolishEnd.EndScreenUI = demolishEnd.GetComponentInChildren<DemolishModeEndScreenUI>(true);
         Set(logic.DemolishModePlayState, "_endLevelController", demolishEnd);
+        BuildModes14Core(root, logic);
         logicGo.SetActive(true);
         root.AddComponent<LTCore>();
         var hurtOverlay = Child(root, "HurtOverlay").AddComponent<HurtOverlay>();
@@ -746,9 +747,10 @@ public static partial class Scenes
         level.SceneName = level.ScenePath = asset.SceneName;
         level.Venue = asset.Venue;
         level.GameMode = asset.GameMode;
-        var bread = BuildBread(new Vector3(0f, 1f, 0f));
+        var bread = BuildLevelBread(asset, go);
         bread.transform.SetParent(go.transform, true);
         level.PlayableBread = bread.GetComponent<PlayableBread>();
+        BuildModes14Level(asset, go, bread);
         go.SetActive(true);
     }
 

@@ -128,8 +128,8 @@ public abstract class BreadGenericController : MonoBehaviour
         {
             // Added on first use so the thrusters are built only once for each bread.
             controller = bread.AddComponent<BreadZeroGThrustersController>();
-            controller.TryInit(bread, _zeroGThrusterPrefab);
         }
+        controller.TryInit(bread, _zeroGThrusterPrefab);
 
         controller.DoFixedUpdate(bread, rawInput, IsAttemptingPivotOnCorner);
     }

@@ -1,0 +1,69 @@
+// The zero-gravity, free-roam and tutorial parts of the scenes: what each mode's play reads.
+using UnityEngine;
+using ZenriVik;
+
+public static partial class Scenes
+{
+    /// <summary>
+    /// The core scene's parts for these modes: the zero-gravity starting volume's prefab and the
+    /// tutorial's respawn point.
+    /// </summary>
+    static void BuildModes14Core(GameObject root, GameLogic logic)
+    {
+        var prefabs = Child(root, "Modes14Prefabs");
+        prefabs.SetActive(false);
+        var start = Child(prefabs, "StartingArea");
+        start.AddComponent<BoxCollider>().isTrigger = true;
+        ((ZeroGravityModePlay)logic.ZeroGravityModePlay).StartingVolumePrefab = start.AddComponent<StartingAreaVolume>();
+        var respawn = Child(root, "TutorialRespawn").transform;
+        respawn.position = new Vector3(0f, 1f, 0f);
+        ((TutorialPlayState)logic.TutorialPlayState)._respawnTransform = respawn;
+    }
+
+    /// <summary>
+    /// The level's bread: in free roam the one the BreadSpawner makes for the type picked on the
+    /// calendar, else the level's own.
+    /// </summary>
+    static BreadControl BuildLevelBread(LevelAsset asset, GameObject level)
+    {
+        if (asset.GameMode != LTGameMode.FreeRoam) return BuildBread(new Vector3(0f, 1f, 0f));
+        var go = Child(level, "BreadSpawner");
+        var types = new System.Collections.Generic.List<GameObject>();
+        var prefabs = Child(go, "Breads");
+        prefabs.SetActive(false);
+        var wholemeal = BuildBread(Vector3.zero).gameObject;
+        wholemeal.name = BreadTypes.Wholemeal.ToString();
+        wholemeal.transform.SetParent(prefabs.transform, false);
+        types.Add(wholemeal);
+        var spawner = go.AddComponent<BreadSpawner>();
+        Set(spawner, "_breadTypes", types);
+        var type = GameManager.Instance != null ? GameManager.Instance._selectedFreeRoamBreadType : BreadTypes.Wholemeal;
+        return spawner.SpawnBread(type, new Vector3(0f, 1f, 0f), Quaternion.identity).GetComponent<BreadControl>();
+    }
+
+    /// <summary>
+    /// What a zero-gravity or tutorial level holds beside its bread: the plate, and the zero
+    /// gravity with the thrusters' fuel metered, or the tutorial's bread and note volumes.
+    /// </summary>
+    static void BuildModes14Level(LevelAsset asset, GameObject level, BreadControl bread)
+    {
+        if (asset.GameMode != LTGameMode.ZeroGravity && asset.GameMode != LTGameMode.Tutorial) return;
+        var plate = Child(level, "Plate");
+        plate.transform.position = new Vector3(0f, 1f, 8f);
+        plate.AddComponent<BoxCollider>().isTrigger = true;
+        plate.AddComponent<GoalPlate>();
+        if (asset.GameMode == LTGameMode.ZeroGravity)
+        {
+            level.AddComponent<ZeroGravity>();
+            bread.gameObject.AddComponent<BreadZeroGThrustersController>().EnableFuelConsumption = true;
+            return;
+        }
+
+        bread.gameObject.AddComponent<TutorialBread>().Model = bread.Model;
+        var note = Child(level, "TutorialNote");
+        note.transform.position = new Vector3(0f, 1f, 4f);
+        note.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 4f);
+        note.GetComponent<BoxCollider>().isTrigger = true;
+        note.AddComponent<TutorialNoteVolume>().DepthOfFieldTarget = Child(note, "Focus").transform;
+    }
+}
