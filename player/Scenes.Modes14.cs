@@ -5,7 +5,7 @@ using ZenriVik;
 public static partial class Scenes
 {
     /// <summary>
-    /// The core scene's parts for these modes: the zero-gravity starting volume's prefab and the
+    /// The core scene's parts for these modes: the main camera's effects, the zero-gravity starting volume's prefab and the
     /// tutorial's respawn point.
     /// </summary>
     static void BuildModes14Core(GameObject root, GameLogic logic)
@@ -15,6 +15,13 @@ public static partial class Scenes
         var start = Child(prefabs, "StartingArea");
         start.AddComponent<BoxCollider>().isTrigger = true;
         ((ZeroGravityModePlay)logic.ZeroGravityModePlay).StartingVolumePrefab = start.AddComponent<StartingAreaVolume>();
+        var effects = root.GetComponent<LTGame>().MainCamera.gameObject.AddComponent<CameraEffectController>();
+        foreach (var effect in new[] { "_ssao", "_antialiasing", "_bloom", "_depthOfField" })
+        {
+            Set(effects, effect, effects.gameObject.AddComponent<ImageEffect>());
+        }
+
+        effects.FishEyeEffect = effects.gameObject.AddComponent<FishEyePostEffect>();
         var respawn = Child(root, "TutorialRespawn").transform;
         respawn.position = new Vector3(0f, 1f, 0f);
         ((TutorialPlayState)logic.TutorialPlayState)._respawnTransform = respawn;
@@ -66,4 +73,9 @@ public static partial class Scenes
         note.GetComponent<BoxCollider>().isTrigger = true;
         note.AddComponent<TutorialNoteVolume>().DepthOfFieldTarget = Child(note, "Focus").transform;
     }
+}
+
+/// <summary>A camera's image effect (depth of field, bloom, …): nothing is drawn, it keeps only its enabled state.</summary>
+public class ImageEffect : MonoBehaviour
+{
 }

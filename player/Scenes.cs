@@ -587,6 +587,7 @@ public static partial class Scenes
             var instructions = Child(prompt.gameObject, "Instructions");
             Child(instructions, "Text").AddComponent<Text>().text = "Present the toast on the plate";
             Set(prompt, "_toastPromptInstructions", instructions.AddComponent<ChildGraphicAlphaTweener>());
+            instructions.GetComponent<ChildGraphicAlphaTweener>().RootGO = instructions;
             Set(prompt, "_gradesRoot", Child(prompt.gameObject, "Grades"));
             instructions.SetActive(false);
             Set(controller, "_toastPrompt", prompt);

@@ -1,0 +1,97 @@
+using System;
+using Steamworks;
+using UnityEngine;
+using Xunit;
+using ZenriVik;
+
+/// <summary>Zero gravity, free roam and the tutorial, each level started as the player starts it.</summary>
+public class ModesTests14 : EngineTest, IDisposable
+{
+    public ModesTests14()
+    {
+        LTCore.IsLoaded = false;
+    }
+
+    void IDisposable.Dispose()
+    {
+        GameManager.Instance.breadHealth = null;
+        SteamAPI.TestSignOut();
+        Dispose();
+    }
+
+    static GameLogic.States State
+    {
+        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
+    }
+
+    static void Start(string scene)
+    {
+        SteamAPI.TestSignIn("Tester");
+        Program.Start(scene);
+        Frames(60);
+    }
+
+    /// <summary>The bread, toasted enough, enters the level's plate.</summary>
+    static void Present()
+    {
+        var health = GameManager.Instance.breadHealth;
+        health.coverage = 100f;
+        Frames(1);
+        Assert.True(LTGame.Instance.HasMinimumCoverageToEndLevel);
+        GameObject.Find("Plate").SendMessage("OnTriggerEnter", LTGame.Instance.Bread.GetComponentInChildren<Collider>());
+        Frames(2);
+    }
+
+    [Fact]
+    public void AZeroGravityWinOnThePlateSavesTheGradeOfItsTimeFuelAndEdibility()
+    {
+        Start("ZeroGravity_Bathroom");
+        Assert.Equal(GameLogic.States.ZeroGravityModePlay, State);
+        Assert.Equal(Vector3.zero, Physics.gravity);
+        Assert.True(LTProgress.IsLoaded);
+        GameManager.Instance.gameTimer = 30f;
+        var fuel = LTGame.Instance.Bread.GetComponent<BreadZeroGThrustersController>().Fuel;
+        var grade = LTScore.GetZeroGravityGrade(30f, fuel, (float)GameManager.Instance.breadHealth.edibility);
+        Present();
+        Assert.Equal(GameLogic.States.ZeroGravityModeEnd, State);
+        Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Bathroom, LTGameMode.ZeroGravity));
+        Assert.Equal(grade, LTProgress.GetBestGradeForLevel(LTVenue.Bathroom, LTGameMode.ZeroGravity));
+    }
+
+    [Fact]
+    public void FreeRoamsPlayTogglesBetweenIntroAndPlayAndTheLevelIsRecordedAsPlayed()
+    {
+        Start("FreeRoam_Kitchen");
+        Assert.Equal(GameLogic.States.FreeRoamPlay, State);
+        Assert.Equal("Wholemeal", LTGame.Instance.Bread.name);
+        // A restart reloads the level, and "Play" takes play to the intro, whose end takes it back.
+        LTGame.Instance.GameLogic.SendSignal(new RestartLevelSignal());
+        var seen = new System.Collections.Generic.List<GameLogic.States> { State };
+        for (int i = 0; i < 1200 && (seen.Count < 3 || State != GameLogic.States.FreeRoamPlay); i++)
+        {
+            Frames(1);
+            if (seen.Count == 0 || seen[seen.Count - 1] != State) seen.Add(State);
+        }
+        Assert.Equal(new[] { GameLogic.States.FreeRoamPlay, GameLogic.States.FreeRoamIntro, GameLogic.States.FreeRoamPlay }, seen);
+        var save = new SaveFileIOManager();
+        save.Load();
+        Assert.True(save.HasLevelBeenPlayed(LTGameMode.FreeRoam, LTVenue.Kitchen));
+    }
+
+    [Fact]
+    public void TheTutorialsInedibleBreadRespawnsAndItsWinShowsTheWinScreenWithNoGrade()
+    {
+        Start("Tutorial_Tutorial");
+        Assert.Equal(GameLogic.States.TutorialPlay, State);
+        var bread = LTGame.Instance.Bread;
+        bread.Model.transform.position = new Vector3(5f, 0f, 5f);
+        LTGame.Broadcast(new BreadBecameInedibleSignal(bread));
+        Frames(2);
+        Assert.Equal(new Vector3(0f, 1f, 0f), bread.Model.transform.position);
+        Assert.Equal(GameLogic.States.TutorialPlay, State);
+        Present();
+        Assert.Equal(GameLogic.States.TutorialEnd, State);
+        Assert.True(UnityEngine.Object.FindObjectOfType<TutorialEndLevelController>().transform.Find("Screen").gameObject.activeSelf);
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Tutorial, LTGameMode.Tutorial));
+    }
+}
