@@ -186,6 +186,7 @@ public class GameLogic : MonoBehaviour
 		AddTransition( "Play", States.LevelIntro, States.GamePlay );
 		AddTransition( "Play", States.EpilogueCarCrash, States.GamePlay );
 		AddTransition( "End", States.TutorialPlay, States.TutorialEnd );
+		AddTransition( "Play", States.TutorialPlay, States.TutorialPlay );
         AddTransition( "Play", States.TutorialEnd, States.TutorialPlay );
 
         // Start listening for signals and specify the method to call to send a signal
