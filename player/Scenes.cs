@@ -228,7 +228,15 @@ public static partial class Scenes
         var console = Child(debug, "DebugConsole");
         console.SetActive(false);
         console.AddComponent<DebugConsole>().LogText = Child(console, "Log").AddComponent<Text>();
+        var commands = console.AddComponent<ConsoleCommands>();
+        Set(commands, "Console", console.GetComponent<DebugConsole>());
+        Set(commands, "_hudCanvas", game.HUDView.GetComponent<Canvas>() ?? game.HUDView.gameObject.AddComponent<Canvas>());
+        var debugLabel = Child(debug, "DebugLabel").AddComponent<Text>();
+        debugLabel.enabled = false;
+        debugLabel.gameObject.SetActive(false);
+        Set(commands, "_debugText", debugLabel);
 
+        Child(root, "EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         new GameObject("SteamManager").AddComponent<SteamworksDotNet>();
         new GameObject("UserService").AddComponent<UserService>().gameObject.AddComponent<DontDestroyOnLoad>();
     }
@@ -274,6 +282,8 @@ public static partial class Scenes
         }
 
         var control = go.AddComponent<BreadControl>();
+        root.AddComponent<BreadBody>().Controller = control;
+        Set(control, "_invincibilityParticleSystemParent", Child(go, "InvincibilityParticles"));
         var corners = new BreadModel.Corner[4];
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
@@ -576,6 +586,12 @@ public static partial class Scenes
         Child(screen.ReplayButton.gameObject, "Label").AddComponent<Text>().text = "Replay";
         Child(screen.NextLevelButton.gameObject, "Label").AddComponent<Text>().text = "Next level";
         Child(screen.MainMenuButton.gameObject, "Label").AddComponent<Text>().text = "Main menu";
+        screen.ReplayButton.navigation = new Navigation { selectOnDown = screen.NextLevelButton };
+        screen.NextLevelButton.navigation = new Navigation { selectOnUp = screen.ReplayButton, selectOnDown = screen.MainMenuButton };
+        screen.MainMenuButton.navigation = new Navigation { selectOnUp = screen.ReplayButton };
+        screen.ReplayButton.onClick.AddListener(() => LTGame.Broadcast(new RestartLevelSignal()));
+        screen.NextLevelButton.onClick.AddListener(() => LTGame.Broadcast(new NextLevelSignal()));
+        screen.MainMenuButton.onClick.AddListener(() => LTGame.Broadcast(new ReturnToMenuSignal()));
         var animator = go.AddComponent<EndScreenAnimator>();
         Set(animator, "_screen", screenGo);
         Set(animator, "_unlocksLabel", Child(go, "Unlocks").AddComponent<Text>());
@@ -755,13 +771,22 @@ public static partial class Scenes
         go.SetActive(true);
     }
 
-    /// <summary>A venue scene: its marker and a floor.</summary>
+    /// <summary>A venue scene: its marker, a floor, the goal plate with its trigger, a pickup and the epilogue's road.</summary>
     static void BuildVenue(LTVenue venue)
     {
         var go = new GameObject(VenueScene(venue));
         var marker = go.AddComponent<Venue>();
         marker.SceneName = marker.ScenePath = VenueScene(venue);
         Child(go, "Floor").AddComponent<BoxCollider>().size = new Vector3(20f, 0.1f, 20f);
+        var plate = Child(go, "Plate");
+        plate.transform.position = new Vector3(4f, 0.1f, 0f);
+        plate.AddComponent<BoxCollider>().isTrigger = true;
+        plate.AddComponent<GoalPlate>();
+        Set(Child(go, "Pickup").AddComponent<PickupScore>(), "_scoreValue", 50f);
+        if (venue == LTVenue.Epilogue)
+        {
+            Child(go, "Road").AddComponent<BoxCollider>().gameObject.AddComponent<MovingRoadSurface>();
+        }
     }
 
     /// <summary>Sets a serialized private field, as the editor would.</summary>
