@@ -401,9 +401,14 @@ public static partial class Scenes
             Set(animator, "_tweener", Slide(animator.gameObject, 0f, -300f));
         }
 
+        bar.TimeRoot = bar.TimeAnimator.gameObject;
+        bar.EdibilityRoot = bar.EdibilityAnimator.gameObject;
+        bar.GripMeterRoot = bar.GripMeterAnimator.gameObject;
+        var fuel = Child(bar.gameObject, "Fuel");
         foreach (var label in new[] { "_healthText", "_edibilityLabel", "_coverageLabel", "_timeLabel", "_fuelLabel", "_scoreText" })
         {
-            Set(game.HUDView, label, Child(bar.gameObject, label.Substring(1)).AddComponent<Text>());
+            var parent = label == "_timeLabel" ? bar.TimeRoot : label == "_fuelLabel" ? fuel : bar.gameObject;
+            Set(game.HUDView, label, Child(parent, label.Substring(1)).AddComponent<Text>());
         }
 
         Set(game.HUDView, "_edibilitySlider", Child(bar.gameObject, "EdibilitySlider").AddComponent<Slider>());

@@ -545,7 +545,7 @@ public class UITests : EngineTest
         LTCore.IsLoaded = false;
         Program.Start("Story_Kitchen");
         Frames(120);
-        Assert.Contains("LTGame/HUD/StatsBar/timeLabel: 00:01", Program.Screen());
+        Assert.Contains("LTGame/HUD/StatsBar/Time/timeLabel: 00:01", Program.Screen());
         LTGame.Instance.Bread.health.edibility.Percent = 42f;
         Frames(1);
         Assert.Contains("LTGame/HUD/StatsBar/edibilityLabel: 42%", Program.Screen());
