@@ -1,5 +1,6 @@
 // The scenes, built in code in their plainest working form: the objects each scene holds, with the
 // serialized fields the game's code reads wired as the editor would.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using ZenriVik;
@@ -89,23 +90,17 @@ public static partial class Scenes
 
         game.MainSettingsMenu.Pages = pages.ToArray();
         game.MainSettingsMenu.Hide();
-        var pause = Child(root, "PauseMenu");
-        game.InGamePauseMenu = pause.AddComponent<PauseMenuController>();
-        game.InGamePauseMenu.Overlay = Child(pause, "Overlay");
-        game.InGamePauseMenu.PauseList = Child(game.InGamePauseMenu.Overlay, "PauseList");
-        foreach (var option in new[] { "Resume", "Restart", "Main menu" })
-        {
-            Child(game.InGamePauseMenu.PauseList, option).AddComponent<Text>().text = option;
-        }
-
-        var pausePages = new System.Collections.Generic.List<PauseMenuController.Page>();
+        var pause = Child(root, "PauseMenu").AddComponent<PauseMenuController>();
+        pause.Overlay = Child(pause.gameObject, "Overlay");
+        pause.PauseList = Child(pause.Overlay, "List");
         foreach (PauseMenuOptions option in System.Enum.GetValues(typeof(PauseMenuOptions)))
         {
-            pausePages.Add(new PauseMenuController.Page { Option = option, Screen = Child(game.InGamePauseMenu.Overlay, option + "Page") });
+            Child(Child(pause.PauseList, option.ToString()), "Label").AddComponent<Text>().text = option.ToString();
         }
 
-        game.InGamePauseMenu.Pages = pausePages.ToArray();
-        game.InGamePauseMenu.Hide();
+        pause.Pages = new[] { PauseMenuOptions.Settings, PauseMenuOptions.Sharing }.Select(o => new PauseMenuController.Page { Option = o, Screen = Child(pause.Overlay, o + "Page") }).ToArray();
+        game.InGamePauseMenu = pause;
+        pause.Hide();
 
         var audio = Child(root, "Audio");
         audio.SetActive(false);
@@ -227,7 +222,14 @@ public static partial class Scenes
         var console = Child(debug, "DebugConsole");
         console.SetActive(false);
         console.AddComponent<DebugConsole>().LogText = Child(console, "Log").AddComponent<Text>();
+        var commands = console.AddComponent<ConsoleCommands>();
+        Set(commands, "Console", console.GetComponent<DebugConsole>());
+        Set(commands, "_hudCanvas", game.HUDView.GetComponent<Canvas>() ?? game.HUDView.gameObject.AddComponent<Canvas>());
+        var debugLabel = Child(debug, "DebugLabel").AddComponent<Text>();
+        debugLabel.enabled = false;
+        Set(commands, "_debugText", debugLabel);
 
+        Child(root, "EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         new GameObject("SteamManager").AddComponent<SteamworksDotNet>();
         new GameObject("UserService").AddComponent<UserService>().gameObject.AddComponent<DontDestroyOnLoad>();
     }
@@ -575,6 +577,12 @@ public static partial class Scenes
         Child(screen.ReplayButton.gameObject, "Label").AddComponent<Text>().text = "Replay";
         Child(screen.NextLevelButton.gameObject, "Label").AddComponent<Text>().text = "Next level";
         Child(screen.MainMenuButton.gameObject, "Label").AddComponent<Text>().text = "Main menu";
+        screen.ReplayButton.navigation = new Navigation { selectOnDown = screen.NextLevelButton };
+        screen.NextLevelButton.navigation = new Navigation { selectOnUp = screen.ReplayButton, selectOnDown = screen.MainMenuButton };
+        screen.MainMenuButton.navigation = new Navigation { selectOnUp = screen.ReplayButton };
+        screen.ReplayButton.onClick.AddListener(() => LTGame.Broadcast(new RestartLevelSignal()));
+        screen.NextLevelButton.onClick.AddListener(() => LTGame.Broadcast(new NextLevelSignal()));
+        screen.MainMenuButton.onClick.AddListener(() => LTGame.Broadcast(new ReturnToMenuSignal()));
         var animator = go.AddComponent<EndScreenAnimator>();
         Set(animator, "_screen", screenGo);
         Set(animator, "_unlocksLabel", Child(go, "Unlocks").AddComponent<Text>());
@@ -586,6 +594,7 @@ public static partial class Scenes
             var instructions = Child(prompt.gameObject, "Instructions");
             Child(instructions, "Text").AddComponent<Text>().text = "Present the toast on the plate";
             Set(prompt, "_toastPromptInstructions", instructions.AddComponent<ChildGraphicAlphaTweener>());
+            instructions.GetComponent<ChildGraphicAlphaTweener>().RootGO = instructions;
             Set(prompt, "_gradesRoot", Child(prompt.gameObject, "Grades"));
             instructions.SetActive(false);
             Set(controller, "_toastPrompt", prompt);
@@ -752,13 +761,18 @@ public static partial class Scenes
         go.SetActive(true);
     }
 
-    /// <summary>A venue scene: its marker and a floor.</summary>
+    /// <summary>A venue scene: its marker, a floor, the goal plate with its trigger and a pickup.</summary>
     static void BuildVenue(LTVenue venue)
     {
         var go = new GameObject(VenueScene(venue));
         var marker = go.AddComponent<Venue>();
         marker.SceneName = marker.ScenePath = VenueScene(venue);
         Child(go, "Floor").AddComponent<BoxCollider>().size = new Vector3(20f, 0.1f, 20f);
+        var plate = Child(go, "Plate");
+        plate.transform.position = new Vector3(4f, 0.1f, 0f);
+        plate.AddComponent<BoxCollider>().isTrigger = true;
+        plate.AddComponent<GoalPlate>();
+        Set(Child(go, "Pickup").AddComponent<PickupScore>(), "_scoreValue", 50f);
     }
 
     /// <summary>Sets a serialized private field, as the editor would.</summary>
