@@ -688,8 +688,9 @@ public static partial class Scenes
         menu.Title = go.AddComponent<TitleScreenActivity>();
         menu.Community = go.AddComponent<CommunityScreenActivity>();
         menu.Credits = go.AddComponent<CreditsScreenActivity>();
-        menu.ModeSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
-        menu.LevelSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
+        menu.ModeSelect = go.AddComponent<ModeSelectScreenActivity>();
+        menu.LevelSelect = go.AddComponent<LevelSelectScreenActivity>();
+        BuildMenuControls(menu.Data);
         go.SetActive(true);
     }
 

@@ -117,4 +117,57 @@ public class StatesTests : EngineTest, IDisposable
         Assert.Null(LTGame.Instance.CurrentLevel);
         Assert.Null(Scene.FindMarker("Story_Kitchen"));
     }
+
+    /// <summary>From the boot, keys through the pad prompt, the company logo and the title to the community screen.</summary>
+    static void KeysToCommunity()
+    {
+        Program.Start(Program.BootScene);
+        Frames(180);
+        foreach (var wait in new[] { 360, 180, 180 })
+        {
+            Input.Press(KeyCode.Return);
+            Frames(wait);
+        }
+
+        Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);
+    }
+
+    static void Keys(params KeyCode[] keys)
+    {
+        foreach (var key in keys)
+        {
+            Input.Press(key);
+            Frames(12);
+        }
+    }
+
+    [Fact]
+    public void KeysOpenTheSettingsOverlayFromTheMenuAndEscapeClosesIt()
+    {
+        KeysToCommunity();
+        Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+        Assert.True(LTGame.Instance.MainSettingsMenu.IsOpen);
+        Assert.Equal(OverlayMenuOptions.Settings, LTGame.Instance.MainSettingsMenu.Options.Selection);
+        Keys(KeyCode.Escape);
+        Assert.False(LTGame.Instance.MainSettingsMenu.IsOpen);
+        Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);
+    }
+
+    [Fact]
+    public void KeysReachLevelSelectWhoseCalendarStaysLockedWithoutASteamUser()
+    {
+        KeysToCommunity();
+        Keys(KeyCode.Return);
+        Frames(180);
+        Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Keys(KeyCode.Return);
+        Frames(180);
+        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        var calendar = LTGame.MainMenuLogic.Data.CalendarController;
+        Assert.Equal(0, calendar.transform.Find("PagePlane").childCount);
+        Assert.All(calendar.CalendarCover.GameModes, mode => Assert.True(mode.UI.LockedMarker.activeSelf));
+        Keys(KeyCode.Escape);
+        Frames(180);
+        Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+    }
 }
