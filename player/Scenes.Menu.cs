@@ -54,4 +54,78 @@ public static partial class Scenes
             menu.CalendarController.CalendarCover.GameModes.Add(entry);
         }
     }
+
+    /// <summary>
+    /// The overlay's settings page: the controls tab (the scheme selector, each scheme's panel and the
+    /// overlay toggles) and the video tab (resolution, quality selectors and effect toggles), each
+    /// widget calling its tab's handler.
+    /// </summary>
+    static void BuildSettingsTabs(GameObject page)
+    {
+        page.SetActive(false);
+        var prefabs = Child(page, "Prefabs");
+        prefabs.SetActive(false);
+        var prefab = Child(prefabs, "Selector");
+        prefab.AddComponent<RectTransform>();
+        var selector = prefab.AddComponent<MenuSelector>();
+        selector.Selectable = prefab.AddComponent<Selectable>();
+        selector.Label = Child(prefab, "Label").AddComponent<Text>();
+        selector.LeftButton = Child(prefab, "Left").AddComponent<Button>();
+        selector.RightButton = Child(prefab, "Right").AddComponent<Button>();
+
+        var controlsGo = Child(page, "Controls");
+        controlsGo.SetActive(false);
+        var controls = controlsGo.AddComponent<SettingsScreenControlsTab>();
+        System.Func<GameObject, string, System.Action, Toggle> toggle = (parent, name, handler) =>
+        {
+            var t = Child(parent, name).AddComponent<Toggle>();
+            Child(t.gameObject, "Label").AddComponent<Text>().text = name;
+            t.onValueChanged.AddListener(on => handler());
+            return t;
+        };
+        var mouse = Child(controlsGo, "KeyboardAndMouse");
+        var pad = Child(controlsGo, "Gamepad");
+        var cameras = Child(controlsGo, "Cameras");
+        cameras.SetActive(false);
+        var sensitivity = Child(mouse, "Sensitivity").AddComponent<Slider>();
+        sensitivity.onValueChanged.AddListener(v => controls.OnCameraSensitivityChanged());
+        var fields = new Dictionary<string, object>
+        {
+            { "_keyboardAndMouse", mouse }, { "_gamepad", pad }, { "_mouseViewSensitivitySlider", sensitivity },
+            { "_mouseControl", cameras.AddComponent<MouseCameraControl>() }, { "_gamepadControl", cameras.AddComponent<CameraControl>() },
+            { "_gamepadIcons", cameras.AddComponent<ToggleGamepadIcons>() },
+            { "_invertMouseXToggle", toggle(mouse, "Invert mouse X", controls.ToggleMouseXInvert) },
+            { "_invertMouseYToggle", toggle(mouse, "Invert mouse Y", controls.ToggleMouseYInvert) },
+            { "_invertGamepadXToggle", toggle(pad, "Invert gamepad X", controls.ToggleGamepadXInvert) },
+            { "_invertGamepadYToggle", toggle(pad, "Invert gamepad Y", controls.ToggleGamepadYInvert) },
+            { "_360IconsToggle", toggle(pad, "Xbox 360 icons", controls.SetIconsTo360) },
+            { "_ps4IconsToggle", toggle(pad, "PS4 icons", controls.SetIconsToPS4) },
+            { "_buttonsToggle", toggle(controlsGo, "Hide button icons", controls.ToggleButtonIcons) },
+            { "_mouseDragIndicatorToggle", toggle(controlsGo, "Hide drag indicator", controls.ToggleMouseDragIndicator) },
+            { "_controlSchemeSelectorPrefab", prefab }, { "_controlSchemeOptionParent", Child(controlsGo, "Scheme").AddComponent<RectTransform>() },
+            { "_linkToControlSchemeSelector", new Selectable[] { sensitivity } },
+            { "_downSelectionKeyboardAndMouse", sensitivity },
+        };
+        fields["_downSelectionGamepad"] = fields["_invertGamepadXToggle"];
+        foreach (var field in fields) Set(controls, field.Key, field.Value);
+        controlsGo.SetActive(true);
+
+        var videoGo = Child(page, "Video");
+        videoGo.SetActive(false);
+        var video = videoGo.AddComponent<SettingsScreenVideoTab>();
+        var apply = Child(videoGo, "Apply").AddComponent<Button>();
+        apply.onClick.AddListener(video.ApplyResolution);
+        Child(apply.gameObject, "Label").AddComponent<Text>().text = "Apply";
+        fields = new Dictionary<string, object>
+        {
+            { "_menuSelectorPrefab", prefab }, { "_resolutionParent", Child(videoGo, "Resolution").transform }, { "_applyResolutionButton", apply },
+            { "_windowedToggle", toggle(videoGo, "Windowed", video.ToggleWindowedMode) },
+            { "_textureQualityParent", Child(videoGo, "Textures").transform }, { "_shadowQualityParent", Child(videoGo, "Shadows").transform },
+            { "_ssaoToggle", toggle(videoGo, "SSAO", video.ToggleSSAO) }, { "_antiAliasingToggle", toggle(videoGo, "Anti-aliasing", video.ToggleAntiAliasing) },
+            { "_bloomToggle", toggle(videoGo, "Bloom", video.ToggleBloom) }, { "_depthOfFieldToggle", toggle(videoGo, "Depth of field", video.ToggleDepthOfField) },
+            { "_gifRecordToggle", toggle(videoGo, "Record GIFs", video.ToggleGifRecording) },
+        };
+        foreach (var field in fields) Set(video, field.Key, field.Value);
+        videoGo.SetActive(true);
+    }
 }

@@ -89,6 +89,7 @@ public static partial class Scenes
         }
 
         game.MainSettingsMenu.Pages = pages.ToArray();
+        BuildSettingsTabs(pages.First(p => p.Option == OverlayMenuOptions.Settings).Screen);
         game.MainSettingsMenu.Hide();
         var pause = Child(root, "PauseMenu").AddComponent<PauseMenuController>();
         pause.Overlay = Child(pause.gameObject, "Overlay");

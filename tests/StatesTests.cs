@@ -142,12 +142,21 @@ public class StatesTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void KeysOpenTheSettingsOverlayFromTheMenuAndEscapeClosesIt()
+    public void KeysOpenTheSettingsOverlayWithItsTabsFromTheMenuAndEscapeClosesIt()
     {
+        PlayerPrefs.SetInt("ControlScheme", (int)ControlSchemes.KeyboardAndMouse);
         KeysToCommunity();
         Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
         Assert.True(LTGame.Instance.MainSettingsMenu.IsOpen);
         Assert.Equal(OverlayMenuOptions.Settings, LTGame.Instance.MainSettingsMenu.Options.Selection);
+        var page = LTGame.Instance.MainSettingsMenu.Pages[(int)OverlayMenuOptions.Settings].Screen.transform;
+        Assert.True(page.Find("Controls/KeyboardAndMouse").gameObject.activeSelf);
+        Assert.False(page.Find("Controls/Gamepad").gameObject.activeSelf);
+        var bloom = page.Find("Video/Bloom").GetComponent<UnityEngine.UI.Toggle>();
+        bool bloomWas = Preferences.BloomEnabled;
+        bloom.isOn = !bloomWas;
+        Frames(1);
+        Assert.Equal(!bloomWas, Preferences.BloomEnabled);
         Keys(KeyCode.Escape);
         Assert.False(LTGame.Instance.MainSettingsMenu.IsOpen);
         Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);
