@@ -179,4 +179,14 @@ public class StatesTests : EngineTest, IDisposable
         Frames(180);
         Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
     }
+
+    [Fact]
+    public void TheMenusTutorialOptionStartsTheTutorial()
+    {
+        KeysToCommunity();
+        Keys(KeyCode.DownArrow, KeyCode.Return);
+        for (int i = 0; i < 600 && LTGame.Instance.CurrentLevel == null; i++) Frames(1);
+        Assert.Equal("Tutorial_Tutorial", LTGame.Instance.CurrentLevel.SceneName);
+        Assert.Equal(LTGameMode.Tutorial, LTGame.Instance.SceneManager.LoadedLTGameMode);
+    }
 }
