@@ -189,4 +189,19 @@ public class StatesTests : EngineTest, IDisposable
         Assert.Equal("Tutorial_Tutorial", LTGame.Instance.CurrentLevel.SceneName);
         Assert.Equal(LTGameMode.Tutorial, LTGame.Instance.SceneManager.LoadedLTGameMode);
     }
+
+    [Fact]
+    public void KeysOnASignedInUsersCalendarStartItsFirstDaysLevel()
+    {
+        SteamAPI.TestSignIn("Tester");
+        KeysToCommunity();
+        Keys(KeyCode.Return);
+        Frames(180);
+        Keys(KeyCode.Return);
+        Frames(180);
+        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Keys(KeyCode.Return);
+        for (int i = 0; i < 600 && LTGame.Instance.CurrentLevel == null; i++) Frames(1);
+        Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
+    }
 }
