@@ -1,6 +1,5 @@
 // The scenes, built in code in their plainest working form: the objects each scene holds, with the
 // serialized fields the game's code reads wired as the editor would.
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using ZenriVik;
@@ -89,19 +88,25 @@ public static partial class Scenes
         }
 
         game.MainSettingsMenu.Pages = pages.ToArray();
-        BuildSettingsTabs(pages.First(p => p.Option == OverlayMenuOptions.Settings).Screen);
+        BuildSettingsTabs(pages[(int)OverlayMenuOptions.Settings].Screen);
         game.MainSettingsMenu.Hide();
-        var pause = Child(root, "PauseMenu").AddComponent<PauseMenuController>();
-        pause.Overlay = Child(pause.gameObject, "Overlay");
-        pause.PauseList = Child(pause.Overlay, "List");
-        foreach (PauseMenuOptions option in System.Enum.GetValues(typeof(PauseMenuOptions)))
+        var pause = Child(root, "PauseMenu");
+        game.InGamePauseMenu = pause.AddComponent<PauseMenuController>();
+        game.InGamePauseMenu.Overlay = Child(pause, "Overlay");
+        game.InGamePauseMenu.PauseList = Child(game.InGamePauseMenu.Overlay, "PauseList");
+        foreach (var option in new[] { "Resume", "Restart", "Main menu" })
         {
-            Child(Child(pause.PauseList, option.ToString()), "Label").AddComponent<Text>().text = option.ToString();
+            Child(game.InGamePauseMenu.PauseList, option).AddComponent<Text>().text = option;
         }
 
-        pause.Pages = new[] { PauseMenuOptions.Settings, PauseMenuOptions.Sharing }.Select(o => new PauseMenuController.Page { Option = o, Screen = Child(pause.Overlay, o + "Page") }).ToArray();
-        game.InGamePauseMenu = pause;
-        pause.Hide();
+        var pausePages = new System.Collections.Generic.List<PauseMenuController.Page>();
+        foreach (PauseMenuOptions option in System.Enum.GetValues(typeof(PauseMenuOptions)))
+        {
+            pausePages.Add(new PauseMenuController.Page { Option = option, Screen = Child(game.InGamePauseMenu.Overlay, option + "Page") });
+        }
+
+        game.InGamePauseMenu.Pages = pausePages.ToArray();
+        game.InGamePauseMenu.Hide();
 
         var audio = Child(root, "Audio");
         audio.SetActive(false);
@@ -228,6 +233,7 @@ public static partial class Scenes
         Set(commands, "_hudCanvas", game.HUDView.GetComponent<Canvas>() ?? game.HUDView.gameObject.AddComponent<Canvas>());
         var debugLabel = Child(debug, "DebugLabel").AddComponent<Text>();
         debugLabel.enabled = false;
+        debugLabel.gameObject.SetActive(false);
         Set(commands, "_debugText", debugLabel);
 
         Child(root, "EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
@@ -276,6 +282,8 @@ public static partial class Scenes
         }
 
         var control = go.AddComponent<BreadControl>();
+        root.AddComponent<BreadBody>().Controller = control;
+        Set(control, "_invincibilityParticleSystemParent", Child(go, "InvincibilityParticles"));
         var corners = new BreadModel.Corner[4];
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
@@ -763,7 +771,7 @@ public static partial class Scenes
         go.SetActive(true);
     }
 
-    /// <summary>A venue scene: its marker, a floor, the goal plate with its trigger and a pickup.</summary>
+    /// <summary>A venue scene: its marker, a floor, the goal plate with its trigger, a pickup and the epilogue's road.</summary>
     static void BuildVenue(LTVenue venue)
     {
         var go = new GameObject(VenueScene(venue));
@@ -775,6 +783,10 @@ public static partial class Scenes
         plate.AddComponent<BoxCollider>().isTrigger = true;
         plate.AddComponent<GoalPlate>();
         Set(Child(go, "Pickup").AddComponent<PickupScore>(), "_scoreValue", 50f);
+        if (venue == LTVenue.Epilogue)
+        {
+            Child(go, "Road").AddComponent<BoxCollider>().gameObject.AddComponent<MovingRoadSurface>();
+        }
     }
 
     /// <summary>Sets a serialized private field, as the editor would.</summary>

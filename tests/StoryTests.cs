@@ -111,10 +111,24 @@ public class StoryTests : EngineTest, IDisposable
     {
         Play("Story_Epilogue");
         var first = LTGame.Instance.CurrentLevel;
-        LTGame.Broadcast(new BreadHitRoad(LTGame.Instance.Bread));
+        var road = UnityEngine.Object.FindObjectOfType<MovingRoadSurface>();
+        road.SendMessage("OnCollisionEnter", new Collision { collider = LTGame.Instance.Bread.Model.RootRigidbody.GetComponent<Collider>() });
         Frames(400);
         Assert.True(first == null);
         Assert.Equal("Story_Epilogue", LTGame.Instance.CurrentLevel.SceneName);
         Assert.Equal(GameLogic.States.GamePlay, State);
+    }
+
+    [Fact]
+    public void ACheatedClearIsSavedAtTheLowestGradeAndUploadsNoTime()
+    {
+        Play("Story_Kitchen");
+        LTGame.Instance.Bread.OnTouchedInvincibilityCheat();
+        GameManager.Instance.breadHealth.coverage = 100f;
+        Frames(2);
+        PresentOnPlate();
+        Assert.Equal(GameLogic.States.GameEnd, State);
+        Assert.Equal(EGrades.F, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
+        Assert.DoesNotContain(m_log, l => l.StartsWith("Leaderboard upload result"));
     }
 }
