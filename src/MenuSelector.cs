@@ -32,8 +32,9 @@ public class MenuSelector : MonoBehaviour
         get { return m_selection; }
         set
         {
+            // A selection with no option (a setting saved by another version) shows no label.
             m_selection = value;
-            Label.text = m_options[value];
+            Label.text = value >= 0 && value < m_options.Length ? m_options[value] : "";
         }
     }
 
