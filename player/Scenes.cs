@@ -88,6 +88,7 @@ public static partial class Scenes
         }
 
         game.MainSettingsMenu.Pages = pages.ToArray();
+        BuildSettingsTabs(pages[(int)OverlayMenuOptions.Settings].Screen);
         game.MainSettingsMenu.Hide();
         var pause = Child(root, "PauseMenu");
         game.InGamePauseMenu = pause.AddComponent<PauseMenuController>();
@@ -702,8 +703,9 @@ public static partial class Scenes
         menu.Title = go.AddComponent<TitleScreenActivity>();
         menu.Community = go.AddComponent<CommunityScreenActivity>();
         menu.Credits = go.AddComponent<CreditsScreenActivity>();
-        menu.ModeSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
-        menu.LevelSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
+        menu.ModeSelect = go.AddComponent<ModeSelectScreenActivity>();
+        menu.LevelSelect = go.AddComponent<LevelSelectScreenActivity>();
+        BuildMenuControls(menu.Data);
         go.SetActive(true);
     }
 
