@@ -88,6 +88,7 @@ public static partial class Scenes
         }
 
         game.MainSettingsMenu.Pages = pages.ToArray();
+        BuildSettingsTabs(pages[(int)OverlayMenuOptions.Settings].Screen);
         game.MainSettingsMenu.Hide();
         var pause = Child(root, "PauseMenu");
         game.InGamePauseMenu = pause.AddComponent<PauseMenuController>();
@@ -110,7 +111,7 @@ public static partial class Scenes
         var audio = Child(root, "Audio");
         audio.SetActive(false);
         // The sounds the states play, as blank clips of their length.
-        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit" })
+        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit", "BreadRocket" })
         {
             var file = Child(audio, id).AddComponent<AudioFile>();
             Set(file, "_clip", new AudioClip(id, id.StartsWith("Music") ? 120f : 1f));
@@ -221,6 +222,7 @@ public static partial class Scenes
         var demolishEnd = EndScreen<DemolishEndLevelController, DemolishModeEndScreenUI>(hud, "DemolishEnd");
         demolishEnd.EndScreenUI = demolishEnd.GetComponentInChildren<DemolishModeEndScreenUI>(true);
         Set(logic.DemolishModePlayState, "_endLevelController", demolishEnd);
+        BuildModes14Core(root, logic);
         logicGo.SetActive(true);
         root.AddComponent<LTCore>();
         var hurtOverlay = Child(root, "HurtOverlay").AddComponent<HurtOverlay>();
@@ -407,9 +409,14 @@ public static partial class Scenes
             Set(animator, "_tweener", Slide(animator.gameObject, 0f, -300f));
         }
 
+        bar.TimeRoot = bar.TimeAnimator.gameObject;
+        bar.EdibilityRoot = bar.EdibilityAnimator.gameObject;
+        bar.GripMeterRoot = bar.GripMeterAnimator.gameObject;
+        var fuel = Child(bar.gameObject, "Fuel");
         foreach (var label in new[] { "_healthText", "_edibilityLabel", "_coverageLabel", "_timeLabel", "_fuelLabel", "_scoreText" })
         {
-            Set(game.HUDView, label, Child(bar.gameObject, label.Substring(1)).AddComponent<Text>());
+            var parent = label == "_timeLabel" ? bar.TimeRoot : label == "_fuelLabel" ? fuel : bar.gameObject;
+            Set(game.HUDView, label, Child(parent, label.Substring(1)).AddComponent<Text>());
         }
 
         Set(game.HUDView, "_edibilitySlider", Child(bar.gameObject, "EdibilitySlider").AddComponent<Slider>());
@@ -703,8 +710,9 @@ public static partial class Scenes
         menu.Title = go.AddComponent<TitleScreenActivity>();
         menu.Community = go.AddComponent<CommunityScreenActivity>();
         menu.Credits = go.AddComponent<CreditsScreenActivity>();
-        menu.ModeSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
-        menu.LevelSelect = go.AddComponent<ZenriVik.UI.MainMenuUIState>();
+        menu.ModeSelect = go.AddComponent<ModeSelectScreenActivity>();
+        menu.LevelSelect = go.AddComponent<LevelSelectScreenActivity>();
+        BuildMenuControls(menu.Data);
         go.SetActive(true);
     }
 
@@ -770,9 +778,10 @@ public static partial class Scenes
         level.SceneName = level.ScenePath = asset.SceneName;
         level.Venue = asset.Venue;
         level.GameMode = asset.GameMode;
-        var bread = BuildBread(new Vector3(0f, 1f, 0f));
+        var bread = BuildLevelBread(asset, go);
         bread.transform.SetParent(go.transform, true);
         level.PlayableBread = bread.GetComponent<PlayableBread>();
+        BuildModes14Level(asset, go, bread);
         go.SetActive(true);
     }
 
