@@ -146,6 +146,7 @@ public static partial class Scenes
         var snapshot = game.SnapshotController = snapshots.AddComponent<SnapshotController>();
         snapshot.SnapshotService = snapshots.AddComponent<SnapshotService>();
         snapshot.SnapshotCache = snapshots.AddComponent<SnapshotCache>();
+        Set(snapshot.SnapshotCache, "_snapshotService", snapshot.SnapshotService);
         Set(snapshot.SnapshotService, "_gameSnapshotCamera", Child(snapshots, "GameCamera").AddComponent<Camera>());
         Set(snapshot.SnapshotService, "_polaroidSnapshotCamera", Child(snapshots, "PolaroidCamera").AddComponent<Camera>());
         var polaroid = Child(snapshots, "Polaroid");

@@ -185,6 +185,34 @@ public class ServerTests : EngineTest, IDisposable
         Assert.Equal(grade.ToString(), won["grade"]);
     }
 
+    [Fact]
+    public void AnF12SnapshotSavesAsAPngAndTheRecordedFramesAsAGifInTheDesktopFolderOfTheRunsHome()
+    {
+        string home = Path.Combine(DataPath, "home"), folder = Path.Combine(home, "Desktop", "I Am Bread");
+        Directory.CreateDirectory(Path.Combine(home, "Desktop"));
+        string oldHome = Environment.GetEnvironmentVariable("HOME");
+        Environment.SetEnvironmentVariable("HOME", home);
+        try
+        {
+            LTCore.IsLoaded = false;
+            Program.Start("Story_Kitchen");
+            Frames(60);
+            GameServices.Get<SnapshotService>().GifRecording = true;
+            Input.Press(KeyCode.F12);
+            Frames(30);
+            var cache = ZenriVik.LTGame.Instance.SnapshotController.SnapshotCache;
+            var sharing = GameServices.Get<ISharingService>();
+            sharing.SavePngToDisk(cache.CurrentSnapshot(), null);
+            Assert.Equal(1280, Texture(File.ReadAllBytes(Path.Combine(folder, "ZenriVik.png"))).width);
+            bool made = false;
+            sharing.StartSaveGifCoroutine(cache.GifFramesList(), () => made = true);
+            Until(() => made);
+            Assert.Equal(3, cache.GifFramesList().Count);
+            Assert.Equal(3, GifFrames(File.ReadAllBytes(Path.Combine(folder, "ZenriVikGif.gif"))).Count);
+        }
+        finally { Environment.SetEnvironmentVariable("HOME", oldHome); }
+    }
+
     static int[] Palette(byte[] gif, int index)
     {
         return new int[] { gif[13 + index * 3], gif[14 + index * 3], gif[15 + index * 3] };
