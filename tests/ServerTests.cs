@@ -188,8 +188,8 @@ public class ServerTests : EngineTest, IDisposable
     [Fact]
     public void AnF12SnapshotSavesAsAPngAndTheRecordedFramesAsAGifInTheDesktopFolderOfTheRunsHome()
     {
-        string home = Path.Combine(DataPath, "home"), folder = Path.Combine(home, "Desktop", "I Am Bread");
-        Directory.CreateDirectory(Path.Combine(home, "Desktop"));
+        string home = Path.Combine(DataPath, "home"), desktop = Path.Combine(home, "Desktop");
+        Directory.CreateDirectory(desktop);
         string oldHome = Environment.GetEnvironmentVariable("HOME");
         Environment.SetEnvironmentVariable("HOME", home);
         try
@@ -203,6 +203,7 @@ public class ServerTests : EngineTest, IDisposable
             var cache = ZenriVik.LTGame.Instance.SnapshotController.SnapshotCache;
             var sharing = GameServices.Get<ISharingService>();
             sharing.SavePngToDisk(cache.CurrentSnapshot(), null);
+            string folder = Directory.GetDirectories(desktop).Single();
             Assert.Equal(1280, Texture(File.ReadAllBytes(Path.Combine(folder, "ZenriVik.png"))).width);
             bool made = false;
             sharing.StartSaveGifCoroutine(cache.GifFramesList(), () => made = true);
