@@ -405,6 +405,7 @@ public static partial class Scenes
         rampageHud.RampageMultiply = Child(rampage, "Multiply").AddComponent<RampageScoreUI>();
         rampageHud.CountdownTimer = Child(rampage, "Countdown").AddComponent<CountdownTimerUI>();
         rampageHud.Grades = Child(rampage, "Grades").AddComponent<RampageGradesUI>();
+        BuildRampageParts(rampageHud);
         rampage.SetActive(true);
         var meterGo = Child(hud, "ToastMeter");
         meterGo.AddComponent<RectTransform>();
@@ -425,6 +426,7 @@ public static partial class Scenes
         game.IntroUI.LevelNameIndicator.Text = game.IntroUI.LevelNameIndicator.gameObject.AddComponent<Text>();
         Set(game.IntroUI.LevelNameIndicator, "_tweener", Slide(game.IntroUI.LevelNameIndicator.gameObject, 0f, -400f));
         game.IntroSequence = intro.AddComponent<LevelIntroSequence>();
+        BuildModesHud(game.HUDView);
         hud.SetActive(true);
     }
 
@@ -714,7 +716,7 @@ public static partial class Scenes
         {
             LevelAsset level = id == LTGameMode.Story ? new StoryLevelAsset()
                 : id == LTGameMode.Circuit ? new CircuitModeLevelAsset { Scoring = { Scores = new[] { 60f, 90f, 120f, 150f, 180f, 240f } } }
-                : id == LTGameMode.Demolish ? new DemolishLevelAsset { Time = 120f, Scoring = { Scores = new[] { 50000f, 30000f, 20000f, 10000f, 5000f, 2000f } } }
+                : id == LTGameMode.Demolish ? new DemolishLevelAsset { Time = 120f, Scoring = { Scores = new[] { 50000f, 30000f, 20000f, 10000f, 5000f, 2000f, 0f } } }
                 : new LevelAsset();
             level.Venue = venue;
             level.GameMode = id;
@@ -749,6 +751,7 @@ public static partial class Scenes
         var bread = BuildBread(new Vector3(0f, 1f, 0f));
         bread.transform.SetParent(go.transform, true);
         level.PlayableBread = bread.GetComponent<PlayableBread>();
+        BuildModeParts(asset, go, bread);
         go.SetActive(true);
     }
 

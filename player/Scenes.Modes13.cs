@@ -1,0 +1,162 @@
+// The parts of the cheese hunt, demolish and circuit modes: what each level scene holds for its play,
+// and the core scene's circuit HUD.
+using UnityEngine;
+using UnityEngine.UI;
+using ZenriVik;
+
+public static partial class Scenes
+{
+    /// <summary>
+    /// What a level scene of the cheese hunt, demolish or circuit holds: cheese slices and a
+    /// crackerbread; smashables; the course spline with its checkpoints, plates and a booster.
+    /// </summary>
+    static void BuildModeParts(LevelAsset asset, GameObject go, BreadControl bread)
+    {
+        go.GetComponent<LTCoreLoader>().LevelAsset = asset;
+        switch (asset.GameMode)
+        {
+            case LTGameMode.CheeseHunt:
+                var damage = System.Array.Find(bread.GetComponentsInChildren<Rigidbody>(true), b => b.name == "BreadRoot").gameObject.AddComponent<CrackerbreadDamage>();
+                Set(damage, "_bread", bread);
+                for (int i = 0; i < 3; i++)
+                {
+                    var slice = Child(go, "CheeseSlice" + i);
+                    slice.transform.position = new Vector3(3f * i - 3f, 0.5f, 4f);
+                    slice.AddComponent<Rigidbody>();
+                    slice.AddComponent<BoxCollider>().isTrigger = true;
+                    Child(slice, "Surface").AddComponent<StickySurface>();
+                    slice.AddComponent<StickyCheeseSlice>();
+                }
+
+                break;
+            case LTGameMode.Demolish:
+                var pieces = Child(go, "SmashedPieces");
+                pieces.SetActive(false);
+                Child(pieces, "Piece").AddComponent<Rigidbody>();
+                for (int i = 0; i < 4; i++)
+                {
+                    var vase = Child(go, "Vase" + i);
+                    vase.transform.position = new Vector3(2f * i - 3f, 0.5f, 3f);
+                    vase.AddComponent<Rigidbody>();
+                    vase.AddComponent<BoxCollider>();
+                    var smashable = vase.AddComponent<Smashable>();
+                    smashable.smashThreshold = 4f;
+                    smashable.smashPoint = vase.transform;
+                    smashable.smashedPrefab = pieces.transform;
+                    Set(smashable, "_maSoundFile", "");
+                }
+
+                break;
+            case LTGameMode.Circuit:
+                var course = Child(go, "Course");
+                var spline = course.AddComponent<CurvySpline>();
+                for (int i = 0; i < 4; i++)
+                {
+                    var point = Child(course, "CP" + i);
+                    point.transform.position = new Vector3(0f, 0.5f, 10f * i + 5f);
+                    point.AddComponent<CurvySplineSegment>();
+                    var mark = Child(point, "Checkpoint");
+                    mark.AddComponent<BoxCollider>().isTrigger = true;
+                    var plate = Child(mark, "Plate").AddComponent<CheckpointPlate>();
+                    Set(plate, "_animator", plate.gameObject.AddComponent<Animator>());
+                    if (i < 3)
+                    {
+                        var markup = mark.AddComponent<CheckpointMarkup>();
+                        markup.Plate = plate;
+                        markup.ActivateCheckpointPrefab = Child(mark, "Burst").AddComponent<ParticleSystem>();
+                        markup.ActiveParticles = Child(mark, "Active").AddComponent<ParticleSystem>();
+                        markup.NextCheckpoint = Child(mark, "Next").AddComponent<ParticleSystem>();
+                        markup.ShadowPlate = Child(mark, "Shadow").AddComponent<MeshRenderer>();
+                        markup.Lights = new[] { Child(mark, "Light").AddComponent<Light>() };
+                    }
+                    else
+                    {
+                        var last = mark.AddComponent<LastCheckpointMarkup>();
+                        last.Plate = plate;
+                        last.PillarAnimator = Child(mark, "Pillar").AddComponent<Animator>();
+                        last.HoldTransform = Child(mark, "Hold").transform;
+                    }
+                }
+
+                var list = course.AddComponent<CheckpointList>();
+                list._courseSpline = spline;
+                break;
+        }
+    }
+
+    /// <summary>The circuit's HUD: its timers, the countdown overlay, grip meter and reset prompt; and the stats bar's roots.</summary>
+    static void BuildModesHud(HUDView view)
+    {
+        view.StatsBar.GripMeterRoot = view.StatsBar.GripMeterAnimator.gameObject;
+        view.StatsBar.EdibilityRoot = view.StatsBar.EdibilityAnimator.gameObject;
+        var go = Child(view.gameObject, "CircuitHUD");
+        go.SetActive(false);
+        var hud = view.CircuitHUD = go.AddComponent<CircuitHudUI>();
+        System.Func<string, BasicHudElementAnimator> animator = name =>
+        {
+            var a = Child(go, name).AddComponent<BasicHudElementAnimator>();
+            Set(a, "_tweener", Slide(a.gameObject, 0f, -300f));
+            return a;
+        };
+        hud.BestTimeUI = Timer<CircuitTimerUI>(animator("Best"));
+        hud.TimeUI = Timer<CircuitTimerUI>(animator("Time"));
+        hud.SplitTimeUI = Timer<CircuitTimerUI>(animator("Split"));
+        hud.SplitDifferenceUI = Timer<CircuitSplitDifferenceTimer>(animator("SplitDifference"));
+        hud.GripMeterAnimator = animator("Grip");
+        hud.GripMeterRoot = hud.GripMeterAnimator.gameObject;
+        hud.ResetUIAnimator = animator("Reset");
+        var countdown = Child(go, "Countdown");
+        countdown.AddComponent<RectTransform>();
+        hud.CountdownUI = countdown.AddComponent<CountdownOverlayUI>();
+        hud.CountdownUI.Text = countdown.AddComponent<Text>();
+        hud.CountdownUI.ColourCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        hud.CountdownUI.ScaleCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+        go.SetActive(true);
+    }
+
+    /// <summary>The rampage HUD's parts: its score texts, the combo time bar, the countdown and a view per grade.</summary>
+    static void BuildRampageParts(RampageHudUI hud)
+    {
+        Set(hud, "_rampageComboTimeBar", hud.transform.Find("TimeBar").gameObject.AddComponent<RectTransform>());
+        foreach (var ui in new[] { hud.RampageCommitedScore, hud.RampageComboBaseScore })
+        {
+            Set(ui, "_multiplierText", ui.gameObject.AddComponent<Text>());
+            Set(ui, "_animator", ui.gameObject.AddComponent<Animator>());
+        }
+
+        foreach (var field in new[] { "_totalScore", "_comboBaseScore", "_comboMultiplier", "_comboTotal" })
+        {
+            Set(hud.RampageMultiply, field, Child(hud.RampageMultiply.gameObject, field.Substring(1)).AddComponent<Text>());
+        }
+
+        Set(hud.RampageMultiply, "_timeBar", Child(hud.RampageMultiply.gameObject, "Bar").AddComponent<RectTransform>());
+        hud.CountdownTimer.TimeText = hud.CountdownTimer.gameObject.AddComponent<Text>();
+        hud.CountdownTimer.FiveSecondsLeftCountdownText = Child(hud.CountdownTimer.gameObject, "FiveSeconds").AddComponent<Text>();
+        hud.CountdownTimer.Animator = hud.CountdownTimer.gameObject.AddComponent<BasicHudElementAnimator>();
+        Set(hud.CountdownTimer.Animator, "_tweener", Slide(hud.CountdownTimer.gameObject, 0f, -300f));
+        System.Func<string, RampageGradeUI> grade = name =>
+        {
+            var g = Child(hud.Grades.gameObject, name).AddComponent<RampageGradeUI>();
+            g.GradeActualPctFill = Child(g.gameObject, "Actual").AddComponent<Image>();
+            g.GradeIncrementPctFill = Child(g.gameObject, "Increment").AddComponent<Image>();
+            g.GradeGraphic = Child(g.gameObject, "Grade").AddComponent<Image>();
+            return g;
+        };
+        var grades = hud.Grades;
+        grades.GradeAPlus = grade("A+");
+        grades.GradeA = grade("A");
+        grades.GradeB = grade("B");
+        grades.GradeC = grade("C");
+        grades.GradeD = grade("D");
+        grades.GradeE = grade("E");
+        grades.GradeF = grade("F");
+    }
+
+    static T Timer<T>(BasicHudElementAnimator animator) where T : CircuitTimerUI
+    {
+        var timer = animator.gameObject.AddComponent<T>();
+        timer.ValueText = animator.gameObject.AddComponent<Text>();
+        timer.BestTimeAnimator = animator;
+        return timer;
+    }
+}
