@@ -13,6 +13,8 @@ public static partial class Scenes
     static void BuildModeParts(LevelAsset asset, GameObject go, BreadControl bread)
     {
         go.GetComponent<LTCoreLoader>().LevelAsset = asset;
+        var shake = bread.Camera.ShakeCamera = Child(bread.Camera.gameObject, "Shake").AddComponent<CameraShakeCamera>();
+        Set(shake, "_shakeTransform", Child(shake.gameObject, "ShakeTransform").transform);
         switch (asset.GameMode)
         {
             case LTGameMode.CheeseHunt:
@@ -89,6 +91,7 @@ public static partial class Scenes
     {
         view.StatsBar.GripMeterRoot = view.StatsBar.GripMeterAnimator.gameObject;
         view.StatsBar.EdibilityRoot = view.StatsBar.EdibilityAnimator.gameObject;
+        view.CountdownTimer = view.RampageHUD.CountdownTimer;
         var go = Child(view.gameObject, "CircuitHUD");
         go.SetActive(false);
         var hud = view.CircuitHUD = go.AddComponent<CircuitHudUI>();
@@ -117,6 +120,7 @@ public static partial class Scenes
     /// <summary>The rampage HUD's parts: its score texts, the combo time bar, the countdown and a view per grade.</summary>
     static void BuildRampageParts(RampageHudUI hud)
     {
+        hud._animator = hud.gameObject.AddComponent<Animator>();
         Set(hud, "_rampageComboTimeBar", hud.transform.Find("TimeBar").gameObject.AddComponent<RectTransform>());
         foreach (var ui in new[] { hud.RampageCommitedScore, hud.RampageComboBaseScore })
         {
@@ -150,6 +154,14 @@ public static partial class Scenes
         grades.GradeD = grade("D");
         grades.GradeE = grade("E");
         grades.GradeF = grade("F");
+    }
+
+    /// <summary>The score that floats up from a hit in demolish.</summary>
+    static RampageScoreDrop ScoreDrop(GameObject prefabs)
+    {
+        var drop = Child(prefabs, "ScoreDrop").AddComponent<RampageScoreDrop>();
+        Set(drop, "_text", drop.gameObject.AddComponent<Text>());
+        return drop;
     }
 
     static T Timer<T>(BasicHudElementAnimator animator) where T : CircuitTimerUI

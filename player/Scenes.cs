@@ -206,6 +206,7 @@ public static partial class Scenes
         Set(counter.Animator, "_tweener", Slide(counterGo, 0f, 300f));
         Set(counter, "_animator", counterGo.AddComponent<Animator>());
         Set(counter, "_counterText", Child(counterGo, "Count").AddComponent<Text>());
+        counter.transform.Find("Count").gameObject.AddComponent<FlashColour>();
         counterGo.SetActive(true);
         Set(game.CheeseEndLevelController, "_crackerCounter", counter);
         Set(logic.TutorialPlayState, "_endLevelController", EndScreen<TutorialEndLevelController>(hud, "TutorialEnd"));
@@ -214,6 +215,7 @@ public static partial class Scenes
         var demolishEnd = EndScreen<DemolishEndLevelController, DemolishModeEndScreenUI>(hud, "DemolishEnd");
         demolishEnd.EndScreenUI = demolishEnd.GetComponentInChildren<DemolishModeEndScreenUI>(true);
         Set(logic.DemolishModePlayState, "_endLevelController", demolishEnd);
+        Set(logic.DemolishModePlayState, "_dropPrefab", ScoreDrop(prefabs));
         logicGo.SetActive(true);
         root.AddComponent<LTCore>();
         var hurtOverlay = Child(root, "HurtOverlay").AddComponent<HurtOverlay>();
@@ -227,6 +229,7 @@ public static partial class Scenes
         var console = Child(debug, "DebugConsole");
         console.SetActive(false);
         console.AddComponent<DebugConsole>().LogText = Child(console, "Log").AddComponent<Text>();
+        Set(console.AddComponent<ConsoleCommands>(), "Console", console.GetComponent<DebugConsole>());
 
         new GameObject("SteamManager").AddComponent<SteamworksDotNet>();
         new GameObject("UserService").AddComponent<UserService>().gameObject.AddComponent<DontDestroyOnLoad>();

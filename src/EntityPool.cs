@@ -7,7 +7,8 @@ public class EntityPool : MonoBehaviour
 {
     public GameObject Spawn(Object prefab, Vector3 position, Quaternion rotation)
     {
-        var spawned = (GameObject)Instantiate(prefab, position, rotation);
+        var copy = Instantiate(prefab, position, rotation);
+        var spawned = copy as GameObject ?? ((Component)copy).gameObject;
         spawned.transform.SetParent(transform, true);
         return spawned;
     }
