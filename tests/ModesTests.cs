@@ -1,0 +1,101 @@
+using System;
+using System.Linq;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using ZenriVik;
+
+public class ModesTests : EngineTest, IDisposable
+{
+    public ModesTests()
+    {
+        LTCore.IsLoaded = false;
+    }
+
+    static GameLogic.States State
+    {
+        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
+    }
+
+    void IDisposable.Dispose()
+    {
+        GameManager.Instance.breadHealth = null;
+        SteamAPI.TestSignOut();
+        Dispose();
+    }
+
+    static string Shown(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Text>().First(t => t.name == name).text;
+    }
+
+    /// <summary>Signs the test user in and starts a level scene directly, as the player does.</summary>
+    static void Play(string scene, GameLogic.States play)
+    {
+        SteamAPI.TestSignIn("Tester");
+        Program.Start(scene);
+        Frames(10);
+        for (int i = 0; i < 300 && State != play; i++) Frames(1);
+        Assert.Equal(play, State);
+    }
+
+    [Fact]
+    public void CollectingTheLastCheeseSliceWinsTheHuntAndSavesItsClear()
+    {
+        Play("CheeseHunt_Kitchen", GameLogic.States.HuntModePlay);
+        var slices = UnityEngine.Object.FindObjectsOfType<StickyCheeseSlice>();
+        slices[0].Collect();
+        slices[1].Collect();
+        Frames(1);
+        Assert.Equal("2/3", Shown("Count"));
+        Assert.Equal(GameLogic.States.HuntModePlay, State);
+
+        slices[2].Collect();
+        Frames(2);
+        Assert.Equal(GameLogic.States.HuntModeEnd, State);
+        Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.CheeseHunt));
+    }
+
+    [Fact]
+    public void DemolishCommitsSmashesTimesTheMultiplierAndGradesTheScoreWhenTimeIsUp()
+    {
+        Play("Demolish_Lounge", GameLogic.States.DemolishModePlay);
+        foreach (var smashable in UnityEngine.Object.FindObjectsOfType<Smashable>().Take(2)) smashable.Smash();
+        Frames(60 * 4);
+        Assert.Equal("", Shown("Commited"));
+        Frames(60 * 2);
+        Assert.Equal("3000", Shown("Commited"));
+
+        Frames(60 * 120);
+        Assert.Equal(GameLogic.States.DemolishModeEnd, State);
+        Assert.Equal("E", Shown("gradeLabel"));
+        Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Lounge, LTGameMode.Demolish));
+    }
+
+    [Fact]
+    public void CircuitCheckpointsAreClaimedInOrderAndTheLastWinsWithTheSplitsSaved()
+    {
+        Play("Circuit_Garden", GameLogic.States.CircuitModePlay);
+        LTGame.Broadcast(new RestartLevelSignal());
+        for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModePlay; i++) Frames(1);
+        Frames(60);
+        var checkpoints = UnityEngine.Object.FindObjectOfType<CheckpointList>().ToList();
+        var bread = LTGame.Instance.Bread.rootRb.GetComponent<Collider>();
+        checkpoints[1].SendMessage("OnTriggerEnter", bread);
+        Assert.False(checkpoints[0].IsActive && checkpoints[1].IsActive);
+        foreach (var checkpoint in checkpoints.Take(3))
+        {
+            checkpoint.SendMessage("OnTriggerEnter", bread);
+            Frames(30);
+        }
+
+        Assert.Equal(GameLogic.States.CircuitModePlay, State);
+        Assert.Equal(1.5f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 0), 1);
+        checkpoints[3].SendMessage("OnTriggerEnter", bread);
+        Frames(60 * 7);
+        Assert.Equal(GameLogic.States.CircuitModeEnd, State);
+        Assert.True(LTProgress.HasFinishedCircuitLevel(LTVenue.Garden));
+        Assert.NotEqual(-1f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 2));
+    }
+}
