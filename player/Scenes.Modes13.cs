@@ -15,6 +15,8 @@ public static partial class Scenes
         go.GetComponent<LTCoreLoader>().LevelAsset = asset;
         var shake = bread.Camera.ShakeCamera = Child(bread.Camera.gameObject, "Shake").AddComponent<CameraShakeCamera>();
         Set(shake, "_shakeTransform", Child(shake.gameObject, "ShakeTransform").transform);
+        bread.Camera.SwayCamera = Child(bread.Camera.gameObject, "Sway").AddComponent<CameraShakeCamera>();
+        Set(bread.Camera.SwayCamera, "_shakeTransform", Child(bread.Camera.SwayCamera.gameObject, "SwayTransform").transform);
         switch (asset.GameMode)
         {
             case LTGameMode.CheeseHunt:
@@ -50,6 +52,7 @@ public static partial class Scenes
 
                 break;
             case LTGameMode.Circuit:
+                bread.Camera.ModifierChain.Add(Child(bread.Camera.gameObject, "IntroDolly").AddComponent<CircuitIntroDollyCamera>());
                 var course = Child(go, "Course");
                 var spline = course.AddComponent<CurvySpline>();
                 for (int i = 0; i < 4; i++)
@@ -77,6 +80,9 @@ public static partial class Scenes
                         last.Plate = plate;
                         last.PillarAnimator = Child(mark, "Pillar").AddComponent<Animator>();
                         last.HoldTransform = Child(mark, "Hold").transform;
+                        last.SmokeParticlePrefab = Child(mark, "Smoke").AddComponent<ParticleSystem>();
+                        last.Exploder = Child(mark, "Exploder").AddComponent<GoalExplosionStart>();
+                        Set(last, "_pitchCorrectionCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
                     }
                 }
 

@@ -78,24 +78,23 @@ public class ModesTests : EngineTest, IDisposable
     {
         Play("Circuit_Garden", GameLogic.States.CircuitModePlay);
         LTGame.Broadcast(new RestartLevelSignal());
+        for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModeCountdown; i++) Frames(1);
         for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModePlay; i++) Frames(1);
-        Frames(60);
         var checkpoints = UnityEngine.Object.FindObjectOfType<CheckpointList>().ToList();
         var bread = LTGame.Instance.Bread.rootRb.GetComponent<Collider>();
         checkpoints[1].SendMessage("OnTriggerEnter", bread);
-        Assert.False(checkpoints[0].IsActive && checkpoints[1].IsActive);
-        foreach (var checkpoint in checkpoints.Take(3))
+        Assert.True(checkpoints[0].IsActive);
+        Assert.False(checkpoints[1].IsActive);
+        foreach (var checkpoint in checkpoints)
         {
+            Frames(60);
             checkpoint.SendMessage("OnTriggerEnter", bread);
-            Frames(30);
         }
 
-        Assert.Equal(GameLogic.States.CircuitModePlay, State);
-        Assert.Equal(1.5f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 0), 1);
-        checkpoints[3].SendMessage("OnTriggerEnter", bread);
         Frames(60 * 7);
         Assert.Equal(GameLogic.States.CircuitModeEnd, State);
         Assert.True(LTProgress.HasFinishedCircuitLevel(LTVenue.Garden));
-        Assert.NotEqual(-1f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 2));
+        Assert.Equal(1f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 0), 1);
+        Assert.Equal(3f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 2), 1);
     }
 }
