@@ -156,6 +156,7 @@ public class GameLogic : MonoBehaviour
 		AddTransition("Play", States.HuntModeEnd, States.HuntModePlay);
 		AddTransition("Play", States.HuntModePlay, States.HuntModeIntro);
 		AddTransition("Play", States.HuntModeIntro, States.HuntModePlay);
+		AddTransition("Intro", States.HuntModePlay, States.HuntModeIntro);
 
         AddTransition("Intro", States.CircuitModeEnd, States.CircuitModeIntro);
 		// Circuit races always restart through the countdown, whether coming from the end, the
@@ -178,6 +179,7 @@ public class GameLogic : MonoBehaviour
 		AddTransition("Play", States.DemolishModeIntro, States.DemolishModePlay);
 		AddTransition("Play", States.DemolishModePlay, States.DemolishModeIntro);
 		AddTransition("End", States.DemolishModePlay, States.DemolishModeEnd);
+		AddTransition("Intro", States.DemolishModePlay, States.DemolishModeIntro);
 
 		// Story end: "Intro" leads to the level intro and "Play" replays the level.
 		AddTransition( "Intro", States.GameEnd, States.LevelIntro );
