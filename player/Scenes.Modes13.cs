@@ -86,6 +86,10 @@ public static partial class Scenes
                     }
                 }
 
+                var booster = Child(course, "BoosterPad");
+                booster.transform.position = new Vector3(0f, 0.1f, 10f);
+                booster.AddComponent<BoxCollider>().isTrigger = true;
+                booster.AddComponent<BoosterPad>().BoostForce = 20f;
                 var list = course.AddComponent<CheckpointList>();
                 list._courseSpline = spline;
                 break;

@@ -85,6 +85,8 @@ public class ModesTests : EngineTest, IDisposable
         checkpoints[1].SendMessage("OnTriggerEnter", bread);
         Assert.True(checkpoints[0].IsActive);
         Assert.False(checkpoints[1].IsActive);
+        UnityEngine.Object.FindObjectOfType<BoosterPad>().SendMessage("OnTriggerStay", bread);
+        Assert.NotEqual(Vector3.zero, LTGame.Instance.Bread.rootRb.GetComponent<BreadBody>().Controller.ExplosiveForce);
         foreach (var checkpoint in checkpoints)
         {
             Frames(60);
