@@ -215,6 +215,7 @@ public static partial class Scenes
         Set(counter.Animator, "_tweener", Slide(counterGo, 0f, 300f));
         Set(counter, "_animator", counterGo.AddComponent<Animator>());
         Set(counter, "_counterText", Child(counterGo, "Count").AddComponent<Text>());
+        counter.transform.Find("Count").gameObject.AddComponent<FlashColour>();
         counterGo.SetActive(true);
         Set(game.CheeseEndLevelController, "_crackerCounter", counter);
         Set(logic.TutorialPlayState, "_endLevelController", EndScreen<TutorialEndLevelController>(hud, "TutorialEnd"));
@@ -223,6 +224,7 @@ public static partial class Scenes
         var demolishEnd = EndScreen<DemolishEndLevelController, DemolishModeEndScreenUI>(hud, "DemolishEnd");
         demolishEnd.EndScreenUI = demolishEnd.GetComponentInChildren<DemolishModeEndScreenUI>(true);
         Set(logic.DemolishModePlayState, "_endLevelController", demolishEnd);
+        Set(logic.DemolishModePlayState, "_dropPrefab", ScoreDrop(prefabs));
         BuildModes14Core(root, logic);
         logicGo.SetActive(true);
         root.AddComponent<LTCore>();
@@ -430,6 +432,7 @@ public static partial class Scenes
         rampageHud.RampageMultiply = Child(rampage, "Multiply").AddComponent<RampageScoreUI>();
         rampageHud.CountdownTimer = Child(rampage, "Countdown").AddComponent<CountdownTimerUI>();
         rampageHud.Grades = Child(rampage, "Grades").AddComponent<RampageGradesUI>();
+        BuildRampageParts(rampageHud);
         rampage.SetActive(true);
         var meterGo = Child(hud, "ToastMeter");
         meterGo.AddComponent<RectTransform>();
@@ -450,6 +453,7 @@ public static partial class Scenes
         game.IntroUI.LevelNameIndicator.Text = game.IntroUI.LevelNameIndicator.gameObject.AddComponent<Text>();
         Set(game.IntroUI.LevelNameIndicator, "_tweener", Slide(game.IntroUI.LevelNameIndicator.gameObject, 0f, -400f));
         game.IntroSequence = intro.AddComponent<LevelIntroSequence>();
+        BuildModesHud(game.HUDView);
         hud.SetActive(true);
     }
 
@@ -747,7 +751,7 @@ public static partial class Scenes
         {
             LevelAsset level = id == LTGameMode.Story ? new StoryLevelAsset()
                 : id == LTGameMode.Circuit ? new CircuitModeLevelAsset { Scoring = { Scores = new[] { 60f, 90f, 120f, 150f, 180f, 240f } } }
-                : id == LTGameMode.Demolish ? new DemolishLevelAsset { Time = 120f, Scoring = { Scores = new[] { 50000f, 30000f, 20000f, 10000f, 5000f, 2000f } } }
+                : id == LTGameMode.Demolish ? new DemolishLevelAsset { Time = 120f, Scoring = { Scores = new[] { 50000f, 30000f, 20000f, 10000f, 5000f, 2000f, 0f } } }
                 : new LevelAsset();
             level.Venue = venue;
             level.GameMode = id;
@@ -782,6 +786,7 @@ public static partial class Scenes
         var bread = BuildLevelBread(asset, go);
         bread.transform.SetParent(go.transform, true);
         level.PlayableBread = bread.GetComponent<PlayableBread>();
+        BuildModeParts(asset, go, bread);
         BuildModes14Level(asset, go, bread);
         go.SetActive(true);
     }
