@@ -94,9 +94,28 @@ public static partial class Scenes
         game.InGamePauseMenu = pause.AddComponent<PauseMenuController>();
         game.InGamePauseMenu.Overlay = Child(pause, "Overlay");
         game.InGamePauseMenu.PauseList = Child(game.InGamePauseMenu.Overlay, "PauseList");
-        foreach (var option in new[] { "Resume", "Restart", "Main menu" })
+        // The pause list: buttons in the event system's selection, each sending its option's signal.
+        var pauseSignals = new System.Collections.Generic.Dictionary<string, System.Func<Engine.Systems.FSM.IStateSignal>>
         {
-            Child(game.InGamePauseMenu.PauseList, option).AddComponent<Text>().text = option;
+            { "Resume", () => new ZenriVik.MainMenu.Signals.HideSettingsMenu() },
+            { "Restart", () => new RestartLevelSignal() },
+            { "Main menu", () => new ReturnToMenuSignal() },
+            { "Sharing", () => new ZenriVik.MainMenu.Signals.ShowPauseMenu { Option = PauseMenuOptions.Sharing } },
+        };
+        Button previous = null;
+        foreach (var option in pauseSignals)
+        {
+            var button = Child(game.InGamePauseMenu.PauseList, option.Key).AddComponent<Button>();
+            Child(button.gameObject, "Label").AddComponent<Text>().text = option.Key;
+            var signal = option.Value;
+            button.onClick.AddListener(() => LTGame.Broadcast(signal()));
+            if (previous != null)
+            {
+                previous.navigation = new Navigation { selectOnUp = previous.navigation.selectOnUp, selectOnDown = button };
+                button.navigation = new Navigation { selectOnUp = previous };
+            }
+
+            previous = button;
         }
 
         var pausePages = new System.Collections.Generic.List<PauseMenuController.Page>();

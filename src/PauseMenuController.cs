@@ -58,5 +58,11 @@ public class PauseMenuController : MonoBehaviour
             PauseList.SetActive(option == null);
         }
         MainMenuOverlayController.ShowPage(Pages, page => page.Screen, page => page.Option == option);
+        // The menu cursor starts on the first choice shown.
+        var first = Overlay.GetComponentInChildren<UnityEngine.UI.Selectable>();
+        if (first != null)
+        {
+            first.Select();
+        }
     }
 }

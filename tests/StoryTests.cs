@@ -135,4 +135,32 @@ public class StoryTests : EngineTest, IDisposable
         Assert.Equal(EGrades.F, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
         Assert.DoesNotContain(m_log, l => l.StartsWith("Leaderboard upload result"));
     }
+    [Fact]
+    public void EscapeThenReturnOnResumeClosesThePauseOverlayAndPlayGoesOn()
+    {
+        Play("Story_Kitchen");
+        Input.Press(KeyCode.Escape);
+        Frames(2);
+        Assert.True(LTGame.Instance.InGamePauseMenu.IsOpen);
+        Assert.True(GameManager.Instance.Paused);
+        Input.Press(KeyCode.Return);
+        Frames(2);
+        Assert.False(LTGame.Instance.InGamePauseMenu.IsOpen);
+        Assert.False(GameManager.Instance.Paused);
+        Assert.Equal(GameLogic.States.GamePlay, State);
+    }
+
+    [Fact]
+    public void ReplayOnTheWinScreenHidesItAndPlaysTheLevelAgain()
+    {
+        Play("Story_Kitchen");
+        GameManager.Instance.breadHealth.coverage = 100f;
+        Frames(2);
+        PresentOnPlate();
+        var screen = LTGame.Instance.StoryEndLevelController.GetComponentInChildren<EndScreen>();
+        screen.ReplayButton.onClick.Invoke();
+        for (int i = 0; i < 300 && State != GameLogic.States.GamePlay; i++) Frames(1);
+        Assert.Equal(GameLogic.States.GamePlay, State);
+        Assert.False(screen.gameObject.activeSelf);
+    }
 }
