@@ -125,6 +125,7 @@ public static partial class Scenes
         }
 
         game.InGamePauseMenu.Pages = pausePages.ToArray();
+        Child(pausePages[(int)PauseMenuOptions.Sharing].Screen, "Panel");
         game.InGamePauseMenu.Hide();
 
         var audio = Child(root, "Audio");
@@ -174,6 +175,25 @@ public static partial class Scenes
         Set(polaroid.GetComponent<SnapshotPolaroidView>(), "_polaroidAnimator", polaroid.AddComponent<Animator>());
         Set(polaroid.GetComponent<SnapshotPolaroidView>(), "_recordingButton", Child(polaroid, "Record").AddComponent<Button>());
         snapshots.SetActive(true);
+
+        // The sharing page: its save button saves the snapshot as a PNG, or the recorded frames as a
+        // GIF when there is no snapshot.
+        var panel = game.InGamePauseMenu.Overlay.transform.Find("SharingPage/Panel").gameObject;
+        var sharing = panel.transform.parent.gameObject.AddComponent<SpreadingMenu>();
+        var save = Child(panel, "SaveToDisk").AddComponent<Button>();
+        Child(save.gameObject, "Label").AddComponent<Text>().text = "Save to disk";
+        save.onClick.AddListener(sharing.SaveToDiskClicked);
+        foreach (var toggle in new[] { "_screenshotToggle", "_gifToggle", "_polaroidToggle", "_fullscreenToggle", "_gifRecordingToggle" }) Set(sharing, toggle, Child(panel, toggle.Substring(1)).AddComponent<Toggle>());
+        foreach (var button in new[] { "_twitterButton", "_facebookButton" }) Set(sharing, button, Child(panel, button.Substring(1)).AddComponent<Button>());
+        Set(sharing, "_saveToDiskButton", save);
+        Set(sharing, "_snapshotImage", Child(panel, "Snapshot").AddComponent<RawImage>());
+        Set(sharing, "_gifImage", Child(panel, "Gif").AddComponent<RawImage>());
+        Set(sharing, "_noScreenshotMessage", Child(panel, "NoScreenshot").AddComponent<Text>());
+        Set(sharing, "_snapshotCache", snapshot.SnapshotCache);
+        Set(sharing, "_uploadingScreenNavigation", progress);
+        Set(sharing, "_sharingViewPanel", panel);
+        Set(sharing, "_pauseMenuController", game.InGamePauseMenu);
+        progress.gameObject.SetActive(false);
 
         var prefabs = Child(root, "Prefabs");
         prefabs.SetActive(false);

@@ -163,4 +163,27 @@ public class StoryTests : EngineTest, IDisposable
         Assert.Equal(GameLogic.States.GamePlay, State);
         Assert.False(screen.gameObject.activeSelf);
     }
+    [Fact]
+    public void SharingOnThePauseOverlayOpensTheSharingPageWhoseSaveWritesTheSnapshotAsAPng()
+    {
+        string home = System.IO.Path.Combine(DataPath, "home"), desktop = System.IO.Path.Combine(home, "Desktop");
+        System.IO.Directory.CreateDirectory(desktop);
+        string oldHome = Environment.GetEnvironmentVariable("HOME");
+        Environment.SetEnvironmentVariable("HOME", home);
+        try
+        {
+            Play("Story_Kitchen");
+            Input.Press(KeyCode.F12);
+            Frames(30);
+            Input.Press(KeyCode.Escape);
+            Frames(2);
+            foreach (var key in new[] { KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return }) { Input.Press(key); Frames(2); }
+            var page = LTGame.Instance.InGamePauseMenu.Overlay.transform.Find("SharingPage").gameObject;
+            Assert.True(page.activeInHierarchy);
+            Input.Press(KeyCode.Return);
+            Frames(30);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(System.IO.Directory.GetDirectories(desktop)[0], "ZenriVik.png")));
+        }
+        finally { Environment.SetEnvironmentVariable("HOME", oldHome); }
+    }
 }
