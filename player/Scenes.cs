@@ -617,8 +617,8 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// A mode's end: the controller, its screen (the verdict, the level's time, the replay, next-level
-    /// and menu buttons), the screen's animator and the toast prompt. The screen starts hidden.
+    /// A mode's end: the controller, its screen (the verdict, the level's time, the grade, the replay,
+    /// next-level and menu buttons), the screen's animator and the toast prompt. The screen starts hidden.
     /// </summary>
     static T EndScreen<T, TScreen>(GameObject parent, string name) where T : EndLevelController where TScreen : EndScreen
     {
@@ -654,6 +654,11 @@ public static partial class Scenes
         Set(animator, "_unlocksLabel", Child(go, "Unlocks").AddComponent<Text>());
         Set(controller, "_endScreenUI", screen);
         Set(controller, "_endScreenUiAnimator", animator);
+        if (controller.GetType().GetField("_gradeLabel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null)
+        {
+            Set(controller, "_gradeLabel", Child(screenGo, "Grade").AddComponent<Text>());
+        }
+
         if (controller.GetType().GetField("_toastPrompt", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null)
         {
             var prompt = Child(go, "ToastPrompt").AddComponent<ToastPromptUI>();

@@ -27,6 +27,7 @@ public class Grades
 			case EGrades.D:
 			case EGrades.E:
 			case EGrades.F:
+			case EGrades.ZeroStars:
 				return grade.ToString();
 		}
 		throw new Exception("Unknown grade \"" + grade + "\"");

@@ -185,7 +185,7 @@ public class PlayState : BasePlayState
         var newlyUnlockedGameModes = previouslyLockedGameModesForThisVenue.Where(mode => LTProgress.IsLevelUnlocked(venue, mode)).ToArray();
 
         Game.HUDView.ToastMeter.Hide();
-        LTGame.Instance.StoryEndLevelController.ShowWinScreen(newlyUnlockedMode, newlyUnlockedVenue, newlyUnlockedGameModes, venue);
+        LTGame.Instance.StoryEndLevelController.ShowWinScreen(newlyUnlockedMode, newlyUnlockedVenue, newlyUnlockedGameModes, venue, grade.Value);
 
         LTGame.Instance.Session.Level.End();
 

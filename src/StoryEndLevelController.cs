@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using System.Collections;
 using ZenriVik;
 
@@ -8,6 +9,7 @@ using ZenriVik;
 public class StoryEndLevelController : EndLevelController
 {
     [SerializeField] private ToastPromptUI _toastPrompt;
+    [SerializeField] private Text _gradeLabel;
 
     public void ShowLoseScreen(float delaySecs = 0)
     {
@@ -27,6 +29,7 @@ public class StoryEndLevelController : EndLevelController
         _toastPrompt.Conceal();
         LTGame.Instance.HUDView.StatsBar.Hide();
         _endScreenUI.SetLabelsToScores(true);
+        _gradeLabel.text = "--";
         _endScreenUiAnimator.DropIn();
         _endScreenUI.SelectButton(_endScreenUI.ReplayButton);
     }
@@ -34,13 +37,14 @@ public class StoryEndLevelController : EndLevelController
     /// <summary>
     /// Story passes every unlock kind to the animator. The other modes pass only the venue.
     /// </summary>
-    public void ShowWinScreen(LTGameMode? modeUnlocked, LTVenue? venueUnlocked, LTGameMode[] currentVenueUnlocked, LTVenue venue)
+    public void ShowWinScreen(LTGameMode? modeUnlocked, LTVenue? venueUnlocked, LTGameMode[] currentVenueUnlocked, LTVenue venue, EGrades grade)
     {
         RefreshNextLevelButton(LTGameMode.Story);
         _endScreenUI.Title.Title = EndScreenTitles.Toast;
         _toastPrompt.Conceal();
         LTGame.Instance.HUDView.StatsBar.Hide();
         _endScreenUI.SetLabelsToScores(false);
+        _gradeLabel.text = Grades.GetRatingStringRepresentation(grade);
         _endScreenUiAnimator.PopOut();
         // Unlocks animate after PopOut has started the end screen.
         _endScreenUiAnimator.AnimateUnlocksIn(modeUnlocked, venueUnlocked, currentVenueUnlocked, venue, LTGameMode.Story);

@@ -65,6 +65,7 @@ public class StoryTests : EngineTest, IDisposable
         Assert.Equal(grade, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
         Assert.Contains("Leaderboard upload result: 1", m_log);
         Assert.True(LTGame.Instance.StoryEndLevelController.transform.Find("Screen").gameObject.activeSelf);
+        Assert.Equal(Grades.GetRatingStringRepresentation(grade), LTGame.Instance.StoryEndLevelController.transform.Find("Screen/Grade").GetComponent<UnityEngine.UI.Text>().text);
         Frames(2);
         bool achieved;
         SteamUserStats.GetAchievement("StoryRunFullEdibilityWithNoInvincibilityCheat", out achieved);
@@ -133,6 +134,7 @@ public class StoryTests : EngineTest, IDisposable
         PresentOnPlate();
         Assert.Equal(GameLogic.States.GameEnd, State);
         Assert.Equal(EGrades.F, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
+        Assert.Equal("ZeroStars", LTGame.Instance.StoryEndLevelController.transform.Find("Screen/Grade").GetComponent<UnityEngine.UI.Text>().text);
         Assert.DoesNotContain(m_log, l => l.StartsWith("Leaderboard upload result"));
     }
     [Fact]
