@@ -176,15 +176,45 @@ public static partial class Scenes
         Set(polaroid.GetComponent<SnapshotPolaroidView>(), "_recordingButton", Child(polaroid, "Record").AddComponent<Button>());
         snapshots.SetActive(true);
 
-        // The sharing page: its save button saves the snapshot as a PNG, or the recorded frames as a
-        // GIF when there is no snapshot.
+        // The sharing page, down the arrows: save to disk, share to Twitter and Facebook, then the
+        // screenshot and GIF toggles (a group: turning one on turns the other off) and GIF recording.
         var panel = game.InGamePauseMenu.Overlay.transform.Find("SharingPage/Panel").gameObject;
         var sharing = panel.transform.parent.gameObject.AddComponent<SpreadingMenu>();
-        var save = Child(panel, "SaveToDisk").AddComponent<Button>();
-        Child(save.gameObject, "Label").AddComponent<Text>().text = "Save to disk";
-        save.onClick.AddListener(sharing.SaveToDiskClicked);
-        foreach (var toggle in new[] { "_screenshotToggle", "_gifToggle", "_polaroidToggle", "_fullscreenToggle", "_gifRecordingToggle" }) Set(sharing, toggle, Child(panel, toggle.Substring(1)).AddComponent<Toggle>());
-        foreach (var button in new[] { "_twitterButton", "_facebookButton" }) Set(sharing, button, Child(panel, button.Substring(1)).AddComponent<Button>());
+        var choices = new System.Collections.Generic.List<Selectable>();
+        System.Func<string, string, System.Action, Button> shareButton = (name, label, handler) =>
+        {
+            var b = Child(panel, name).AddComponent<Button>();
+            Child(b.gameObject, "Label").AddComponent<Text>().text = label;
+            b.onClick.AddListener(() => handler());
+            choices.Add(b);
+            return b;
+        };
+        System.Func<string, string, Toggle> shareToggle = (name, label) =>
+        {
+            var t = Child(panel, name).AddComponent<Toggle>();
+            Child(t.gameObject, "Label").AddComponent<Text>().text = label;
+            var check = Child(t.gameObject, "Check").AddComponent<Text>();
+            check.text = "off";
+            t.onValueChanged.AddListener(on => check.text = on ? "on" : "off");
+            choices.Add(t);
+            return t;
+        };
+        var save = shareButton("SaveToDisk", "Save to disk", sharing.SaveToDiskClicked);
+        Set(sharing, "_twitterButton", shareButton("Twitter", "Twitter", sharing.TwitterButtonPressed));
+        Set(sharing, "_facebookButton", shareButton("Facebook", "Facebook", sharing.FacebookButtonPressed));
+        Toggle shot = shareToggle("ScreenshotToggle", "Screenshot"), gif = shareToggle("GifToggle", "GIF"), recording = shareToggle("GifRecordingToggle", "Record GIFs");
+        shot.onValueChanged.AddListener(on => gif.isOn = !on);
+        gif.onValueChanged.AddListener(on => shot.isOn = !on);
+        recording.onValueChanged.AddListener(on => sharing.ToggleGifRecording());
+        for (int i = 0; i < choices.Count; i++)
+        {
+            choices[i].navigation = new Navigation { selectOnUp = i > 0 ? choices[i - 1] : null, selectOnDown = i + 1 < choices.Count ? choices[i + 1] : null };
+        }
+
+        Set(sharing, "_screenshotToggle", shot);
+        Set(sharing, "_gifToggle", gif);
+        Set(sharing, "_gifRecordingToggle", recording);
+        foreach (var unused in new[] { "_polaroidToggle", "_fullscreenToggle" }) Set(sharing, unused, Child(panel, unused.Substring(1)).AddComponent<Toggle>());
         Set(sharing, "_saveToDiskButton", save);
         Set(sharing, "_snapshotImage", Child(panel, "Snapshot").AddComponent<RawImage>());
         Set(sharing, "_gifImage", Child(panel, "Gif").AddComponent<RawImage>());

@@ -35,6 +35,11 @@ public class ServerTests : EngineTest, IDisposable
         return UnityEngine.Object.FindObjectOfType<UserService>();
     }
 
+    static void Keys(params KeyCode[] keys)
+    {
+        foreach (var key in keys) { Input.Press(key); Frames(2); }
+    }
+
     /// <summary>Runs frames until the condition holds (at most 5 s of real time).</summary>
     static void Until(Func<bool> done)
     {
@@ -146,18 +151,30 @@ public class ServerTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void APngShareIsStoredUnderTheHandedOutKeyAndOpensTheTweetPageWithItsLink()
+    public void TwitterOnTheSharingPageStoresTheSnapshotUnderTheHandedOutKeyAndOpensTheTweetPageWithItsLink()
     {
-        Connect();
+        SteamAPI.TestSignIn("Tester");
+        Remote.Services.Register(new SteamAuthenticationService());
+        LTCore.IsLoaded = false;
+        Program.Start("Story_Kitchen");
+        Frames(60);
+        Input.Press(KeyCode.F12);
+        Frames(30);
         var output = new StringWriter();
         var console = Console.Out;
         Console.SetOut(output);
-        bool shared = false;
-        GameServices.Get<ISharingService>().StartSharePNGCoroutine(SocialNetwork.Twitter, Picture(Color.green), () => shared = true);
-        try { Until(() => shared); } finally { Console.SetOut(console); }
+        try
+        {
+            Keys(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return);
+            Until(() => output.ToString().Contains("&url="));
+        }
+        finally { Console.SetOut(console); }
         string url = Uri.UnescapeDataString(output.ToString().Split("&url=")[1].Split('&')[0]);
         Assert.StartsWith(m_server.Address + "images/", url);
-        Assert.Equal(Color.green, Texture(m_server.Image(url.Substring((m_server.Address + "images/").Length))).GetPixel(2, 1));
+        var snapshot = ZenriVik.LTGame.Instance.SnapshotController.SnapshotCache.CurrentSnapshot();
+        var stored = Texture(m_server.Image(url.Substring((m_server.Address + "images/").Length)));
+        Assert.Equal(snapshot.width, stored.width);
+        Assert.Equal(snapshot.GetPixel(2, 1), stored.GetPixel(2, 1));
     }
 
     static Texture2D Texture(byte[] png)
@@ -197,19 +214,24 @@ public class ServerTests : EngineTest, IDisposable
             LTCore.IsLoaded = false;
             Program.Start("Story_Kitchen");
             Frames(60);
-            GameServices.Get<SnapshotService>().GifRecording = true;
+            // The pause overlay's sharing page: Record GIFs on, then play on.
+            Keys(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+            Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.Escape);
+            Assert.True(GameServices.Get<SnapshotService>().GifRecording);
             Input.Press(KeyCode.F12);
             Frames(30);
             var cache = ZenriVik.LTGame.Instance.SnapshotController.SnapshotCache;
-            var sharing = GameServices.Get<ISharingService>();
-            sharing.SavePngToDisk(cache.CurrentSnapshot(), null);
+            GameServices.Get<ISharingService>().SavePngToDisk(cache.CurrentSnapshot(), null);
             string folder = Directory.GetDirectories(desktop).Single();
             Assert.Equal(1280, Texture(File.ReadAllBytes(Path.Combine(folder, "ZenriVik.png"))).width);
-            bool made = false;
-            sharing.StartSaveGifCoroutine(cache.GifFramesList(), () => made = true);
-            Until(() => made);
-            Assert.Equal(3, cache.GifFramesList().Count);
-            Assert.Equal(3, GifFrames(File.ReadAllBytes(Path.Combine(folder, "ZenriVikGif.gif"))).Count);
+            // Back on the sharing page: the GIF toggle instead of the screenshot, then Save to disk.
+            Keys(KeyCode.Escape, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+            int recorded = cache.GifFramesList().Count;
+            Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+            Keys(KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.Return);
+            Until(() => Program.Screen().Any(text => text.EndsWith("Gif saved to " + folder)));
+            Assert.True(recorded >= 3);
+            Assert.Equal(recorded, GifFrames(File.ReadAllBytes(Path.Combine(folder, "ZenriVikGif.gif"))).Count);
         }
         finally { Environment.SetEnvironmentVariable("HOME", oldHome); }
     }

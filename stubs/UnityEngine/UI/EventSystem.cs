@@ -1,6 +1,6 @@
 // Part of the stand-in for Unity's scripting API: EventSystem, the current one and its selection;
 // as the standalone input module does, the arrows move the selection by its navigation and Return submits
-// the selected button.
+// the selected button, or flips the selected toggle.
 namespace UnityEngine.EventSystems
 {
     public class EventSystem : UIBehaviour
@@ -18,8 +18,10 @@ namespace UnityEngine.EventSystems
             var selectable = m_selected != null ? m_selected.GetComponent<UI.Selectable>() : null;
             var next = selectable == null ? null : Input.GetKeyDown(KeyCode.UpArrow) ? selectable.navigation.selectOnUp : Input.GetKeyDown(KeyCode.DownArrow) ? selectable.navigation.selectOnDown : null;
             if (next != null && next.gameObject.activeInHierarchy) next.Select();
-            var button = m_selected != null && m_selected.activeInHierarchy && Input.GetKeyDown(KeyCode.Return) ? m_selected.GetComponent<UI.Button>() : null;
-            if (button != null && button.interactable) button.onClick.Invoke();
+            var submitted = m_selected != null && m_selected.activeInHierarchy && Input.GetKeyDown(KeyCode.Return) ? m_selected.GetComponent<UI.Selectable>() : null;
+            if (submitted == null || !submitted.interactable) return;
+            if (submitted is UI.Button) ((UI.Button)submitted).onClick.Invoke();
+            if (submitted is UI.Toggle) ((UI.Toggle)submitted).isOn = !((UI.Toggle)submitted).isOn;
         }
 
         void OnEnable() { current = this; }
