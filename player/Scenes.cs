@@ -173,7 +173,9 @@ public static partial class Scenes
         snapshot.PolaroidView = snapshot.SnapshotService.SnapshotPolaroidView = polaroid.AddComponent<SnapshotPolaroidView>();
         Set(polaroid.GetComponent<SnapshotPolaroidView>(), "SnapshotImage", polaroid.AddComponent<RawImage>());
         Set(polaroid.GetComponent<SnapshotPolaroidView>(), "_polaroidAnimator", polaroid.AddComponent<Animator>());
-        Set(polaroid.GetComponent<SnapshotPolaroidView>(), "_recordingButton", Child(polaroid, "Record").AddComponent<Button>());
+        var record = Child(polaroid, "Record").AddComponent<Button>();
+        record.onClick.AddListener(polaroid.GetComponent<SnapshotPolaroidView>().OnRecordClicked);
+        Set(polaroid.GetComponent<SnapshotPolaroidView>(), "_recordingButton", record);
         snapshots.SetActive(true);
 
         // The sharing page, down the arrows: save to disk, share to Twitter and Facebook, then the
