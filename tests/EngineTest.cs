@@ -21,6 +21,8 @@ public abstract class EngineTest : IDisposable
         // So is the flag that starts the game once per run: set, a boot loads the core scene without
         // starting the game (as a level scene's loader does); the states tests clear it.
         LTCore.IsLoaded = true;
+        // And the game manager's: no level runs and nothing is paused.
+        GameManager.Instance.Paused = GameManager.Instance.inGame = GameManager.Instance.Playable = false;
         Application.persistentDataPath = DataPath;
         PlayerPrefs.Reload();
     }
