@@ -76,8 +76,6 @@ public class BreadTests : EngineTest, IDisposable
 
     void IDisposable.Dispose()
     {
-        GameManager.Instance.inGame = GameManager.Instance.Playable = false;
-        GameManager.Instance.breadHealth = null;
         Input.Release(KeyCode.Alpha3);
         Input.Release(KeyCode.UpArrow);
         LTGame.Instance.Session.Level = null;

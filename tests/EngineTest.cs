@@ -21,8 +21,9 @@ public abstract class EngineTest : IDisposable
         // So is the flag that starts the game once per run: set, a boot loads the core scene without
         // starting the game (as a level scene's loader does); the states tests clear it.
         LTCore.IsLoaded = true;
-        // And the game manager's: no level runs and nothing is paused.
+        // And the game manager's: no level runs, nothing is paused and no bread is played.
         GameManager.Instance.Paused = GameManager.Instance.inGame = GameManager.Instance.Playable = false;
+        GameManager.Instance.breadHealth = null;
         Application.persistentDataPath = DataPath;
         PlayerPrefs.Reload();
     }
@@ -34,6 +35,12 @@ public abstract class EngineTest : IDisposable
         Game.Context.Add(context);
     }
 
+    /// <summary>The game logic's state.</summary>
+    protected static GameLogic.States State
+    {
+        get { return ZenriVik.LTGame.Instance.GameLogic.StateMachine.CurrentState; }
+    }
+
     protected static void Frames(int count)
     {
         for (int i = 0; i < count; i++) PlayerLoop.Step();
@@ -42,6 +49,7 @@ public abstract class EngineTest : IDisposable
     public void Dispose()
     {
         PlayerLoop.Reset();
+        Steamworks.SteamAPI.TestSignOut();
         if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
     }
 }

@@ -6,23 +6,11 @@ using UnityEngine.UI;
 using Xunit;
 using ZenriVik;
 
-public class ModesTests : EngineTest, IDisposable
+public class ModesTests : EngineTest
 {
     public ModesTests()
     {
         LTCore.IsLoaded = false;
-    }
-
-    static GameLogic.States State
-    {
-        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
-    }
-
-    void IDisposable.Dispose()
-    {
-        GameManager.Instance.breadHealth = null;
-        SteamAPI.TestSignOut();
-        Dispose();
     }
 
     static string Shown(string name)

@@ -5,23 +5,11 @@ using Xunit;
 using ZenriVik;
 
 /// <summary>Zero gravity, free roam and the tutorial, each level started as the player starts it.</summary>
-public class ModesTests14 : EngineTest, IDisposable
+public class ModesTests14 : EngineTest
 {
     public ModesTests14()
     {
         LTCore.IsLoaded = false;
-    }
-
-    void IDisposable.Dispose()
-    {
-        GameManager.Instance.breadHealth = null;
-        SteamAPI.TestSignOut();
-        Dispose();
-    }
-
-    static GameLogic.States State
-    {
-        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
     }
 
     static void Start(string scene)

@@ -197,7 +197,6 @@ public class ServerTests : EngineTest, IDisposable
         UnityEngine.Object.FindObjectOfType<GoalPlate>().SendMessage("OnTriggerEnter", ZenriVik.LTGame.Instance.Bread.sections[0].collider);
         Frames(10);
         var won = Bossalytics.Recorded.Last(e => e.Key == "level-complete-story").Value;
-        GameManager.Instance.breadHealth = null;
         Assert.Equal("kitchen", won["level_id"]);
         Assert.Equal(grade.ToString(), won["grade"]);
     }
@@ -284,7 +283,6 @@ public class ServerTests : EngineTest, IDisposable
     public new void Dispose()
     {
         base.Dispose();
-        SteamAPI.TestSignOut();
         m_server.Dispose();
     }
 }

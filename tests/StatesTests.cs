@@ -6,24 +6,11 @@ using ZenriVik;
 using ZenriVik.Services;
 using ZenriVik.UI;
 
-public class StatesTests : EngineTest, IDisposable
+public class StatesTests : EngineTest
 {
     public StatesTests()
     {
         LTCore.IsLoaded = false;
-    }
-
-    static GameLogic.States State
-    {
-        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
-    }
-
-    /// <summary>The bread's statics outlive a test's engine, as they outlive a scene.</summary>
-    void IDisposable.Dispose()
-    {
-        GameManager.Instance.breadHealth = null;
-        SteamAPI.TestSignOut();
-        Dispose();
     }
 
     [Fact]

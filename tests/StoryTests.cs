@@ -28,14 +28,7 @@ public class StoryTests : EngineTest, IDisposable
     void IDisposable.Dispose()
     {
         UnityEngine.Debug.Logged -= OnLogged;
-        GameManager.Instance.breadHealth = null;
-        SteamAPI.TestSignOut();
         Dispose();
-    }
-
-    static GameLogic.States State
-    {
-        get { return LTGame.Instance.GameLogic.StateMachine.CurrentState; }
     }
 
     static void Play(string scene)

@@ -549,6 +549,5 @@ public class UITests : EngineTest
         LTGame.Instance.Bread.health.edibility.Percent = 42f;
         Frames(1);
         Assert.Contains("LTGame/HUD/StatsBar/edibilityLabel: 42%", Program.Screen());
-        GameManager.Instance.breadHealth = null;
     }
 }
