@@ -730,7 +730,7 @@ public static partial class Scenes
     }
 
     /// <summary>A tweener that slides the object's panel across, between its in and out places.</summary>
-    static SlideUITweener Slide(GameObject target, float inX, float outX)
+    public static SlideUITweener Slide(GameObject target, float inX, float outX)
     {
         var panel = target.GetComponent<RectTransform>() ?? target.AddComponent<RectTransform>();
         var go = Child(target, "Tweener");

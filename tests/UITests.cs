@@ -19,16 +19,7 @@ public class UITests : EngineTest
 
     static SlideUITweener SlideX(RectTransform target, float inX, float outX)
     {
-        var go = new GameObject("Tweener");
-        go.SetActive(false);
-        var tweener = go.AddComponent<SlideUITweener>();
-        Set(tweener, "_target", target);
-        foreach (var name in new[] { "_yPosition", "_pitch", "_roll", "_xScale", "_yScale" })
-            Set(tweener, name, new SlideUITweener.Component());
-        var linear = AnimationCurve.Linear(0, 0, 1, 1);
-        Set(tweener, "_xPosition", new SlideUITweener.Component { Tween = true, In = new SlideUITweener.Tween { Target = inX, Curve = linear }, Out = new SlideUITweener.Tween { Target = outX, Curve = linear } });
-        go.SetActive(true);
-        return tweener;
+        return Scenes.Slide(target.gameObject, inX, outX);
     }
 
     static RectTransform Panel(string name)
