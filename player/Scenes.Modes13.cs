@@ -8,7 +8,8 @@ public static partial class Scenes
 {
     /// <summary>
     /// What a level scene of the cheese hunt, demolish or circuit holds: cheese slices and a
-    /// crackerbread; smashables; the course spline with its checkpoints, plates and a booster.
+    /// crackerbread; smashables; the course spline with its checkpoints, plates and a booster, and the
+    /// bagel's pool of split bagels and teleport vortex.
     /// </summary>
     static void BuildModeParts(LevelAsset asset, GameObject go, BreadControl bread)
     {
@@ -92,6 +93,28 @@ public static partial class Scenes
                 booster.AddComponent<BoosterPad>().BoostForce = 20f;
                 var list = course.AddComponent<CheckpointList>();
                 list._courseSpline = spline;
+
+                // The bagel's reset to its last checkpoint: the pool of split bagels left behind,
+                // as the scene holds them (three, asleep), and the vortex it reappears in.
+                var dead = Child(bread.Model.RootRigidbody.gameObject, "DeadBagels").AddComponent<DeadBagelPool>();
+                var bagels = new System.Collections.Generic.List<GameObject>();
+                for (int i = 0; i < 3; i++)
+                {
+                    var split = Child(dead.gameObject, "SplitBagel" + i);
+                    split.SetActive(false);
+                    split.AddComponent<BagelSplit>();
+                    Child(split, "Half0").AddComponent<Rigidbody>();
+                    Child(split, "Half1").AddComponent<Rigidbody>();
+                    bagels.Add(split);
+                }
+
+                dead.Pool = dead.gameObject.AddComponent<GameObjectPool>();
+                dead.Pool.Prefab = bagels[0];
+                dead.Pool.Capacity = bagels.Count;
+                Set(dead.Pool, "m_allInstances", bagels);
+                Set(dead.Pool, "m_unallocatedInstances", new System.Collections.Generic.List<GameObject>(bagels));
+                var vortex = Child(bread.gameObject, "TeleportVortex");
+                Set(vortex.AddComponent<TeleportVortex>(), "_particles", vortex.AddComponent<ParticleSystem>());
                 break;
         }
     }

@@ -324,8 +324,8 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The bread as a level scene holds it: BreadControl and its four corners, the BreadModel (the root
-    /// rigidbody "BreadRoot", whose eight sections lie in a 2 by 4 grid, and a rigidbody with an attach
+    /// The bread as a level scene holds it: BreadControl and its four corners, the BreadModel (its skinned
+    /// mesh, the root rigidbody "BreadRoot", whose eight sections lie in a 2 by 4 grid, and a rigidbody with an attach
     /// point at each corner), BreadHealth with DynamicBreadTexture, the hurt controller, the keyboard
     /// controller on the first user's traversal context, and the bread's orbit camera. All on layer Toast.
     /// </summary>
@@ -341,6 +341,7 @@ public static partial class Scenes
         var root = Child(model.gameObject, "BreadRoot");
         root.tag = "BreadRoot";
         model.RootRigidbody = root.AddComponent<Rigidbody>();
+        model.Renderer = Child(model.gameObject, "Mesh").AddComponent<SkinnedMeshRenderer>();
         root.AddComponent<BoxCollider>().size = new Vector3(1f, 0.1f, 1f);
         var health = go.AddComponent<BreadHealth>();
         var texture = go.AddComponent<DynamicBreadTexture>();

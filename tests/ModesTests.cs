@@ -87,4 +87,24 @@ public class ModesTests : EngineTest
         Assert.Equal(1f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 0), 1);
         Assert.Equal(3f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 2), 1);
     }
+
+    [Fact]
+    public void TheCircuitResetKeyPutsTheBagelBackAboveItsLastClaimedCheckpointAndLeavesASplitBagel()
+    {
+        Play("Circuit_Garden", GameLogic.States.CircuitModePlay);
+        LTGame.Broadcast(new RestartLevelSignal());
+        for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModeCountdown; i++) Frames(1);
+        for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModePlay; i++) Frames(1);
+        var checkpoints = UnityEngine.Object.FindObjectOfType<CheckpointList>().ToList();
+        var root = LTGame.Instance.Bread.rootRb;
+        checkpoints[0].SendMessage("OnTriggerEnter", root.GetComponent<Collider>());
+        root.transform.position = new Vector3(4f, 0f, 30f);
+        Input.Press(KeyCode.Backspace);
+        Frames(60);
+        Assert.Equal(checkpoints[0].transform.parent.position + new Vector3(0f, 0.8f, 0f), root.transform.position);
+        Assert.Equal(Vector3.one, root.transform.localScale);
+        Assert.False(root.isKinematic);
+        var split = UnityEngine.Object.FindObjectOfType<BagelSplit>();
+        Assert.Equal(new Vector3(4f, 0f, 30f), split.transform.position);
+    }
 }
