@@ -12,11 +12,15 @@ public static partial class Scenes
     /// <summary>The main menu's scene, named by SceneManager.LoadMainMenu.</summary>
     public const string MainMenu = "MainMenu";
 
+    /// <summary>The epilogue's car crash scene, streamed in by EpilogueCarCrashState.</summary>
+    public const string CarCrash = "CarCrash";
+
     public static void Register()
     {
         PlayerLoop.RegisterScene(Program.BootScene, BuildBoot);
         PlayerLoop.RegisterScene(Core, BuildCore);
         PlayerLoop.RegisterScene(MainMenu, BuildMainMenu);
+        PlayerLoop.RegisterScene(CarCrash, BuildCarCrash);
         foreach (var mode in BuildGameModes())
         {
             foreach (var level in mode.LevelList)
@@ -26,6 +30,14 @@ public static partial class Scenes
                 PlayerLoop.RegisterScene(VenueScene(asset.Venue), () => BuildVenue(asset.Venue));
             }
         }
+    }
+
+    /// <summary>The car crash scene: its marker and the camera that films it, with its listener.</summary>
+    static void BuildCarCrash()
+    {
+        var go = new GameObject(CarCrash);
+        go.AddComponent<Scene>().SceneName = CarCrash;
+        Child(go, "Camera").AddComponent<Camera>().gameObject.AddComponent<AudioListener>();
     }
 
     /// <summary>The boot scene only loads the core scene.</summary>
@@ -56,6 +68,7 @@ public static partial class Scenes
         camera.SetActive(false);
         camera.tag = "MainCamera";
         game.MainCamera = camera.AddComponent<Camera>();
+        camera.AddComponent<AudioListener>();
         game.MasterCamera = camera.AddComponent<Engine.CameraDirector>();
         game.MasterCamera.UnityCamera = game.MainCamera;
         Set(game.MasterCamera, "_cameraBlender", camera.GetComponent<Engine.CameraBlender>());
@@ -276,6 +289,7 @@ public static partial class Scenes
         logic.TutorialPlayState = logicGo.AddComponent<TutorialPlayState>();
         logic.TutorialEndState = logicGo.AddComponent<TutorialEndState>();
         logic.EpilogueCarCrashState = logicGo.AddComponent<EpilogueCarCrashState>();
+        logicGo.GetComponent<EpilogueCarCrashState>().CarCrashSceneName = CarCrash;
         var hud = game.HUDView.gameObject;
         game.StoryEndLevelController = EndScreen<StoryEndLevelController>(hud, "StoryEnd");
         game.CheeseEndLevelController = EndScreen<CheeseEndLevelController>(hud, "CheeseEnd");
@@ -868,7 +882,7 @@ public static partial class Scenes
         go.SetActive(true);
     }
 
-    /// <summary>A venue scene: its marker, a floor, the goal plate with its trigger, a pickup and the epilogue's road.</summary>
+    /// <summary>A venue scene: its marker, a floor, the goal plate with its trigger, a pickup and the epilogue's road and car.</summary>
     static void BuildVenue(LTVenue venue)
     {
         var go = new GameObject(VenueScene(venue));
@@ -882,8 +896,75 @@ public static partial class Scenes
         Set(Child(go, "Pickup").AddComponent<PickupScore>(), "_scoreValue", 50f);
         if (venue == LTVenue.Epilogue)
         {
-            Child(go, "Road").AddComponent<BoxCollider>().gameObject.AddComponent<MovingRoadSurface>();
+            BuildEpilogueRoad(go);
         }
+    }
+
+    /// <summary>
+    /// The epilogue's road and car. The road's pooled segments, each a 10 m spline with its road
+    /// surface, run under the car. The car has its body, tail lights and driver, who steers it and
+    /// is the one the bread reaches.
+    /// </summary>
+    static void BuildEpilogueRoad(GameObject venue)
+    {
+        var roadGo = Child(venue, "Road");
+        roadGo.SetActive(false);
+        var road = roadGo.AddComponent<DynamicRoad>();
+        road.SegmentCount = 3;
+        road.MovementSpeed = 150f;
+        road.ActiveNodesContainer = Child(roadGo, "Segments").transform;
+        road.Pivot = Child(roadGo, "Pivot").transform;
+        road.SegmentPool = roadGo.AddComponent<MultiGameObjectPool>();
+        var segments = new System.Collections.Generic.List<GameObject>();
+        for (int i = 0; i < 2 * road.SegmentCount; i++)
+        {
+            var segmentGo = Child(roadGo, "Segment" + i);
+            segmentGo.SetActive(false);
+            var segment = segmentGo.AddComponent<RoadSegment>();
+            segment.RearConnector = Child(segmentGo, "Rear").transform;
+            segment.FrontConnector = Child(segmentGo, "Front").transform;
+            segment.FrontConnector.localPosition = new Vector3(0f, 0f, 10f);
+            segment.CurvatureSpline = Child(segmentGo, "Spline").AddComponent<CurvySpline>();
+            for (int p = 0; p < 3; p++)
+            {
+                Child(segment.CurvatureSpline.gameObject, "CP" + p).AddComponent<CurvySplineSegment>().transform.localPosition = new Vector3(0f, 0f, 5f * p);
+            }
+
+            var surface = Child(segmentGo, "Surface").AddComponent<BoxCollider>();
+            surface.center = new Vector3(0f, 0f, 5f);
+            surface.size = new Vector3(6f, 0.1f, 10f);
+            surface.gameObject.AddComponent<MovingRoadSurface>();
+            segments.Add(segmentGo);
+        }
+
+        road.SegmentPool.Prefabs = new System.Collections.Generic.List<GameObject> { segments[0] };
+        road.SegmentPool.Capacity = segments.Count;
+        Set(road.SegmentPool, "m_allInstances", segments);
+        Set(road.SegmentPool, "m_unallocatedInstances", new System.Collections.Generic.List<GameObject>(segments));
+        roadGo.AddComponent<BreadRoadKill>().Road = road;
+
+        var carGo = Child(venue, "Car");
+        carGo.SetActive(false);
+        var car = carGo.AddComponent<RunningCar>();
+        road.CarTransform = carGo.transform;
+        car.Road = road;
+        car.MaxSideDisplacement = 1f;
+        car.SideDriftAdjustIntervalSec = new FloatRange(2f, 4f);
+        car.SpeedBumpIntervalRange = new FloatRange(8f, 18f);
+        car.Body = Child(carGo, "Body").AddComponent<CarBody>();
+        Set(car.Body, "_animator", car.Body.gameObject.AddComponent<Animator>());
+        car.Body.BootHinge = Child(car.Body.gameObject, "Boot").AddComponent<Rigidbody>();
+        car.Body.OpenedBootTransform = Child(car.Body.gameObject, "OpenedBoot").transform;
+        car.LeftTailLight = Child(carGo, "LeftTailLight").AddComponent<MeshRenderer>();
+        car.RightTailLight = Child(carGo, "RightTailLight").AddComponent<MeshRenderer>();
+        var driver = Child(carGo, "Driver").AddComponent<BobTheDriver>();
+        driver.gameObject.AddComponent<BoxCollider>();
+        driver.Car = car;
+        var steering = carGo.AddComponent<DrivingSteering>();
+        steering.Driver = driver;
+        steering.Road = road;
+        roadGo.SetActive(true);
+        carGo.SetActive(true);
     }
 
     /// <summary>Sets a serialized private field, as the editor would.</summary>

@@ -15,6 +15,19 @@ public class BobTheDriver : MonoBehaviour
     private float _shockDuration = 2f;
 
     /// <summary>
+    /// The bread reaching the driver is the signal the epilogue's play state ends on.
+    /// </summary>
+    void OnCollisionEnter(Collision collision)
+    {
+        BreadBody body = BreadBody.Find(collision.collider);
+
+        if (body != null)
+        {
+            ZenriVik.LTGame.Broadcast(new BreadTouchedBobSignal(this));
+        }
+    }
+
+    /// <summary>
     /// The driver's fright at the bread on his windscreen; onComplete runs when it has played.
     /// </summary>
     public void PlayShockSequence(System.Action onComplete)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +25,13 @@ public abstract class EngineTest : IDisposable
         // And the game manager's: no level runs, nothing is paused and no bread is played.
         GameManager.Instance.Paused = GameManager.Instance.inGame = GameManager.Instance.Playable = false;
         GameManager.Instance.breadHealth = null;
+        // And the game's signal listeners: a scene's listener does not outlive its test.
+        var signals = typeof(ZenriVik.LTGame).GetField("m_signals", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        foreach (var name in new[] { "m_signalHandlersByType", "m_genericSignalHandlers" })
+        {
+            var listeners = typeof(SignalHandling).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(signals);
+            listeners.GetType().GetMethod("Clear").Invoke(listeners, null);
+        }
         Application.persistentDataPath = DataPath;
         PlayerPrefs.Reload();
     }

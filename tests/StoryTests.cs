@@ -109,12 +109,29 @@ public class StoryTests : EngineTest, IDisposable
     {
         Play("Story_Epilogue");
         var first = LTGame.Instance.CurrentLevel;
+        var segments = UnityEngine.Object.FindObjectOfType<DynamicRoad>().ActiveNodesContainer;
+        var start = segments.position;
+        Frames(30);
+        Assert.True(Vector3.Distance(start, segments.position) > 10f);
         var road = UnityEngine.Object.FindObjectOfType<MovingRoadSurface>();
         road.SendMessage("OnCollisionEnter", new Collision { collider = LTGame.Instance.Bread.Model.RootRigidbody.GetComponent<Collider>() });
         Frames(400);
         Assert.True(first == null);
         Assert.Equal("Story_Epilogue", LTGame.Instance.CurrentLevel.SceneName);
         Assert.Equal(GameLogic.States.GamePlay, State);
+    }
+
+    [Fact]
+    public void TheEpiloguesBreadReachingTheDriverPlaysTheCrashScene()
+    {
+        Play("Story_Epilogue");
+        var driver = UnityEngine.Object.FindObjectOfType<BobTheDriver>();
+        driver.SendMessage("OnCollisionEnter", new Collision { collider = LTGame.Instance.Bread.Model.RootRigidbody.GetComponent<Collider>() });
+        Frames(300);
+        Assert.Equal(GameLogic.States.EpilogueCarCrash, State);
+        Assert.NotNull(GameObject.Find(Scenes.CarCrash));
+        Assert.False(LTGame.Instance.Bread.gameObject.activeSelf);
+        Assert.False(LTGame.Instance.MainCamera.gameObject.activeSelf);
     }
 
     [Fact]
