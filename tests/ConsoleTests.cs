@@ -62,5 +62,15 @@ public class ConsoleTests : EngineTest
         Assert.DoesNotContain(Program.Screen(), line => line.StartsWith("LTGame/Debug"));
     }
 
+    [Fact]
+    public void TheLevelsCommandShowsAndHidesTheDebugLevelSelect()
+    {
+        Program.Start(Program.BootScene);
+        Play("wait 0.1\npress BackQuote\ntype Levels\npress Return");
+        Assert.Contains("LTGame/Debug/DebugConsole/LevelSelect/Title: Levels", Program.Screen());
+        Play("type Levels\npress Return");
+        Assert.DoesNotContain("LTGame/Debug/DebugConsole/LevelSelect/Title: Levels", Program.Screen());
+    }
+
     static void Play(string commands) { Program.Run(new StringReader(commands), TextWriter.Null); }
 }
