@@ -15,6 +15,8 @@ public static class Program
         // The game's server is its loopback stand-in, started here; UserService sends to it.
         var server = new GameServer();
         UserService.ApiHost = server.Address;
+        // Its noticeboard holds one picture, a blank placeholder.
+        server.PostNotice("notice.png", new Texture2D(4, 4).EncodeToPNG(), "image/png");
         Start(args.Length > 0 ? args[0] : BootScene);
         Run(Console.In, Console.Out);
         server.Dispose();

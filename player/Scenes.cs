@@ -792,6 +792,10 @@ public static partial class Scenes
         menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root), CalendarController = BuildCalendar(root) };
         menu.Data.Credits = Child(root, "Credits").AddComponent<CreditsRoll>();
         LTGame.Instance.Leaderboard = BuildLeaderboard(root);
+        // The community screen's noticeboard, showing the newest picture posted to the game's server.
+        var notice = Child(root, "Noticeboard");
+        notice.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+        notice.AddComponent<NoticeboardImageLoader>();
         var logo = go.AddComponent<CompanyLogoActivity>();
         Set(logo, "_titleScreenDollyCamera", go.AddComponent<DollyZoomCameraModifier>());
         menu.CompanyLogo = logo;

@@ -77,18 +77,14 @@ public class ServerTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void ANoticeboardShowsTheServersLatestPictureOnItsMaterial()
+    public void TheMenusNoticeboardShowsTheServersLatestPictureOnItsMaterial()
     {
-        Connect();
-        Remote.Services.Register(new ZenriVik.Server.NoticeboardService());
-        GameServices.Register(new GameObject("Streamer").AddComponent<ImageStreamer>());
         m_server.PostNotice("news.png", Picture(Color.blue, 4, 3).EncodeToPNG(), "image/png");
-        var board = new GameObject("Noticeboard");
-        var material = board.AddComponent<MeshRenderer>().material = new Material((Shader)null);
-        board.AddComponent<NoticeboardImageLoader>();
+        LTCore.IsLoaded = false;
+        Connect();
+        var material = UnityEngine.Object.FindObjectOfType<NoticeboardImageLoader>().GetComponent<MeshRenderer>().material;
         Until(() => material.m_textures.ContainsKey("_PhotoTex"));
         Assert.Equal(Color.blue, ((Texture2D)material.m_textures["_PhotoTex"]).GetPixel(3, 2));
-        GameServices.UnRegister<ImageStreamer>(null);
     }
 
     [Fact]
