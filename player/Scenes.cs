@@ -331,6 +331,12 @@ public static partial class Scenes
         debugLabel.enabled = false;
         debugLabel.gameObject.SetActive(false);
         Set(commands, "_debugText", debugLabel);
+        // The debug level select the console's "Levels" shows and hides.
+        var levelSelect = Child(console, "LevelSelect");
+        levelSelect.SetActive(false);
+        levelSelect.AddComponent<LevelSelectScreen>();
+        Child(levelSelect, "Title").AddComponent<Text>().text = "Levels";
+        Set(commands, "_levelSelectGo", levelSelect);
 
         Child(root, "EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         new GameObject("SteamManager").AddComponent<SteamworksDotNet>();
@@ -800,6 +806,10 @@ public static partial class Scenes
         menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root), CalendarController = BuildCalendar(root) };
         menu.Data.Credits = Child(root, "Credits").AddComponent<CreditsRoll>();
         LTGame.Instance.Leaderboard = BuildLeaderboard(root);
+        // The community screen's noticeboard, showing the newest picture posted to the game's server.
+        var notice = Child(root, "Noticeboard");
+        notice.AddComponent<MeshRenderer>().material = new Material((Shader)null);
+        notice.AddComponent<NoticeboardImageLoader>();
         var logo = go.AddComponent<CompanyLogoActivity>();
         Set(logo, "_titleScreenDollyCamera", go.AddComponent<DollyZoomCameraModifier>());
         menu.CompanyLogo = logo;
