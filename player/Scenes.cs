@@ -911,8 +911,8 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The epilogue's road and car. The road's pooled segments, each a 10 m spline with its road
-    /// surface, run under the car. The car has its body, tail lights and driver, who steers it and
+    /// The epilogue's road and car. The road's pooled segments, each a 40 m spline with its road
+    /// surface, run under the car, far enough ahead for the car to drive on once the bread has hit it. The car has its body, tail lights and driver, who steers it and
     /// is the one the bread reaches.
     /// </summary>
     static void BuildEpilogueRoad(GameObject venue)
@@ -920,7 +920,6 @@ public static partial class Scenes
         var roadGo = Child(venue, "Road");
         roadGo.SetActive(false);
         var road = roadGo.AddComponent<DynamicRoad>();
-        road.SegmentCount = 3;
         road.MovementSpeed = 150f;
         road.ActiveNodesContainer = Child(roadGo, "Segments").transform;
         road.Pivot = Child(roadGo, "Pivot").transform;
@@ -933,16 +932,16 @@ public static partial class Scenes
             var segment = segmentGo.AddComponent<RoadSegment>();
             segment.RearConnector = Child(segmentGo, "Rear").transform;
             segment.FrontConnector = Child(segmentGo, "Front").transform;
-            segment.FrontConnector.localPosition = new Vector3(0f, 0f, 10f);
+            segment.FrontConnector.localPosition = new Vector3(0f, 0f, 40f);
             segment.CurvatureSpline = Child(segmentGo, "Spline").AddComponent<CurvySpline>();
             for (int p = 0; p < 3; p++)
             {
-                Child(segment.CurvatureSpline.gameObject, "CP" + p).AddComponent<CurvySplineSegment>().transform.localPosition = new Vector3(0f, 0f, 5f * p);
+                Child(segment.CurvatureSpline.gameObject, "CP" + p).AddComponent<CurvySplineSegment>().transform.localPosition = new Vector3(0f, 0f, 20f * p);
             }
 
             var surface = Child(segmentGo, "Surface").AddComponent<BoxCollider>();
-            surface.center = new Vector3(0f, 0f, 5f);
-            surface.size = new Vector3(6f, 0.1f, 10f);
+            surface.center = new Vector3(0f, 0f, 20f);
+            surface.size = new Vector3(6f, 0.1f, 40f);
             surface.gameObject.AddComponent<MovingRoadSurface>();
             segments.Add(segmentGo);
         }
