@@ -2,8 +2,8 @@ using Engine;
 using UnityEngine;
 
 /// <summary>
-/// Orbits its target at Zoom distance. angleY is the pitch, angleX the yaw and angleZ the roll;
-/// the view's angles ease toward them at Speed.
+/// Orbits its target at Zoom distance. angleY is the pitch (negative looks down from above, as
+/// the play cameras' -30), angleX the yaw and angleZ the roll; the view's angles ease toward them at Speed.
 /// </summary>
 public class OrbitCamera : ThirdPersonCamera
 {
@@ -44,21 +44,21 @@ public class OrbitCamera : ThirdPersonCamera
     public override void FaceDirection(Vector3 direction)
     {
         Vector3 ea = Quaternion.LookRotation(direction).eulerAngles;
-        angleY = ea.x;
+        angleY = -ea.x;
         angleX = ea.y;
     }
 
     protected override void OnStart()
     {
         base.OnStart();
-        m_desiredEA = new Vector3(angleY, angleX, angleZ);
+        m_desiredEA = new Vector3(-angleY, angleX, angleZ);
         m_orientationEA = m_desiredEA;
     }
 
     protected override void OnUpdate()
     {
         base.OnUpdate();
-        m_desiredEA = new Vector3(angleY, angleX, angleZ);
+        m_desiredEA = new Vector3(-angleY, angleX, angleZ);
         float t = Time.deltaTime * Speed;
         m_orientationEA = new Vector3(Mathf.LerpAngle(m_orientationEA.x, m_desiredEA.x, t), Mathf.LerpAngle(m_orientationEA.y, m_desiredEA.y, t), Mathf.LerpAngle(m_orientationEA.z, m_desiredEA.z, t));
     }

@@ -60,6 +60,11 @@ public class StatesTests : EngineTest
         Assert.NotNull(Scene.FindMarker("Venue_Garage"));
         Frames(40);
         Assert.Equal(GameLogic.States.HuntModePlay, State);
+        // The main view shows the bread from above.
+        var view = game.MainCamera.transform;
+        var toBread = game.Bread.Model.RootRigidbody.transform.position - view.position;
+        Assert.True(toBread.y < -1f);
+        Assert.InRange(Vector3.Angle(view.forward, toBread), 0f, 1f);
     }
 
     [Fact]
