@@ -131,7 +131,12 @@ public static partial class Scenes
         var audio = Child(root, "Audio");
         audio.SetActive(false);
         // The sounds the states play, as blank clips of their length.
-        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit", "BreadRocket" })
+        foreach (var id in new[]
+        {
+            "MusicMainMenu", "MusicLevel1", "MusicLevel2", "DoorClose", "CameraShutter", "CircuitCountdownBeep", "CircuitCheckpointHit",
+            "CircuitLastCheckpointDrumroll", "CircuitLastCheckpointFireworksLaunch", "CheesePickup1", "CheesePickup2", "CheesePickup3",
+            "BreadRocket", "BreadAttach", "BreadDettach", "BreadAttachDynamic", "BreadDettachDynamic", "BreadHurting", "BreadBurning",
+        })
         {
             var file = Child(audio, id).AddComponent<AudioFile>();
             Set(file, "_clip", new AudioClip(id, id.StartsWith("Music") ? 120f : 1f));
@@ -818,6 +823,9 @@ public static partial class Scenes
         };
     }
 
+    /// <summary>The levels' music: one playlist of the library's level tracks.</summary>
+    static readonly PlaylistAsset LevelMusic = new PlaylistAsset { Tracks = new[] { "MusicLevel1", "MusicLevel2" } };
+
     static GameModeAsset Mode(GameModeAsset mode, LTGameMode id, string name, GameLogic.States intro, GameLogic.States play, LTVenue[] venues)
     {
         mode.Mode = id;
@@ -835,6 +843,7 @@ public static partial class Scenes
             level.SceneName = id + "_" + venue;
             level.Title = venue.ToString();
             level.LeaderboardName = (id == LTGameMode.Story ? "" : id.ToString().ToLower() + "_") + venue.ToString().ToLower() + "_best_times";
+            level.MusicPlaylist = LevelMusic;
             mode.LevelList.Add(level);
         }
 

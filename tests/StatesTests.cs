@@ -60,11 +60,13 @@ public class StatesTests : EngineTest
         Assert.NotNull(Scene.FindMarker("Venue_Garage"));
         Frames(40);
         Assert.Equal(GameLogic.States.HuntModePlay, State);
-        // The main view shows the bread from above.
+        // The main view shows the bread from above, and the level's playlist plays on the music group.
         var view = game.MainCamera.transform;
         var toBread = game.Bread.Model.RootRigidbody.transform.position - view.position;
         Assert.True(toBread.y < -1f);
         Assert.InRange(Vector3.Angle(view.forward, toBread), 0f, 1f);
+        Assert.Same(GameServices.Get<IAudioFileService>().MusicGroup, UnityEngine.Object.FindObjectOfType<AudioSequencePlayer>().MixerGroup);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.name == "Sound - MusicLevel1" && s.isPlaying);
     }
 
     [Fact]
