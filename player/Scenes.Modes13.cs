@@ -14,10 +14,16 @@ public static partial class Scenes
     static void BuildModeParts(LevelAsset asset, GameObject go, BreadControl bread)
     {
         go.GetComponent<LTCoreLoader>().LevelAsset = asset;
+        // The shake and sway modifiers follow the tension in the bread camera's chain. The shake's
+        // transform holds a fixed offset in place of its animated pose; it shows only while a shake plays.
         var shake = bread.Camera.ShakeCamera = Child(bread.Camera.gameObject, "Shake").AddComponent<CameraShakeCamera>();
+        shake.Influence = 0f;
         Set(shake, "_shakeTransform", Child(shake.gameObject, "ShakeTransform").transform);
+        shake.transform.Find("ShakeTransform").localPosition = new Vector3(0.1f, 0.1f, 0f);
         bread.Camera.SwayCamera = Child(bread.Camera.gameObject, "Sway").AddComponent<CameraShakeCamera>();
         Set(bread.Camera.SwayCamera, "_shakeTransform", Child(bread.Camera.SwayCamera.gameObject, "SwayTransform").transform);
+        bread.Camera.ModifierChain.Add(shake);
+        bread.Camera.ModifierChain.Add(bread.Camera.SwayCamera);
         switch (asset.GameMode)
         {
             case LTGameMode.CheeseHunt:

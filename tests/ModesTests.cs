@@ -62,6 +62,20 @@ public class ModesTests : EngineTest
     }
 
     [Fact]
+    public void ASmashInDemolishShakesTheMainViewWhichSettlesBack()
+    {
+        Play("Demolish_Lounge", GameLogic.States.DemolishModePlay);
+        var view = LTGame.Instance.MainCamera.transform;
+        Frames(2);
+        Vector3 rest = view.position;
+        UnityEngine.Object.FindObjectOfType<Smashable>().Smash();
+        Frames(7);
+        Assert.True((view.position - rest).magnitude > 0.1f);
+        Frames(40);
+        Assert.True((view.position - rest).magnitude < 1e-3f);
+    }
+
+    [Fact]
     public void CircuitCheckpointsAreClaimedInOrderAndTheLastWinsWithTheSplitsSaved()
     {
         Play("Circuit_Garden", GameLogic.States.CircuitModePlay);
