@@ -714,15 +714,18 @@ public static partial class Scenes
         return controller;
     }
 
-    /// <summary>A camera move along a straight spline to the target view.</summary>
-    static TransitionCamera Move(GameObject parent, Engine.CameraBase target)
+    /// <summary>A camera move along a straight spline from the source view to the target view, a shot of each at its ends.</summary>
+    static TransitionCamera Move(GameObject parent, Engine.CameraBase from, Engine.CameraBase target)
     {
         var spline = Child(parent, "Path").AddComponent<CurvySpline>();
         for (int i = 0; i < 2; i++)
         {
             var point = Child(spline.gameObject, "CP" + i);
-            point.transform.position = i == 0 ? Vector3.zero : target.transform.position;
+            var view = i == 0 ? from : target;
+            point.transform.position = view.transform.position;
+            point.transform.rotation = view.transform.rotation;
             point.AddComponent<CurvySplineSegment>();
+            point.AddComponent<Engine.FixedSplineCamera>();
         }
 
         var splineCamera = Child(parent, "SplineCamera").AddComponent<Engine.SplineCamera>();
@@ -773,14 +776,14 @@ public static partial class Scenes
             Set(camera, "_" + view + "Camera", views[view]);
         }
 
-        // Each named move ends at the view after "To" in its field's name.
-        views["gameLogo"] = views["logo"];
+        // Each named move runs from the view before "To" in its field's name to the view after it.
+        views["gameLogo"] = views["title"] = views["logo"];
         foreach (var field in typeof(MainMenuCameraController).GetFields())
         {
             if (field.FieldType == typeof(TransitionCamera))
             {
                 string to = field.Name.Substring(field.Name.IndexOf("To") + 2).Replace("Camera", "");
-                field.SetValue(camera, Move(cameras, views[char.ToLower(to[0]) + to.Substring(1)]));
+                field.SetValue(camera, Move(cameras, views[field.Name.Substring(1, field.Name.IndexOf("To") - 1)], views[char.ToLower(to[0]) + to.Substring(1)]));
             }
         }
 

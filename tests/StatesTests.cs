@@ -81,6 +81,14 @@ public class StatesTests : EngineTest
         Frames(60);
         Assert.Equal(GameLogic.States.MainMenu, State);
         Assert.Equal(MainMenuStates.CompanyLogo, LTGame.MainMenuLogic.StateMachine.CurrentState);
+
+        // A key moves the view on from the company logo's shot toward the game logo's, facing as both do.
+        var view = LTGame.Instance.MainCamera.transform;
+        Vector3 logo = view.position;
+        Input.Press(KeyCode.Return);
+        Frames(20);
+        Assert.InRange(view.position.z, logo.z + 1f, logo.z + 19f);
+        Assert.InRange(Vector3.Angle(Vector3.forward, view.forward), 0f, 1f);
     }
 
     [Fact]
