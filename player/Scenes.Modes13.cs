@@ -59,7 +59,10 @@ public static partial class Scenes
 
                 break;
             case LTGameMode.Circuit:
-                bread.Camera.ModifierChain.Add(Child(bread.Camera.gameObject, "IntroDolly").AddComponent<CircuitIntroDollyCamera>());
+                // The countdown's dolly settles from its full effect onto the play view, where it rests.
+                var introDolly = Dolly(Child(bread.Camera.gameObject, "IntroDolly").AddComponent<CircuitIntroDollyCamera>(), 1f, 0f);
+                introDolly.Contribution = 1f;
+                bread.Camera.ModifierChain.Add(introDolly);
                 var course = Child(go, "Course");
                 var spline = course.AddComponent<CurvySpline>();
                 for (int i = 0; i < 4; i++)

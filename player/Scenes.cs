@@ -424,7 +424,7 @@ public static partial class Scenes
         var orbit = Child(cameraGo, "OrbitCamera").AddComponent<OrbitCamera>();
         orbit.target = root.transform;
         control.Camera = cameraGo.AddComponent<GameCamera>();
-        control.Camera.TensionModifier = Child(cameraGo, "Tension").AddComponent<DollyZoomCameraModifier>();
+        control.Camera.TensionModifier = Dolly(Child(cameraGo, "Tension").AddComponent<DollyZoomCameraModifier>(), 0f, 1f);
         control.Camera.ModifierChain = new System.Collections.Generic.List<Engine.CameraModifier> { control.Camera.TensionModifier };
         Set(control.Camera, "_playCamera", orbit);
         var damage = Child(go, "Damage").AddComponent<BreadDamageEffector>();
@@ -776,6 +776,11 @@ public static partial class Scenes
             Set(camera, "_" + view + "Camera", views[view]);
         }
 
+        // The company logo's shot is its dolly, which zooms out onto the logo's fixed camera.
+        var logoDolly = Dolly(Child(cameras, "companyLogoDolly").AddComponent<DollyZoomCameraModifier>(), 1f, 0f);
+        logoDolly.BaseCamera = views["companyLogo"];
+        Set(camera, "_companyLogoCamera", logoDolly);
+
         // Each named move runs from the view before "To" in its field's name to the view after it.
         views["gameLogo"] = views["title"] = views["logo"];
         foreach (var field in typeof(MainMenuCameraController).GetFields())
@@ -795,7 +800,7 @@ public static partial class Scenes
         menu.Data.Credits = Child(root, "Credits").AddComponent<CreditsRoll>();
         LTGame.Instance.Leaderboard = BuildLeaderboard(root);
         var logo = go.AddComponent<CompanyLogoActivity>();
-        Set(logo, "_titleScreenDollyCamera", go.AddComponent<DollyZoomCameraModifier>());
+        Set(logo, "_titleScreenDollyCamera", logoDolly);
         menu.CompanyLogo = logo;
         menu.Title = go.AddComponent<TitleScreenActivity>();
         menu.Community = go.AddComponent<CommunityScreenActivity>();
@@ -896,6 +901,16 @@ public static partial class Scenes
         {
             Child(go, "Road").AddComponent<BoxCollider>().gameObject.AddComponent<MovingRoadSurface>();
         }
+    }
+
+    /// <summary>A dolly zoom whose contribution 0 to 1 runs its effect from one share to another: wider by 20° and 3 nearer at full.</summary>
+    static DollyZoomCameraModifier Dolly(DollyZoomCameraModifier dolly, float from, float to)
+    {
+        dolly.MaxFovDelta = 20f;
+        dolly.MaxDollyDistance = 3f;
+        Set(dolly, "_fovCurve", AnimationCurve.Linear(0f, from, 1f, to));
+        Set(dolly, "_dollyCurve", AnimationCurve.Linear(0f, from, 1f, to));
+        return dolly;
     }
 
     /// <summary>Sets a serialized private field, as the editor would.</summary>

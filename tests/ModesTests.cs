@@ -76,6 +76,23 @@ public class ModesTests : EngineTest
     }
 
     [Fact]
+    public void ACircuitRestartsCountdownDollyZoomsTheViewOntoThePlayView()
+    {
+        Play("Circuit_Garden", GameLogic.States.CircuitModePlay);
+        var camera = LTGame.Instance.MainCamera;
+        Frames(30);
+        Assert.Equal(70f, camera.fieldOfView);
+        LTGame.Broadcast(new RestartLevelSignal());
+        for (int i = 0; i < 300 && State != GameLogic.States.CircuitModeCountdown; i++) Frames(1);
+        Frames(2);
+        Assert.InRange(camera.fieldOfView, 85f, 90f);
+        for (int i = 0; i < 400 && State == GameLogic.States.CircuitModeCountdown; i++) Frames(1);
+        Assert.Equal(GameLogic.States.CircuitModePlay, State);
+        Frames(2);
+        Assert.Equal(70f, camera.fieldOfView);
+    }
+
+    [Fact]
     public void CircuitCheckpointsAreClaimedInOrderAndTheLastWinsWithTheSplitsSaved()
     {
         Play("Circuit_Garden", GameLogic.States.CircuitModePlay);

@@ -82,12 +82,13 @@ public class StatesTests : EngineTest
         Assert.Equal(GameLogic.States.MainMenu, State);
         Assert.Equal(MainMenuStates.CompanyLogo, LTGame.MainMenuLogic.StateMachine.CurrentState);
 
-        // A key moves the view on from the company logo's shot toward the game logo's, facing as both do.
+        // The company logo's shot zooms out while it shows; a key moves the view on toward the game logo's, facing as both do.
         var view = LTGame.Instance.MainCamera.transform;
+        Assert.InRange(LTGame.Instance.MainCamera.fieldOfView, 75f, 89f);
         Vector3 logo = view.position;
         Input.Press(KeyCode.Return);
-        Frames(20);
-        Assert.InRange(view.position.z, logo.z + 1f, logo.z + 19f);
+        Frames(30);
+        Assert.InRange(view.position.z, logo.z + 1f, logo.z + 17f);
         Assert.InRange(Vector3.Angle(Vector3.forward, view.forward), 0f, 1f);
     }
 
