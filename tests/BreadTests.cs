@@ -243,6 +243,7 @@ public class BreadTests : EngineTest, IDisposable
             // The feedback: the red overlay pulses in and the vertigo dolly zoom builds up.
             Assert.True(LTGame.Instance.HurtOverlay.OverlayImage.color.a > 0f);
             Assert.True(m_bread.Camera.TensionModifier.Contribution > 0f);
+            Assert.True(m_bread.Camera.POV.FOV > 70f);
             Frames(250);
             Assert.Equal(0f, m_bread.health.edibility.Percent);
             Assert.Equal(1, inedible);
