@@ -47,6 +47,19 @@ public class ModesTests14 : EngineTest
     }
 
     [Fact]
+    public void ZeroGravityMusicStartsSomeSecondsAfterTheBreadLeavesItsStartingVolume()
+    {
+        Start("ZeroGravity_Kitchen");
+        Frames(600);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<AudioSequencePlayer>());
+        UnityEngine.Object.FindObjectOfType<StartingAreaVolume>().SendMessage("OnTriggerExit", LTGame.Instance.Bread.GetComponentInChildren<Collider>());
+        Frames(230);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<AudioSequencePlayer>());
+        Frames(260);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.name == "Sound - MusicLevel1" && s.isPlaying);
+    }
+
+    [Fact]
     public void FreeRoamsPlayTogglesBetweenIntroAndPlayAndTheLevelIsRecordedAsPlayed()
     {
         Start("FreeRoam_Kitchen");
