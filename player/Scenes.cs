@@ -161,6 +161,7 @@ public static partial class Scenes
         Set(files, "_sfx", new UnityEngine.Audio.AudioMixerGroup(mixer, "SFX"));
         Set(files, "_music", new UnityEngine.Audio.AudioMixerGroup(mixer, "Music"));
         Set(files, "_ui", new UnityEngine.Audio.AudioMixerGroup(mixer, "UI"));
+        game.IntroSequence.IntroNoteMixerGroup = new UnityEngine.Audio.AudioMixerGroup(mixer, "IntroNote");
         audio.SetActive(true);
         var services = Child(root, "Services");
         services.SetActive(false);

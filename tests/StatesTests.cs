@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Steamworks;
 using UnityEngine;
 using Xunit;
@@ -113,6 +114,8 @@ public class StatesTests : EngineTest
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
 
         for (int i = 0; i < 600 && State != GameLogic.States.GamePlay; i++) Frames(1);
+        // The intro's door closes on the intro note's mixer group.
+        Assert.Equal("IntroNote", UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(s => s.name == "Sound - DoorClose").outputAudioMixerGroup.name);
         LTGame.Broadcast(new ReturnToMenuSignal());
         Frames(180);
         Assert.Equal(GameLogic.States.MainMenu, State);
