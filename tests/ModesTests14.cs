@@ -47,10 +47,11 @@ public class ModesTests14 : EngineTest
     }
 
     [Fact]
-    public void ZeroGravityMusicStartsSomeSecondsAfterTheBreadLeavesItsStartingVolume()
+    public void ZeroGravityMufflesItsEffectsAndItsMusicStartsSomeSecondsAfterTheBreadLeavesItsStartingVolume()
     {
         Start("ZeroGravity_Kitchen");
         Frames(600);
+        Assert.Equal(680f, GameServices.Get<IAudioFileService>().AudioMixer.m_floats["lowPassCutout"]);
         Assert.Null(UnityEngine.Object.FindObjectOfType<AudioSequencePlayer>());
         UnityEngine.Object.FindObjectOfType<StartingAreaVolume>().SendMessage("OnTriggerExit", LTGame.Instance.Bread.GetComponentInChildren<Collider>());
         Frames(230);
