@@ -186,8 +186,14 @@ public static partial class Scenes
         snapshot.SnapshotService = snapshots.AddComponent<SnapshotService>();
         snapshot.SnapshotCache = snapshots.AddComponent<SnapshotCache>();
         Set(snapshot.SnapshotCache, "_snapshotService", snapshot.SnapshotService);
-        Set(snapshot.SnapshotService, "_gameSnapshotCamera", Child(snapshots, "GameCamera").AddComponent<Camera>());
-        Set(snapshot.SnapshotService, "_polaroidSnapshotCamera", Child(snapshots, "PolaroidCamera").AddComponent<Camera>());
+        // The snapshot cameras take the main camera's view each frame.
+        foreach (var view in new[] { "_gameSnapshotCamera", "_polaroidSnapshotCamera" })
+        {
+            var clone = Child(snapshots, view.Substring(1, view.Length - 15) + "Camera").AddComponent<CloneCameraView>();
+            clone.Source = game.MainCamera;
+            clone.Target = clone.gameObject.AddComponent<Camera>();
+            Set(snapshot.SnapshotService, view, clone.Target);
+        }
         var polaroid = Child(snapshots, "Polaroid");
         snapshot.PolaroidView = snapshot.SnapshotService.SnapshotPolaroidView = polaroid.AddComponent<SnapshotPolaroidView>();
         Set(polaroid.GetComponent<SnapshotPolaroidView>(), "SnapshotImage", polaroid.AddComponent<RawImage>());

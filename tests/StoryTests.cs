@@ -187,6 +187,9 @@ public class StoryTests : EngineTest, IDisposable
             Play("Story_Kitchen");
             Input.Press(KeyCode.F12);
             Frames(30);
+            // The snapshot is taken from the main camera's view.
+            var shot = (Camera)typeof(SnapshotService).GetField("_gameSnapshotCamera", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(GameServices.Get<SnapshotService>());
+            Assert.Equal(LTGame.Instance.MainCamera.transform.position, shot.transform.position);
             Input.Press(KeyCode.Escape);
             Frames(2);
             foreach (var key in new[] { KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return }) { Input.Press(key); Frames(2); }
