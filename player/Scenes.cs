@@ -862,9 +862,6 @@ public static partial class Scenes
         };
     }
 
-    /// <summary>The levels' music: one playlist of the library's level tracks.</summary>
-    static readonly PlaylistAsset LevelMusic = new PlaylistAsset { Tracks = new[] { "MusicLevel1", "MusicLevel2" } };
-
     static GameModeAsset Mode(GameModeAsset mode, LTGameMode id, string name, GameLogic.States intro, GameLogic.States play, LTVenue[] venues)
     {
         mode.Mode = id;
@@ -882,7 +879,7 @@ public static partial class Scenes
             level.SceneName = id + "_" + venue;
             level.Title = venue.ToString();
             level.LeaderboardName = (id == LTGameMode.Story ? "" : id.ToString().ToLower() + "_") + venue.ToString().ToLower() + "_best_times";
-            level.MusicPlaylist = LevelMusic;
+            level.MusicPlaylist = new PlaylistAsset { Tracks = new[] { "MusicLevel1", "MusicLevel2" } };
             mode.LevelList.Add(level);
         }
 
