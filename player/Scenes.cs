@@ -144,7 +144,12 @@ public static partial class Scenes
         var audio = Child(root, "Audio");
         audio.SetActive(false);
         // The sounds the states play, as blank clips of their length.
-        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit", "BreadRocket" })
+        foreach (var id in new[]
+        {
+            "MusicMainMenu", "MusicLevel1", "MusicLevel2", "DoorClose", "CameraShutter", "CircuitCountdownBeep", "CircuitCheckpointHit",
+            "CircuitLastCheckpointDrumroll", "CircuitLastCheckpointFireworksLaunch", "CheesePickup1", "CheesePickup2", "CheesePickup3",
+            "BreadRocket", "BreadAttach", "BreadDettach", "BreadAttachDynamic", "BreadDettachDynamic", "BreadHurting", "BreadBurning",
+        })
         {
             var file = Child(audio, id).AddComponent<AudioFile>();
             Set(file, "_clip", new AudioClip(id, id.StartsWith("Music") ? 120f : 1f));
@@ -156,6 +161,7 @@ public static partial class Scenes
         Set(files, "_sfx", new UnityEngine.Audio.AudioMixerGroup(mixer, "SFX"));
         Set(files, "_music", new UnityEngine.Audio.AudioMixerGroup(mixer, "Music"));
         Set(files, "_ui", new UnityEngine.Audio.AudioMixerGroup(mixer, "UI"));
+        game.IntroSequence.IntroNoteMixerGroup = new UnityEngine.Audio.AudioMixerGroup(mixer, "IntroNote");
         audio.SetActive(true);
         var services = Child(root, "Services");
         services.SetActive(false);
@@ -180,8 +186,14 @@ public static partial class Scenes
         snapshot.SnapshotService = snapshots.AddComponent<SnapshotService>();
         snapshot.SnapshotCache = snapshots.AddComponent<SnapshotCache>();
         Set(snapshot.SnapshotCache, "_snapshotService", snapshot.SnapshotService);
-        Set(snapshot.SnapshotService, "_gameSnapshotCamera", Child(snapshots, "GameCamera").AddComponent<Camera>());
-        Set(snapshot.SnapshotService, "_polaroidSnapshotCamera", Child(snapshots, "PolaroidCamera").AddComponent<Camera>());
+        // The snapshot cameras take the main camera's view each frame.
+        foreach (var view in new[] { "_gameSnapshotCamera", "_polaroidSnapshotCamera" })
+        {
+            var clone = Child(snapshots, view.Substring(1, view.Length - 15) + "Camera").AddComponent<CloneCameraView>();
+            clone.Source = game.MainCamera;
+            clone.Target = clone.gameObject.AddComponent<Camera>();
+            Set(snapshot.SnapshotService, view, clone.Target);
+        }
         var polaroid = Child(snapshots, "Polaroid");
         snapshot.PolaroidView = snapshot.SnapshotService.SnapshotPolaroidView = polaroid.AddComponent<SnapshotPolaroidView>();
         Set(polaroid.GetComponent<SnapshotPolaroidView>(), "SnapshotImage", polaroid.AddComponent<RawImage>());
@@ -439,7 +451,7 @@ public static partial class Scenes
         var orbit = Child(cameraGo, "OrbitCamera").AddComponent<OrbitCamera>();
         orbit.target = root.transform;
         control.Camera = cameraGo.AddComponent<GameCamera>();
-        control.Camera.TensionModifier = Child(cameraGo, "Tension").AddComponent<DollyZoomCameraModifier>();
+        control.Camera.TensionModifier = Dolly(Child(cameraGo, "Tension").AddComponent<DollyZoomCameraModifier>(), 0f, 1f);
         control.Camera.ModifierChain = new System.Collections.Generic.List<Engine.CameraModifier> { control.Camera.TensionModifier };
         Set(control.Camera, "_playCamera", orbit);
         var damage = Child(go, "Damage").AddComponent<BreadDamageEffector>();
@@ -729,15 +741,18 @@ public static partial class Scenes
         return controller;
     }
 
-    /// <summary>A camera move along a straight spline to the target view.</summary>
-    static TransitionCamera Move(GameObject parent, Engine.CameraBase target)
+    /// <summary>A camera move along a straight spline from the source view to the target view, a shot of each at its ends.</summary>
+    static TransitionCamera Move(GameObject parent, Engine.CameraBase from, Engine.CameraBase target)
     {
         var spline = Child(parent, "Path").AddComponent<CurvySpline>();
         for (int i = 0; i < 2; i++)
         {
             var point = Child(spline.gameObject, "CP" + i);
-            point.transform.position = i == 0 ? Vector3.zero : target.transform.position;
+            var view = i == 0 ? from : target;
+            point.transform.position = view.transform.position;
+            point.transform.rotation = view.transform.rotation;
             point.AddComponent<CurvySplineSegment>();
+            point.AddComponent<Engine.FixedSplineCamera>();
         }
 
         var splineCamera = Child(parent, "SplineCamera").AddComponent<Engine.SplineCamera>();
@@ -788,14 +803,19 @@ public static partial class Scenes
             Set(camera, "_" + view + "Camera", views[view]);
         }
 
-        // Each named move ends at the view after "To" in its field's name.
-        views["gameLogo"] = views["logo"];
+        // The company logo's shot is its dolly, which zooms out onto the logo's fixed camera.
+        var logoDolly = Dolly(Child(cameras, "companyLogoDolly").AddComponent<DollyZoomCameraModifier>(), 1f, 0f);
+        logoDolly.BaseCamera = views["companyLogo"];
+        Set(camera, "_companyLogoCamera", logoDolly);
+
+        // Each named move runs from the view before "To" in its field's name to the view after it.
+        views["gameLogo"] = views["title"] = views["logo"];
         foreach (var field in typeof(MainMenuCameraController).GetFields())
         {
             if (field.FieldType == typeof(TransitionCamera))
             {
                 string to = field.Name.Substring(field.Name.IndexOf("To") + 2).Replace("Camera", "");
-                field.SetValue(camera, Move(cameras, views[char.ToLower(to[0]) + to.Substring(1)]));
+                field.SetValue(camera, Move(cameras, views[field.Name.Substring(1, field.Name.IndexOf("To") - 1)], views[char.ToLower(to[0]) + to.Substring(1)]));
             }
         }
 
@@ -811,7 +831,7 @@ public static partial class Scenes
         notice.AddComponent<MeshRenderer>().material = new Material((Shader)null);
         notice.AddComponent<NoticeboardImageLoader>();
         var logo = go.AddComponent<CompanyLogoActivity>();
-        Set(logo, "_titleScreenDollyCamera", go.AddComponent<DollyZoomCameraModifier>());
+        Set(logo, "_titleScreenDollyCamera", logoDolly);
         menu.CompanyLogo = logo;
         menu.Title = go.AddComponent<TitleScreenActivity>();
         menu.Community = go.AddComponent<CommunityScreenActivity>();
@@ -859,6 +879,7 @@ public static partial class Scenes
             level.SceneName = id + "_" + venue;
             level.Title = venue.ToString();
             level.LeaderboardName = (id == LTGameMode.Story ? "" : id.ToString().ToLower() + "_") + venue.ToString().ToLower() + "_best_times";
+            level.MusicPlaylist = new PlaylistAsset { Tracks = new[] { "MusicLevel1", "MusicLevel2" } };
             mode.LevelList.Add(level);
         }
 
@@ -974,6 +995,16 @@ public static partial class Scenes
         steering.Road = road;
         roadGo.SetActive(true);
         carGo.SetActive(true);
+    }
+
+    /// <summary>A dolly zoom whose contribution 0 to 1 runs its effect from one share to another: wider by 20° and 3 nearer at full.</summary>
+    static DollyZoomCameraModifier Dolly(DollyZoomCameraModifier dolly, float from, float to)
+    {
+        dolly.MaxFovDelta = 20f;
+        dolly.MaxDollyDistance = 3f;
+        Set(dolly, "_fovCurve", AnimationCurve.Linear(0f, from, 1f, to));
+        Set(dolly, "_dollyCurve", AnimationCurve.Linear(0f, from, 1f, to));
+        return dolly;
     }
 
     /// <summary>Sets a serialized private field, as the editor would.</summary>

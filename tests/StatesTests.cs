@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Steamworks;
 using UnityEngine;
 using Xunit;
@@ -60,6 +61,13 @@ public class StatesTests : EngineTest
         Assert.NotNull(Scene.FindMarker("Venue_Garage"));
         Frames(40);
         Assert.Equal(GameLogic.States.HuntModePlay, State);
+        // The main view shows the bread from above, and the level's playlist plays on the music group.
+        var view = game.MainCamera.transform;
+        var toBread = game.Bread.Model.RootRigidbody.transform.position - view.position;
+        Assert.True(toBread.y < -1f);
+        Assert.InRange(Vector3.Angle(view.forward, toBread), 0f, 1f);
+        Assert.Same(GameServices.Get<IAudioFileService>().MusicGroup, UnityEngine.Object.FindObjectOfType<AudioSequencePlayer>().MixerGroup);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.name == "Sound - MusicLevel1" && s.isPlaying);
     }
 
     [Fact]
@@ -74,6 +82,15 @@ public class StatesTests : EngineTest
         Frames(60);
         Assert.Equal(GameLogic.States.MainMenu, State);
         Assert.Equal(MainMenuStates.CompanyLogo, LTGame.MainMenuLogic.StateMachine.CurrentState);
+
+        // The company logo's shot zooms out while it shows; a key moves the view on toward the game logo's, facing as both do.
+        var view = LTGame.Instance.MainCamera.transform;
+        Assert.InRange(LTGame.Instance.MainCamera.fieldOfView, 75f, 89f);
+        Vector3 logo = view.position;
+        Input.Press(KeyCode.Return);
+        Frames(30);
+        Assert.InRange(view.position.z, logo.z + 1f, logo.z + 17f);
+        Assert.InRange(Vector3.Angle(Vector3.forward, view.forward), 0f, 1f);
     }
 
     [Fact]
@@ -97,6 +114,8 @@ public class StatesTests : EngineTest
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
 
         for (int i = 0; i < 600 && State != GameLogic.States.GamePlay; i++) Frames(1);
+        // The intro's door closes on the intro note's mixer group.
+        Assert.Equal("IntroNote", UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(s => s.name == "Sound - DoorClose").outputAudioMixerGroup.name);
         LTGame.Broadcast(new ReturnToMenuSignal());
         Frames(180);
         Assert.Equal(GameLogic.States.MainMenu, State);
