@@ -51,6 +51,8 @@ public abstract class BaseGameEndState: ZenriVik.GameState
 
         Game.Cursor.Visible = true;
         ZenriVik.LTGame.Instance.MasterCamera.UnityCamera.enabled = true;
+        // Replay, next level or the menu: the end screens go away with the state.
+        foreach (var screen in FindObjectsOfType<EndScreenAnimator>()) screen.Hide();
     }
 
     private void OnNextLevelRequested(Engine.Messaging.ISignal stateSignal)

@@ -28,8 +28,12 @@ public class CountdownTimer
         Duration = duration;
     }
 
+    /// <summary>
+    /// Starts a count from the full duration.
+    /// </summary>
     public void StartTimer()
     {
+        ElapsedTime = 0f;
         m_running = true;
     }
 

@@ -46,7 +46,7 @@ public class ModesTests : EngineTest
     }
 
     [Fact]
-    public void DemolishCommitsSmashesTimesTheMultiplierAndGradesTheScoreWhenTimeIsUp()
+    public void DemolishCommitsSmashesTimesTheMultiplierAndGradesTheScoreWhenTimeIsUpAndReplayPlaysTheFullTimeAgain()
     {
         Play("Demolish_Lounge", GameLogic.States.DemolishModePlay);
         foreach (var smashable in UnityEngine.Object.FindObjectsOfType<Smashable>().Take(2)) smashable.Smash();
@@ -59,6 +59,14 @@ public class ModesTests : EngineTest
         Assert.Equal(GameLogic.States.DemolishModeEnd, State);
         Assert.Equal("E", Shown("gradeLabel"));
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Lounge, LTGameMode.Demolish));
+
+        // Replay goes through the intro and plays the full time again.
+        var screen = UnityEngine.Object.FindObjectOfType<DemolishEndLevelController>().GetComponentInChildren<EndScreen>();
+        screen.ReplayButton.onClick.Invoke();
+        for (int i = 0; i < 1200 && State != GameLogic.States.DemolishModePlay; i++) Frames(1);
+        Assert.False(screen.gameObject.activeSelf);
+        Frames(60 * 60);
+        Assert.Equal(GameLogic.States.DemolishModePlay, State);
     }
 
     [Fact]

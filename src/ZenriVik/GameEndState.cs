@@ -59,6 +59,8 @@ namespace ZenriVik
             base.OnExit();
             Game.Cursor.Visible = true;
             LTGame.Instance.MasterCamera.UnityCamera.enabled = true;
+            // Replay, next level or the menu: the end screens go away with the state.
+            foreach (var screen in FindObjectsOfType<EndScreenAnimator>()) screen.Hide();
         }
         private void OnNextLevelRequested(ISignal stateSignal)
         {
