@@ -93,8 +93,9 @@ public static class LTProgress
 
     public static LTVenue? GetNextVenue(LTVenue venue)
     {
+        // The tutorial is not among the story's venues (index -1): it leads into the first.
         int index = Array.IndexOf(s_storyVenues, venue);
-        return index >= 0 && index + 1 < s_storyVenues.Length ? s_storyVenues[index + 1] : (LTVenue?)null;
+        return index + 1 < s_storyVenues.Length ? s_storyVenues[index + 1] : (LTVenue?)null;
     }
 
     /// <summary>

@@ -67,7 +67,7 @@ public class ModesTests14 : EngineTest
     }
 
     [Fact]
-    public void TheTutorialsInedibleBreadRespawnsAndItsWinShowsTheWinScreenWithNoGrade()
+    public void TheTutorialsInedibleBreadRespawnsAndItsWinShowsTheWinScreenWithNoGradeWhoseNextLevelIsTheStorysFirst()
     {
         Start("Tutorial_Tutorial");
         Assert.Equal(GameLogic.States.TutorialPlay, State);
@@ -79,7 +79,16 @@ public class ModesTests14 : EngineTest
         Assert.Equal(GameLogic.States.TutorialPlay, State);
         Present();
         Assert.Equal(GameLogic.States.TutorialEnd, State);
-        Assert.True(UnityEngine.Object.FindObjectOfType<TutorialEndLevelController>().transform.Find("Screen").gameObject.activeSelf);
+        var screen = UnityEngine.Object.FindObjectOfType<TutorialEndLevelController>().GetComponentInChildren<EndScreen>();
+        Assert.True(screen.gameObject.activeSelf);
         Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Tutorial, LTGameMode.Tutorial));
+
+        // Next level goes on to the story's first venue.
+        Assert.True(screen.NextLevelButton.gameObject.activeSelf);
+        screen.NextLevelButton.onClick.Invoke();
+        for (int i = 0; i < 300 && State != GameLogic.States.LevelIntro; i++) Frames(1);
+        Assert.Equal(GameLogic.States.LevelIntro, State);
+        Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
+        Assert.False(screen.gameObject.activeSelf);
     }
 }
