@@ -5,8 +5,8 @@ using ZenriVik;
 public static partial class Scenes
 {
     /// <summary>
-    /// The core scene's parts for these modes: the main camera's effects, the zero-gravity starting volume's prefab and the
-    /// tutorial's respawn point.
+    /// The core scene's parts for these modes: the main camera's effects, the zero-gravity starting volume's prefab and
+    /// intro popup, and the tutorial's respawn point.
     /// </summary>
     static void BuildModes14Core(GameObject root, GameLogic logic)
     {
@@ -22,6 +22,19 @@ public static partial class Scenes
         }
 
         effects.FishEyeEffect = effects.gameObject.AddComponent<FishEyePostEffect>();
+        // The zero-gravity intro's popup, hidden until played, and the swipe its camera draws.
+        var popup = Child(root.GetComponent<LTGame>().HUDView.gameObject, "ZeroGravityIntroPopup");
+        popup.SetActive(false);
+        var zeroG = popup.AddComponent<ZeroGravityIntroPopup>();
+        root.GetComponent<LTGame>().HUDView.ZeroGravityIntroPopup = zeroG;
+        zeroG.Animator = popup.AddComponent<Animator>();
+        Set(zeroG, "_duration", 2f);
+        Set(zeroG, "_swipeDuration", 0.5f);
+        var swipe = Child(popup, "SwipeCamera");
+        swipe.AddComponent<Camera>().enabled = false;
+        zeroG.CameraSwipe = swipe.AddComponent<FullscreenScreenSwipePostEffect>();
+        zeroG.CameraSwipe.Material = new Material(null);
+        zeroG.CameraSwipe.enabled = false;
         var respawn = Child(root, "TutorialRespawn").transform;
         respawn.position = new Vector3(0f, 1f, 0f);
         ((TutorialPlayState)logic.TutorialPlayState)._respawnTransform = respawn;

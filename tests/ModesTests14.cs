@@ -31,12 +31,18 @@ public class ModesTests14 : EngineTest
     }
 
     [Fact]
-    public void AZeroGravityWinOnThePlateSavesTheGradeOfItsTimeFuelAndEdibility()
+    public void AZeroGravityWinOnThePlateSavesTheGradeOfItsTimeFuelAndEdibilityAndNextPlaysTheNextVenuesIntro()
     {
         Start("ZeroGravity_Bathroom");
         Assert.Equal(GameLogic.States.ZeroGravityModePlay, State);
         Assert.Equal(Vector3.zero, Physics.gravity);
         Assert.True(LTProgress.IsLoaded);
+        // The story cleared up to the garage, so the next venue is open in zero gravity.
+        foreach (var venue in new[] { LTVenue.Kitchen, LTVenue.Lounge, LTVenue.Bedroom, LTVenue.Bathroom, LTVenue.Garage })
+        {
+            LTProgress.OnWholemealLevelCleared(venue, EGrades.A, 100f, 0f, 60f);
+        }
+
         GameManager.Instance.gameTimer = 30f;
         var fuel = LTGame.Instance.Bread.GetComponent<BreadZeroGThrustersController>().Fuel;
         var grade = LTScore.GetZeroGravityGrade(30f, fuel, (float)GameManager.Instance.breadHealth.edibility);
@@ -44,6 +50,18 @@ public class ModesTests14 : EngineTest
         Assert.Equal(GameLogic.States.ZeroGravityModeEnd, State);
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Bathroom, LTGameMode.ZeroGravity));
         Assert.Equal(grade, LTProgress.GetBestGradeForLevel(LTVenue.Bathroom, LTGameMode.ZeroGravity));
+
+        var screen = UnityEngine.Object.FindObjectOfType<ZeroGravityEndLevelController>().GetComponentInChildren<EndScreen>();
+        Assert.True(screen.NextLevelButton.gameObject.activeSelf);
+        screen.NextLevelButton.onClick.Invoke();
+        for (int i = 0; i < 300 && State != GameLogic.States.ZeroGravityModeIntro; i++) Frames(1);
+        Assert.Equal(GameLogic.States.ZeroGravityModeIntro, State);
+        Assert.Equal("ZeroGravity_Garage", LTGame.Instance.CurrentLevel.SceneName);
+        Assert.False(screen.gameObject.activeSelf);
+        Assert.Same(LTGame.Instance.HUDView.ZeroGravityIntroPopup.transform, LTGame.Instance.DoFTarget.Target);
+        Assert.True(LTGame.Instance.MainCamera.GetComponent<CameraEffectController>().DepthOfFieldOn);
+        for (int i = 0; i < 1200 && State != GameLogic.States.ZeroGravityModePlay; i++) Frames(1);
+        Assert.Equal(GameLogic.States.ZeroGravityModePlay, State);
     }
 
     [Fact]
