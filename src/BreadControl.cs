@@ -588,6 +588,7 @@ public class BreadControl : MonoBehaviour
     {
         // All grips are released before the move. Otherwise joints to the old surfaces would drag
         // the body back.
+        bool allowGrabs = AllowGrabs;
         OnTeleportingBread();
         // The body is moved while it is kinematic and non-colliding, so physics does not resolve
         // the jump as a collision.
@@ -601,11 +602,13 @@ public class BreadControl : MonoBehaviour
 
         Model.IsKinematic = false;
         Model.IsCollidable = true;
+        // Carrying is allowed again at the destination, as it was before the move.
+        AllowGrabs = allowGrabs;
     }
 
     public void OnTeleportingBread()
     {
-        // Grabs stay disabled after a teleport, and nothing shown here turns them back on.
+        // Grabs are off while the bread is moved; TeleportTo gives them back at its destination.
         AllowGrabs = false;
         foreach (BreadCorner corner in corners)
         {

@@ -435,7 +435,7 @@ public class BreadTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void AnInedibleBreadRespawnsWholeAtTheRespawnPoint()
+    public void AnInedibleBreadRespawnsWholeAtTheRespawnPointAndCanStillCarry()
     {
         var volume = new GameObject("Respawn").AddComponent<RespawnVolume>();
         volume.RespawnPoint = new GameObject("Point").transform;
@@ -448,6 +448,11 @@ public class BreadTests : EngineTest, IDisposable
         Assert.Null(m_bread.sections[0].hurter);
         Assert.Equal(new Vector3(3f, 1f, 0f), m_bread.Model.transform.position);
         Assert.False(m_bread.Model.IsKinematic);
+        // It can still carry a loose object.
+        var corner = m_bread.GetCorner(BreadCorners.BottomLeft);
+        Box("Cup", corner.attachPoint.position, Vector3.one * 0.2f).gameObject.AddComponent<Rigidbody>();
+        Input.Press(KeyCode.E); Frames(6); Input.Press(KeyCode.E); Frames(2);
+        Assert.True(corner.dynamicAttach);
     }
 
     [Fact]
