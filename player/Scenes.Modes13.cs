@@ -7,7 +7,7 @@ using ZenriVik;
 public static partial class Scenes
 {
     /// <summary>
-    /// What a level scene of the cheese hunt, demolish or circuit holds: cheese slices and a
+    /// What a level scene of the cheese hunt, demolish or circuit holds: cheese slices, crumbling walls and a
     /// crackerbread; smashables; the course spline with its checkpoints, plates and a booster, and the
     /// bagel's pool of split bagels and teleport vortex.
     /// </summary>
@@ -33,24 +33,11 @@ public static partial class Scenes
                     slice.AddComponent<StickyCheeseSlice>();
                 }
 
+                // Crumbling walls: each one the bread smashes cracks it.
+                Smashables(go, "Wall");
                 break;
             case LTGameMode.Demolish:
-                var pieces = Child(go, "SmashedPieces");
-                pieces.SetActive(false);
-                Child(pieces, "Piece").AddComponent<Rigidbody>();
-                for (int i = 0; i < 4; i++)
-                {
-                    var vase = Child(go, "Vase" + i);
-                    vase.transform.position = new Vector3(2f * i - 3f, 0.5f, 3f);
-                    vase.AddComponent<Rigidbody>();
-                    vase.AddComponent<BoxCollider>();
-                    var smashable = vase.AddComponent<Smashable>();
-                    smashable.smashThreshold = 4f;
-                    smashable.smashPoint = vase.transform;
-                    smashable.smashedPrefab = pieces.transform;
-                    Set(smashable, "_maSoundFile", "");
-                }
-
+                Smashables(go, "Vase");
                 break;
             case LTGameMode.Circuit:
                 bread.Camera.ModifierChain.Add(Child(bread.Camera.gameObject, "IntroDolly").AddComponent<CircuitIntroDollyCamera>());
@@ -116,6 +103,26 @@ public static partial class Scenes
                 var vortex = Child(bread.gameObject, "TeleportVortex");
                 Set(vortex.AddComponent<TeleportVortex>(), "_particles", vortex.AddComponent<ParticleSystem>());
                 break;
+        }
+    }
+
+    /// <summary>Four smashables in a row, which break into the level's pieces.</summary>
+    static void Smashables(GameObject go, string name)
+    {
+        var pieces = Child(go, "SmashedPieces");
+        pieces.SetActive(false);
+        Child(pieces, "Piece").AddComponent<Rigidbody>();
+        for (int i = 0; i < 4; i++)
+        {
+            var vase = Child(go, name + i);
+            vase.transform.position = new Vector3(2f * i - 3f, 0.5f, 3f);
+            vase.AddComponent<Rigidbody>();
+            vase.AddComponent<BoxCollider>();
+            var smashable = vase.AddComponent<Smashable>();
+            smashable.smashThreshold = 4f;
+            smashable.smashPoint = vase.transform;
+            smashable.smashedPrefab = pieces.transform;
+            Set(smashable, "_maSoundFile", "");
         }
     }
 

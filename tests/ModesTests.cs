@@ -46,6 +46,26 @@ public class ModesTests : EngineTest
     }
 
     [Fact]
+    public void EachWallTheCrackerbreadSmashesCracksItAndTheFourthLosesTheHunt()
+    {
+        Play("CheeseHunt_Kitchen", GameLogic.States.HuntModePlay);
+        Frames(200);
+        var root = LTGame.Instance.Bread.rootRb.GetComponent<Collider>();
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.Equal(GameLogic.States.HuntModePlay, State);
+            GameObject.Find("Wall" + i).SendMessage("OnCollisionEnter", new Collision { collider = root, relativeVelocity = Vector3.right * 5f });
+            Frames(150);
+            Assert.Equal(75f - 25f * i, root.GetComponent<CrackerbreadDamage>().DamageLevelPercent);
+        }
+
+        Assert.Equal(GameLogic.States.HuntModeEnd, State);
+        Frames(120);
+        Assert.Equal("Not toast", LTGame.Instance.CheeseEndLevelController.transform.Find("Screen/Title").GetComponent<Text>().text);
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.CheeseHunt));
+    }
+
+    [Fact]
     public void DemolishCommitsSmashesTimesTheMultiplierAndGradesTheScoreWhenTimeIsUpAndReplayPlaysTheFullTimeAgain()
     {
         Play("Demolish_Lounge", GameLogic.States.DemolishModePlay);
