@@ -8,7 +8,7 @@ public static partial class Scenes
 {
     /// <summary>
     /// What a level scene of the cheese hunt, demolish or circuit holds: cheese slices, crumbling walls and a
-    /// crackerbread; smashables; the course spline with its checkpoints, plates and a booster, and the
+    /// crackerbread; smashables and loose cushions; the course spline with its checkpoints, plates and a booster, and the
     /// bagel's pool of split bagels and teleport vortex.
     /// </summary>
     static void BuildModeParts(LevelAsset asset, GameObject go, BreadControl bread)
@@ -38,6 +38,17 @@ public static partial class Scenes
                 break;
             case LTGameMode.Demolish:
                 Smashables(go, "Vase");
+                // The bread infects the loose things it hits, each of which scores once when hit hard.
+                bread.Model.RootRigidbody.gameObject.AddComponent<RampageScoreableInfector>();
+                for (int i = 0; i < 3; i++)
+                {
+                    var cushion = Child(go, "Cushion" + i);
+                    cushion.layer = LayerMask.NameToLayer("Dynamic");
+                    cushion.transform.position = new Vector3(2f * i - 2f, 0.5f, -3f);
+                    cushion.AddComponent<Rigidbody>();
+                    cushion.AddComponent<BoxCollider>();
+                }
+
                 break;
             case LTGameMode.Circuit:
                 bread.Camera.ModifierChain.Add(Child(bread.Camera.gameObject, "IntroDolly").AddComponent<CircuitIntroDollyCamera>());

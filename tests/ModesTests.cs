@@ -90,6 +90,19 @@ public class ModesTests : EngineTest
     }
 
     [Fact]
+    public void InDemolishALooseThingTheBreadHitsHardScoresOnceAndPassesTheScoringOn()
+    {
+        Play("Demolish_Lounge", GameLogic.States.DemolishModePlay);
+        var root = LTGame.Instance.Bread.rootRb.gameObject;
+        var cushion = GameObject.Find("Cushion0").GetComponent<Collider>();
+        root.SendMessage("OnCollisionEnter", new Collision { collider = cushion, relativeVelocity = Vector3.right * 5f, contacts = new[] { new ContactPoint() } });
+        root.SendMessage("OnCollisionEnter", new Collision { collider = cushion, relativeVelocity = Vector3.right * 5f, contacts = new[] { new ContactPoint() } });
+        Frames(60 * 6);
+        Assert.Equal("500", Shown("Commited"));
+        Assert.NotNull(cushion.GetComponent<RampageScoreableInfector>());
+    }
+
+    [Fact]
     public void CircuitCheckpointsAreClaimedInOrderAndTheLastWinsWithTheSplitsSaved()
     {
         Play("Circuit_Garden", GameLogic.States.CircuitModePlay);
