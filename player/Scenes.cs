@@ -131,7 +131,7 @@ public static partial class Scenes
         var audio = Child(root, "Audio");
         audio.SetActive(false);
         // The sounds the states play, as blank clips of their length.
-        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit", "BreadRocket" })
+        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit", "BreadRocket", "BreadHurting" })
         {
             var file = Child(audio, id).AddComponent<AudioFile>();
             Set(file, "_clip", new AudioClip(id, id.StartsWith("Music") ? 120f : 1f));

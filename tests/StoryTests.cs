@@ -87,6 +87,8 @@ public class StoryTests : EngineTest, IDisposable
         Assert.False(GameManager.Instance.inGame);
         var screen = LTGame.Instance.StoryEndLevelController.GetComponentInChildren<EndScreen>();
         Assert.Equal("--:--", screen.transform.Find("timeLabel").GetComponent<UnityEngine.UI.Text>().text);
+        // The hurt sound played as it hurt.
+        Assert.DoesNotContain(m_log, l => l.Contains("BreadHurting") || l.Contains("BreadDamageEffector"));
     }
 
     [Fact]
