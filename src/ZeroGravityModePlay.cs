@@ -184,6 +184,8 @@ public class ZeroGravityModePlay : BasePlayState
 
     private void OnLost()
     {
+        // The level is over: the clock and the bread's controls stop, as on a win.
+        GameManager.Instance.inGame = false;
         GameManager.Instance.ShowControlOverlays = false;
 
         Game.HUDView.ToastMeter.Hide();

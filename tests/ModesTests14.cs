@@ -65,6 +65,22 @@ public class ModesTests14 : EngineTest
     }
 
     [Fact]
+    public void AnInedibleBreadLosesZeroGravityAndItsLoseScreenStopsTheClock()
+    {
+        Start("ZeroGravity_Bathroom");
+        var knife = new GameObject("Knife").AddComponent<BoxCollider>();
+        knife.gameObject.AddComponent<Hurter>();
+        LTGame.Instance.Bread.sections[0].SendMessage("OnTriggerEnter", knife);
+        for (int i = 0; i < 600 && State != GameLogic.States.ZeroGravityModeEnd; i++) Frames(1);
+        Assert.Equal(GameLogic.States.ZeroGravityModeEnd, State);
+        Assert.Equal("Not toast", UnityEngine.Object.FindObjectOfType<ZeroGravityEndLevelController>().transform.Find("Screen/Title").GetComponent<UnityEngine.UI.Text>().text);
+        float time = GameManager.Instance.gameTimer;
+        Frames(60);
+        Assert.Equal(time, GameManager.Instance.gameTimer);
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Bathroom, LTGameMode.ZeroGravity));
+    }
+
+    [Fact]
     public void FreeRoamsPlayTogglesBetweenIntroAndPlayAndTheLevelIsRecordedAsPlayed()
     {
         Start("FreeRoam_Kitchen");
