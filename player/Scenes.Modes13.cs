@@ -137,7 +137,10 @@ public static partial class Scenes
         }
     }
 
-    /// <summary>The circuit's HUD: its timers, the countdown overlay, grip meter and reset prompt; and the stats bar's roots.</summary>
+    /// <summary>
+    /// The circuit's HUD: its timers, the countdown overlay, grip meter and reset prompt; the stats bar's roots; and
+    /// the modes' intro popups.
+    /// </summary>
     static void BuildModesHud(HUDView view)
     {
         view.StatsBar.GripMeterRoot = view.StatsBar.GripMeterAnimator.gameObject;
@@ -166,6 +169,47 @@ public static partial class Scenes
         hud.CountdownUI.ColourCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
         hud.CountdownUI.ScaleCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
         go.SetActive(true);
+        view.StoryIntroPopup = IntroPopup(view, "Story");
+        view.CheeseHuntIntroPopup = IntroPopup(view, "Cheese Hunt");
+        view.DemolishModeIntroPopup = IntroPopup(view, "Rampage");
+        view.CircuitModeIntroPopup = IntroPopup(view, "Circuit");
+        view.FreeRoamIntroPopup = IntroPopup(view, "Free Roam");
+    }
+
+    /// <summary>
+    /// A mode's popup in its levels' intro, hidden until played: the mode's name slides in, holds and
+    /// slides out; it does not scale or turn.
+    /// </summary>
+    static LevelIntroPopupUI IntroPopup(HUDView view, string mode)
+    {
+        var go = Child(view.gameObject, mode + " IntroPopup");
+        go.SetActive(false);
+        go.AddComponent<RectTransform>();
+        Child(go, "Mode").AddComponent<Text>().text = mode;
+        var popup = go.AddComponent<LevelIntroPopupUI>();
+        popup.Duration = 1.5f;
+        var position = go.AddComponent<PositionTweener>();
+        var curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 0.5f), new Keyframe(0.75f, 0.5f), new Keyframe(1f, 1f));
+        position.XAxis = new PositionTweener.Component { Active = true, Tween = new PositionTweener.TweenStyle { ForceStart = true, Start = -1500f, Target = 1500f, Curve = curve } };
+        position.YAxis = new PositionTweener.Component();
+        position.ZAxis = new PositionTweener.Component();
+        position.Duration = popup.Duration;
+        var scale = go.AddComponent<ScaleTweener>();
+        scale.XAxis = new ScaleTweener.Component();
+        scale.YAxis = new ScaleTweener.Component();
+        var rotate = go.AddComponent<RotateTweener>();
+        rotate.PitchTween = new RotateTweener.Component();
+        rotate.YawTween = new RotateTweener.Component();
+        rotate.RollTween = new RotateTweener.Component();
+        foreach (var tweener in new UITweener[] { position, scale, rotate })
+        {
+            Set(tweener, "_target", go.GetComponent<RectTransform>());
+        }
+
+        Set(popup, "_positionTweener", position);
+        Set(popup, "_scaleTweener", scale);
+        Set(popup, "_rotateTweener", rotate);
+        return popup;
     }
 
     /// <summary>The rampage HUD's parts: its score texts, the combo time bar, the countdown and a view per grade.</summary>

@@ -29,7 +29,7 @@ public class ModesTests : EngineTest
     }
 
     [Fact]
-    public void CollectingTheLastCheeseSliceWinsTheHuntAndSavesItsClear()
+    public void CollectingTheLastCheeseSliceWinsTheHuntAndSavesItsClearAndNextPlaysTheNextVenuesIntro()
     {
         Play("CheeseHunt_Kitchen", GameLogic.States.HuntModePlay);
         var slices = UnityEngine.Object.FindObjectsOfType<StickyCheeseSlice>();
@@ -43,6 +43,17 @@ public class ModesTests : EngineTest
         Frames(2);
         Assert.Equal(GameLogic.States.HuntModeEnd, State);
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.CheeseHunt));
+
+        // The next venue's intro names the level and plays the mode's popup.
+        LTGame.Broadcast(new NextLevelSignal());
+        var popup = LTGame.Instance.HUDView.CheeseHuntIntroPopup;
+        for (int i = 0; i < 600 && !popup.gameObject.activeSelf; i++) Frames(1);
+        Assert.Equal(GameLogic.States.HuntModeIntro, State);
+        Assert.Equal("Lounge", Shown("LevelName"));
+        Assert.Equal("Cheese Hunt", popup.GetComponentInChildren<Text>().text);
+        for (int i = 0; i < 600 && State != GameLogic.States.HuntModePlay; i++) Frames(1);
+        Assert.Equal(GameLogic.States.HuntModePlay, State);
+        Assert.Equal("CheeseHunt_Lounge", LTGame.Instance.CurrentLevel.SceneName);
     }
 
     [Fact]
