@@ -235,10 +235,11 @@ public class CircuitModePlay : BasePlayState {
     }
 
     /// <summary>
-    /// The timer is reset before base.OnEnter runs.
+    /// The timer and the splits are reset before base.OnEnter runs.
     /// </summary>
     protected override void OnEnter() {
         m_raceTimer = 0;
+        _splitTimesList.Clear();
         GameManager.Instance.PermitCameraInput = true;
         base.OnEnter();
         m_checkpoints = FindObjectOfType<CheckpointList>();

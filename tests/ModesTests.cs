@@ -117,9 +117,20 @@ public class ModesTests : EngineTest
     public void CircuitCheckpointsAreClaimedInOrderAndTheLastWinsWithTheSplitsSaved()
     {
         Play("Circuit_Garden", GameLogic.States.CircuitModePlay);
-        LTGame.Broadcast(new RestartLevelSignal());
-        for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModeCountdown; i++) Frames(1);
-        for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModePlay; i++) Frames(1);
+        for (int attempt = 0; attempt < 2; attempt++)
+        {
+            // A first attempt, restarted after its first checkpoint: its split is not the race's.
+            if (attempt == 1)
+            {
+                Frames(30);
+                UnityEngine.Object.FindObjectOfType<CheckpointList>().First.SendMessage("OnTriggerEnter", LTGame.Instance.Bread.rootRb.GetComponent<Collider>());
+            }
+
+            LTGame.Broadcast(new RestartLevelSignal());
+            for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModeCountdown; i++) Frames(1);
+            for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModePlay; i++) Frames(1);
+        }
+
         var checkpoints = UnityEngine.Object.FindObjectOfType<CheckpointList>().ToList();
         var bread = LTGame.Instance.Bread.rootRb.GetComponent<Collider>();
         checkpoints[1].SendMessage("OnTriggerEnter", bread);
