@@ -239,6 +239,31 @@ public static partial class Scenes
             mode.DayPrefab = day;
         }
 
+        // Free roam's row of breads above its calendar page: the one bread, wholemeal, chosen.
+        var breads = Child(prefabs, "Breads");
+        var breadMenu = breads.AddComponent<BreadSelectionMenuController>();
+        var bread = Child(breads, "Wholemeal");
+        bread.AddComponent<BoxCollider>();
+        var breadButton = bread.AddComponent<BreadSelectButtonInteraction>();
+        Set(breadButton, "_breadSelectionMenuController", breadMenu);
+        Set(breadButton, "_breadType", ZenriVik.BreadTypes.Wholemeal);
+        Set(breadButton, "_unlockMode", LTGameMode.FreeRoamWholemeal);
+        Set(breadButton, "_selectionOutline", Child(bread, "Outline"));
+        var breadName = Child(bread, "Name").AddComponent<Text>();
+        breadName.text = "Wholemeal";
+        Set(breadButton, "_breadNameText", breadName);
+        Set(breadButton, "_graphicTransform", Child(bread, "Graphic").transform);
+        foreach (var renderer in new[] { "_polaroidRenderer", "_photoRenderer" })
+        {
+            var meshRenderer = Child(bread, renderer.Substring(1)).AddComponent<MeshRenderer>();
+            meshRenderer.material = new Material((Shader)null);
+            Set(breadButton, renderer, meshRenderer);
+        }
+
+        Set(breadMenu, "_breadButtons", new System.Collections.Generic.List<BreadSelectButtonInteraction> { breadButton });
+        Set(breadMenu, "_lockedMaterial", new Material((Shader)null));
+        game.GameModes.Modes.Find(mode => mode.GameMode == LTGameMode.FreeRoam).BreadDisplayPrefab = breads;
+
         var splash = Child(root, "Splash");
         game.SplashScreenUI = splash.AddComponent<SplashScreenUI>();
         Set(game.SplashScreenUI, "OverlayImage", splash.AddComponent<Image>());

@@ -191,4 +191,32 @@ public class StatesTests : EngineTest
         for (int i = 0; i < 600 && LTGame.Instance.CurrentLevel == null; i++) Frames(1);
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
     }
+
+    [Fact]
+    public void OnFreeRoamsCalendarTheArrowsReachTheBreadRowWhereReturnPicksTheBreadForTheLevel()
+    {
+        SteamAPI.TestSignIn("Tester");
+        KeysToCommunity();
+        foreach (var venue in new[] { LTVenue.Kitchen, LTVenue.Lounge, LTVenue.Bedroom, LTVenue.Bathroom, LTVenue.Garage })
+        {
+            LTProgress.OnWholemealLevelCleared(venue, EGrades.A, 100f, 0f, 60f);
+        }
+
+        Keys(KeyCode.Return);
+        Frames(180);
+        Keys(KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.Return);
+        Frames(180);
+        var calendar = LTGame.MainMenuLogic.Data.CalendarController;
+        Assert.Equal(LTGameMode.FreeRoam, calendar.SelectedGameMode);
+        var wholemeal = calendar.GetComponentInChildren<BreadSelectButtonInteraction>();
+        Keys(KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.DownArrow);
+        Assert.True(wholemeal.Highlighted);
+        Keys(KeyCode.Return);
+        Assert.False(wholemeal.Highlighted);
+        Assert.Equal(BreadTypes.Wholemeal, GameManager.Instance._selectedFreeRoamBreadType);
+        Keys(KeyCode.Return);
+        for (int i = 0; i < 600 && LTGame.Instance.CurrentLevel == null; i++) Frames(1);
+        Assert.Equal("FreeRoam_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
+        Assert.Equal("Wholemeal", LTGame.Instance.Bread.name);
+    }
 }
