@@ -131,7 +131,7 @@ public static partial class Scenes
         var audio = Child(root, "Audio");
         audio.SetActive(false);
         // The sounds the states play, as blank clips of their length.
-        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit", "BreadRocket", "BreadHurting" })
+        foreach (var id in new[] { "MusicMainMenu", "DoorClose", "CircuitCountdownBeep", "CircuitCheckpointHit", "BreadRocket", "BreadHurting", "MusicLevel" })
         {
             var file = Child(audio, id).AddComponent<AudioFile>();
             Set(file, "_clip", new AudioClip(id, id.StartsWith("Music") ? 120f : 1f));
@@ -825,7 +825,7 @@ public static partial class Scenes
 
     /// <summary>
     /// The game's modes and levels, as the editor's assets hold them: each mode's levels in its
-    /// calendar order, each level in the scene "Mode_Venue" with its venue in "Venue_Venue".
+    /// calendar order, each level in the scene "Mode_Venue" with its venue in "Venue_Venue", and its music.
     /// </summary>
     public static System.Collections.Generic.List<GameModeAsset> BuildGameModes()
     {
@@ -860,6 +860,7 @@ public static partial class Scenes
             level.SceneName = id + "_" + venue;
             level.Title = venue.ToString();
             level.LeaderboardName = (id == LTGameMode.Story ? "" : id.ToString().ToLower() + "_") + venue.ToString().ToLower() + "_best_times";
+            level.MusicPlaylist = new PlaylistAsset { Tracks = new[] { "MusicLevel" } };
             mode.LevelList.Add(level);
         }
 

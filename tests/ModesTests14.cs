@@ -43,6 +43,10 @@ public class ModesTests14 : EngineTest
             LTProgress.OnWholemealLevelCleared(venue, EGrades.A, 100f, 0f, 60f);
         }
 
+        // The level's music starts a few seconds after the bread leaves its starting area.
+        UnityEngine.Object.FindObjectOfType<StartingAreaVolume>().SendMessage("OnTriggerExit", LTGame.Instance.Bread.GetComponentInChildren<Collider>());
+        Frames(60 * 9);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), source => source.isPlaying && source.clip.name == "MusicLevel");
         GameManager.Instance.gameTimer = 30f;
         var fuel = LTGame.Instance.Bread.GetComponent<BreadZeroGThrustersController>().Fuel;
         var grade = LTScore.GetZeroGravityGrade(30f, fuel, (float)GameManager.Instance.breadHealth.edibility);
