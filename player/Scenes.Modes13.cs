@@ -7,8 +7,8 @@ using ZenriVik;
 public static partial class Scenes
 {
     /// <summary>
-    /// What a level scene of the cheese hunt, demolish or circuit holds: cheese slices and a
-    /// crackerbread; smashables; the course spline with its checkpoints, plates and a booster, and the
+    /// What a level scene of the cheese hunt, demolish or circuit holds: cheese slices, crumbling walls and a
+    /// crackerbread; smashables and loose cushions; the course spline with its checkpoints, plates and a booster, and the
     /// bagel's pool of split bagels and teleport vortex.
     /// </summary>
     static void BuildModeParts(LevelAsset asset, GameObject go, BreadControl bread)
@@ -39,22 +39,20 @@ public static partial class Scenes
                     slice.AddComponent<StickyCheeseSlice>();
                 }
 
+                // Crumbling walls: each one the bread smashes cracks it.
+                Smashables(go, "Wall");
                 break;
             case LTGameMode.Demolish:
-                var pieces = Child(go, "SmashedPieces");
-                pieces.SetActive(false);
-                Child(pieces, "Piece").AddComponent<Rigidbody>();
-                for (int i = 0; i < 4; i++)
+                Smashables(go, "Vase");
+                // The bread infects the loose things it hits, each of which scores once when hit hard.
+                bread.Model.RootRigidbody.gameObject.AddComponent<RampageScoreableInfector>();
+                for (int i = 0; i < 3; i++)
                 {
-                    var vase = Child(go, "Vase" + i);
-                    vase.transform.position = new Vector3(2f * i - 3f, 0.5f, 3f);
-                    vase.AddComponent<Rigidbody>();
-                    vase.AddComponent<BoxCollider>();
-                    var smashable = vase.AddComponent<Smashable>();
-                    smashable.smashThreshold = 4f;
-                    smashable.smashPoint = vase.transform;
-                    smashable.smashedPrefab = pieces.transform;
-                    Set(smashable, "_maSoundFile", "");
+                    var cushion = Child(go, "Cushion" + i);
+                    cushion.layer = LayerMask.NameToLayer("Dynamic");
+                    cushion.transform.position = new Vector3(2f * i - 2f, 0.5f, -3f);
+                    cushion.AddComponent<Rigidbody>();
+                    cushion.AddComponent<BoxCollider>();
                 }
 
                 break;
@@ -128,7 +126,30 @@ public static partial class Scenes
         }
     }
 
-    /// <summary>The circuit's HUD: its timers, the countdown overlay, grip meter and reset prompt; and the stats bar's roots.</summary>
+    /// <summary>Four smashables in a row, which break into the level's pieces.</summary>
+    static void Smashables(GameObject go, string name)
+    {
+        var pieces = Child(go, "SmashedPieces");
+        pieces.SetActive(false);
+        Child(pieces, "Piece").AddComponent<Rigidbody>();
+        for (int i = 0; i < 4; i++)
+        {
+            var vase = Child(go, name + i);
+            vase.transform.position = new Vector3(2f * i - 3f, 0.5f, 3f);
+            vase.AddComponent<Rigidbody>();
+            vase.AddComponent<BoxCollider>();
+            var smashable = vase.AddComponent<Smashable>();
+            smashable.smashThreshold = 4f;
+            smashable.smashPoint = vase.transform;
+            smashable.smashedPrefab = pieces.transform;
+            Set(smashable, "_maSoundFile", "");
+        }
+    }
+
+    /// <summary>
+    /// The circuit's HUD: its timers, the countdown overlay, grip meter and reset prompt; the stats bar's roots; and
+    /// the modes' intro popups.
+    /// </summary>
     static void BuildModesHud(HUDView view)
     {
         view.StatsBar.GripMeterRoot = view.StatsBar.GripMeterAnimator.gameObject;
@@ -157,6 +178,47 @@ public static partial class Scenes
         hud.CountdownUI.ColourCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
         hud.CountdownUI.ScaleCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
         go.SetActive(true);
+        view.StoryIntroPopup = IntroPopup(view, "Story");
+        view.CheeseHuntIntroPopup = IntroPopup(view, "Cheese Hunt");
+        view.DemolishModeIntroPopup = IntroPopup(view, "Rampage");
+        view.CircuitModeIntroPopup = IntroPopup(view, "Circuit");
+        view.FreeRoamIntroPopup = IntroPopup(view, "Free Roam");
+    }
+
+    /// <summary>
+    /// A mode's popup in its levels' intro, hidden until played: the mode's name slides in, holds and
+    /// slides out; it does not scale or turn.
+    /// </summary>
+    static LevelIntroPopupUI IntroPopup(HUDView view, string mode)
+    {
+        var go = Child(view.gameObject, mode + " IntroPopup");
+        go.SetActive(false);
+        go.AddComponent<RectTransform>();
+        Child(go, "Mode").AddComponent<Text>().text = mode;
+        var popup = go.AddComponent<LevelIntroPopupUI>();
+        popup.Duration = 1.5f;
+        var position = go.AddComponent<PositionTweener>();
+        var curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.25f, 0.5f), new Keyframe(0.75f, 0.5f), new Keyframe(1f, 1f));
+        position.XAxis = new PositionTweener.Component { Active = true, Tween = new PositionTweener.TweenStyle { ForceStart = true, Start = -1500f, Target = 1500f, Curve = curve } };
+        position.YAxis = new PositionTweener.Component();
+        position.ZAxis = new PositionTweener.Component();
+        position.Duration = popup.Duration;
+        var scale = go.AddComponent<ScaleTweener>();
+        scale.XAxis = new ScaleTweener.Component();
+        scale.YAxis = new ScaleTweener.Component();
+        var rotate = go.AddComponent<RotateTweener>();
+        rotate.PitchTween = new RotateTweener.Component();
+        rotate.YawTween = new RotateTweener.Component();
+        rotate.RollTween = new RotateTweener.Component();
+        foreach (var tweener in new UITweener[] { position, scale, rotate })
+        {
+            Set(tweener, "_target", go.GetComponent<RectTransform>());
+        }
+
+        Set(popup, "_positionTweener", position);
+        Set(popup, "_scaleTweener", scale);
+        Set(popup, "_rotateTweener", rotate);
+        return popup;
     }
 
     /// <summary>The rampage HUD's parts: its score texts, the combo time bar, the countdown and a view per grade.</summary>

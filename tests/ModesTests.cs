@@ -29,7 +29,7 @@ public class ModesTests : EngineTest
     }
 
     [Fact]
-    public void CollectingTheLastCheeseSliceWinsTheHuntAndSavesItsClear()
+    public void CollectingTheLastCheeseSliceWinsTheHuntAndSavesItsClearAndNextPlaysTheNextVenuesIntro()
     {
         Play("CheeseHunt_Kitchen", GameLogic.States.HuntModePlay);
         var slices = UnityEngine.Object.FindObjectsOfType<StickyCheeseSlice>();
@@ -43,10 +43,41 @@ public class ModesTests : EngineTest
         Frames(2);
         Assert.Equal(GameLogic.States.HuntModeEnd, State);
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.CheeseHunt));
+
+        // The next venue's intro names the level and plays the mode's popup.
+        LTGame.Broadcast(new NextLevelSignal());
+        var popup = LTGame.Instance.HUDView.CheeseHuntIntroPopup;
+        for (int i = 0; i < 600 && !popup.gameObject.activeSelf; i++) Frames(1);
+        Assert.Equal(GameLogic.States.HuntModeIntro, State);
+        Assert.Equal("Lounge", Shown("LevelName"));
+        Assert.Equal("Cheese Hunt", popup.GetComponentInChildren<Text>().text);
+        for (int i = 0; i < 600 && State != GameLogic.States.HuntModePlay; i++) Frames(1);
+        Assert.Equal(GameLogic.States.HuntModePlay, State);
+        Assert.Equal("CheeseHunt_Lounge", LTGame.Instance.CurrentLevel.SceneName);
     }
 
     [Fact]
-    public void DemolishCommitsSmashesTimesTheMultiplierAndGradesTheScoreWhenTimeIsUp()
+    public void EachWallTheCrackerbreadSmashesCracksItAndTheFourthLosesTheHunt()
+    {
+        Play("CheeseHunt_Kitchen", GameLogic.States.HuntModePlay);
+        Frames(200);
+        var root = LTGame.Instance.Bread.rootRb.GetComponent<Collider>();
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.Equal(GameLogic.States.HuntModePlay, State);
+            GameObject.Find("Wall" + i).SendMessage("OnCollisionEnter", new Collision { collider = root, relativeVelocity = Vector3.right * 5f });
+            Frames(150);
+            Assert.Equal(75f - 25f * i, root.GetComponent<CrackerbreadDamage>().DamageLevelPercent);
+        }
+
+        Assert.Equal(GameLogic.States.HuntModeEnd, State);
+        Frames(120);
+        Assert.Equal("Not toast", LTGame.Instance.CheeseEndLevelController.transform.Find("Screen/Title").GetComponent<Text>().text);
+        Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Kitchen, LTGameMode.CheeseHunt));
+    }
+
+    [Fact]
+    public void DemolishCommitsSmashesTimesTheMultiplierAndGradesTheScoreWhenTimeIsUpAndReplayPlaysTheFullTimeAgain()
     {
         Play("Demolish_Lounge", GameLogic.States.DemolishModePlay);
         foreach (var smashable in UnityEngine.Object.FindObjectsOfType<Smashable>().Take(2)) smashable.Smash();
@@ -59,6 +90,27 @@ public class ModesTests : EngineTest
         Assert.Equal(GameLogic.States.DemolishModeEnd, State);
         Assert.Equal("E", Shown("gradeLabel"));
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Lounge, LTGameMode.Demolish));
+
+        // Replay goes through the intro and plays the full time again.
+        var screen = UnityEngine.Object.FindObjectOfType<DemolishEndLevelController>().GetComponentInChildren<EndScreen>();
+        screen.ReplayButton.onClick.Invoke();
+        for (int i = 0; i < 1200 && State != GameLogic.States.DemolishModePlay; i++) Frames(1);
+        Assert.False(screen.gameObject.activeSelf);
+        Frames(60 * 60);
+        Assert.Equal(GameLogic.States.DemolishModePlay, State);
+    }
+
+    [Fact]
+    public void InDemolishALooseThingTheBreadHitsHardScoresOnceAndPassesTheScoringOn()
+    {
+        Play("Demolish_Lounge", GameLogic.States.DemolishModePlay);
+        var root = LTGame.Instance.Bread.rootRb.gameObject;
+        var cushion = GameObject.Find("Cushion0").GetComponent<Collider>();
+        root.SendMessage("OnCollisionEnter", new Collision { collider = cushion, relativeVelocity = Vector3.right * 5f, contacts = new[] { new ContactPoint() } });
+        root.SendMessage("OnCollisionEnter", new Collision { collider = cushion, relativeVelocity = Vector3.right * 5f, contacts = new[] { new ContactPoint() } });
+        Frames(60 * 6);
+        Assert.Equal("500", Shown("Commited"));
+        Assert.NotNull(cushion.GetComponent<RampageScoreableInfector>());
     }
 
     [Fact]
@@ -96,9 +148,20 @@ public class ModesTests : EngineTest
     public void CircuitCheckpointsAreClaimedInOrderAndTheLastWinsWithTheSplitsSaved()
     {
         Play("Circuit_Garden", GameLogic.States.CircuitModePlay);
-        LTGame.Broadcast(new RestartLevelSignal());
-        for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModeCountdown; i++) Frames(1);
-        for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModePlay; i++) Frames(1);
+        for (int attempt = 0; attempt < 2; attempt++)
+        {
+            // A first attempt, restarted after its first checkpoint: its split is not the race's.
+            if (attempt == 1)
+            {
+                Frames(30);
+                UnityEngine.Object.FindObjectOfType<CheckpointList>().First.SendMessage("OnTriggerEnter", LTGame.Instance.Bread.rootRb.GetComponent<Collider>());
+            }
+
+            LTGame.Broadcast(new RestartLevelSignal());
+            for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModeCountdown; i++) Frames(1);
+            for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModePlay; i++) Frames(1);
+        }
+
         var checkpoints = UnityEngine.Object.FindObjectOfType<CheckpointList>().ToList();
         var bread = LTGame.Instance.Bread.rootRb.GetComponent<Collider>();
         checkpoints[1].SendMessage("OnTriggerEnter", bread);
