@@ -67,14 +67,6 @@ public class StoryEndLevelController : EndLevelController
     }
 
     /// <summary>
-    /// Puts the end screen away, as leaving the end state does.
-    /// </summary>
-    public void HideEndScreen()
-    {
-        _endScreenUiAnimator.Hide();
-    }
-
-    /// <summary>
     /// Does nothing if the prompt is already shown, so the PeekUp animation is not restarted.
     /// </summary>
     public void RevealToastPrompt()

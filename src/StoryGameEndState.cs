@@ -12,13 +12,6 @@ public class StoryGameEndState : GameEndState
         GotoState(GameLogic.States.GamePlay);
     }
 
-    protected override void OnExit()
-    {
-        base.OnExit();
-        // Replay, next level or the menu: the end screen goes away with the state.
-        Game.StoryEndLevelController.HideEndScreen();
-    }
-
     protected override void OnNextLevelLoaded()
     {
         base.OnNextLevelLoaded();
