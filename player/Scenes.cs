@@ -317,6 +317,12 @@ public static partial class Scenes
         debugLabel.enabled = false;
         debugLabel.gameObject.SetActive(false);
         Set(commands, "_debugText", debugLabel);
+        // The debug level select, which the console's "Levels" shows and hides.
+        var levelSelect = Child(root, "LevelSelect");
+        levelSelect.SetActive(false);
+        levelSelect.AddComponent<LevelSelectScreen>();
+        Child(levelSelect, "Title").AddComponent<Text>().text = "Levels";
+        Set(commands, "_levelSelectGo", levelSelect);
 
         Child(root, "EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
         new GameObject("SteamManager").AddComponent<SteamworksDotNet>();

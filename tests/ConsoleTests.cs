@@ -58,6 +58,9 @@ public class ConsoleTests : EngineTest
         Assert.Equal("LTGame/Debug/DebugConsole/Log: > Score 2 3\n6\n> Score\nMissing parameters for Score\n> Nothing\nUnknown command Nothing\n> ",
             Program.Screen().Single(line => line.StartsWith("LTGame/Debug")));
 
+        Play("type Levels\npress Return");
+        Assert.Contains("LTGame/LevelSelect/Title: Levels", Program.Screen());
+
         Play("press BackQuote");
         Assert.DoesNotContain(Program.Screen(), line => line.StartsWith("LTGame/Debug"));
     }
