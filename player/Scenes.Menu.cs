@@ -128,4 +128,44 @@ public static partial class Scenes
         foreach (var field in fields) Set(video, field.Key, field.Value);
         videoGo.SetActive(true);
     }
+
+    /// <summary>
+    /// The overlay's leaderboard page: its buttons down the arrows, each calling its handler on the
+    /// menu's leaderboard (wired when the main menu is built); Back closes the overlay.
+    /// </summary>
+    static void BuildLeaderboardPage(GameObject page)
+    {
+        page.SetActive(false);
+        var navigation = page.AddComponent<LeaderboardUINavigation>();
+        Button previous = null;
+        foreach (var choice in new Dictionary<string, System.Action>
+        {
+            { "Previous board", navigation.PreviousLeaderboardButton },
+            { "Next board", navigation.NextLeaderboardButton },
+            { "Previous mode", navigation.PreviousGameModeButton },
+            { "Next mode", navigation.NextGameModeButton },
+            { "All", navigation.AllTabPressed },
+            { "Friends", navigation.FriendsTabPressed },
+            { "Top 10", navigation.Top10ButtonPressed },
+            { "My score", navigation.MyScoreButtonPressed },
+            { "Back", navigation.BackButtonPressed },
+        })
+        {
+            var button = Child(page, choice.Key).AddComponent<Button>();
+            button.image = button.gameObject.AddComponent<Image>();
+            Child(button.gameObject, "Label").AddComponent<Text>().text = choice.Key;
+            var handler = choice.Value;
+            button.onClick.AddListener(() => handler());
+            if (previous != null)
+            {
+                previous.navigation = new Navigation { selectOnUp = previous.navigation.selectOnUp, selectOnDown = button };
+                button.navigation = new Navigation { selectOnUp = previous };
+            }
+
+            previous = button;
+        }
+
+        Set(navigation, "_previousButton", page.transform.Find("Previous board").GetComponent<Button>());
+        Set(navigation, "_nextButton", page.transform.Find("Next board").GetComponent<Button>());
+    }
 }

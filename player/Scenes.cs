@@ -89,6 +89,7 @@ public static partial class Scenes
 
         game.MainSettingsMenu.Pages = pages.ToArray();
         BuildSettingsTabs(pages[(int)OverlayMenuOptions.Settings].Screen);
+        BuildLeaderboardPage(pages[(int)OverlayMenuOptions.Leaderboard].Screen);
         game.MainSettingsMenu.Hide();
         var pause = Child(root, "PauseMenu");
         game.InGamePauseMenu = pause.AddComponent<PauseMenuController>();
@@ -792,6 +793,7 @@ public static partial class Scenes
         menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root), CalendarController = BuildCalendar(root) };
         menu.Data.Credits = Child(root, "Credits").AddComponent<CreditsRoll>();
         LTGame.Instance.Leaderboard = BuildLeaderboard(root);
+        Set(LTGame.Instance.MainSettingsMenu.Pages[(int)OverlayMenuOptions.Leaderboard].Screen.GetComponent<LeaderboardUINavigation>(), "_controller", LTGame.Instance.Leaderboard);
         var logo = go.AddComponent<CompanyLogoActivity>();
         Set(logo, "_titleScreenDollyCamera", go.AddComponent<DollyZoomCameraModifier>());
         menu.CompanyLogo = logo;

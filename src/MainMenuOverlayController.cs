@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The main menu's overlay: Show opens it at an option, highlighting that option and showing only
-/// its page (whose IUIScreen parts are initialised), and Hide closes it.
+/// its page (whose IUIScreen parts are initialised) with the cursor on its first choice, and Hide
+/// closes it, giving the cursor back.
 /// </summary>
 public class MainMenuOverlayController : MonoBehaviour
 {
@@ -23,8 +24,17 @@ public class MainMenuOverlayController : MonoBehaviour
 
     public bool IsOpen { get; private set; }
 
+    /// <summary>
+    /// The event system's selection before the overlay opened, given back when it closes.
+    /// </summary>
+    private GameObject m_menuSelection;
+
     public void Show(OverlayMenuOptions option)
     {
+        if (!IsOpen && UnityEngine.EventSystems.EventSystem.current != null)
+        {
+            m_menuSelection = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+        }
         IsOpen = true;
         Overlay.SetActive(true);
         if (Options != null)
@@ -32,10 +42,20 @@ public class MainMenuOverlayController : MonoBehaviour
             Options.Selection = option;
         }
         ShowPage(Pages, page => page.Screen, page => page.Option == option);
+        // The menu cursor starts on the first choice shown.
+        var first = Overlay.GetComponentInChildren<UnityEngine.UI.Selectable>();
+        if (first != null)
+        {
+            first.Select();
+        }
     }
 
     public void Hide()
     {
+        if (IsOpen && m_menuSelection != null)
+        {
+            m_menuSelection.GetComponent<UnityEngine.UI.Selectable>().Select();
+        }
         IsOpen = false;
         Overlay.SetActive(false);
     }

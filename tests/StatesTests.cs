@@ -150,6 +150,19 @@ public class StatesTests : EngineTest
     }
 
     [Fact]
+    public void KeysOnTheOverlaysLeaderboardPageTurnTheMenusBoardAndClosingGivesTheMenuItsCursorBack()
+    {
+        KeysToCommunity();
+        Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+        Assert.Equal(OverlayMenuOptions.Leaderboard, LTGame.Instance.MainSettingsMenu.Options.Selection);
+        Keys(KeyCode.DownArrow, KeyCode.Return);
+        Assert.Equal("kitchen_best_times", LTGame.Instance.Leaderboard.LeaderboardId);
+        Keys(KeyCode.Escape, KeyCode.UpArrow, KeyCode.Return);
+        Assert.True(LTGame.Instance.MainSettingsMenu.IsOpen);
+        Assert.Equal(OverlayMenuOptions.Settings, LTGame.Instance.MainSettingsMenu.Options.Selection);
+    }
+
+    [Fact]
     public void KeysReachLevelSelectWhoseCalendarStaysLockedWithoutASteamUser()
     {
         KeysToCommunity();
