@@ -89,11 +89,18 @@ public static partial class Scenes
         cameras.SetActive(false);
         var sensitivity = Child(mouse, "Sensitivity").AddComponent<Slider>();
         sensitivity.onValueChanged.AddListener(v => controls.OnCameraSensitivityChanged());
+        var icons = cameras.AddComponent<ToggleGamepadIcons>();
+        // Each pad's button icons, share button icon and circuit reset icon: blank placeholders.
+        foreach (var set in new[] { "_xbox360", "_xbox360shareButton", "_xbox360CircuitReset", "_PS4", "_PS4shareButton", "_PS4CircuitReset" })
+        {
+            Set(icons, set, Child(cameras, set.Substring(1)));
+        }
+
         var fields = new Dictionary<string, object>
         {
             { "_keyboardAndMouse", mouse }, { "_gamepad", pad }, { "_mouseViewSensitivitySlider", sensitivity },
             { "_mouseControl", cameras.AddComponent<MouseCameraControl>() }, { "_gamepadControl", cameras.AddComponent<CameraControl>() },
-            { "_gamepadIcons", cameras.AddComponent<ToggleGamepadIcons>() },
+            { "_gamepadIcons", icons },
             { "_invertMouseXToggle", toggle(mouse, "Invert mouse X", controls.ToggleMouseXInvert) },
             { "_invertMouseYToggle", toggle(mouse, "Invert mouse Y", controls.ToggleMouseYInvert) },
             { "_invertGamepadXToggle", toggle(pad, "Invert gamepad X", controls.ToggleGamepadXInvert) },
