@@ -144,6 +144,11 @@ public class StatesTests : EngineTest
         bloom.isOn = !bloomWas;
         Frames(1);
         Assert.Equal(!bloomWas, Preferences.BloomEnabled);
+        // Each selector steps alone: the shadows' right arrow changes the shadow quality, not the scheme.
+        int shadows = Preferences.ShadowQuality;
+        page.Find("Video/Shadows").GetComponentInChildren<MenuSelector>().RightButton.onClick.Invoke();
+        Assert.NotEqual(shadows, Preferences.ShadowQuality);
+        Assert.Equal(ControlSchemes.KeyboardAndMouse, Preferences.ControlScheme);
         Keys(KeyCode.Escape);
         Assert.False(LTGame.Instance.MainSettingsMenu.IsOpen);
         Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);

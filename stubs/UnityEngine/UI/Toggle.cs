@@ -3,6 +3,9 @@ namespace UnityEngine.UI
 {
     public class Toggle : Selectable
     {
+        // Serializable, as in Unity: a copy made by Instantiate gets its own event, without the
+        // listeners added at run time.
+        [System.Serializable]
         public class ToggleEvent : Events.UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
