@@ -396,7 +396,16 @@ public static partial class Scenes
                 maxXAmount = 30f,
                 maxDistanceFromBreadRoot = 2f,
             };
-            Child(handles.gameObject, name).AddComponent<BreadCornerHandleUI>().ExpectedCornerType = type;
+            // The corner's handle: its label's pivot and hold markers, each with its key.
+            var handle = Child(handles.gameObject, name).AddComponent<BreadCornerHandleUI>();
+            handle.ExpectedCornerType = type;
+            handle.UI = Child(handle.gameObject, "Label").AddComponent<BreadCornerLabel>();
+            handle.UI.Corner = type;
+            handle.UI.PivotUI = Child(handle.UI.gameObject, "Pivot").AddComponent<BreadHandlePivotUI>();
+            Set(handle.UI.PivotUI, "_icon", handle.UI.PivotUI.gameObject.AddComponent<Image>());
+            Set(handle.UI.PivotUI, "_text", Child(handle.UI.PivotUI.gameObject, "Key").AddComponent<Text>());
+            handle.UI.HoldUI = Child(handle.UI.gameObject, "Hold").AddComponent<BreadHandleHoldUI>();
+            Set(handle.UI.HoldUI, "_text", Child(handle.UI.HoldUI.gameObject, "Key").AddComponent<Text>());
         }
 
         model.BottomLeftCorner = corners[0];
@@ -418,6 +427,9 @@ public static partial class Scenes
         control.totalGrabTime = 3f;
         control.grabTimeIncreaseRate = 1f;
         control.delayBeforeGrabRegenerates = 1f;
+        // The handles' markers follow their corners, and their keys the player's scheme and bindings.
+        go.AddComponent<BreadUIController>().Bread = control;
+        go.AddComponent<BreadUIStyleController>();
         var hurt = go.AddComponent<BreadHurtController>();
         hurt.Bread = control;
         foreach (var t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = toast;

@@ -541,4 +541,18 @@ public class UITests : EngineTest
         Frames(1);
         Assert.Contains("LTGame/HUD/StatsBar/edibilityLabel: 42%", Program.Screen());
     }
+
+    [Fact]
+    public void TheBreadsCornerHandlesShowTheirKeysUnderKeyboardAndMouseAndARebindingAtOnce()
+    {
+        LTCore.IsLoaded = false;
+        PlayerPrefs.SetInt("ControlScheme", (int)ControlSchemes.KeyboardAndMouse);
+        Program.Start("Story_Kitchen");
+        Frames(60);
+        Assert.Contains("Story_Kitchen/Bread/BreadHandlesUI(Clone)/TL/Label/Pivot/Key: 1", Program.Screen());
+        Assert.Contains("Story_Kitchen/Bread/BreadHandlesUI(Clone)/TL/Label/Hold/Key: Q", Program.Screen());
+        Game.User[0].Input.KeyBindings.SetBinding(TraversalKeyBindings.Actions.GrabTL, KeyCode.G);
+        Frames(1);
+        Assert.Contains("Story_Kitchen/Bread/BreadHandlesUI(Clone)/TL/Label/Hold/Key: G", Program.Screen());
+    }
 }
