@@ -513,7 +513,22 @@ public static partial class Scenes
             Set(game.HUDView, label, Child(parent, label.Substring(1)).AddComponent<Text>());
         }
 
-        Set(game.HUDView, "_edibilitySlider", Child(bar.gameObject, "EdibilitySlider").AddComponent<Slider>());
+        var edibility = Child(bar.gameObject, "EdibilitySlider");
+        Set(game.HUDView, "_edibilitySlider", edibility.AddComponent<Slider>());
+        // The meters' golden look, with an infinite edibility, while the invincibility cheat is on.
+        var golden = bar.gameObject.AddComponent<HUDInvincibilityUIController>();
+        Set(golden, "_edibilityBar", edibility.AddComponent<Image>());
+        Set(golden, "_edibilityValue", bar.transform.Find("edibilityLabel").GetComponent<Text>());
+        Set(golden, "_gripMeter", bar.GripMeterRoot.AddComponent<Image>());
+        foreach (var image in new[] { "_goldenEdibilityBar", "_edibilityBarGlow", "_goldenGripMeter", "_gripMeterGlow" })
+        {
+            Set(golden, image, Child(image.Contains("Grip") ? bar.GripMeterRoot : edibility, image.Substring(1)).AddComponent<Image>());
+        }
+
+        var infinite = Child(bar.gameObject, "EdibilityInfinite").AddComponent<Text>();
+        infinite.text = "Infinite";
+        infinite.enabled = false;
+        Set(golden, "_edibilityInfinite", infinite);
         var rampage = Child(hud, "RampageHUD");
         rampage.SetActive(false);
         var rampageHud = game.HUDView.RampageHUD = rampage.AddComponent<RampageHudUI>();

@@ -124,6 +124,9 @@ public class StoryTests : EngineTest, IDisposable
         LTGame.Instance.Bread.OnTouchedInvincibilityCheat();
         GameManager.Instance.breadHealth.coverage = 100f;
         Frames(2);
+        // The HUD's edibility shows as infinite in place of its value.
+        Assert.Contains("LTGame/HUD/StatsBar/EdibilityInfinite: Infinite", Program.Screen());
+        Assert.DoesNotContain(Program.Screen(), line => line.StartsWith("LTGame/HUD/StatsBar/edibilityLabel"));
         PresentOnPlate();
         Assert.Equal(GameLogic.States.GameEnd, State);
         Assert.Equal(EGrades.F, LTProgress.GetBestGradeForLevel(LTVenue.Kitchen, LTGameMode.Story));
