@@ -235,9 +235,37 @@ public static partial class Scenes
         Set(dayUI, "_venueName", Child(day, "Venue").AddComponent<Text>());
         Set(dayUI, "_highlight", Child(day, "Highlight"));
         day.AddComponent<BoxCollider>();
+        // Free roam's bread picker on the calendar: a photo button for each bread.
+        var breads = Child(prefabs, "BreadSelect");
+        var picker = breads.AddComponent<BreadSelectionMenuController>();
+        var wholemeal = Child(breads, "Wholemeal");
+        wholemeal.AddComponent<BoxCollider>();
+        var breadButton = wholemeal.AddComponent<BreadSelectButtonInteraction>();
+        Set(picker, "_breadButtons", new System.Collections.Generic.List<BreadSelectButtonInteraction> { breadButton });
+        Set(picker, "_lockedMaterial", new Material((Shader)null));
+        Set(breadButton, "_breadSelectionMenuController", picker);
+        Set(breadButton, "_breadType", BreadTypes.Wholemeal);
+        Set(breadButton, "_unlockMode", LTGameMode.FreeRoamWholemeal);
+        Set(breadButton, "_selectionOutline", Child(wholemeal, "Outline"));
+        var breadName = Child(wholemeal, "Name").AddComponent<Text>();
+        breadName.text = "Wholemeal";
+        Set(breadButton, "_breadNameText", breadName);
+        var graphic = Child(wholemeal, "Graphic");
+        Set(breadButton, "_graphicTransform", graphic.transform);
+        foreach (var renderer in new[] { "_polaroidRenderer", "_photoRenderer" })
+        {
+            var meshRenderer = Child(graphic, renderer.Substring(1)).AddComponent<MeshRenderer>();
+            meshRenderer.material = new Material((Shader)null);
+            Set(breadButton, renderer, meshRenderer);
+        }
+
+        var breadPolaroid = graphic.AddComponent<BreadSelectPolaroidUI>();
+        Set(breadPolaroid, "_animator", graphic.AddComponent<Animator>());
+        Set(breadButton, "_polaroidUI", breadPolaroid);
         foreach (var mode in game.GameModes.Modes)
         {
             mode.DayPrefab = day;
+            mode.BreadDisplayPrefab = mode.Mode == LTGameMode.FreeRoam ? breads : null;
         }
 
         var splash = Child(root, "Splash");

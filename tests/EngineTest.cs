@@ -24,6 +24,8 @@ public abstract class EngineTest : IDisposable
         // And the game manager's: no level runs, nothing is paused and no bread is played.
         GameManager.Instance.Paused = GameManager.Instance.inGame = GameManager.Instance.Playable = false;
         GameManager.Instance.breadHealth = null;
+        // And the menu's chosen mode, which outlives a return to the menu.
+        MainMenuState.SelectedMode = LTGameMode.Story;
         Application.persistentDataPath = DataPath;
         PlayerPrefs.Reload();
     }

@@ -225,4 +225,27 @@ public class StatesTests : EngineTest
         for (int i = 0; i < 600 && LTGame.Instance.CurrentLevel == null; i++) Frames(1);
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
     }
+
+    [Fact]
+    public void FreeRoamsCalendarOffersItsBreadWhoseChoiceLeadsToTheFirstDaysLevel()
+    {
+        SteamAPI.TestSignIn("Tester");
+        KeysToCommunity();
+        foreach (var venue in new[] { LTVenue.Kitchen, LTVenue.Lounge, LTVenue.Bedroom, LTVenue.Bathroom, LTVenue.Garage })
+        {
+            LTProgress.OnWholemealLevelCleared(venue, EGrades.A, 100f, 100f, 60f);
+        }
+
+        Keys(KeyCode.Return);
+        Frames(180);
+        Keys(KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.Return);
+        Frames(180);
+        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Keys(KeyCode.DownArrow);
+        Assert.True(LTGame.MainMenuLogic.Data.CalendarController.GetComponentInChildren<BreadSelectionMenuController>().CurrentSelectedButton.Highlighted);
+        Keys(KeyCode.Return, KeyCode.Return);
+        for (int i = 0; i < 600 && LTGame.Instance.CurrentLevel == null; i++) Frames(1);
+        Assert.Equal("FreeRoam_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
+        Assert.Equal(BreadTypes.Wholemeal, GameManager.Instance._selectedFreeRoamBreadType);
+    }
 }
