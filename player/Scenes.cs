@@ -587,8 +587,67 @@ public static partial class Scenes
         game.IntroUI.LevelNameIndicator.Text = game.IntroUI.LevelNameIndicator.gameObject.AddComponent<Text>();
         Set(game.IntroUI.LevelNameIndicator, "_tweener", Slide(game.IntroUI.LevelNameIndicator.gameObject, 0f, -400f));
         game.IntroSequence = intro.AddComponent<LevelIntroSequence>();
+        BuildIntroPopups(game.HUDView);
         BuildModesHud(game.HUDView);
         hud.SetActive(true);
+    }
+
+    /// <summary>
+    /// Each mode's intro popup, which the level intro plays: a panel with the mode's name that slides
+    /// in across the screen, holds and slides out; zero gravity's is animated and swipes the screen.
+    /// </summary>
+    static void BuildIntroPopups(HUDView hud)
+    {
+        var pass = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.3f, 0.5f), new Keyframe(0.7f, 0.5f), new Keyframe(1f, 1f));
+        System.Func<string, LevelIntroPopupUI> popup = name =>
+        {
+            var go = Child(hud.gameObject, name + "IntroPopup");
+            go.SetActive(false);
+            var panel = Child(go, "Panel").AddComponent<RectTransform>();
+            Child(panel.gameObject, "Title").AddComponent<Text>().text = name;
+            var move = go.AddComponent<PositionTweener>();
+            move.XAxis = new PositionTweener.Component { Active = true, Tween = new PositionTweener.TweenStyle { ForceStart = true, Start = -1280f, Target = 1280f, Curve = pass } };
+            move.YAxis = move.ZAxis = new PositionTweener.Component { Tween = new PositionTweener.TweenStyle() };
+            var scale = go.AddComponent<ScaleTweener>();
+            scale.XAxis = scale.YAxis = new ScaleTweener.Component { Tween = new ScaleTweener.TweenStyle() };
+            var turn = go.AddComponent<RotateTweener>();
+            turn.PitchTween = turn.YawTween = turn.RollTween = new RotateTweener.Component { Tween = new RotateTweener.TweenStyle() };
+            var ui = go.AddComponent<LevelIntroPopupUI>();
+            foreach (UITweener tweener in new UITweener[] { move, scale, turn })
+            {
+                Set(tweener, "_target", panel);
+            }
+
+            move.Duration = scale.Duration = turn.Duration = ui.Duration = 2f;
+            Set(ui, "_positionTweener", move);
+            Set(ui, "_scaleTweener", scale);
+            Set(ui, "_rotateTweener", turn);
+            // Off-screen and inactive until the position tween plays it.
+            panel.anchoredPosition = new Vector2(-1280f, 0f);
+            panel.gameObject.SetActive(false);
+            go.SetActive(true);
+            return ui;
+        };
+        hud.StoryIntroPopup = popup("Story");
+        hud.CheeseHuntIntroPopup = popup("Cheese Hunt");
+        hud.FreeRoamIntroPopup = popup("Free Roam");
+        hud.DemolishModeIntroPopup = popup("Rampage");
+        hud.CircuitModeIntroPopup = popup("Circuit");
+
+        var zeroGravity = Child(hud.gameObject, "ZeroGravityIntroPopup");
+        zeroGravity.SetActive(false);
+        Child(zeroGravity, "Title").AddComponent<Text>().text = "Zero Gravity";
+        var swipeCamera = Child(hud.gameObject, "SwipeCamera");
+        swipeCamera.AddComponent<Camera>().enabled = false;
+        var swipe = swipeCamera.AddComponent<FullscreenScreenSwipePostEffect>();
+        swipe.Material = new Material((Shader)null);
+        swipe.enabled = false;
+        var animated = zeroGravity.AddComponent<ZeroGravityIntroPopup>();
+        animated.Animator = zeroGravity.AddComponent<Animator>();
+        animated.CameraSwipe = swipe;
+        Set(animated, "_duration", 2f);
+        Set(animated, "_swipeDuration", 0.5f);
+        hud.ZeroGravityIntroPopup = animated;
     }
 
     /// <summary>The menu's options, each with its label, in their stepping order.</summary>

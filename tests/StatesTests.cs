@@ -96,7 +96,16 @@ public class StatesTests : EngineTest
         Assert.Equal(GameLogic.States.LevelIntro, State);
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
 
-        for (int i = 0; i < 600 && State != GameLogic.States.GamePlay; i++) Frames(1);
+        // The intro's popup slides the mode's name across the screen.
+        var popup = (RectTransform)LTGame.Instance.HUDView.StoryIntroPopup.transform.Find("Panel");
+        bool popupShown = false;
+        for (int i = 0; i < 600 && State != GameLogic.States.GamePlay; i++)
+        {
+            Frames(1);
+            popupShown |= Mathf.Abs(popup.anchoredPosition.x) < 1f;
+        }
+
+        Assert.True(popupShown);
         LTGame.Broadcast(new ReturnToMenuSignal());
         Frames(180);
         Assert.Equal(GameLogic.States.MainMenu, State);
