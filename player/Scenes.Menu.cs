@@ -85,7 +85,8 @@ public static partial class Scenes
         };
         var mouse = Child(controlsGo, "KeyboardAndMouse");
         var pad = Child(controlsGo, "Gamepad");
-        var cameras = Child(controlsGo, "Cameras");
+        // The camera controls whose inversion the tab sets: in the core, live beside the game's camera.
+        var cameras = Child(page.transform.root.gameObject, "CameraControls");
         cameras.SetActive(false);
         var sensitivity = Child(mouse, "Sensitivity").AddComponent<Slider>();
         sensitivity.onValueChanged.AddListener(v => controls.OnCameraSensitivityChanged());
@@ -115,6 +116,7 @@ public static partial class Scenes
         };
         fields["_downSelectionGamepad"] = fields["_invertGamepadXToggle"];
         foreach (var field in fields) Set(controls, field.Key, field.Value);
+        cameras.SetActive(true);
         controlsGo.SetActive(true);
 
         var videoGo = Child(page, "Video");

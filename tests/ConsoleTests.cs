@@ -60,6 +60,8 @@ public class ConsoleTests : EngineTest
 
         Play("type Levels\npress Return");
         Assert.Contains("LTGame/LevelSelect/Title: Levels", Program.Screen());
+        Play("type FlipX\npress Return");
+        Assert.EndsWith("> FlipX\nMouse Camera flip X : True\n> ", Program.Screen().Single(line => line.StartsWith("LTGame/Debug")));
 
         Play("press BackQuote");
         Assert.DoesNotContain(Program.Screen(), line => line.StartsWith("LTGame/Debug"));

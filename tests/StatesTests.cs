@@ -171,12 +171,12 @@ public class StatesTests : EngineTest
         Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
         var controls = LTGame.Instance.MainSettingsMenu.Pages[(int)OverlayMenuOptions.Settings].Screen.transform.Find("Controls");
         Assert.True(controls.Find("Gamepad").gameObject.activeSelf);
-        Assert.True(controls.Find("Cameras/xbox360").gameObject.activeSelf);
+        Assert.True(LTGame.Instance.transform.Find("CameraControls/xbox360").gameObject.activeSelf);
         controls.Find("Gamepad/PS4 icons").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
         Frames(1);
         Assert.Equal(1, Preferences.SavedGamepadIcons);
-        Assert.True(controls.Find("Cameras/PS4").gameObject.activeSelf);
-        Assert.False(controls.Find("Cameras/xbox360").gameObject.activeSelf);
+        Assert.True(LTGame.Instance.transform.Find("CameraControls/PS4").gameObject.activeSelf);
+        Assert.False(LTGame.Instance.transform.Find("CameraControls/xbox360").gameObject.activeSelf);
     }
 
     [Fact]
