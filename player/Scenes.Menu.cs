@@ -83,6 +83,8 @@ public static partial class Scenes
             t.onValueChanged.AddListener(on => handler());
             return t;
         };
+        // The scheme's selector first, then its panels and the overlay toggles, down the arrows.
+        var scheme = Child(controlsGo, "Scheme").AddComponent<RectTransform>();
         var mouse = Child(controlsGo, "KeyboardAndMouse");
         var pad = Child(controlsGo, "Gamepad");
         // The camera controls whose inversion the tab sets: in the core, live beside the game's camera.
@@ -110,12 +112,13 @@ public static partial class Scenes
             { "_ps4IconsToggle", toggle(pad, "PS4 icons", controls.SetIconsToPS4) },
             { "_buttonsToggle", toggle(controlsGo, "Hide button icons", controls.ToggleButtonIcons) },
             { "_mouseDragIndicatorToggle", toggle(controlsGo, "Hide drag indicator", controls.ToggleMouseDragIndicator) },
-            { "_controlSchemeSelectorPrefab", prefab }, { "_controlSchemeOptionParent", Child(controlsGo, "Scheme").AddComponent<RectTransform>() },
-            { "_linkToControlSchemeSelector", new Selectable[] { sensitivity } },
+            { "_controlSchemeSelectorPrefab", prefab }, { "_controlSchemeOptionParent", scheme },
             { "_downSelectionKeyboardAndMouse", sensitivity },
         };
         fields["_downSelectionGamepad"] = fields["_invertGamepadXToggle"];
+        fields["_linkToControlSchemeSelector"] = new[] { sensitivity, (Selectable)fields["_invertGamepadXToggle"] };
         foreach (var field in fields) Set(controls, field.Key, field.Value);
+        var controlFields = fields;
         cameras.SetActive(true);
         controlsGo.SetActive(true);
 
@@ -136,6 +139,20 @@ public static partial class Scenes
         };
         foreach (var field in fields) Set(video, field.Key, field.Value);
         videoGo.SetActive(true);
+
+        // The links the editor sets between the tabs' fixed widgets; the tabs link their selectors.
+        System.Action<Dictionary<string, object>, string[]> chain = (widgets, names) =>
+        {
+            for (int i = 0; i + 1 < names.Length; i++)
+            {
+                SettingsScreenNavigation.LinkUpDown((Selectable)widgets[names[i]], (Selectable)widgets[names[i + 1]]);
+            }
+        };
+        chain(controlFields, new[] { "_mouseViewSensitivitySlider", "_invertMouseXToggle", "_invertMouseYToggle", "_buttonsToggle" });
+        chain(controlFields, new[] { "_invertGamepadXToggle", "_invertGamepadYToggle", "_360IconsToggle", "_ps4IconsToggle", "_buttonsToggle", "_mouseDragIndicatorToggle" });
+        fields["_mouseDragIndicatorToggle"] = controlFields["_mouseDragIndicatorToggle"];
+        chain(fields, new[] { "_mouseDragIndicatorToggle", "_applyResolutionButton", "_windowedToggle" });
+        chain(fields, new[] { "_ssaoToggle", "_antiAliasingToggle", "_bloomToggle", "_depthOfFieldToggle", "_gifRecordToggle" });
     }
 
     /// <summary>

@@ -3,9 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A settings selector that steps through its option names with its left and right buttons,
-/// wrapping at the ends, and shows the selected one. Listeners hear each step the user makes; a
-/// Selection set in code is not reported.
+/// A settings selector that steps through its option names with its left and right buttons (or,
+/// selected, the left and right keys), wrapping at the ends, and shows the selected one. Listeners
+/// hear each step the user makes; a Selection set in code is not reported.
 /// </summary>
 public class MenuSelector : MonoBehaviour
 {
@@ -63,5 +63,16 @@ public class MenuSelector : MonoBehaviour
     {
         LeftButton.onClick.AddListener(SelectPrevious);
         RightButton.onClick.AddListener(SelectNext);
+    }
+
+    void Update()
+    {
+        // While it is the event system's selection, the left and right keys step it as its buttons do.
+        var events = UnityEngine.EventSystems.EventSystem.current;
+        if (events != null && events.currentSelectedGameObject == Selectable.gameObject)
+        {
+            if (Input.GetKeyDown(KeyCode.LeftArrow)) LeftButton.onClick.Invoke();
+            if (Input.GetKeyDown(KeyCode.RightArrow)) RightButton.onClick.Invoke();
+        }
     }
 }

@@ -158,6 +158,10 @@ public class StatesTests : EngineTest
         page.Find("Video/Shadows").GetComponentInChildren<MenuSelector>().RightButton.onClick.Invoke();
         Assert.NotEqual(shadows, Preferences.ShadowQuality);
         Assert.Equal(ControlSchemes.KeyboardAndMouse, Preferences.ControlScheme);
+        // By keys: up to the scheme's selector, left to the gamepad, down to its first toggle, flipped.
+        Keys(KeyCode.UpArrow, KeyCode.LeftArrow, KeyCode.DownArrow, KeyCode.Return);
+        Assert.Equal(ControlSchemes.Gamepad, Preferences.ControlScheme);
+        Assert.Equal(1, PlayerPrefs.GetInt("InvertXGamepad"));
         Keys(KeyCode.Escape);
         Assert.False(LTGame.Instance.MainSettingsMenu.IsOpen);
         Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);
