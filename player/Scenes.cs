@@ -906,6 +906,9 @@ public static partial class Scenes
         var menu = go.AddComponent<ZenriVik.UI.MainMenuNavigation>();
         menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root), CalendarController = BuildCalendar(root) };
         menu.Data.Credits = Child(root, "Credits").AddComponent<CreditsRoll>();
+        // The in-world credits and exit objects, which a click sends on.
+        Child(root, "CreditsSign").AddComponent<BoxCollider>().gameObject.AddComponent<CreditsNavigationInteraction>();
+        Child(root, "ExitSign").AddComponent<BoxCollider>().gameObject.AddComponent<ExitGameInteraction>();
         LTGame.Instance.Leaderboard = BuildLeaderboard(root);
         Set(LTGame.Instance.MainSettingsMenu.Pages[(int)OverlayMenuOptions.Leaderboard].Screen.GetComponent<LeaderboardUINavigation>(), "_controller", LTGame.Instance.Leaderboard);
         var logo = go.AddComponent<CompanyLogoActivity>();

@@ -197,6 +197,19 @@ public class StatesTests : EngineTest
     }
 
     [Fact]
+    public void ClicksOnTheMenusExitAndCreditsObjectsOpenTheQuitPageAndTheCredits()
+    {
+        KeysToCommunity();
+        GameObject.Find("ExitSign").SendMessage("OnMouseDown");
+        Assert.True(LTGame.Instance.MainSettingsMenu.IsOpen);
+        Assert.Equal(OverlayMenuOptions.Quit, LTGame.Instance.MainSettingsMenu.Options.Selection);
+        Keys(KeyCode.Escape);
+        GameObject.Find("CreditsSign").SendMessage("OnMouseDown");
+        Frames(180);
+        Assert.Equal(MainMenuStates.Credits, LTGame.MainMenuLogic.StateMachine.CurrentState);
+    }
+
+    [Fact]
     public void KeysReachLevelSelectWhoseCalendarStaysLockedWithoutASteamUser()
     {
         KeysToCommunity();
