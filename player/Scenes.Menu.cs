@@ -83,17 +83,27 @@ public static partial class Scenes
             t.onValueChanged.AddListener(on => handler());
             return t;
         };
+        // The scheme's selector first, then its panels and the overlay toggles, down the arrows.
+        var scheme = Child(controlsGo, "Scheme").AddComponent<RectTransform>();
         var mouse = Child(controlsGo, "KeyboardAndMouse");
         var pad = Child(controlsGo, "Gamepad");
-        var cameras = Child(controlsGo, "Cameras");
+        // The camera controls whose inversion the tab sets: in the core, live beside the game's camera.
+        var cameras = Child(page.transform.root.gameObject, "CameraControls");
         cameras.SetActive(false);
         var sensitivity = Child(mouse, "Sensitivity").AddComponent<Slider>();
         sensitivity.onValueChanged.AddListener(v => controls.OnCameraSensitivityChanged());
+        var icons = cameras.AddComponent<ToggleGamepadIcons>();
+        // Each pad's button icons, share button icon and circuit reset icon: blank placeholders.
+        foreach (var set in new[] { "_xbox360", "_xbox360shareButton", "_xbox360CircuitReset", "_PS4", "_PS4shareButton", "_PS4CircuitReset" })
+        {
+            Set(icons, set, Child(cameras, set.Substring(1)));
+        }
+
         var fields = new Dictionary<string, object>
         {
             { "_keyboardAndMouse", mouse }, { "_gamepad", pad }, { "_mouseViewSensitivitySlider", sensitivity },
             { "_mouseControl", cameras.AddComponent<MouseCameraControl>() }, { "_gamepadControl", cameras.AddComponent<CameraControl>() },
-            { "_gamepadIcons", cameras.AddComponent<ToggleGamepadIcons>() },
+            { "_gamepadIcons", icons },
             { "_invertMouseXToggle", toggle(mouse, "Invert mouse X", controls.ToggleMouseXInvert) },
             { "_invertMouseYToggle", toggle(mouse, "Invert mouse Y", controls.ToggleMouseYInvert) },
             { "_invertGamepadXToggle", toggle(pad, "Invert gamepad X", controls.ToggleGamepadXInvert) },
@@ -102,12 +112,14 @@ public static partial class Scenes
             { "_ps4IconsToggle", toggle(pad, "PS4 icons", controls.SetIconsToPS4) },
             { "_buttonsToggle", toggle(controlsGo, "Hide button icons", controls.ToggleButtonIcons) },
             { "_mouseDragIndicatorToggle", toggle(controlsGo, "Hide drag indicator", controls.ToggleMouseDragIndicator) },
-            { "_controlSchemeSelectorPrefab", prefab }, { "_controlSchemeOptionParent", Child(controlsGo, "Scheme").AddComponent<RectTransform>() },
-            { "_linkToControlSchemeSelector", new Selectable[] { sensitivity } },
+            { "_controlSchemeSelectorPrefab", prefab }, { "_controlSchemeOptionParent", scheme },
             { "_downSelectionKeyboardAndMouse", sensitivity },
         };
         fields["_downSelectionGamepad"] = fields["_invertGamepadXToggle"];
+        fields["_linkToControlSchemeSelector"] = new[] { sensitivity, (Selectable)fields["_invertGamepadXToggle"] };
         foreach (var field in fields) Set(controls, field.Key, field.Value);
+        var controlFields = fields;
+        cameras.SetActive(true);
         controlsGo.SetActive(true);
 
         var videoGo = Child(page, "Video");
@@ -127,5 +139,59 @@ public static partial class Scenes
         };
         foreach (var field in fields) Set(video, field.Key, field.Value);
         videoGo.SetActive(true);
+
+        // The links the editor sets between the tabs' fixed widgets; the tabs link their selectors.
+        System.Action<Dictionary<string, object>, string[]> chain = (widgets, names) =>
+        {
+            for (int i = 0; i + 1 < names.Length; i++)
+            {
+                SettingsScreenNavigation.LinkUpDown((Selectable)widgets[names[i]], (Selectable)widgets[names[i + 1]]);
+            }
+        };
+        chain(controlFields, new[] { "_mouseViewSensitivitySlider", "_invertMouseXToggle", "_invertMouseYToggle", "_buttonsToggle" });
+        chain(controlFields, new[] { "_invertGamepadXToggle", "_invertGamepadYToggle", "_360IconsToggle", "_ps4IconsToggle", "_buttonsToggle", "_mouseDragIndicatorToggle" });
+        fields["_mouseDragIndicatorToggle"] = controlFields["_mouseDragIndicatorToggle"];
+        chain(fields, new[] { "_mouseDragIndicatorToggle", "_applyResolutionButton", "_windowedToggle" });
+        chain(fields, new[] { "_ssaoToggle", "_antiAliasingToggle", "_bloomToggle", "_depthOfFieldToggle", "_gifRecordToggle" });
+    }
+
+    /// <summary>
+    /// The overlay's leaderboard page: its buttons down the arrows, each calling its handler on the
+    /// menu's leaderboard (wired when the main menu is built); Back closes the overlay.
+    /// </summary>
+    static void BuildLeaderboardPage(GameObject page)
+    {
+        page.SetActive(false);
+        var navigation = page.AddComponent<LeaderboardUINavigation>();
+        Button previous = null;
+        foreach (var choice in new Dictionary<string, System.Action>
+        {
+            { "Previous board", navigation.PreviousLeaderboardButton },
+            { "Next board", navigation.NextLeaderboardButton },
+            { "Previous mode", navigation.PreviousGameModeButton },
+            { "Next mode", navigation.NextGameModeButton },
+            { "All", navigation.AllTabPressed },
+            { "Friends", navigation.FriendsTabPressed },
+            { "Top 10", navigation.Top10ButtonPressed },
+            { "My score", navigation.MyScoreButtonPressed },
+            { "Back", navigation.BackButtonPressed },
+        })
+        {
+            var button = Child(page, choice.Key).AddComponent<Button>();
+            button.image = button.gameObject.AddComponent<Image>();
+            Child(button.gameObject, "Label").AddComponent<Text>().text = choice.Key;
+            var handler = choice.Value;
+            button.onClick.AddListener(() => handler());
+            if (previous != null)
+            {
+                previous.navigation = new Navigation { selectOnUp = previous.navigation.selectOnUp, selectOnDown = button };
+                button.navigation = new Navigation { selectOnUp = previous };
+            }
+
+            previous = button;
+        }
+
+        Set(navigation, "_previousButton", page.transform.Find("Previous board").GetComponent<Button>());
+        Set(navigation, "_nextButton", page.transform.Find("Next board").GetComponent<Button>());
     }
 }

@@ -102,6 +102,7 @@ public static partial class Scenes
 
         game.MainSettingsMenu.Pages = pages.ToArray();
         BuildSettingsTabs(pages[(int)OverlayMenuOptions.Settings].Screen);
+        BuildLeaderboardPage(pages[(int)OverlayMenuOptions.Leaderboard].Screen);
         game.MainSettingsMenu.Hide();
         var pause = Child(root, "PauseMenu");
         game.InGamePauseMenu = pause.AddComponent<PauseMenuController>();
@@ -259,35 +260,38 @@ public static partial class Scenes
         Set(dayUI, "_venueName", Child(day, "Venue").AddComponent<Text>());
         Set(dayUI, "_highlight", Child(day, "Highlight"));
         day.AddComponent<BoxCollider>();
-        foreach (var mode in game.GameModes.Modes)
-        {
-            mode.DayPrefab = day;
-        }
-
-        // Free roam's row of breads above its calendar page: the one bread, wholemeal, chosen.
-        var breads = Child(prefabs, "Breads");
-        var breadMenu = breads.AddComponent<BreadSelectionMenuController>();
-        var bread = Child(breads, "Wholemeal");
-        bread.AddComponent<BoxCollider>();
-        var breadButton = bread.AddComponent<BreadSelectButtonInteraction>();
-        Set(breadButton, "_breadSelectionMenuController", breadMenu);
-        Set(breadButton, "_breadType", ZenriVik.BreadTypes.Wholemeal);
+        // Free roam's bread picker on the calendar: a photo button for each bread.
+        var breads = Child(prefabs, "BreadSelect");
+        var picker = breads.AddComponent<BreadSelectionMenuController>();
+        var wholemeal = Child(breads, "Wholemeal");
+        wholemeal.AddComponent<BoxCollider>();
+        var breadButton = wholemeal.AddComponent<BreadSelectButtonInteraction>();
+        Set(picker, "_breadButtons", new System.Collections.Generic.List<BreadSelectButtonInteraction> { breadButton });
+        Set(picker, "_lockedMaterial", new Material((Shader)null));
+        Set(breadButton, "_breadSelectionMenuController", picker);
+        Set(breadButton, "_breadType", BreadTypes.Wholemeal);
         Set(breadButton, "_unlockMode", LTGameMode.FreeRoamWholemeal);
-        Set(breadButton, "_selectionOutline", Child(bread, "Outline"));
-        var breadName = Child(bread, "Name").AddComponent<Text>();
+        Set(breadButton, "_selectionOutline", Child(wholemeal, "Outline"));
+        var breadName = Child(wholemeal, "Name").AddComponent<Text>();
         breadName.text = "Wholemeal";
         Set(breadButton, "_breadNameText", breadName);
-        Set(breadButton, "_graphicTransform", Child(bread, "Graphic").transform);
+        var graphic = Child(wholemeal, "Graphic");
+        Set(breadButton, "_graphicTransform", graphic.transform);
         foreach (var renderer in new[] { "_polaroidRenderer", "_photoRenderer" })
         {
-            var meshRenderer = Child(bread, renderer.Substring(1)).AddComponent<MeshRenderer>();
+            var meshRenderer = Child(graphic, renderer.Substring(1)).AddComponent<MeshRenderer>();
             meshRenderer.material = new Material((Shader)null);
             Set(breadButton, renderer, meshRenderer);
         }
 
-        Set(breadMenu, "_breadButtons", new System.Collections.Generic.List<BreadSelectButtonInteraction> { breadButton });
-        Set(breadMenu, "_lockedMaterial", new Material((Shader)null));
-        game.GameModes.Modes.Find(mode => mode.GameMode == LTGameMode.FreeRoam).BreadDisplayPrefab = breads;
+        var breadPolaroid = graphic.AddComponent<BreadSelectPolaroidUI>();
+        Set(breadPolaroid, "_animator", graphic.AddComponent<Animator>());
+        Set(breadButton, "_polaroidUI", breadPolaroid);
+        foreach (var mode in game.GameModes.Modes)
+        {
+            mode.DayPrefab = day;
+            mode.BreadDisplayPrefab = mode.Mode == LTGameMode.FreeRoam ? breads : null;
+        }
 
         var splash = Child(root, "Splash");
         game.SplashScreenUI = splash.AddComponent<SplashScreenUI>();
@@ -368,8 +372,8 @@ public static partial class Scenes
         debugLabel.enabled = false;
         debugLabel.gameObject.SetActive(false);
         Set(commands, "_debugText", debugLabel);
-        // The debug level select the console's "Levels" shows and hides.
-        var levelSelect = Child(console, "LevelSelect");
+        // The debug level select, which the console's "Levels" shows and hides.
+        var levelSelect = Child(root, "LevelSelect");
         levelSelect.SetActive(false);
         levelSelect.AddComponent<LevelSelectScreen>();
         Child(levelSelect, "Title").AddComponent<Text>().text = "Levels";
@@ -446,7 +450,16 @@ public static partial class Scenes
                 maxXAmount = 30f,
                 maxDistanceFromBreadRoot = 2f,
             };
-            Child(handles.gameObject, name).AddComponent<BreadCornerHandleUI>().ExpectedCornerType = type;
+            // The corner's handle: its label's pivot and hold markers, each with its key.
+            var handle = Child(handles.gameObject, name).AddComponent<BreadCornerHandleUI>();
+            handle.ExpectedCornerType = type;
+            handle.UI = Child(handle.gameObject, "Label").AddComponent<BreadCornerLabel>();
+            handle.UI.Corner = type;
+            handle.UI.PivotUI = Child(handle.UI.gameObject, "Pivot").AddComponent<BreadHandlePivotUI>();
+            Set(handle.UI.PivotUI, "_icon", handle.UI.PivotUI.gameObject.AddComponent<Image>());
+            Set(handle.UI.PivotUI, "_text", Child(handle.UI.PivotUI.gameObject, "Key").AddComponent<Text>());
+            handle.UI.HoldUI = Child(handle.UI.gameObject, "Hold").AddComponent<BreadHandleHoldUI>();
+            Set(handle.UI.HoldUI, "_text", Child(handle.UI.HoldUI.gameObject, "Key").AddComponent<Text>());
         }
 
         model.BottomLeftCorner = corners[0];
@@ -468,6 +481,9 @@ public static partial class Scenes
         control.totalGrabTime = 3f;
         control.grabTimeIncreaseRate = 1f;
         control.delayBeforeGrabRegenerates = 1f;
+        // The handles' markers follow their corners, and their keys the player's scheme and bindings.
+        go.AddComponent<BreadUIController>().Bread = control;
+        go.AddComponent<BreadUIStyleController>();
         var hurt = go.AddComponent<BreadHurtController>();
         hurt.Bread = control;
         foreach (var t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = toast;
@@ -551,7 +567,22 @@ public static partial class Scenes
             Set(game.HUDView, label, Child(parent, label.Substring(1)).AddComponent<Text>());
         }
 
-        Set(game.HUDView, "_edibilitySlider", Child(bar.gameObject, "EdibilitySlider").AddComponent<Slider>());
+        var edibility = Child(bar.gameObject, "EdibilitySlider");
+        Set(game.HUDView, "_edibilitySlider", edibility.AddComponent<Slider>());
+        // The meters' golden look, with an infinite edibility, while the invincibility cheat is on.
+        var golden = bar.gameObject.AddComponent<HUDInvincibilityUIController>();
+        Set(golden, "_edibilityBar", edibility.AddComponent<Image>());
+        Set(golden, "_edibilityValue", bar.transform.Find("edibilityLabel").GetComponent<Text>());
+        Set(golden, "_gripMeter", bar.GripMeterRoot.AddComponent<Image>());
+        foreach (var image in new[] { "_goldenEdibilityBar", "_edibilityBarGlow", "_goldenGripMeter", "_gripMeterGlow" })
+        {
+            Set(golden, image, Child(image.Contains("Grip") ? bar.GripMeterRoot : edibility, image.Substring(1)).AddComponent<Image>());
+        }
+
+        var infinite = Child(bar.gameObject, "EdibilityInfinite").AddComponent<Text>();
+        infinite.text = "Infinite";
+        infinite.enabled = false;
+        Set(golden, "_edibilityInfinite", infinite);
         var rampage = Child(hud, "RampageHUD");
         rampage.SetActive(false);
         var rampageHud = game.HUDView.RampageHUD = rampage.AddComponent<RampageHudUI>();
@@ -850,11 +881,15 @@ public static partial class Scenes
         var menu = go.AddComponent<ZenriVik.UI.MainMenuNavigation>();
         menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root), CalendarController = BuildCalendar(root) };
         menu.Data.Credits = Child(root, "Credits").AddComponent<CreditsRoll>();
+        // The in-world credits and exit objects, which a click sends on.
+        Child(root, "CreditsSign").AddComponent<BoxCollider>().gameObject.AddComponent<CreditsNavigationInteraction>();
+        Child(root, "ExitSign").AddComponent<BoxCollider>().gameObject.AddComponent<ExitGameInteraction>();
         LTGame.Instance.Leaderboard = BuildLeaderboard(root);
         // The community screen's noticeboard, showing the newest picture posted to the game's server.
         var notice = Child(root, "Noticeboard");
         notice.AddComponent<MeshRenderer>().material = new Material((Shader)null);
         notice.AddComponent<NoticeboardImageLoader>();
+        Set(LTGame.Instance.MainSettingsMenu.Pages[(int)OverlayMenuOptions.Leaderboard].Screen.GetComponent<LeaderboardUINavigation>(), "_controller", LTGame.Instance.Leaderboard);
         var logo = go.AddComponent<CompanyLogoActivity>();
         Set(logo, "_titleScreenDollyCamera", logoDolly);
         menu.CompanyLogo = logo;

@@ -58,18 +58,13 @@ public class ConsoleTests : EngineTest
         Assert.Equal("LTGame/Debug/DebugConsole/Log: > Score 2 3\n6\n> Score\nMissing parameters for Score\n> Nothing\nUnknown command Nothing\n> ",
             Program.Screen().Single(line => line.StartsWith("LTGame/Debug")));
 
+        Play("type Levels\npress Return");
+        Assert.Contains("LTGame/LevelSelect/Title: Levels", Program.Screen());
+        Play("type FlipX\npress Return");
+        Assert.EndsWith("> FlipX\nMouse Camera flip X : True\n> ", Program.Screen().Single(line => line.StartsWith("LTGame/Debug")));
+
         Play("press BackQuote");
         Assert.DoesNotContain(Program.Screen(), line => line.StartsWith("LTGame/Debug"));
-    }
-
-    [Fact]
-    public void TheLevelsCommandShowsAndHidesTheDebugLevelSelect()
-    {
-        Program.Start(Program.BootScene);
-        Play("wait 0.1\npress BackQuote\ntype Levels\npress Return");
-        Assert.Contains("LTGame/Debug/DebugConsole/LevelSelect/Title: Levels", Program.Screen());
-        Play("type Levels\npress Return");
-        Assert.DoesNotContain("LTGame/Debug/DebugConsole/LevelSelect/Title: Levels", Program.Screen());
     }
 
     static void Play(string commands) { Program.Run(new StringReader(commands), TextWriter.Null); }

@@ -32,6 +32,8 @@ public abstract class EngineTest : IDisposable
             var listeners = typeof(SignalHandling).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(signals);
             listeners.GetType().GetMethod("Clear").Invoke(listeners, null);
         }
+        // And the menu's chosen mode, which outlives a return to the menu.
+        MainMenuState.SelectedMode = LTGameMode.Story;
         Application.persistentDataPath = DataPath;
         PlayerPrefs.Reload();
     }

@@ -163,9 +163,60 @@ public class StatesTests : EngineTest
         bloom.isOn = !bloomWas;
         Frames(1);
         Assert.Equal(!bloomWas, Preferences.BloomEnabled);
+        // Each selector steps alone: the shadows' right arrow changes the shadow quality, not the scheme.
+        int shadows = Preferences.ShadowQuality;
+        page.Find("Video/Shadows").GetComponentInChildren<MenuSelector>().RightButton.onClick.Invoke();
+        Assert.NotEqual(shadows, Preferences.ShadowQuality);
+        Assert.Equal(ControlSchemes.KeyboardAndMouse, Preferences.ControlScheme);
+        // By keys: up to the scheme's selector, left to the gamepad, down to its first toggle, flipped.
+        Keys(KeyCode.UpArrow, KeyCode.LeftArrow, KeyCode.DownArrow, KeyCode.Return);
+        Assert.Equal(ControlSchemes.Gamepad, Preferences.ControlScheme);
+        Assert.Equal(1, PlayerPrefs.GetInt("InvertXGamepad"));
         Keys(KeyCode.Escape);
         Assert.False(LTGame.Instance.MainSettingsMenu.IsOpen);
         Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);
+    }
+
+    [Fact]
+    public void TheSettingsGamepadPanelsIconTogglesShowTheChosenPadsIconsAndSaveIt()
+    {
+        PlayerPrefs.SetInt("ControlScheme", (int)ControlSchemes.Gamepad);
+        KeysToCommunity();
+        Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+        var controls = LTGame.Instance.MainSettingsMenu.Pages[(int)OverlayMenuOptions.Settings].Screen.transform.Find("Controls");
+        Assert.True(controls.Find("Gamepad").gameObject.activeSelf);
+        Assert.True(LTGame.Instance.transform.Find("CameraControls/xbox360").gameObject.activeSelf);
+        controls.Find("Gamepad/PS4 icons").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+        Frames(1);
+        Assert.Equal(1, Preferences.SavedGamepadIcons);
+        Assert.True(LTGame.Instance.transform.Find("CameraControls/PS4").gameObject.activeSelf);
+        Assert.False(LTGame.Instance.transform.Find("CameraControls/xbox360").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void KeysOnTheOverlaysLeaderboardPageTurnTheMenusBoardAndClosingGivesTheMenuItsCursorBack()
+    {
+        KeysToCommunity();
+        Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
+        Assert.Equal(OverlayMenuOptions.Leaderboard, LTGame.Instance.MainSettingsMenu.Options.Selection);
+        Keys(KeyCode.DownArrow, KeyCode.Return);
+        Assert.Equal("kitchen_best_times", LTGame.Instance.Leaderboard.LeaderboardId);
+        Keys(KeyCode.Escape, KeyCode.UpArrow, KeyCode.Return);
+        Assert.True(LTGame.Instance.MainSettingsMenu.IsOpen);
+        Assert.Equal(OverlayMenuOptions.Settings, LTGame.Instance.MainSettingsMenu.Options.Selection);
+    }
+
+    [Fact]
+    public void ClicksOnTheMenusExitAndCreditsObjectsOpenTheQuitPageAndTheCredits()
+    {
+        KeysToCommunity();
+        GameObject.Find("ExitSign").SendMessage("OnMouseDown");
+        Assert.True(LTGame.Instance.MainSettingsMenu.IsOpen);
+        Assert.Equal(OverlayMenuOptions.Quit, LTGame.Instance.MainSettingsMenu.Options.Selection);
+        Keys(KeyCode.Escape);
+        GameObject.Find("CreditsSign").SendMessage("OnMouseDown");
+        Frames(180);
+        Assert.Equal(MainMenuStates.Credits, LTGame.MainMenuLogic.StateMachine.CurrentState);
     }
 
     [Fact]
