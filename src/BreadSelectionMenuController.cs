@@ -57,7 +57,7 @@ public class BreadSelectionMenuController : MonoBehaviour
             }
             else
             {
-                _breadButtons[_selectedBreadButtonIndex].GamepadDeHighlight();
+                _breadButtons[_selectedBreadButtonIndex % _breadButtons.Count].GamepadDeHighlight();
                 _breadButtons[index].GamepadHighlight();
                 _selectedBreadButtonIndex = index;
             }

@@ -281,6 +281,9 @@ public class StatesTests : EngineTest
         var wholemeal = calendar.GetComponentInChildren<BreadSelectButtonInteraction>();
         Keys(KeyCode.UpArrow, KeyCode.UpArrow, KeyCode.DownArrow);
         Assert.True(wholemeal.Highlighted);
+        // Left from the first bread wraps round to the last, here the same one.
+        calendar.GetComponentInChildren<BreadSelectionMenuController>().SelectBreadLeft();
+        Assert.True(wholemeal.Highlighted);
         Keys(KeyCode.Return);
         Assert.False(wholemeal.Highlighted);
         Assert.Equal(BreadTypes.Wholemeal, GameManager.Instance._selectedFreeRoamBreadType);
