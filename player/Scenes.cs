@@ -388,7 +388,7 @@ public static partial class Scenes
     /// The bread as a level scene holds it: BreadControl and its four corners, the BreadModel (its skinned
     /// mesh, the root rigidbody "BreadRoot", whose eight sections lie in a 2 by 4 grid, and a rigidbody with an attach
     /// point at each corner), BreadHealth with DynamicBreadTexture, the hurt controller, the keyboard
-    /// controller on the first user's traversal context, and the bread's orbit camera. All on layer Toast.
+    /// controller on the first user's traversal context, and the bread's play camera. All on layer Toast.
     /// </summary>
     public static BreadControl BuildBread(Vector3 position)
     {
@@ -489,12 +489,29 @@ public static partial class Scenes
         foreach (var t in go.GetComponentsInChildren<Transform>(true)) t.gameObject.layer = toast;
 
         var cameraGo = Child(go, "GameCamera");
-        var orbit = Child(cameraGo, "OrbitCamera").AddComponent<OrbitCamera>();
-        orbit.target = root.transform;
+        // The play camera: an IntelligentCameraVertical, whose view is its TransformCamera's. Placeholder
+        // values: 10 away, behind the bread (which faces +z) and 30° above it, where it starts, eight rays
+        // that miss the bread's layer, no focal height (a flat curve), the POV's default 70° field of view.
+        var play = Child(cameraGo, "PlayCamera").AddComponent<IntelligentCameraVertical>();
+        play.transform.localPosition = new Vector3(0f, 5f, -8.66f);
+        play.GetComponent<TransformCamera>().Fov = 70f;
+        play.target = root.transform;
+        play.angleX = 180f;
+        play.precision = 8;
+        play.wantedDistance = 10f;
+        play.disallowedDistance = 1f;
+        play.distanceOffset = 0.5f;
+        play.layerMask = everythingButBread;
+        play.FocalOffsetYByDistancePct = AnimationCurve.Linear(0f, 0f, 1f, 0f);
         control.Camera = cameraGo.AddComponent<GameCamera>();
+        // The chain's first modifier, the wall pull-in, reads the play camera; it starts off (a placeholder)
+        // and the venue's triggers turn it on and off.
+        var collision = Child(cameraGo, "Collision").AddComponent<OrbitCameraCollision>();
+        collision.IsActive = false;
+        Set(control.Camera, "_modifier", collision);
         control.Camera.TensionModifier = Dolly(Child(cameraGo, "Tension").AddComponent<DollyZoomCameraModifier>(), 0f, 1f);
-        control.Camera.ModifierChain = new System.Collections.Generic.List<Engine.CameraModifier> { control.Camera.TensionModifier };
-        Set(control.Camera, "_playCamera", orbit);
+        control.Camera.ModifierChain = new System.Collections.Generic.List<Engine.CameraModifier> { collision, control.Camera.TensionModifier };
+        Set(control.Camera, "_playCamera", play);
         var damage = Child(go, "Damage").AddComponent<BreadDamageEffector>();
         damage.Bread = control;
         damage.HurtController = hurt;
@@ -524,7 +541,7 @@ public static partial class Scenes
         var keyboard = controller.AddComponent<KeyboardAndMouseBreadController>();
         Set(keyboard, "_bread", controller.GetComponent<BreadLocator>());
         Set(keyboard, "_input", controller.AddComponent<UserInputInterface>());
-        Set(keyboard, "_camera", orbit.gameObject.AddComponent<Camera>());
+        Set(keyboard, "_camera", play.gameObject.AddComponent<Camera>());
         // The zero-gravity thrusters' prefabs: a corner thruster with a forward and a side rocket.
         var particles = Child(prefabs, "ThrustParticles");
         particles.AddComponent<ParticleSystem>();

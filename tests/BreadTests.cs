@@ -128,16 +128,17 @@ public class BreadTests : EngineTest, IDisposable
         var root = m_bread.Model.RootRigidbody;
         Input.Hold(KeyCode.UpArrow);
         Frames(40);
-        // Airborne: air control pushes along the stick made camera-relative (the camera looks along +z).
+        // Airborne: air control pushes along the stick made camera-relative (the camera looks along +z, down at the bread).
         Assert.True(root.velocity.y > 0f);
-        Assert.Equal(0f, root.velocity.z);
+        Assert.InRange(Vector3.Angle(m_bread.Camera.PlayCamera.transform.up, root.velocity), 0f, 1f);
         var before = root.velocity;
         var contact = new GameObject("Ground").AddComponent<Contact>();
         contact.Body = root.gameObject;
         contact.Other = Box("Floor", new Vector3(0f, -1f, 0f), new Vector3(10f, 1f, 10f));
         Frames(6);
         Assert.False(m_bread.IsAirborne);
-        Assert.Equal(m_bread.bumpPower, root.velocity.z - before.z, 3);
+        // (Besides one last step of air control before the contact grounds it.)
+        Assert.Equal(m_bread.bumpPower, root.velocity.z - before.z, 1);
     }
 
     [Fact]

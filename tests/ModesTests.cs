@@ -118,7 +118,8 @@ public class ModesTests : EngineTest
     {
         Play("Demolish_Lounge", GameLogic.States.DemolishModePlay);
         var view = LTGame.Instance.MainCamera.transform;
-        Frames(2);
+        // The play camera settles onto its view first.
+        Frames(120);
         Vector3 rest = view.position;
         UnityEngine.Object.FindObjectOfType<Smashable>().Smash();
         Frames(7);
