@@ -990,7 +990,8 @@ public static partial class Scenes
         go.SetActive(true);
     }
 
-    /// <summary>A venue scene: its marker, a floor, the goal plate with its trigger, a pickup and the epilogue's road and car.</summary>
+    /// <summary>A venue scene: its marker, a floor, the goal plate with its trigger, a pickup, the camera's distance zone and
+    /// pull-in triggers, and the epilogue's road and car.</summary>
     static void BuildVenue(LTVenue venue)
     {
         var go = new GameObject(VenueScene(venue));
@@ -1002,6 +1003,20 @@ public static partial class Scenes
         plate.AddComponent<BoxCollider>().isTrigger = true;
         plate.AddComponent<GoalPlate>();
         Set(Child(go, "Pickup").AddComponent<PickupScore>(), "_scoreValue", 50f);
+        // A zone that brings the bread's camera in to 5 while the bread is in it, and a pair of
+        // triggers that turn the camera's wall pull-in off and on again (placeholder places and sizes).
+        var zone = Child(go, "CameraDistanceZone");
+        zone.transform.position = new Vector3(-6f, 1f, 0f);
+        zone.AddComponent<BoxCollider>().isTrigger = true;
+        zone.AddComponent<CameraDistanceZone>().IdealDistance = 5f;
+        foreach (var on in new[] { false, true })
+        {
+            var toggle = Child(go, on ? "CameraCollisionOn" : "CameraCollisionOff");
+            toggle.transform.position = new Vector3(on ? -8f : -7f, 1f, 0f);
+            toggle.AddComponent<BoxCollider>().isTrigger = true;
+            toggle.AddComponent<ToggleCameraCollisionTrigger>().EnableObstructionAvoidance = on;
+        }
+
         if (venue == LTVenue.Epilogue)
         {
             BuildEpilogueRoad(go);

@@ -146,6 +146,37 @@ public class ModesTests : EngineTest
     }
 
     [Fact]
+    public void TheVenuesCameraZoneBringsTheBreadsViewInWhileTheBreadIsInIt()
+    {
+        Play("Demolish_Lounge", GameLogic.States.DemolishModePlay);
+        var bread = LTGame.Instance.Bread.rootRb.GetComponent<Collider>();
+        var zone = UnityEngine.Object.FindObjectOfType<CameraDistanceZone>();
+        Func<float> distance = () => Vector3.Distance(LTGame.Instance.MainCamera.transform.position, bread.transform.position);
+        Frames(2);
+        Assert.Equal(10f, distance(), 1);
+        zone.SendMessage("OnTriggerEnter", bread);
+        Frames(600);
+        Assert.Equal(5f, distance(), 1);
+        zone.SendMessage("OnTriggerExit", bread);
+        Frames(600);
+        Assert.Equal(10f, distance(), 1);
+    }
+
+    [Fact]
+    public void TheVenuesCameraTriggersTurnTheBreadCamerasWallPullInOnAndOff()
+    {
+        Play("CheeseHunt_Kitchen", GameLogic.States.HuntModePlay);
+        var bread = LTGame.Instance.Bread.rootRb.GetComponent<Collider>();
+        OrbitCameraCollision pullIn;
+        Assert.True(LTGame.Instance.Bread.Camera.FindModifier(out pullIn));
+        Assert.False(pullIn.IsActive);
+        GameObject.Find("CameraCollisionOn").SendMessage("OnTriggerEnter", bread);
+        Assert.True(pullIn.IsActive);
+        GameObject.Find("CameraCollisionOff").SendMessage("OnTriggerEnter", bread);
+        Assert.False(pullIn.IsActive);
+    }
+
+    [Fact]
     public void CircuitCheckpointsAreClaimedInOrderAndTheLastWinsWithTheSplitsSaved()
     {
         Play("Circuit_Garden", GameLogic.States.CircuitModePlay);
