@@ -9,7 +9,7 @@ public static partial class Scenes
     /// <summary>
     /// What a level scene of the cheese hunt, demolish or circuit holds: cheese slices, crumbling walls and a
     /// crackerbread; smashables and loose cushions; the course spline with its checkpoints, plates and a booster, and the
-    /// bagel's pool of split bagels and teleport vortex.
+    /// bagel's speed dolly, its pool of split bagels and teleport vortex.
     /// </summary>
     static void BuildModeParts(LevelAsset asset, GameObject go, BreadControl bread)
     {
@@ -61,6 +61,16 @@ public static partial class Scenes
                 var introDolly = Dolly(Child(bread.Camera.gameObject, "IntroDolly").AddComponent<CircuitIntroDollyCamera>(), 1f, 0f);
                 introDolly.Contribution = 1f;
                 bread.Camera.ModifierChain.Add(introDolly);
+                // The bagel's speed dolly: its own dolly zoom in the chain and the bagel's tension, which
+                // the race's play enables and disables; full effect at 10 (a placeholder speed).
+                var speed = bread.Camera.TensionModifier = Dolly(Child(bread.Camera.gameObject, "SpeedDolly").AddComponent<DollyZoomCameraModifier>(), 0f, 1f);
+                bread.Camera.ModifierChain.Add(speed);
+                var speedDolly = speed.gameObject.AddComponent<BagelSpeedDolly>();
+                speedDolly.enabled = false;
+                Set(speedDolly, "m_modifier", speed);
+                Set(speedDolly, "_baseCamera", bread.Camera.PlayCamera);
+                Set(speedDolly, "m_maxContributionSpeed", 10f);
+                Set(speedDolly, "_contributionBySpeedCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
                 var course = Child(go, "Course");
                 var spline = course.AddComponent<CurvySpline>();
                 for (int i = 0; i < 4; i++)

@@ -146,6 +146,17 @@ public class ModesTests : EngineTest
     }
 
     [Fact]
+    public void InACircuitRaceTheBagelsSpeedWidensTheView()
+    {
+        Play("Circuit_Garden", GameLogic.States.CircuitModePlay);
+        Frames(2);
+        Assert.Equal(70f, LTGame.Instance.MainCamera.fieldOfView);
+        LTGame.Instance.Bread.Model.RootRigidbody.velocity = new Vector3(10f, 0f, 0f);
+        Frames(120);
+        Assert.InRange(LTGame.Instance.MainCamera.fieldOfView, 85f, 90f);
+    }
+
+    [Fact]
     public void TheVenuesCameraZoneBringsTheBreadsViewInWhileTheBreadIsInIt()
     {
         Play("Demolish_Lounge", GameLogic.States.DemolishModePlay);
