@@ -949,7 +949,7 @@ public static partial class Scenes
         {
             LevelAsset level = id == LTGameMode.Story ? new StoryLevelAsset()
                 : id == LTGameMode.Circuit ? new CircuitModeLevelAsset { Scoring = { Scores = new[] { 60f, 90f, 120f, 150f, 180f, 240f } } }
-                : id == LTGameMode.Demolish ? new DemolishLevelAsset { Time = 120f, Scoring = { Scores = new[] { 50000f, 30000f, 20000f, 10000f, 5000f, 2000f, 0f } } }
+                : id == LTGameMode.Demolish ? new DemolishLevelAsset { Time = 30f, Scoring = { Scores = new[] { 50000f, 30000f, 20000f, 10000f, 5000f, 2000f, 0f } } }
                 : new LevelAsset();
             level.Venue = venue;
             level.GameMode = id;

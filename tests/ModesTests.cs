@@ -86,7 +86,7 @@ public class ModesTests : EngineTest
         Frames(60 * 2);
         Assert.Equal("3000", Shown("Commited"));
 
-        Frames(60 * 120);
+        Frames(60 * 30);
         Assert.Equal(GameLogic.States.DemolishModeEnd, State);
         Assert.Equal("E", Shown("gradeLabel"));
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Lounge, LTGameMode.Demolish));
@@ -96,7 +96,7 @@ public class ModesTests : EngineTest
         screen.ReplayButton.onClick.Invoke();
         for (int i = 0; i < 1200 && State != GameLogic.States.DemolishModePlay; i++) Frames(1);
         Assert.False(screen.gameObject.activeSelf);
-        Frames(60 * 60);
+        Frames(60 * 15);
         Assert.Equal(GameLogic.States.DemolishModePlay, State);
     }
 
