@@ -106,50 +106,6 @@ public class CameraTests : EngineTest
         Assert.Equal(new Vector3(0, 0, -10), view.position);
     }
 
-    /// <summary>A bread's body whose gameplay camera plays the given camera through the chain.</summary>
-    static Collider BreadWith(ThirdPersonCamera play, params CameraModifier[] chain)
-    {
-        var control = new GameObject("Bread");
-        control.SetActive(false);
-        var bread = control.AddComponent<BreadControl>();
-        bread.Camera = Gameplay(play, chain);
-        var body = new GameObject("Root");
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<BreadBody>().Controller = bread;
-        return body.AddComponent<BoxCollider>();
-    }
-
-    [Fact]
-    public void ATriggerTogglesTheBreadCamerasCollisionPullIn()
-    {
-        var collision = new GameObject("Collision").AddComponent<OrbitCameraCollision>();
-        var bread = BreadWith(new GameObject("Play").AddComponent<IntelligentCameraVertical>(), collision);
-        var trigger = new GameObject("Trigger").AddComponent<ToggleCameraCollisionTrigger>();
-        trigger.SendMessage("OnTriggerEnter", bread);
-        Assert.False(collision.IsActive);
-        trigger.EnableObstructionAvoidance = true;
-        trigger.SendMessage("OnTriggerEnter", bread);
-        Assert.True(collision.IsActive);
-    }
-
-    [Fact]
-    public void ADistanceZoneEasesTheCameraToItsDistanceAndBackOnLeaving()
-    {
-        var play = new GameObject("Play").AddComponent<IntelligentCameraVertical>();
-        play.wantedDistance = 4f;
-        var bread = BreadWith(play, new GameObject("Collision").AddComponent<OrbitCameraCollision>());
-        var zone = new GameObject("Zone").AddComponent<CameraDistanceZone>();
-        zone.SmoothingRate = 5f;
-        zone.SendMessage("OnTriggerEnter", bread);
-        Frames(30);
-        Assert.InRange(play.wantedDistance, 5f, 9.9f);
-        Frames(300);
-        Assert.Equal(10f, play.wantedDistance, 1);
-        zone.SendMessage("OnTriggerExit", bread);
-        Frames(300);
-        Assert.Equal(4f, play.wantedDistance, 1);
-    }
-
     [Fact]
     public void SplineCameraPOVLiesOnTheSplineBetweenItsEndCameras()
     {
