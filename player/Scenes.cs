@@ -635,7 +635,7 @@ public static partial class Scenes
     }
 
     /// <summary>The menu's options, each with its label, in their stepping order.</summary>
-    static MainMenuOptionUI Options(GameObject parent)
+    public static MainMenuOptionUI Options(GameObject parent)
     {
         var go = Child(parent, "Options");
         go.SetActive(false);

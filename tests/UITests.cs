@@ -72,26 +72,7 @@ public class UITests : EngineTest
 
     static MainMenuOptionUI Options()
     {
-        var go = new GameObject("Options");
-        go.SetActive(false);
-        var ui = go.AddComponent<MainMenuOptionUI>();
-        System.Func<OverlayMenuOptions, OverlayMenuOptions, OverlayMenuOptions, MainMenuOption> make = (o, next, prev) =>
-        {
-            var option = new GameObject(o.ToString()).AddComponent<MainMenuOption>();
-            option.Option = o;
-            option.NextOption = next;
-            option.PreviousOption = prev;
-            option.Highlight = new GameObject(o + "Highlight");
-            return option;
-        };
-        ui.StartOption = make(OverlayMenuOptions.Resume, OverlayMenuOptions.Tutorial, OverlayMenuOptions.Quit);
-        ui.TutorialOption = make(OverlayMenuOptions.Tutorial, OverlayMenuOptions.Settings, OverlayMenuOptions.Resume);
-        ui.SettingsOption = make(OverlayMenuOptions.Settings, OverlayMenuOptions.Leaderboard, OverlayMenuOptions.Tutorial);
-        ui.LeaderboardOption = make(OverlayMenuOptions.Leaderboard, OverlayMenuOptions.Credits, OverlayMenuOptions.Settings);
-        ui.CreditsOption = make(OverlayMenuOptions.Credits, OverlayMenuOptions.Quit, OverlayMenuOptions.Leaderboard);
-        ui.QuitOption = make(OverlayMenuOptions.Quit, OverlayMenuOptions.Resume, OverlayMenuOptions.Credits);
-        go.SetActive(true);
-        return ui;
+        return Scenes.Options(new GameObject("Menu"));
     }
 
     [Fact]
