@@ -797,18 +797,14 @@ public static partial class Scenes
             Set(controller, "_gradeLabel", Child(screenGo, "Grade").AddComponent<Text>());
         }
 
-        if (controller.GetType().GetField("_toastPrompt", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) != null)
-        {
-            var prompt = Child(go, "ToastPrompt").AddComponent<ToastPromptUI>();
-            var instructions = Child(prompt.gameObject, "Instructions");
-            Child(instructions, "Text").AddComponent<Text>().text = "Present the toast on the plate";
-            Set(prompt, "_toastPromptInstructions", instructions.AddComponent<ChildGraphicAlphaTweener>());
-            instructions.GetComponent<ChildGraphicAlphaTweener>().RootGO = instructions;
-            Set(prompt, "_gradesRoot", Child(prompt.gameObject, "Grades"));
-            instructions.SetActive(false);
-            Set(controller, "_toastPrompt", prompt);
-        }
-
+        var prompt = Child(go, "ToastPrompt").AddComponent<ToastPromptUI>();
+        var instructions = Child(prompt.gameObject, "Instructions");
+        Child(instructions, "Text").AddComponent<Text>().text = "Present the toast on the plate";
+        Set(prompt, "_toastPromptInstructions", instructions.AddComponent<ChildGraphicAlphaTweener>());
+        instructions.GetComponent<ChildGraphicAlphaTweener>().RootGO = instructions;
+        Set(prompt, "_gradesRoot", Child(prompt.gameObject, "Grades"));
+        instructions.SetActive(false);
+        Set(controller, "_toastPrompt", prompt);
         screenGo.SetActive(false);
         go.SetActive(true);
         return controller;

@@ -8,7 +8,6 @@ using ZenriVik;
 /// </summary>
 public class StoryEndLevelController : EndLevelController
 {
-    [SerializeField] private ToastPromptUI _toastPrompt;
     [SerializeField] private Text _gradeLabel;
 
     public void ShowLoseScreen(float delaySecs = 0)
@@ -49,38 +48,5 @@ public class StoryEndLevelController : EndLevelController
         // Unlocks animate after PopOut has started the end screen.
         _endScreenUiAnimator.AnimateUnlocksIn(modeUnlocked, venueUnlocked, currentVenueUnlocked, venue, LTGameMode.Story);
         _endScreenUI.SelectButton(_endScreenUI.NextLevelButton.gameObject.activeSelf ? _endScreenUI.NextLevelButton : _endScreenUI.MainMenuButton);
-    }
-
-    /// <summary>
-    /// Does nothing if the prompt is already hidden. Otherwise it hides both the prompt and the end
-    /// screen.
-    /// </summary>
-    public void ConcealToastPrompt()
-    {
-        if (!_toastPrompt.IsVisible)
-        {
-            return;
-        }
-        _toastPrompt.Conceal();
-
-        _endScreenUiAnimator.Hide();
-    }
-
-    /// <summary>
-    /// Does nothing if the prompt is already shown, so the PeekUp animation is not restarted.
-    /// </summary>
-    public void RevealToastPrompt()
-    {
-        if (_toastPrompt.IsVisible)
-        {
-            return;
-        }
-        // Conceal regardless, to make sure it's out of the way.
-        _endScreenUiAnimator.Hide();
-        // The title is cleared so only the prompt carries the message while the screen peeks up.
-        _endScreenUI.Title.Title = EndScreenTitles.None;
-        _toastPrompt.Reveal();
-        _endScreenUiAnimator.PeekUp();
-
     }
 }

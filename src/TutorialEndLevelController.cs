@@ -6,8 +6,6 @@ using ZenriVik;
 /// </summary>
 public class TutorialEndLevelController : EndLevelController
 {
-    [SerializeField] private ToastPromptUI _toastPrompt;
-
     public void ShowWinScreen()
     {
         RefreshNextLevelButton(LTGameMode.Story);
@@ -17,18 +15,5 @@ public class TutorialEndLevelController : EndLevelController
         _endScreenUI.SetLabelsToScores(false);
         _endScreenUiAnimator.PopOut();
         _endScreenUI.SelectButton(_endScreenUI.NextLevelButton.gameObject.activeSelf ? _endScreenUI.NextLevelButton : _endScreenUI.MainMenuButton);
-    }
-
-    public void RevealToastPrompt()
-    {
-        if (_toastPrompt.IsVisible)
-        {
-            return;
-        }
-
-        _endScreenUiAnimator.Hide();
-        _endScreenUI.Title.Title = EndScreenTitles.None;
-        _toastPrompt.Reveal();
-        _endScreenUiAnimator.PeekUp();
     }
 }

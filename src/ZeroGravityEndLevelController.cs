@@ -7,8 +7,6 @@ using ZenriVik;
 /// </summary>
 public class ZeroGravityEndLevelController : EndLevelController
 {
-    [SerializeField] private ToastPromptUI _toastPrompt;
-
     public void ShowLoseScreen(float toastCoverage)
     {
         RefreshNextLevelButton(LTGameMode.ZeroGravity);
@@ -30,29 +28,5 @@ public class ZeroGravityEndLevelController : EndLevelController
         _endScreenUiAnimator.PopOut();
         _endScreenUiAnimator.AnimateUnlocksIn(null, venueUnlocked, null, venue, LTGameMode.ZeroGravity);
         _endScreenUI.SelectButton(_endScreenUI.NextLevelButton.gameObject.activeSelf ? _endScreenUI.NextLevelButton : _endScreenUI.MainMenuButton);
-    }
-
-    public void ConcealToastPrompt()
-    {
-        if (!_toastPrompt.IsVisible)
-        {
-            return;
-        }
-
-        _toastPrompt.Conceal();
-        _endScreenUiAnimator.Hide();
-    }
-
-    public void RevealToastPrompt()
-    {
-        if (_toastPrompt.IsVisible)
-        {
-            return;
-        }
-
-        _endScreenUiAnimator.Hide();
-        _endScreenUI.Title.Title = EndScreenTitles.None;
-        _toastPrompt.Reveal();
-        _endScreenUiAnimator.PeekUp();
     }
 }
