@@ -112,11 +112,6 @@ public class BreadTests : EngineTest, IDisposable
         Assert.True(corner.attached);
         Assert.Same(wall.transform, corner.attachJoint.connectedBody.transform.parent);
         Input.Release(KeyCode.Alpha3);
-        Input.Release(KeyCode.UpArrow);
-        LTGame.Instance.Session.Level = null;
-        if (Game.Context.Get<TraversalInputContext>() != null) Game.Context.Remove(Game.Context.Get<TraversalInputContext>());
-        GameServices.UnRegister<ISpawner>(null);
-        GameServices.UnRegister<SmashingService>(null);
         Frames(2);
         Assert.False(corner.attached);
         Assert.Null(corner.rb.GetComponent<ConfigurableJoint>());
