@@ -119,6 +119,19 @@ public static partial class Scenes
         fields["_linkToControlSchemeSelector"] = new[] { sensitivity, (Selectable)fields["_invertGamepadXToggle"] };
         foreach (var field in fields) Set(controls, field.Key, field.Value);
         var controlFields = fields;
+        // A key binding's button for each traversal action, below the mouse's toggles, down the arrows.
+        var mouseChain = new List<string> { "_mouseViewSensitivitySlider", "_invertMouseXToggle", "_invertMouseYToggle" };
+        foreach (TraversalKeyBindings.Actions action in System.Enum.GetValues(typeof(TraversalKeyBindings.Actions)))
+        {
+            var binding = Child(mouse, action.ToString()).AddComponent<CustomisableKeyBindingButton>();
+            binding.Action = action;
+            Child(binding.gameObject, "Label").AddComponent<Text>().text = action.ToString();
+            Set(binding, "_keyLabel", Child(binding.gameObject, "Key").AddComponent<Text>());
+            Set(binding, "_button", controlFields[action.ToString()] = binding.gameObject.AddComponent<Button>());
+            mouseChain.Add(action.ToString());
+        }
+
+        mouseChain.Add("_buttonsToggle");
         cameras.SetActive(true);
         controlsGo.SetActive(true);
 
@@ -148,7 +161,7 @@ public static partial class Scenes
                 SettingsScreenNavigation.LinkUpDown((Selectable)widgets[names[i]], (Selectable)widgets[names[i + 1]]);
             }
         };
-        chain(controlFields, new[] { "_mouseViewSensitivitySlider", "_invertMouseXToggle", "_invertMouseYToggle", "_buttonsToggle" });
+        chain(controlFields, mouseChain.ToArray());
         chain(controlFields, new[] { "_invertGamepadXToggle", "_invertGamepadYToggle", "_360IconsToggle", "_ps4IconsToggle", "_buttonsToggle", "_mouseDragIndicatorToggle" });
         fields["_mouseDragIndicatorToggle"] = controlFields["_mouseDragIndicatorToggle"];
         chain(fields, new[] { "_mouseDragIndicatorToggle", "_applyResolutionButton", "_windowedToggle" });
