@@ -252,4 +252,26 @@ public class CameraTests : EngineTest
         Assert.Equal(new Vector3(0, 0, 10), view.position);
         Assert.False(circuit.TransitionTo("A"));
     }
+
+    [Fact]
+    public void TheGamepadsRightStickTurnsThePlayCameraInvertedAsSaved()
+    {
+        PlayerPrefs.SetInt("InvertXGamepad", 1);
+        LTCore.IsLoaded = false;
+        Program.Start("Story_Kitchen");
+        Frames(60);
+        var play = ZenriVik.LTGame.Instance.Bread.Camera.PlayCamera;
+        float yaw = play.angleX;
+        InControl.InputManager.ActiveDevice.RightStickX.Value = 1f;
+        try
+        {
+            Frames(30);
+        }
+        finally
+        {
+            InControl.InputManager.ActiveDevice.RightStickX.Value = 0f;
+        }
+
+        Assert.True(play.angleX < yaw - 30f, play.angleX + " from " + yaw);
+    }
 }
