@@ -66,6 +66,14 @@ public static class Program
                 Input.Type(argument);
                 PlayerLoop.Step();
                 return true;
+            case "mouse":
+                var delta = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                float dx, dy;
+                if (delta.Length != 2 || !float.TryParse(delta[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dx)
+                    || !float.TryParse(delta[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out dy)) return false;
+                Input.MoveMouse(dx, dy);
+                PlayerLoop.Step();
+                return true;
             case "wait":
                 float seconds;
                 if (!float.TryParse(argument, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) return false;

@@ -99,10 +99,15 @@ public static partial class Scenes
             Set(icons, set, Child(cameras, set.Substring(1)));
         }
 
+        // The mouse's orbit turns the play camera, seen by the main camera; its sensitivity maps onto ×0.5..×2.
+        var mouseControl = cameras.AddComponent<MouseCameraControl>();
+        mouseControl.target = page.transform.root.Find("Main Camera");
+        Set(mouseControl, "_minSensitivityMultiplier", 0.5f);
+        Set(mouseControl, "_maxSensitivityMultiplier", 2f);
         var fields = new Dictionary<string, object>
         {
             { "_keyboardAndMouse", mouse }, { "_gamepad", pad }, { "_mouseViewSensitivitySlider", sensitivity },
-            { "_mouseControl", cameras.AddComponent<MouseCameraControl>() }, { "_gamepadControl", cameras.AddComponent<CameraControl>() },
+            { "_mouseControl", mouseControl }, { "_gamepadControl", cameras.AddComponent<CameraControl>() },
             { "_gamepadIcons", icons },
             { "_invertMouseXToggle", toggle(mouse, "Invert mouse X", controls.ToggleMouseXInvert) },
             { "_invertMouseYToggle", toggle(mouse, "Invert mouse Y", controls.ToggleMouseYInvert) },

@@ -510,7 +510,9 @@ public static partial class Scenes
         collision.IsActive = false;
         Set(control.Camera, "_modifier", collision);
         control.Camera.TensionModifier = Dolly(Child(cameraGo, "Tension").AddComponent<DollyZoomCameraModifier>(), 0f, 1f);
-        control.Camera.ModifierChain = new System.Collections.Generic.List<Engine.CameraModifier> { collision, control.Camera.TensionModifier };
+        // The mouse's look-around turns the view about its own position, after the pull-in.
+        control.Camera.LookAroundCamera = Child(cameraGo, "LookAround").AddComponent<PivotCameraModifier>();
+        control.Camera.ModifierChain = new System.Collections.Generic.List<Engine.CameraModifier> { collision, control.Camera.LookAroundCamera, control.Camera.TensionModifier };
         Set(control.Camera, "_playCamera", play);
         var damage = Child(go, "Damage").AddComponent<BreadDamageEffector>();
         damage.Bread = control;

@@ -82,4 +82,24 @@ public class InputTests : EngineTest
         Preferences.ControlScheme = ControlSchemes.Slideboard;
         Assert.Equal(ControlSchemes.WorldTrigger, Preferences.ControlScheme);
     }
+
+    [Fact]
+    public void MovingTheMouseWithTheRightButtonHeldOrbitsThePlayCameraInvertedByItsToggleAndWithTheMiddleLooksAround()
+    {
+        LTCore.IsLoaded = false;
+        Program.Start("Story_Kitchen");
+        Play("wait 1");
+        var play = LTGame.Instance.Bread.Camera.PlayCamera;
+        float yaw = play.angleX;
+        Play("hold Mouse1\nmouse 20 0\nmouse 20 0\nrelease Mouse1");
+        Assert.True(play.angleX > yaw + 2f, play.angleX + " from " + yaw);
+        yaw = play.angleX;
+        LTGame.Instance.transform.Find("SettingsOverlay/Overlay/SettingsPage/Controls/KeyboardAndMouse/Invert mouse X").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+        Play("hold Mouse1\nmouse 20 0\nrelease Mouse1");
+        Assert.True(play.angleX < yaw - 1f, play.angleX + " from " + yaw);
+        Play("hold Mouse2\nmouse 20 0");
+        float lookYaw = LTGame.Instance.Bread.Camera.LookAroundCamera.Yaw;
+        Play("release Mouse2");
+        Assert.True(lookYaw > 1f, "look-around yaw " + lookYaw);
+    }
 }

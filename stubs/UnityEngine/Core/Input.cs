@@ -1,5 +1,5 @@
-// Stand-in for Unity's scripting API: Input, fed with the player's keyboard lines. No mouse moves
-// and no gamepad is attached.
+// Stand-in for Unity's scripting API: Input, fed with the player's keyboard lines; the mouse moves
+// only by the player's mouse command, and no gamepad is attached.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,12 +12,15 @@ namespace UnityEngine
         static readonly List<KeyValuePair<KeyCode, bool>> s_pending = new List<KeyValuePair<KeyCode, bool>>();
         static readonly List<KeyCode> s_releaseNext = new List<KeyCode>();
         static string s_pendingText = "";
+        static float s_pendingMouseX, s_pendingMouseY, s_mouseX, s_mouseY;
 
         /// <summary>The key goes down in the next frame and up in the one after.</summary>
         internal static void Press(KeyCode key) { s_pending.Add(new KeyValuePair<KeyCode, bool>(key, true)); s_releaseNext.Add(key); }
         internal static void Hold(KeyCode key) { s_pending.Add(new KeyValuePair<KeyCode, bool>(key, true)); }
         internal static void Release(KeyCode key) { s_pending.Add(new KeyValuePair<KeyCode, bool>(key, false)); }
         internal static void Type(string text) { s_pendingText += text; }
+        /// <summary>The mouse moves by this much in the next frame.</summary>
+        internal static void MoveMouse(float x, float y) { s_pendingMouseX += x; s_pendingMouseY += y; }
 
         internal static void BeginFrame()
         {
@@ -31,6 +34,9 @@ namespace UnityEngine
             s_pending.Clear();
             inputString = s_pendingText;
             s_pendingText = "";
+            s_mouseX = s_pendingMouseX;
+            s_mouseY = s_pendingMouseY;
+            s_pendingMouseX = s_pendingMouseY = 0f;
         }
 
         internal static void EndFrame()
@@ -53,7 +59,7 @@ namespace UnityEngine
         public static string[] GetJoystickNames() { return new string[0]; }
 
         /// <summary>
-        /// Unity's default axes (raw, from the keys; the mouse does not move) and the project's gamepad
+        /// Unity's default axes (raw, from the keys and the mouse's move this frame) and the project's gamepad
         /// axes (no gamepad is attached); any other name throws, as an axis missing from the Input Manager.
         /// </summary>
         public static float GetAxis(string axisName)
@@ -62,7 +68,9 @@ namespace UnityEngine
             {
                 case "Horizontal": return KeyAxis(KeyCode.LeftArrow, KeyCode.A, KeyCode.RightArrow, KeyCode.D);
                 case "Vertical": return KeyAxis(KeyCode.DownArrow, KeyCode.S, KeyCode.UpArrow, KeyCode.W);
-                case "Mouse X": case "Mouse Y": case "Mouse ScrollWheel": return 0f;
+                case "Mouse X": return s_mouseX;
+                case "Mouse Y": return s_mouseY;
+                case "Mouse ScrollWheel": return 0f;
             }
             if (System.Text.RegularExpressions.Regex.IsMatch(axisName, @"^XBox360(Win|Mac)\d_(DPad[HV]|(Left|Right)Analog[HV]|(Left|Right)Trigger)$")) return 0f;
             throw new System.ArgumentException("Input Axis " + axisName + " is not setup.");
