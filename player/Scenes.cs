@@ -108,13 +108,13 @@ public static partial class Scenes
         game.InGamePauseMenu = pause.AddComponent<PauseMenuController>();
         game.InGamePauseMenu.Overlay = Child(pause, "Overlay");
         game.InGamePauseMenu.PauseList = Child(game.InGamePauseMenu.Overlay, "PauseList");
-        // The pause list: buttons in the event system's selection, each sending its option's signal.
-        var pauseSignals = new System.Collections.Generic.Dictionary<string, System.Func<Engine.Systems.FSM.IStateSignal>>
+        // The pause list: buttons in the event system's selection, each broadcasting its option's signal as its own type.
+        var pauseSignals = new System.Collections.Generic.Dictionary<string, System.Action>
         {
-            { "Resume", () => new ZenriVik.MainMenu.Signals.HideSettingsMenu() },
-            { "Restart", () => new RestartLevelSignal() },
-            { "Main menu", () => new ReturnToMenuSignal() },
-            { "Sharing", () => new ZenriVik.MainMenu.Signals.ShowPauseMenu { Option = PauseMenuOptions.Sharing } },
+            { "Resume", () => LTGame.Broadcast(new ZenriVik.MainMenu.Signals.HideSettingsMenu()) },
+            { "Restart", () => LTGame.Broadcast(new RestartLevelSignal()) },
+            { "Main menu", () => LTGame.Broadcast(new ReturnToMenuSignal()) },
+            { "Sharing", () => LTGame.Broadcast(new ZenriVik.MainMenu.Signals.ShowPauseMenu { Option = PauseMenuOptions.Sharing }) },
         };
         Button previous = null;
         foreach (var option in pauseSignals)
@@ -122,7 +122,7 @@ public static partial class Scenes
             var button = Child(game.InGamePauseMenu.PauseList, option.Key).AddComponent<Button>();
             Child(button.gameObject, "Label").AddComponent<Text>().text = option.Key;
             var signal = option.Value;
-            button.onClick.AddListener(() => LTGame.Broadcast(signal()));
+            button.onClick.AddListener(() => signal());
             if (previous != null)
             {
                 previous.navigation = new Navigation { selectOnUp = previous.navigation.selectOnUp, selectOnDown = button };

@@ -187,6 +187,12 @@ public class ServerTests : EngineTest, IDisposable
         SteamAPI.TestSignIn("Tester");
         Program.Start("Story_Kitchen");
         Frames(60);
+        // The pause menu's Restart, twice, each counted.
+        for (int i = 0; i < 2; i++)
+        {
+            Keys(KeyCode.Escape, KeyCode.DownArrow, KeyCode.Return);
+            Frames(300);
+        }
         GameManager.Instance.breadHealth.coverage = 100f;
         Frames(2);
         var grade = LTScore.GetGradeFromScore(ZenriVik.LTGame.Instance.Score.CalculateFinalScore());
@@ -195,6 +201,7 @@ public class ServerTests : EngineTest, IDisposable
         var won = Bossalytics.Recorded.Last(e => e.Key == "level-complete-story").Value;
         Assert.Equal("kitchen", won["level_id"]);
         Assert.Equal(grade.ToString(), won["grade"]);
+        Assert.Equal("2", won["restarts"]);
     }
 
     [Fact]
