@@ -80,6 +80,9 @@ public class ModesTests : EngineTest
     public void DemolishCommitsSmashesTimesTheMultiplierAndGradesTheScoreWhenTimeIsUpAndReplayPlaysTheFullTimeAgain()
     {
         Play("Demolish_Lounge", GameLogic.States.DemolishModePlay);
+        // An earlier rampage of 10000 on the board, which this run's lower score leaves in place, ranked above a rival's.
+        SteamUserStats.TestAddScore("demolish_lounge_best_times", "Rival", 5000, false);
+        BasePlayState.UploadScore(10000);
         foreach (var smashable in UnityEngine.Object.FindObjectsOfType<Smashable>().Take(2)) smashable.Smash();
         Frames(60 * 4);
         Assert.Equal("", Shown("Commited"));
@@ -90,6 +93,10 @@ public class ModesTests : EngineTest
         Assert.Equal(GameLogic.States.DemolishModeEnd, State);
         Assert.Equal("E", Shown("gradeLabel"));
         Assert.True(LTProgress.HasLevelBeenCleared(LTVenue.Lounge, LTGameMode.Demolish));
+        System.Collections.Generic.List<ZenriVik.Leaderboards.LeaderboardEntry> top = null;
+        new ZenriVik.Leaderboards.GlobalLeaderboardModel { BoardName = "demolish_lounge_best_times" }.FetchEntries(1, 10, e => top = e);
+        Frames(20);
+        Assert.Equal(new[] { "Tester:10000", "Rival:5000" }, top.Select(e => e.PlayerName + ":" + e.Score));
 
         // Replay goes through the intro and plays the full time again.
         var screen = UnityEngine.Object.FindObjectOfType<DemolishEndLevelController>().GetComponentInChildren<EndScreen>();

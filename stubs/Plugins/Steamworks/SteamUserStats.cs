@@ -1,5 +1,5 @@
 // Stand-in for Steamworks.NET: SteamUserStats, the signed-in user's achievements and the game's
-// leaderboards. Every board is of best times: lowest first, shown in milliseconds.
+// leaderboards. Every board is shown in milliseconds and ranks lowest first, unless the host set it descending.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,12 +11,13 @@ namespace Steamworks
         class Board
         {
             public string Name;
+            public ELeaderboardSortMethod SortMethod = ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending;
             public readonly Dictionary<ulong, int> Scores = new Dictionary<ulong, int>();
 
-            /// <summary>The entries ranked from 1, best (lowest) score first.</summary>
+            /// <summary>The entries ranked from 1, best score first by the board's sort method.</summary>
             public List<LeaderboardEntry_t> Ranked()
             {
-                return Scores.OrderBy(s => s.Value).ThenBy(s => s.Key)
+                return Scores.OrderBy(s => SortMethod == ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending ? -(long)s.Value : s.Value).ThenBy(s => s.Key)
                     .Select((s, i) => new LeaderboardEntry_t { m_steamIDUser = new CSteamID(s.Key), m_nGlobalRank = i + 1, m_nScore = s.Value })
                     .ToList();
             }
@@ -100,6 +101,12 @@ namespace Steamworks
             return s_boards[(int)handle.m_SteamLeaderboard - 1];
         }
 
+        /// <summary>Stand-in only: the host's set-up of a board's sort method, which Steam's site makes, not the game.</summary>
+        public static void SetLeaderboardSortMethod(string pchLeaderboardName, ELeaderboardSortMethod eLeaderboardSortMethod)
+        {
+            BoardNamed(pchLeaderboardName).SortMethod = eLeaderboardSortMethod;
+        }
+
         public static SteamAPICall_t FindLeaderboard(string pchLeaderboardName)
         {
             InteropHelp.TestIfAvailableClient();
@@ -111,11 +118,7 @@ namespace Steamworks
 
         public static int GetLeaderboardEntryCount(SteamLeaderboard_t hSteamLeaderboard) { return BoardOf(hSteamLeaderboard).Scores.Count; }
 
-        public static ELeaderboardSortMethod GetLeaderboardSortMethod(SteamLeaderboard_t hSteamLeaderboard)
-        {
-            BoardOf(hSteamLeaderboard);
-            return ELeaderboardSortMethod.k_ELeaderboardSortMethodAscending;
-        }
+        public static ELeaderboardSortMethod GetLeaderboardSortMethod(SteamLeaderboard_t hSteamLeaderboard) { return BoardOf(hSteamLeaderboard).SortMethod; }
 
         public static ELeaderboardDisplayType GetLeaderboardDisplayType(SteamLeaderboard_t hSteamLeaderboard)
         {
@@ -123,7 +126,7 @@ namespace Steamworks
             return ELeaderboardDisplayType.k_ELeaderboardDisplayTypeTimeMilliSeconds;
         }
 
-        /// <summary>KeepBest keeps the user's stored score unless the new one is lower; ForceUpdate always replaces it.</summary>
+        /// <summary>KeepBest keeps the user's stored score unless the new one is better by the board's sort method; ForceUpdate always replaces it.</summary>
         public static SteamAPICall_t UploadLeaderboardScore(SteamLeaderboard_t hSteamLeaderboard, ELeaderboardUploadScoreMethod eLeaderboardUploadScoreMethod, int nScore, int[] pScoreDetails, int cScoreDetailsCount)
         {
             var board = BoardOf(hSteamLeaderboard);
@@ -131,7 +134,8 @@ namespace Steamworks
             int previousRank = board.RankOf(user);
             int stored;
             bool changed = eLeaderboardUploadScoreMethod == ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodForceUpdate
-                || !board.Scores.TryGetValue(user.m_SteamID, out stored) || nScore < stored;
+                || !board.Scores.TryGetValue(user.m_SteamID, out stored)
+                || (board.SortMethod == ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending ? nScore > stored : nScore < stored);
             if (changed) board.Scores[user.m_SteamID] = nScore;
             return Dispatcher.Call(new LeaderboardScoreUploaded_t
             {
