@@ -951,7 +951,7 @@ public static partial class Scenes
             level.GameMode = id;
             level.SceneName = id + "_" + venue;
             level.Title = venue.ToString();
-            level.LeaderboardName = (id == LTGameMode.Story ? "" : id.ToString().ToLower() + "_") + venue.ToString().ToLower() + "_best_times";
+            level.LeaderboardName = (id == LTGameMode.Story || id == LTGameMode.Tutorial ? "" : id.ToString().ToLower() + "_") + venue.ToString().ToLower() + "_best_times";
             // The host ranks demolish's rampage scores highest first, every other board's times lowest first.
             if (id == LTGameMode.Demolish) Steamworks.SteamUserStats.SetLeaderboardSortMethod(level.LeaderboardName, Steamworks.ELeaderboardSortMethod.k_ELeaderboardSortMethodDescending);
             level.MusicPlaylist = new PlaylistAsset { Tracks = new[] { "MusicLevel1", "MusicLevel2" } };

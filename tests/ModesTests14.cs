@@ -130,6 +130,11 @@ public class ModesTests14 : EngineTest
         var screen = UnityEngine.Object.FindObjectOfType<TutorialEndLevelController>().GetComponentInChildren<EndScreen>();
         Assert.True(screen.gameObject.activeSelf);
         Assert.False(LTProgress.HasLevelBeenCleared(LTVenue.Tutorial, LTGameMode.Tutorial));
+        // Its time is on the board the leaderboard page reads for the tutorial.
+        System.Collections.Generic.List<ZenriVik.Leaderboards.LeaderboardEntry> times = null;
+        new ZenriVik.Leaderboards.GlobalLeaderboardModel { BoardName = "tutorial_best_times" }.FetchEntries(1, 10, e => times = e);
+        Frames(20);
+        Assert.Equal("Tester", Assert.Single(times).PlayerName);
 
         // Next level goes on to the story's first venue.
         Assert.True(screen.NextLevelButton.gameObject.activeSelf);
