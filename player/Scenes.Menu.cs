@@ -191,6 +191,12 @@ public static partial class Scenes
             previous = button;
         }
 
+        // The table and sort buttons' second listener reloads the board they turned to.
+        foreach (var name in new[] { "All", "Friends", "Top 10", "My score" })
+        {
+            page.transform.Find(name).GetComponent<Button>().onClick.AddListener(() => LTGame.Instance.Leaderboard.Reload());
+        }
+
         Set(navigation, "_previousButton", page.transform.Find("Previous board").GetComponent<Button>());
         Set(navigation, "_nextButton", page.transform.Find("Next board").GetComponent<Button>());
     }

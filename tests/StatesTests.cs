@@ -196,11 +196,16 @@ public class StatesTests : EngineTest
     [Fact]
     public void KeysOnTheOverlaysLeaderboardPageTurnTheMenusBoardAndClosingGivesTheMenuItsCursorBack()
     {
+        SteamAPI.TestSignIn("Tester");
+        SteamUserStats.TestAddScore("kitchen_best_times", "Friend", 350, true);
         KeysToCommunity();
         Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return);
         Assert.Equal(OverlayMenuOptions.Leaderboard, LTGame.Instance.MainSettingsMenu.Options.Selection);
         Keys(KeyCode.DownArrow, KeyCode.Return);
         Assert.Equal("kitchen_best_times", LTGame.Instance.Leaderboard.LeaderboardId);
+        // All, then Friends: the friends table is fetched again, its time to the hundredth.
+        Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return);
+        Assert.Equal("00:00.35", LTGame.Instance.Leaderboard.transform.Find("friendTabView/Row0/scoreText").GetComponent<UnityEngine.UI.Text>().text);
         Keys(KeyCode.Escape, KeyCode.UpArrow, KeyCode.Return);
         Assert.True(LTGame.Instance.MainSettingsMenu.IsOpen);
         Assert.Equal(OverlayMenuOptions.Settings, LTGame.Instance.MainSettingsMenu.Options.Selection);
