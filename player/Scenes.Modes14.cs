@@ -42,11 +42,11 @@ public static partial class Scenes
 
     /// <summary>
     /// The level's bread: in free roam the one the BreadSpawner makes for the type picked on the
-    /// calendar, else the level's own.
+    /// calendar, else the level's own; it rests on the venue's floor, in its corners' reach.
     /// </summary>
     static BreadControl BuildLevelBread(LevelAsset asset, GameObject level)
     {
-        if (asset.GameMode != LTGameMode.FreeRoam) return BuildBread(new Vector3(0f, 1f, 0f));
+        if (asset.GameMode != LTGameMode.FreeRoam) return BuildBread(new Vector3(0f, 0.1f, 0f));
         var go = Child(level, "BreadSpawner");
         var types = new System.Collections.Generic.List<GameObject>();
         var prefabs = Child(go, "Breads");
@@ -58,7 +58,7 @@ public static partial class Scenes
         var spawner = go.AddComponent<BreadSpawner>();
         Set(spawner, "_breadTypes", types);
         var type = GameManager.Instance != null ? GameManager.Instance._selectedFreeRoamBreadType : BreadTypes.Wholemeal;
-        return spawner.SpawnBread(type, new Vector3(0f, 1f, 0f), Quaternion.identity).GetComponent<BreadControl>();
+        return spawner.SpawnBread(type, new Vector3(0f, 0.1f, 0f), Quaternion.identity).GetComponent<BreadControl>();
     }
 
     /// <summary>

@@ -532,6 +532,10 @@ public class UITests : EngineTest
         Frames(60);
         Assert.Contains("Story_Kitchen/Bread/BreadHandlesUI(Clone)/TL/Label/Pivot/Key: 1", Program.Screen());
         Assert.Contains("Story_Kitchen/Bread/BreadHandlesUI(Clone)/TL/Label/Hold/Key: Q", Program.Screen());
+        // The bread rests on the venue's floor, so holding the key shown pivots the corner onto it.
+        Play("hold Alpha1\nwait 0.1");
+        Assert.Equal("Floor", LTGame.Instance.Bread.GetCorner(BreadCorners.TopLeft).attachJoint.connectedBody.transform.parent.name);
+        Play("release Alpha1\nwait 0.1");
         Game.User[0].Input.KeyBindings.SetBinding(TraversalKeyBindings.Actions.GrabTL, KeyCode.G);
         Frames(1);
         Assert.Contains("Story_Kitchen/Bread/BreadHandlesUI(Clone)/TL/Label/Hold/Key: G", Program.Screen());
