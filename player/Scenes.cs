@@ -386,7 +386,7 @@ public static partial class Scenes
 
     /// <summary>
     /// The bread as a level scene holds it: BreadControl and its four corners, the BreadModel (its skinned
-    /// mesh, the root rigidbody "BreadRoot", whose eight sections lie in a 2 by 4 grid, and a rigidbody with an attach
+    /// mesh, the root rigidbody "BreadRoot" with the air turbulence that wind pushes, whose eight sections lie in a 2 by 4 grid, and a rigidbody with an attach
     /// point at each corner), BreadHealth with DynamicBreadTexture, the hurt controller, the keyboard
     /// controller on the first user's traversal context, and the bread's play camera. All on layer Toast.
     /// </summary>
@@ -404,6 +404,7 @@ public static partial class Scenes
         model.RootRigidbody = root.AddComponent<Rigidbody>();
         model.Renderer = Child(model.gameObject, "Mesh").AddComponent<SkinnedMeshRenderer>();
         root.AddComponent<BoxCollider>().size = new Vector3(1f, 0.1f, 1f);
+        root.AddComponent<AirTurbulence>();
         var health = go.AddComponent<BreadHealth>();
         var texture = go.AddComponent<DynamicBreadTexture>();
         for (int i = 0; i < 8; i++)

@@ -416,7 +416,7 @@ public class BreadTests : EngineTest, IDisposable
     public void AWindVolumeBlowsTheBreadAlongItsDirectionWhileItIsInside()
     {
         var root = m_bread.Model.RootRigidbody;
-        var turbulence = root.gameObject.AddComponent<AirTurbulence>();
+        var turbulence = root.GetComponent<AirTurbulence>();
         var volume = Box("Wind", Vector3.zero, Vector3.one * 4f);
         var wind = volume.gameObject.AddComponent<WindVolume>();
         wind.WindDirection = volume.transform;
