@@ -46,10 +46,10 @@ public class BreadDamageEffector : MonoBehaviour
 
     private void OnEdibilityOnDecreased(BreadEdibility breadEdibility)
     {
-        // Each edibility drop adds 0.1 to the pulse target, which Update drains again at
+        // Each edibility drop adds 0.1 to the pulse target, up to 1, which Update drains again at
         // HurtOverlayPulseDrainRatePerSec.
         m_desiredHitIntensity += 0.1f;
-        m_desiredHitIntensity = Mathf.Max(m_desiredHitIntensity, 1f);
+        m_desiredHitIntensity = Mathf.Min(m_desiredHitIntensity, 1f);
     }
 
     private void Update()

@@ -240,6 +240,11 @@ public class BreadTests : EngineTest, IDisposable
             Assert.True(LTGame.Instance.HurtOverlay.OverlayImage.color.a > 0f);
             Assert.True(m_bread.Camera.TensionModifier.Contribution > 0f);
             Assert.True(m_bread.Camera.POV.FOV > 70f);
+            // Once the hurt stops, the overlay fades within seconds.
+            m_bread.sections[0].SendMessage("OnTriggerExit", knife);
+            Frames(150);
+            Assert.True(LTGame.Instance.HurtOverlay.OverlayImage.color.a < 0.1f);
+            m_bread.sections[0].SendMessage("OnTriggerEnter", knife);
             Frames(250);
             Assert.Equal(0f, m_bread.health.edibility.Percent);
             Assert.Equal(1, inedible);
