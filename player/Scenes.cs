@@ -585,6 +585,8 @@ public static partial class Scenes
             Set(game.HUDView, label, Child(parent, label.Substring(1)).AddComponent<Text>());
         }
 
+        bar.transform.Find("edibilityLabel").gameObject.AddComponent<FlashColour>();
+
         var edibility = Child(bar.gameObject, "EdibilitySlider");
         Set(game.HUDView, "_edibilitySlider", edibility.AddComponent<Slider>());
         // The meters' golden look, with an infinite edibility, while the invincibility cheat is on.

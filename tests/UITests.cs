@@ -519,6 +519,7 @@ public class UITests : EngineTest
         Frames(120);
         Assert.Contains("LTGame/HUD/StatsBar/Time/timeLabel: 00:01", Program.Screen());
         LTGame.Instance.Bread.health.edibility.Percent = 42f;
+        LTGame.Instance.HUDView.FlashEdibility();
         Frames(1);
         Assert.Contains("LTGame/HUD/StatsBar/edibilityLabel: 42%", Program.Screen());
     }
