@@ -136,11 +136,12 @@ public static partial class Scenes
         }
     }
 
-    /// <summary>Four smashables in a row, which break into the level's pieces.</summary>
+    /// <summary>Four smashables in a row, which break into the level's pieces (a prefab, active under an inactive holder) with the smash sound.</summary>
     static void Smashables(GameObject go, string name)
     {
-        var pieces = Child(go, "SmashedPieces");
-        pieces.SetActive(false);
+        var prefabs = Child(go, "Prefabs");
+        prefabs.SetActive(false);
+        var pieces = Child(prefabs, "SmashedPieces");
         Child(pieces, "Piece").AddComponent<Rigidbody>();
         for (int i = 0; i < 4; i++)
         {
@@ -152,7 +153,7 @@ public static partial class Scenes
             smashable.smashThreshold = 4f;
             smashable.smashPoint = vase.transform;
             smashable.smashedPrefab = pieces.transform;
-            Set(smashable, "_maSoundFile", "");
+            Set(smashable, "_maSoundFile", "Smash");
         }
     }
 

@@ -149,7 +149,7 @@ public static partial class Scenes
         {
             "MusicMainMenu", "MusicLevel1", "MusicLevel2", "DoorClose", "CameraShutter", "CircuitCountdownBeep", "CircuitCheckpointHit",
             "CircuitLastCheckpointDrumroll", "CircuitLastCheckpointFireworksLaunch", "CheesePickup1", "CheesePickup2", "CheesePickup3",
-            "BreadRocket", "BreadAttach", "BreadDettach", "BreadAttachDynamic", "BreadDettachDynamic", "BreadHurting", "BreadBurning",
+            "BreadRocket", "BreadAttach", "BreadDettach", "BreadAttachDynamic", "BreadDettachDynamic", "BreadHurting", "BreadBurning", "Smash",
         })
         {
             var file = Child(audio, id).AddComponent<AudioFile>();

@@ -121,7 +121,12 @@ public class ModesTests : EngineTest
         // The play camera settles onto its view first.
         Frames(120);
         Vector3 rest = view.position;
-        UnityEngine.Object.FindObjectOfType<Smashable>().Smash();
+        var smashable = UnityEngine.Object.FindObjectOfType<Smashable>();
+        var place = smashable.transform.position;
+        smashable.Smash();
+        // It leaves its pieces and plays its sound at its place.
+        Assert.True(GameObject.Find("SmashedPieces(Clone)").activeInHierarchy);
+        Assert.Equal(place, GameObject.Find("Sound - Smash").transform.position);
         Frames(7);
         Assert.True((view.position - rest).magnitude > 0.1f);
         Frames(40);
