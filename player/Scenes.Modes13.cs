@@ -29,13 +29,16 @@ public static partial class Scenes
             case LTGameMode.CheeseHunt:
                 var damage = System.Array.Find(bread.GetComponentsInChildren<Rigidbody>(true), b => b.name == "BreadRoot").gameObject.AddComponent<CrackerbreadDamage>();
                 Set(damage, "_bread", bread);
+                // The crackerbread's sticky faces, top and bottom; a slice's underside sticks to the one it touches.
+                StickyFace(damage.gameObject, "StickyTop", 0f).size = new Vector3(1f, 0.1f, 1f);
+                StickyFace(damage.gameObject, "StickyBottom", 180f).size = new Vector3(1f, 0.1f, 1f);
                 for (int i = 0; i < 3; i++)
                 {
                     var slice = Child(go, "CheeseSlice" + i);
                     slice.transform.position = new Vector3(3f * i - 3f, 0.5f, 4f);
                     slice.AddComponent<Rigidbody>();
                     slice.AddComponent<BoxCollider>().isTrigger = true;
-                    Child(slice, "Surface").AddComponent<StickySurface>();
+                    StickyFace(slice, "Surface", 180f);
                     slice.AddComponent<StickyCheeseSlice>();
                 }
 
@@ -134,6 +137,18 @@ public static partial class Scenes
                 Set(vortex.AddComponent<TeleportVortex>(), "_particles", vortex.AddComponent<ParticleSystem>());
                 break;
         }
+    }
+
+    /// <summary>A sticky surface: a trigger on the StickySurface layer, its up the side that sticks.</summary>
+    static BoxCollider StickyFace(GameObject parent, string name, float pitch)
+    {
+        var face = Child(parent, name);
+        face.layer = LayerMask.NameToLayer("StickySurface");
+        face.transform.localRotation = Quaternion.Euler(pitch, 0f, 0f);
+        face.AddComponent<StickySurface>();
+        var box = face.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        return box;
     }
 
     /// <summary>Four smashables in a row, which break into the level's pieces (a prefab, active under an inactive holder) with the smash sound.</summary>

@@ -33,7 +33,9 @@ public class ModesTests : EngineTest
     {
         Play("CheeseHunt_Kitchen", GameLogic.States.HuntModePlay);
         var slices = UnityEngine.Object.FindObjectsOfType<StickyCheeseSlice>();
-        slices[0].Collect();
+        // A slice's sticky underside touching the crackerbread's top collects it.
+        slices[0].transform.Find("Surface").SendMessage("OnTriggerEnter", LTGame.Instance.Bread.rootRb.transform.Find("StickyTop").GetComponent<Collider>());
+        Assert.Same(LTGame.Instance.Bread.rootRb.transform, slices[0].transform.parent);
         slices[1].Collect();
         Frames(1);
         Assert.Equal("2/3", Shown("Count"));
