@@ -170,14 +170,16 @@ public class ModesTests : EngineTest
         var bread = LTGame.Instance.Bread.rootRb.GetComponent<Collider>();
         var zone = UnityEngine.Object.FindObjectOfType<CameraDistanceZone>();
         Func<float> distance = () => Vector3.Distance(LTGame.Instance.MainCamera.transform.position, bread.transform.position);
-        Frames(2);
-        Assert.Equal(10f, distance(), 1);
+        // The view settles at its wanted distance (10, then the zone's 5) less its 0.5 offset, as the floor the bread
+        // rests on lies close under its focus.
+        Frames(120);
+        Assert.Equal(9.5f, distance(), 1);
         zone.SendMessage("OnTriggerEnter", bread);
         Frames(600);
-        Assert.Equal(5f, distance(), 1);
+        Assert.Equal(4.5f, distance(), 1);
         zone.SendMessage("OnTriggerExit", bread);
         Frames(600);
-        Assert.Equal(10f, distance(), 1);
+        Assert.Equal(9.5f, distance(), 1);
     }
 
     [Fact]
