@@ -149,7 +149,7 @@ public static partial class Scenes
         {
             "MusicMainMenu", "MusicLevel1", "MusicLevel2", "DoorClose", "CameraShutter", "CircuitCountdownBeep", "CircuitCheckpointHit",
             "CircuitLastCheckpointDrumroll", "CircuitLastCheckpointFireworksLaunch", "CheesePickup1", "CheesePickup2", "CheesePickup3",
-            "BreadRocket", "BreadAttach", "BreadDettach", "BreadAttachDynamic", "BreadDettachDynamic", "BreadHurting", "BreadBurning",
+            "BreadRocket", "BreadAttach", "BreadDettach", "BreadAttachDynamic", "BreadDettachDynamic", "BreadHurting", "BreadBurning", "Smash",
         })
         {
             var file = Child(audio, id).AddComponent<AudioFile>();
@@ -386,7 +386,7 @@ public static partial class Scenes
 
     /// <summary>
     /// The bread as a level scene holds it: BreadControl and its four corners, the BreadModel (its skinned
-    /// mesh, the root rigidbody "BreadRoot", whose eight sections lie in a 2 by 4 grid, and a rigidbody with an attach
+    /// mesh, the root rigidbody "BreadRoot" with the air turbulence that wind pushes, whose eight sections lie in a 2 by 4 grid, and a rigidbody with an attach
     /// point at each corner), BreadHealth with DynamicBreadTexture, the hurt controller, the keyboard
     /// controller on the first user's traversal context, and the bread's play camera. All on layer Toast.
     /// </summary>
@@ -404,6 +404,7 @@ public static partial class Scenes
         model.RootRigidbody = root.AddComponent<Rigidbody>();
         model.Renderer = Child(model.gameObject, "Mesh").AddComponent<SkinnedMeshRenderer>();
         root.AddComponent<BoxCollider>().size = new Vector3(1f, 0.1f, 1f);
+        root.AddComponent<AirTurbulence>();
         var health = go.AddComponent<BreadHealth>();
         var texture = go.AddComponent<DynamicBreadTexture>();
         for (int i = 0; i < 8; i++)
@@ -585,6 +586,8 @@ public static partial class Scenes
             var parent = label == "_timeLabel" ? bar.TimeRoot : label == "_fuelLabel" ? fuel : bar.gameObject;
             Set(game.HUDView, label, Child(parent, label.Substring(1)).AddComponent<Text>());
         }
+
+        bar.transform.Find("edibilityLabel").gameObject.AddComponent<FlashColour>();
 
         var edibility = Child(bar.gameObject, "EdibilitySlider");
         Set(game.HUDView, "_edibilitySlider", edibility.AddComponent<Slider>());

@@ -33,7 +33,9 @@ public class ModesTests : EngineTest
     {
         Play("CheeseHunt_Kitchen", GameLogic.States.HuntModePlay);
         var slices = UnityEngine.Object.FindObjectsOfType<StickyCheeseSlice>();
-        slices[0].Collect();
+        // A slice's sticky underside touching the crackerbread's top collects it.
+        slices[0].transform.Find("Surface").SendMessage("OnTriggerEnter", LTGame.Instance.Bread.rootRb.transform.Find("StickyTop").GetComponent<Collider>());
+        Assert.Same(LTGame.Instance.Bread.rootRb.transform, slices[0].transform.parent);
         slices[1].Collect();
         Frames(1);
         Assert.Equal("2/3", Shown("Count"));
@@ -128,7 +130,12 @@ public class ModesTests : EngineTest
         // The play camera settles onto its view first.
         Frames(120);
         Vector3 rest = view.position;
-        UnityEngine.Object.FindObjectOfType<Smashable>().Smash();
+        var smashable = UnityEngine.Object.FindObjectOfType<Smashable>();
+        var place = smashable.transform.position;
+        smashable.Smash();
+        // It leaves its pieces and plays its sound at its place.
+        Assert.True(GameObject.Find("SmashedPieces(Clone)").activeInHierarchy);
+        Assert.Equal(place, GameObject.Find("Sound - Smash").transform.position);
         Frames(7);
         Assert.True((view.position - rest).magnitude > 0.1f);
         Frames(40);
@@ -170,14 +177,16 @@ public class ModesTests : EngineTest
         var bread = LTGame.Instance.Bread.rootRb.GetComponent<Collider>();
         var zone = UnityEngine.Object.FindObjectOfType<CameraDistanceZone>();
         Func<float> distance = () => Vector3.Distance(LTGame.Instance.MainCamera.transform.position, bread.transform.position);
-        Frames(2);
-        Assert.Equal(10f, distance(), 1);
+        // The view settles at its wanted distance (10, then the zone's 5) less its 0.5 offset, as the floor the bread
+        // rests on lies close under its focus.
+        Frames(120);
+        Assert.Equal(9.5f, distance(), 1);
         zone.SendMessage("OnTriggerEnter", bread);
         Frames(600);
-        Assert.Equal(5f, distance(), 1);
+        Assert.Equal(4.5f, distance(), 1);
         zone.SendMessage("OnTriggerExit", bread);
         Frames(600);
-        Assert.Equal(10f, distance(), 1);
+        Assert.Equal(9.5f, distance(), 1);
     }
 
     [Fact]
