@@ -38,7 +38,7 @@ public class GameManager
     {
         var game = ZenriVik.LTGame.Instance;
         Mode = game.CurrentMode = mode;
-        inGame = Playable = true;
+        inGame = true;
         gameTimer = 0f;
         breadHealth = game.Bread.health;
         game.Session.Level = new LevelSession(venue, mode);
@@ -51,7 +51,7 @@ public class GameManager
     /// </summary>
     public void AbandonLevel()
     {
-        inGame = Playable = false;
+        inGame = false;
         var session = ZenriVik.LTGame.Instance.Session;
         if (session.Level != null)
         {
@@ -103,8 +103,8 @@ public class GameManager
     /// <summary>Set while a level runs; the bread moves only then.</summary>
     public bool inGame;
 
-    /// <summary>Set while the player has control (not paused, not in an intro or end).</summary>
-    public bool Playable;
+    /// <summary>True while the player has control (not paused, not in an intro or end).</summary>
+    public bool Playable { get { return inGame && !Paused; } }
 
     public LTGameMode Mode;
 

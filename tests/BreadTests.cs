@@ -34,7 +34,7 @@ public class BreadTests : EngineTest, IDisposable
         game.DoFTarget = core.AddComponent<DoFTarget>();
         game.HurtOverlay = core.AddComponent<HurtOverlay>();
         Set(game.HurtOverlay, "_hurtOverlayImage", core.AddComponent<UnityEngine.UI.Image>());
-        GameManager.Instance.inGame = GameManager.Instance.Playable = true;
+        GameManager.Instance.inGame = true;
         LTGame.Instance.CurrentMode = GameManager.Instance.Mode = LTGameMode.Story;
         // The level of a level scene, its loading left asleep.
         var level = new GameObject("Level");

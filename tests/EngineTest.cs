@@ -23,7 +23,7 @@ public abstract class EngineTest : IDisposable
         // starting the game (as a level scene's loader does); the states tests clear it.
         LTCore.IsLoaded = true;
         // And the game manager's: no level runs, nothing is paused and no bread is played.
-        GameManager.Instance.Paused = GameManager.Instance.inGame = GameManager.Instance.Playable = false;
+        GameManager.Instance.Paused = GameManager.Instance.inGame = false;
         GameManager.Instance.breadHealth = null;
         // And the game's signal listeners: a scene's listener does not outlive its test.
         var signals = typeof(ZenriVik.LTGame).GetField("m_signals", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);

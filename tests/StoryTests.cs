@@ -156,10 +156,15 @@ public class StoryTests : EngineTest, IDisposable
     public void EscapeThenReturnOnResumeClosesThePauseOverlayAndPlayGoesOn()
     {
         Play("Story_Kitchen");
+        GameManager.Instance.breadHealth.coverage = 100f;
         Input.Press(KeyCode.Escape);
         Frames(2);
         Assert.True(LTGame.Instance.InGamePauseMenu.IsOpen);
         Assert.True(GameManager.Instance.Paused);
+        // The toasted bread is not presented on the plate under the overlay.
+        Input.Press(KeyCode.Space);
+        Frames(2);
+        Assert.Equal(GameLogic.States.GamePlay, State);
         Input.Press(KeyCode.Return);
         Frames(2);
         Assert.False(LTGame.Instance.InGamePauseMenu.IsOpen);
