@@ -775,14 +775,15 @@ public static partial class Scenes
             }
         }
 
-        screen.ReplayButton = Child(screenGo, "Replay").AddComponent<Button>();
         screen.NextLevelButton = Child(screenGo, "NextLevel").AddComponent<Button>();
+        screen.ReplayButton = Child(screenGo, "Replay").AddComponent<Button>();
         screen.MainMenuButton = Child(screenGo, "MainMenu").AddComponent<Button>();
         Child(screen.ReplayButton.gameObject, "Label").AddComponent<Text>().text = "Replay";
         Child(screen.NextLevelButton.gameObject, "Label").AddComponent<Text>().text = "Next level";
         Child(screen.MainMenuButton.gameObject, "Label").AddComponent<Text>().text = "Main menu";
-        screen.ReplayButton.navigation = new Navigation { selectOnDown = screen.NextLevelButton };
-        screen.NextLevelButton.navigation = new Navigation { selectOnUp = screen.ReplayButton, selectOnDown = screen.MainMenuButton };
+        // Next level, which a first loss hides, heads the list, so Replay and Main menu stay linked.
+        screen.NextLevelButton.navigation = new Navigation { selectOnDown = screen.ReplayButton };
+        screen.ReplayButton.navigation = new Navigation { selectOnUp = screen.NextLevelButton, selectOnDown = screen.MainMenuButton };
         screen.MainMenuButton.navigation = new Navigation { selectOnUp = screen.ReplayButton };
         screen.ReplayButton.onClick.AddListener(() => LTGame.Broadcast(new RestartLevelSignal()));
         screen.NextLevelButton.onClick.AddListener(() => LTGame.Broadcast(new NextLevelSignal()));

@@ -87,6 +87,11 @@ public class StoryTests : EngineTest, IDisposable
         Assert.False(GameManager.Instance.inGame);
         var screen = LTGame.Instance.StoryEndLevelController.GetComponentInChildren<EndScreen>();
         Assert.Equal("--:--", screen.transform.Find("timeLabel").GetComponent<UnityEngine.UI.Text>().text);
+        // Next level is hidden, and the arrows still reach Main menu from Replay.
+        Assert.False(screen.NextLevelButton.gameObject.activeSelf);
+        Input.Press(KeyCode.DownArrow);
+        Frames(2);
+        Assert.Same(screen.MainMenuButton.gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
         // The hurt sound played as it hurt.
         Assert.DoesNotContain(m_log, l => l.Contains("BreadHurting") || l.Contains("BreadDamageEffector"));
     }
