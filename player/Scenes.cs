@@ -630,6 +630,14 @@ public static partial class Scenes
         game.IntroUI.LevelNameIndicator.Text = game.IntroUI.LevelNameIndicator.gameObject.AddComponent<Text>();
         Set(game.IntroUI.LevelNameIndicator, "_tweener", Slide(game.IntroUI.LevelNameIndicator.gameObject, 0f, -400f));
         game.IntroSequence = intro.AddComponent<LevelIntroSequence>();
+        game.IntroSequence.NotesContainer = Child(intro, "Notes").transform;
+        // The story levels' intro note: a placeholder that slides in, kept as a prefab.
+        var notePrefab = Child(intro, "NotePrefab");
+        notePrefab.SetActive(false);
+        var note = Child(notePrefab, "Note").AddComponent<IntroNoteUI>();
+        Child(note.gameObject, "Text").AddComponent<Text>().text = "A note (any key goes on)";
+        Set(note, "_tweener", Slide(note.gameObject, 0f, -1280f));
+        foreach (StoryLevelAsset level in game.GameModes[LTGameMode.Story].Levels) level.IntroNote = note;
         BuildModesHud(game.HUDView);
         hud.SetActive(true);
     }

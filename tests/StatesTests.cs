@@ -112,6 +112,11 @@ public class StatesTests : EngineTest
         for (int i = 0; i < 120 && State == GameLogic.States.MainMenu; i++) Frames(1);
         Assert.Equal(GameLogic.States.LevelIntro, State);
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
+        // The story's note slides in, and the intro waits for a key.
+        Frames(300);
+        Assert.Equal(GameLogic.States.LevelIntro, State);
+        Assert.NotNull(LTGame.Instance.IntroSequence.IntroNote);
+        Input.Press(KeyCode.Space);
 
         for (int i = 0; i < 600 && State != GameLogic.States.GamePlay; i++) Frames(1);
         // The intro's door closes on the intro note's mixer group.

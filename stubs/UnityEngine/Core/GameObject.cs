@@ -233,9 +233,9 @@ namespace UnityEngine
             go.tag = source.tag;
             go.layer = source.layer;
             map[source] = go;
-            map[source.transform] = go.transform;
             var st = source.transform;
             if (st is RectTransform) go.ToRectTransform();
+            map[source.transform] = go.transform;
             go.transform.SetParent(parent, false);
             go.transform.CopyLocal(st);
             foreach (var c in source.m_components.Skip(1))
