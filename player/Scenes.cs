@@ -1084,6 +1084,8 @@ public static partial class Scenes
         car.Body.OpenedBootTransform = Child(car.Body.gameObject, "OpenedBoot").transform;
         car.LeftTailLight = Child(carGo, "LeftTailLight").AddComponent<MeshRenderer>();
         car.RightTailLight = Child(carGo, "RightTailLight").AddComponent<MeshRenderer>();
+        car.LeftTailLight.material = new Material((Shader)null);
+        car.RightTailLight.material = new Material((Shader)null);
         var driver = Child(carGo, "Driver").AddComponent<BobTheDriver>();
         driver.gameObject.AddComponent<BoxCollider>();
         driver.Car = car;

@@ -112,7 +112,7 @@ public class StoryTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void TheEpiloguesBreadHittingTheRoadRestartsTheLevel()
+    public void TheEpiloguesCarBrakesForABumpAndDrivesOnAndTheBreadHittingTheRoadRestartsTheLevel()
     {
         Play("Story_Epilogue");
         var first = LTGame.Instance.CurrentLevel;
@@ -120,6 +120,11 @@ public class StoryTests : EngineTest, IDisposable
         var start = segments.position;
         Frames(30);
         Assert.True(Vector3.Distance(start, segments.position) > 10f);
+        var driver = UnityEngine.Object.FindObjectOfType<BobTheDriver>();
+        for (int i = 0; i < 1200 && !driver.IsClutching; i++) Frames(1);
+        Frames(180);
+        Assert.False(driver.IsClutching);
+        Assert.Equal(new Color(.5f, 0f, 0f, 1f), driver.Car.LeftTailLight.material.m_colors["_EmissionColor"]);
         var road = UnityEngine.Object.FindObjectOfType<MovingRoadSurface>();
         road.SendMessage("OnCollisionEnter", new Collision { collider = LTGame.Instance.Bread.Model.RootRigidbody.GetComponent<Collider>() });
         Frames(400);
