@@ -35,12 +35,12 @@ public class BreadTests : EngineTest, IDisposable
         game.HurtOverlay = core.AddComponent<HurtOverlay>();
         Set(game.HurtOverlay, "_hurtOverlayImage", core.AddComponent<UnityEngine.UI.Image>());
         GameManager.Instance.inGame = true;
-        LTGame.Instance.CurrentMode = GameManager.Instance.Mode = LTGameMode.Story;
+        GameManager.Instance.Mode = LTGameMode.Story;
         // The level of a level scene, its loading left asleep.
         var level = new GameObject("Level");
         level.SetActive(false);
         game.CurrentLevel = level.AddComponent<Level>();
-        game.CurrentLevel.GameMode = LTGameMode.Story;
+        LTGame.Instance.CurrentMode = game.CurrentLevel.GameMode = LTGameMode.Story;
         m_bread = Scenes.BuildBread(Vector3.zero);
         Frames(2);
         // The level unfreezes the bread's bodies once its venue has loaded.

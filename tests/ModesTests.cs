@@ -223,6 +223,13 @@ public class ModesTests : EngineTest
         Assert.True(LTProgress.HasFinishedCircuitLevel(LTVenue.Garden));
         Assert.Equal(1f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 0), 1);
         Assert.Equal(3f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 2), 1);
+
+        // Replayed with no mode yet current, as on a fresh launch: the level's load makes it the circuit's, whose best time the countdown shows.
+        LTGame.Instance.CurrentMode = LTGameMode.Undefined;
+        LTGame.Broadcast(new RestartLevelSignal());
+        for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModeCountdown; i++) Frames(1);
+        var best = LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Garden, LTGameMode.Circuit, LTPlaySessionAttribute.BestTime);
+        Assert.Equal(CircuitTimerUI.FormatTime(best), LTGame.Instance.HUDView.CircuitHUD.BestTimeUI.ValueText.text);
     }
 
     [Fact]

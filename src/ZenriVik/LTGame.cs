@@ -131,7 +131,7 @@ namespace ZenriVik
         private Level m_currentLevel;
 
         /// <summary>
-        /// The level scene loaded now; set by the SceneManager. Its bread becomes the game's bread.
+        /// The level scene loaded now; set by the SceneManager. Its bread becomes the game's bread, and its mode the current mode.
         /// </summary>
         public Level CurrentLevel
         {
@@ -140,6 +140,7 @@ namespace ZenriVik
             {
                 m_currentLevel = value;
                 Bread = value != null ? value.Bread : null;
+                CurrentMode = value != null ? value.GameMode : LTGameMode.Undefined;
             }
         }
 
