@@ -186,7 +186,7 @@ public static partial class Scenes
         hud.CountdownUI = countdown.AddComponent<CountdownOverlayUI>();
         hud.CountdownUI.Text = countdown.AddComponent<Text>();
         hud.CountdownUI.ColourCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
-        hud.CountdownUI.ScaleCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+        hud.CountdownUI.ScaleCurve = AnimationCurve.Linear(0f, 1f, 1f, 0f);
         go.SetActive(true);
         view.StoryIntroPopup = IntroPopup(view, "Story");
         view.CheeseHuntIntroPopup = IntroPopup(view, "Cheese Hunt");

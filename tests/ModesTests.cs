@@ -143,6 +143,9 @@ public class ModesTests : EngineTest
         Assert.Equal(GameLogic.States.CircuitModePlay, State);
         Frames(2);
         Assert.Equal(70f, camera.fieldOfView);
+        // The countdown's GO! is gone a second into the race.
+        Frames(60);
+        Assert.Equal(0f, LTGame.Instance.HUDView.CircuitHUD.CountdownUI.transform.localScale.x);
     }
 
     [Fact]
