@@ -22,6 +22,7 @@ public static partial class Scenes
         }
 
         effects.FishEyeEffect = effects.gameObject.AddComponent<FishEyePostEffect>();
+        effects.gameObject.AddComponent<GlobalFog>().enabled = false;
         // The zero-gravity intro's popup, hidden until played, and the swipe its camera draws.
         var popup = Child(root.GetComponent<LTGame>().HUDView.gameObject, "ZeroGravityIntroPopup");
         popup.SetActive(false);
@@ -90,5 +91,10 @@ public static partial class Scenes
 
 /// <summary>A camera's image effect (depth of field, bloom, …): nothing is drawn, it keeps only its enabled state.</summary>
 public class ImageEffect : MonoBehaviour
+{
+}
+
+/// <summary>The standard assets' global fog, which zero gravity finds on the main camera by its type's name.</summary>
+public class GlobalFog : ImageEffect
 {
 }

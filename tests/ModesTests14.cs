@@ -81,10 +81,11 @@ public class ModesTests14 : EngineTest
     }
 
     [Fact]
-    public void ZeroGravityMufflesItsEffectsAndItsMusicStartsSomeSecondsAfterTheBreadLeavesItsStartingVolume()
+    public void ZeroGravityFogsTheViewMufflesItsEffectsAndItsMusicStartsSomeSecondsAfterTheBreadLeavesItsStartingVolume()
     {
         Start("ZeroGravity_Kitchen");
         Frames(600);
+        Assert.True(((MonoBehaviour)LTGame.Instance.MainCamera.GetComponent("GlobalFog")).enabled);
         Assert.Equal(680f, GameServices.Get<IAudioFileService>().AudioMixer.m_floats["lowPassCutout"]);
         Assert.Null(UnityEngine.Object.FindObjectOfType<AudioSequencePlayer>());
         UnityEngine.Object.FindObjectOfType<StartingAreaVolume>().SendMessage("OnTriggerExit", LTGame.Instance.Bread.GetComponentInChildren<Collider>());
