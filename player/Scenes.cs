@@ -635,6 +635,14 @@ public static partial class Scenes
         game.IntroUI.LevelNameIndicator.Text = game.IntroUI.LevelNameIndicator.gameObject.AddComponent<Text>();
         Set(game.IntroUI.LevelNameIndicator, "_tweener", Slide(game.IntroUI.LevelNameIndicator.gameObject, 0f, -400f));
         game.IntroSequence = intro.AddComponent<LevelIntroSequence>();
+        game.IntroSequence.NotesContainer = Child(intro, "Notes").transform;
+        // The story levels' intro note: a placeholder that slides in, kept as a prefab.
+        var notePrefab = Child(intro, "NotePrefab");
+        notePrefab.SetActive(false);
+        var note = Child(notePrefab, "Note").AddComponent<IntroNoteUI>();
+        Child(note.gameObject, "Text").AddComponent<Text>().text = "A note (any key goes on)";
+        Set(note, "_tweener", Slide(note.gameObject, 0f, -1280f));
+        foreach (StoryLevelAsset level in game.GameModes[LTGameMode.Story].Levels) level.IntroNote = note;
         BuildModesHud(game.HUDView);
         hud.SetActive(true);
     }
@@ -780,14 +788,15 @@ public static partial class Scenes
             }
         }
 
-        screen.ReplayButton = Child(screenGo, "Replay").AddComponent<Button>();
         screen.NextLevelButton = Child(screenGo, "NextLevel").AddComponent<Button>();
+        screen.ReplayButton = Child(screenGo, "Replay").AddComponent<Button>();
         screen.MainMenuButton = Child(screenGo, "MainMenu").AddComponent<Button>();
         Child(screen.ReplayButton.gameObject, "Label").AddComponent<Text>().text = "Replay";
         Child(screen.NextLevelButton.gameObject, "Label").AddComponent<Text>().text = "Next level";
         Child(screen.MainMenuButton.gameObject, "Label").AddComponent<Text>().text = "Main menu";
-        screen.ReplayButton.navigation = new Navigation { selectOnDown = screen.NextLevelButton };
-        screen.NextLevelButton.navigation = new Navigation { selectOnUp = screen.ReplayButton, selectOnDown = screen.MainMenuButton };
+        // Next level, which a first loss hides, heads the list, so Replay and Main menu stay linked.
+        screen.NextLevelButton.navigation = new Navigation { selectOnDown = screen.ReplayButton };
+        screen.ReplayButton.navigation = new Navigation { selectOnUp = screen.NextLevelButton, selectOnDown = screen.MainMenuButton };
         screen.MainMenuButton.navigation = new Navigation { selectOnUp = screen.ReplayButton };
         screen.ReplayButton.onClick.AddListener(() => LTGame.Broadcast(new RestartLevelSignal()));
         screen.NextLevelButton.onClick.AddListener(() => LTGame.Broadcast(new NextLevelSignal()));
@@ -1082,6 +1091,8 @@ public static partial class Scenes
         car.Body.OpenedBootTransform = Child(car.Body.gameObject, "OpenedBoot").transform;
         car.LeftTailLight = Child(carGo, "LeftTailLight").AddComponent<MeshRenderer>();
         car.RightTailLight = Child(carGo, "RightTailLight").AddComponent<MeshRenderer>();
+        car.LeftTailLight.material = new Material((Shader)null);
+        car.RightTailLight.material = new Material((Shader)null);
         var driver = Child(carGo, "Driver").AddComponent<BobTheDriver>();
         driver.gameObject.AddComponent<BoxCollider>();
         driver.Car = car;

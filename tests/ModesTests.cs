@@ -157,6 +157,9 @@ public class ModesTests : EngineTest
         Assert.Equal(GameLogic.States.CircuitModePlay, State);
         Frames(2);
         Assert.Equal(70f, camera.fieldOfView);
+        // The countdown's GO! is gone a second into the race.
+        Frames(60);
+        Assert.Equal(0f, LTGame.Instance.HUDView.CircuitHUD.CountdownUI.transform.localScale.x);
     }
 
     [Fact]
@@ -239,6 +242,13 @@ public class ModesTests : EngineTest
         Assert.True(LTProgress.HasFinishedCircuitLevel(LTVenue.Garden));
         Assert.Equal(1f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 0), 1);
         Assert.Equal(3f, LTProgress.GetBestSplitTimeForLevel(LTVenue.Garden, 2), 1);
+
+        // Replayed with no mode yet current, as on a fresh launch: the level's load makes it the circuit's, whose best time the countdown shows.
+        LTGame.Instance.CurrentMode = LTGameMode.Undefined;
+        LTGame.Broadcast(new RestartLevelSignal());
+        for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModeCountdown; i++) Frames(1);
+        var best = LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Garden, LTGameMode.Circuit, LTPlaySessionAttribute.BestTime);
+        Assert.Equal(CircuitTimerUI.FormatTime(best), LTGame.Instance.HUDView.CircuitHUD.BestTimeUI.ValueText.text);
     }
 
     [Fact]

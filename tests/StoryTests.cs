@@ -87,6 +87,11 @@ public class StoryTests : EngineTest, IDisposable
         Assert.False(GameManager.Instance.inGame);
         var screen = LTGame.Instance.StoryEndLevelController.GetComponentInChildren<EndScreen>();
         Assert.Equal("--:--", screen.transform.Find("timeLabel").GetComponent<UnityEngine.UI.Text>().text);
+        // Next level is hidden, and the arrows still reach Main menu from Replay.
+        Assert.False(screen.NextLevelButton.gameObject.activeSelf);
+        Input.Press(KeyCode.DownArrow);
+        Frames(2);
+        Assert.Same(screen.MainMenuButton.gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
         // The hurt sound played as it hurt.
         Assert.DoesNotContain(m_log, l => l.Contains("BreadHurting") || l.Contains("BreadDamageEffector"));
     }
@@ -107,7 +112,7 @@ public class StoryTests : EngineTest, IDisposable
     }
 
     [Fact]
-    public void TheEpiloguesBreadHittingTheRoadRestartsTheLevel()
+    public void TheEpiloguesCarBrakesForABumpAndDrivesOnAndTheBreadHittingTheRoadRestartsTheLevel()
     {
         Play("Story_Epilogue");
         var first = LTGame.Instance.CurrentLevel;
@@ -115,6 +120,11 @@ public class StoryTests : EngineTest, IDisposable
         var start = segments.position;
         Frames(30);
         Assert.True(Vector3.Distance(start, segments.position) > 10f);
+        var driver = UnityEngine.Object.FindObjectOfType<BobTheDriver>();
+        for (int i = 0; i < 1200 && !driver.IsClutching; i++) Frames(1);
+        Frames(180);
+        Assert.False(driver.IsClutching);
+        Assert.Equal(new Color(.5f, 0f, 0f, 1f), driver.Car.LeftTailLight.material.m_colors["_EmissionColor"]);
         var road = UnityEngine.Object.FindObjectOfType<MovingRoadSurface>();
         road.SendMessage("OnCollisionEnter", new Collision { collider = LTGame.Instance.Bread.Model.RootRigidbody.GetComponent<Collider>() });
         Frames(400);
@@ -156,10 +166,15 @@ public class StoryTests : EngineTest, IDisposable
     public void EscapeThenReturnOnResumeClosesThePauseOverlayAndPlayGoesOn()
     {
         Play("Story_Kitchen");
+        GameManager.Instance.breadHealth.coverage = 100f;
         Input.Press(KeyCode.Escape);
         Frames(2);
         Assert.True(LTGame.Instance.InGamePauseMenu.IsOpen);
         Assert.True(GameManager.Instance.Paused);
+        // The toasted bread is not presented on the plate under the overlay.
+        Input.Press(KeyCode.Space);
+        Frames(2);
+        Assert.Equal(GameLogic.States.GamePlay, State);
         Input.Press(KeyCode.Return);
         Frames(2);
         Assert.False(LTGame.Instance.InGamePauseMenu.IsOpen);
