@@ -124,8 +124,9 @@ public static partial class Scenes
         fields["_linkToControlSchemeSelector"] = new[] { sensitivity, (Selectable)fields["_invertGamepadXToggle"] };
         foreach (var field in fields) Set(controls, field.Key, field.Value);
         var controlFields = fields;
-        // A key binding's button for each traversal action, below the mouse's toggles, down the arrows.
-        var mouseChain = new List<string> { "_mouseViewSensitivitySlider", "_invertMouseXToggle", "_invertMouseYToggle" };
+        // A key binding's button for each traversal action, between the sensitivity and the mouse's toggles, down
+        // the arrows, as the tab takes Invert mouse X for the panel's last control above Hide button icons.
+        var mouseChain = new List<string> { "_mouseViewSensitivitySlider" };
         foreach (TraversalKeyBindings.Actions action in System.Enum.GetValues(typeof(TraversalKeyBindings.Actions)))
         {
             var binding = Child(mouse, action.ToString()).AddComponent<CustomisableKeyBindingButton>();
@@ -136,7 +137,7 @@ public static partial class Scenes
             mouseChain.Add(action.ToString());
         }
 
-        mouseChain.Add("_buttonsToggle");
+        mouseChain.AddRange(new[] { "_invertMouseYToggle", "_invertMouseXToggle", "_buttonsToggle" });
         cameras.SetActive(true);
         controlsGo.SetActive(true);
 

@@ -37,7 +37,7 @@ public static partial class Scenes
         zeroG.CameraSwipe.Material = new Material(null);
         zeroG.CameraSwipe.enabled = false;
         var respawn = Child(root, "TutorialRespawn").transform;
-        respawn.position = new Vector3(0f, 1f, 0f);
+        respawn.position = new Vector3(0f, 0.1f, 0f);
         ((TutorialPlayState)logic.TutorialPlayState)._respawnTransform = respawn;
     }
 

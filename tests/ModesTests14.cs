@@ -124,7 +124,7 @@ public class ModesTests14 : EngineTest
         bread.Model.transform.position = new Vector3(5f, 0f, 5f);
         LTGame.Broadcast(new BreadBecameInedibleSignal(bread));
         Frames(2);
-        Assert.Equal(new Vector3(0f, 1f, 0f), bread.Model.transform.position);
+        Assert.Equal(new Vector3(0f, 0.1f, 0f), bread.Model.transform.position);
         Assert.Equal(GameLogic.States.TutorialPlay, State);
         Present();
         Assert.Equal(GameLogic.States.TutorialEnd, State);

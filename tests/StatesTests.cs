@@ -187,8 +187,8 @@ public class StatesTests : EngineTest
     {
         PlayerPrefs.SetInt("ControlScheme", (int)ControlSchemes.KeyboardAndMouse);
         KeysToCommunity();
-        // Settings, then down past the sensitivity and the mouse's toggles to the top-left grab's button.
-        Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.G);
+        // Settings, then down past the sensitivity to the top-left grab's button.
+        Keys(KeyCode.DownArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.DownArrow, KeyCode.Return, KeyCode.G);
         var page = LTGame.Instance.MainSettingsMenu.Pages[(int)OverlayMenuOptions.Settings].Screen.transform;
         Assert.Equal("G", page.Find("Controls/KeyboardAndMouse/GrabTL/Key").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal(KeyCode.G, Game.User[0].Input.KeyBindings.GetBinding(TraversalKeyBindings.Actions.GrabTL));
