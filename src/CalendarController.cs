@@ -9,7 +9,9 @@ using UnityEngine;
 /// </summary>
 public class CalendarController : MonoBehaviour
 {
-    private LTGameMode _selectedGameMode;
+    // Story from the start: the first assignment in Start is refused until progress has loaded,
+    // and the populate that follows the load shows this mode.
+    private LTGameMode _selectedGameMode = LTGameMode.Story;
     private CalendarWeekdays? _selectedDay = null;
     public CalendarCover CalendarCover;
     [SerializeField]

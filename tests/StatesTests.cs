@@ -99,6 +99,8 @@ public class StatesTests : EngineTest
         SteamAPI.TestSignIn("Tester");
         Program.Start(Program.BootScene);
         Frames(120);
+        // The progress loaded in the boot fills the calendar's Story page.
+        Assert.NotEmpty(LTGame.MainMenuLogic.Data.CalendarController.GetComponentsInChildren<InteractableCalendarDayUI>());
         Input.Press(KeyCode.Return);
         Frames(60);
         Assert.True(LTProgress.IsLoaded);
