@@ -3,7 +3,7 @@ using ZenriVik.UI;
 
 /// <summary>
 /// The calendar's cover: left and right (or the pointer) pick a mode, Submit or a click opens the
-/// calendar at that mode on level select, and Back returns to the community screen.
+/// calendar at that mode on level select if it is unlocked, and Back returns to the community screen.
 /// </summary>
 public class ModeSelectScreenActivity : MainMenuUIState
 {
@@ -49,6 +49,12 @@ public class ModeSelectScreenActivity : MainMenuUIState
 
     void OnModeChosen(LTGameMode mode)
     {
+        // A locked mode is refused, as the calendar's tabs refuse it.
+        if (!LTProgress.HasUnlockedMode(mode))
+        {
+            return;
+        }
+
         MainMenuState.SelectedMode = mode;
         Menu.CalendarController.SelectedGameMode = mode;
         Transition("mode-select-level-select", MainMenuStates.LevelSelect);

@@ -222,21 +222,22 @@ public class StatesTests : EngineTest
     }
 
     [Fact]
-    public void KeysReachLevelSelectWhoseCalendarStaysLockedWithoutASteamUser()
+    public void KeysReachModeSelectWhoseModesStayLockedWithoutASteamUser()
     {
         KeysToCommunity();
         Keys(KeyCode.Return);
         Frames(180);
         Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        // Story too is locked until progress loads: Return stays on mode select.
         Keys(KeyCode.Return);
         Frames(180);
-        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
         var calendar = LTGame.MainMenuLogic.Data.CalendarController;
         Assert.Equal(0, calendar.transform.Find("PagePlane").childCount);
         Assert.All(calendar.CalendarCover.GameModes, mode => Assert.True(mode.UI.LockedMarker.activeSelf));
         Keys(KeyCode.Escape);
         Frames(180);
-        Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);
     }
 
     [Fact]
@@ -256,9 +257,18 @@ public class StatesTests : EngineTest
         KeysToCommunity();
         Keys(KeyCode.Return);
         Frames(180);
-        Keys(KeyCode.Return);
+        // Demolish is locked: Return on it stays on mode select.
+        Keys(KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.Return);
+        Frames(180);
+        Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Keys(KeyCode.LeftArrow, KeyCode.LeftArrow, KeyCode.Return);
         Frames(180);
         Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Keys(KeyCode.Escape);
+        Frames(180);
+        Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Keys(KeyCode.Return);
+        Frames(180);
         Keys(KeyCode.Return);
         for (int i = 0; i < 600 && LTGame.Instance.CurrentLevel == null; i++) Frames(1);
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
