@@ -103,6 +103,10 @@ public static partial class Scenes
         game.MainSettingsMenu.Pages = pages.ToArray();
         BuildSettingsTabs(pages[(int)OverlayMenuOptions.Settings].Screen);
         BuildLeaderboardPage(pages[(int)OverlayMenuOptions.Leaderboard].Screen);
+        // The quit page's button quits the game (no script of the game's holds a quit method for it).
+        var quit = Child(pages[(int)OverlayMenuOptions.Quit].Screen, "Quit").AddComponent<Button>();
+        Child(quit.gameObject, "Label").AddComponent<Text>().text = "Quit";
+        quit.onClick.AddListener(Application.Quit);
         game.MainSettingsMenu.Hide();
         var pause = Child(root, "PauseMenu");
         game.InGamePauseMenu = pause.AddComponent<PauseMenuController>();
@@ -894,6 +898,15 @@ public static partial class Scenes
         var menu = go.AddComponent<ZenriVik.UI.MainMenuNavigation>();
         menu.Data = new ZenriVik.UI.MainMenuData { Camera = camera, MainMenuOptions = Options(root), CalendarController = BuildCalendar(root) };
         menu.Data.Credits = Child(root, "Credits").AddComponent<CreditsRoll>();
+        // The roll's names: placeholders, put in a new order each time the credits are shown.
+        var names = new System.Collections.Generic.List<Text>();
+        foreach (var name in new[] { "A. Baker", "B. Crumb", "C. Crust", "D. Loaf" })
+        {
+            names.Add(Child(menu.Data.Credits.gameObject, "Name").AddComponent<Text>());
+            names[names.Count - 1].text = name;
+        }
+
+        Set(menu.Data.Credits, "_names", names);
         // The in-world credits and exit objects, which a click sends on.
         Child(root, "CreditsSign").AddComponent<BoxCollider>().gameObject.AddComponent<CreditsNavigationInteraction>();
         Child(root, "ExitSign").AddComponent<BoxCollider>().gameObject.AddComponent<ExitGameInteraction>();

@@ -215,10 +215,13 @@ public class StatesTests : EngineTest
         GameObject.Find("ExitSign").SendMessage("OnMouseDown");
         Assert.True(LTGame.Instance.MainSettingsMenu.IsOpen);
         Assert.Equal(OverlayMenuOptions.Quit, LTGame.Instance.MainSettingsMenu.Options.Selection);
+        Keys(KeyCode.Return);
+        Assert.True(Application.QuitRequested);
         Keys(KeyCode.Escape);
         GameObject.Find("CreditsSign").SendMessage("OnMouseDown");
         Frames(180);
         Assert.Equal(MainMenuStates.Credits, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Assert.Contains(Program.Screen(), line => line.StartsWith("MainMenu/Credits/Name: "));
     }
 
     [Fact]

@@ -44,7 +44,7 @@ namespace UnityEngine
         public static AsyncOperation LoadLevelAdditiveAsync(string name) { return PlayerLoop.LoadScene(name, true, true); }
 
         /// <summary>Set by Quit; the player stops running frames.</summary>
-        internal static bool QuitRequested { get; private set; }
+        internal static bool QuitRequested { get; set; }
         public static void Quit() { QuitRequested = true; }
 
         /// <summary>There is no browser here: the address is printed.</summary>

@@ -66,7 +66,7 @@ namespace UnityEngine
         {
             foreach (var go in s_objects.ToArray()) if (go.transform.parent == null) go.DestroyNow();
             s_objects.Clear(); s_loadedScenes.Clear(); s_destroyQueue.Clear(); s_loads.Clear(); s_deferred.Clear();
-            ActiveScene = null; RenderTexture.active = null;
+            ActiveScene = null; RenderTexture.active = null; Application.QuitRequested = false;
             Time.Reset();
         }
 
