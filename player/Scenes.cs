@@ -302,6 +302,9 @@ public static partial class Scenes
         Set(game.SplashScreenUI, "OverlayImage", splash.AddComponent<Image>());
         var pad = Child(Child(root, "PadSplash"), "UseAPad");
         Child(pad, "Text").AddComponent<Text>().text = "Press any button";
+        // The prompt rests where its tweener hides it, off the screen and inactive, until the boot slides it in.
+        pad.AddComponent<RectTransform>().anchoredPosition = new Vector2(-720f, 0f);
+        pad.SetActive(false);
         var padTween = Slide(pad, 0f, -720f);
 
         var logicGo = Child(root, "GameLogic");

@@ -61,6 +61,7 @@ public class StatesTests : EngineTest
         Assert.NotNull(Scene.FindMarker("Venue_Garage"));
         Frames(40);
         Assert.Equal(GameLogic.States.HuntModePlay, State);
+        Assert.DoesNotContain(Program.Screen(), line => line.EndsWith("Press any button"));
         // The main view shows the bread from above, and the level's playlist plays on the music group.
         var view = game.MainCamera.transform;
         var toBread = game.Bread.Model.RootRigidbody.transform.position - view.position;
@@ -77,6 +78,7 @@ public class StatesTests : EngineTest
         Frames(180);
         Assert.Equal(GameLogic.States.RunGame, State);
         Assert.NotNull(Scene.FindMarker(Scenes.MainMenu));
+        Assert.Contains(Program.Screen(), line => line.EndsWith("Press any button"));
 
         Input.Press(KeyCode.Return);
         Frames(60);
