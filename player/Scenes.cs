@@ -592,7 +592,10 @@ public static partial class Scenes
         }
 
         var edibility = Child(bar.gameObject, "EdibilitySlider");
-        Set(game.HUDView, "_edibilitySlider", edibility.AddComponent<Slider>());
+        var edibilitySlider = edibility.AddComponent<Slider>();
+        // The edibility's percentage.
+        edibilitySlider.maxValue = 100f;
+        Set(game.HUDView, "_edibilitySlider", edibilitySlider);
         // The meters' golden look, with an infinite edibility, while the invincibility cheat is on.
         var golden = bar.gameObject.AddComponent<HUDInvincibilityUIController>();
         Set(golden, "_edibilityBar", edibility.AddComponent<Image>());

@@ -172,7 +172,14 @@ public class StatesTests : EngineTest
         page.Find("Video/Shadows").GetComponentInChildren<MenuSelector>().RightButton.onClick.Invoke();
         Assert.NotEqual(shadows, Preferences.ShadowQuality);
         Assert.Equal(ControlSchemes.KeyboardAndMouse, Preferences.ControlScheme);
-        // By keys: up to the scheme's selector, left to the gamepad, down to its first toggle, flipped.
+        // The display's resolutions: left picks the next smaller one.
+        var resolution = page.Find("Video/Resolution").GetComponentInChildren<MenuSelector>();
+        resolution.LeftButton.onClick.Invoke();
+        Assert.Equal(Screen.resolutions.Length - 2, resolution.Selection);
+        // By keys: up to the scheme's selector, down to the mouse sensitivity, whose left steps it down a tenth.
+        Keys(KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow);
+        Assert.Equal(0.5f, Preferences.MouseViewSensitivity, 3);
+        // Then up to the scheme's selector, left to the gamepad, down to its first toggle, flipped.
         Keys(KeyCode.UpArrow, KeyCode.LeftArrow, KeyCode.DownArrow, KeyCode.Return);
         Assert.Equal(ControlSchemes.Gamepad, Preferences.ControlScheme);
         Assert.Equal(1, PlayerPrefs.GetInt("InvertXGamepad"));

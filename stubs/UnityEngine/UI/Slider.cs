@@ -1,4 +1,5 @@
-// Part of the stand-in for Unity's scripting API: Slider; a change of value runs onValueChanged.
+// Part of the stand-in for Unity's scripting API: Slider; a value is clamped to the slider's range (and
+// rounded if it takes whole numbers), and a change of value runs onValueChanged.
 namespace UnityEngine.UI
 {
     public class Slider : Selectable
@@ -10,12 +11,16 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged = new SliderEvent();
         [SerializeField] float m_Value;
+        public float minValue = 0f;
+        public float maxValue = 1f;
+        public bool wholeNumbers;
 
         public float value
         {
             get { return m_Value; }
             set
             {
+                value = wholeNumbers ? (float)System.Math.Round(Mathf.Clamp(value, minValue, maxValue)) : Mathf.Clamp(value, minValue, maxValue);
                 if (m_Value == value) return;
                 m_Value = value;
                 onValueChanged.Invoke(value);
