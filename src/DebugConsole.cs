@@ -6,9 +6,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The in-game debug console. Its key opens and closes it; while open, the typed line gathers from
-/// Input.inputString, and the DebugConsoleInputContext's Submit runs the named command with the
-/// rest of the line as its arguments. The line and the results show in the log text and are logged.
+/// The in-game debug console. Its key opens and closes it; while open, it holds the UI selection,
+/// the typed line gathers from Input.inputString, and the DebugConsoleInputContext's Submit runs
+/// the named command with the rest of the line as its arguments. The line and the results show in the log text and are logged.
 /// </summary>
 public class DebugConsole : MonoBehaviour
 {
@@ -22,6 +22,7 @@ public class DebugConsole : MonoBehaviour
 	private DebugConsoleInputContext m_input;
 	private string m_line = string.Empty;
 	private bool m_open;
+	private GameObject m_selection;
 
 	public void AddCommand(string name, ConsoleCommand command)
 	{
@@ -49,7 +50,18 @@ public class DebugConsole : MonoBehaviour
 	protected void Update()
 	{
 		if (Input.GetKeyDown(ToggleKey))
+		{
 			m_open = !m_open;
+			// While open, the console holds the UI selection, as a selected input field would, so
+			// its Return clicks no button; closing gives the selection back.
+			var events = UnityEngine.EventSystems.EventSystem.current;
+			if (events != null)
+			{
+				if (m_open)
+					m_selection = events.currentSelectedGameObject;
+				events.SetSelectedGameObject(m_open ? null : m_selection);
+			}
+		}
 		else if (m_open)
 		{
 			foreach (char c in Input.inputString)

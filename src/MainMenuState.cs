@@ -19,8 +19,9 @@ public class MainMenuState : ZenriVik.GameState
         base.OnInit();
         // Creates the input interface if the object has none.
         gameObject.EnsureComponent<UserInputInterface>(ref _input);
-        // The menu's input contexts: the menu while the settings overlay is closed, the overlay while it is open.
-        Engine.Context.CriteriaPredicate inMenu = () => Game.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu;
+        // The menu's input contexts: the menu while the settings overlay is closed, the overlay while it is open;
+        // neither while the debug console, open, takes the keys.
+        Engine.Context.CriteriaPredicate inMenu = () => Game.GameLogic.StateMachine.CurrentState == GameLogic.States.MainMenu && !global::Game.Context.Query<DebugConsoleInputContext>();
         Engine.Context.CriteriaPredicate overlayOpen = () => Game.MainSettingsMenu.IsOpen;
         var menuContext = new MainMenuInputContext(_input.Devices, inMenu.And(overlayOpen.Negate()));
         _input.DeclareContext(menuContext);

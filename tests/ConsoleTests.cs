@@ -53,6 +53,11 @@ public class ConsoleTests : EngineTest
 
         Play("type Score 2 3\npress Return");
         Assert.DoesNotContain(Program.Screen(), line => line.Contains("Score"));
+        // The open console holds the UI selection, so its Return clicks no button; closing gives it back.
+        int clicks = 0;
+        var button = new GameObject("Button").AddComponent<UnityEngine.UI.Button>();
+        button.onClick.AddListener(() => clicks++);
+        button.Select();
 
         Play("press BackQuote\ntype Score 2 3\npress Return\ntype Score\npress Return\ntype Nothing\npress Return");
         Assert.Equal("LTGame/Debug/DebugConsole/Log: > Score 2 3\n6\n> Score\nMissing parameters for Score\n> Nothing\nUnknown command Nothing\n> ",
@@ -65,6 +70,9 @@ public class ConsoleTests : EngineTest
 
         Play("press BackQuote");
         Assert.DoesNotContain(Program.Screen(), line => line.StartsWith("LTGame/Debug"));
+        Assert.Equal(0, clicks);
+        Play("press Return");
+        Assert.Equal(1, clicks);
     }
 
     static void Play(string commands) { Program.Run(new StringReader(commands), TextWriter.Null); }

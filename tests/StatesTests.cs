@@ -281,6 +281,10 @@ public class StatesTests : EngineTest
         Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
         Keys(KeyCode.Return);
         Frames(180);
+        // The open console's Return is its own, not the calendar's.
+        Keys(KeyCode.BackQuote, KeyCode.Return, KeyCode.BackQuote);
+        Frames(120);
+        Assert.Equal(GameLogic.States.MainMenu, State);
         Keys(KeyCode.Return);
         for (int i = 0; i < 600 && LTGame.Instance.CurrentLevel == null; i++) Frames(1);
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
