@@ -22,7 +22,8 @@ public class CoreTests : EngineTest
         int before = Time.frameCount;
         Program.Run(new StringReader("wait 1\nscreen\n"), output);
         Assert.Equal(before + 60, Time.frameCount);
-        Assert.Equal("LTGame/PadSplash/UseAPad/Text: Press any button" + System.Environment.NewLine, output.ToString());
+        // The game is not started here (the core counts as loaded), so its pad prompt stays hidden.
+        Assert.Equal("", output.ToString());
     }
 
     static string SceneManagerOf() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
