@@ -13,10 +13,10 @@ public class UserService : MonoBehaviour
 	private const string apiHostAddress = "http://api.game-backend.example/";
 
 	/// <summary>
-	/// Where those requests are sent instead: the loopback stand-in of the game's server, whose
-	/// address the player and the tests set here.
+	/// Where those requests are sent: the named host, unless the player or a test points it at the
+	/// loopback stand-in of the game's server.
 	/// </summary>
-	public static string ApiHost = "http://127.0.0.1/";
+	public static string ApiHost = apiHostAddress;
 	
 	public bool developer;
 	public bool debug;
@@ -201,7 +201,7 @@ public class UserService : MonoBehaviour
 		// Length counts characters, which equals bytes only while the JSON is plain ASCII.
 		request.headers.Add("Content-Length", jsonEncodedData.Length.ToString());
 		request.Text = jsonEncodedData;
-		Debug.Log("POST: http://api.game-backend.example/" + req + "\n" + jsonEncodedData);
+		Debug.Log("POST: " + request.uri + "\n" + jsonEncodedData);
 		return request;
 	}
 	

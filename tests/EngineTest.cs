@@ -34,6 +34,8 @@ public abstract class EngineTest : IDisposable
         }
         // And the menu's chosen mode, which outlives a return to the menu.
         MainMenuState.SelectedMode = LTGameMode.Story;
+        // And the game server's address: loopback, never the named host; a test that needs the stand-in starts its own.
+        UserService.ApiHost = "http://127.0.0.1/";
         Application.persistentDataPath = DataPath;
         PlayerPrefs.Reload();
     }
