@@ -8,7 +8,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The in-game debug console. Its key opens and closes it; while open, it holds the UI selection,
 /// the typed line gathers from Input.inputString, and the DebugConsoleInputContext's Submit runs
-/// the named command with the rest of the line as its arguments. The line and the results show in the log text and are logged.
+/// the named command with the rest of the line as its arguments. The line and the results show in
+/// the log text and are logged.
 /// </summary>
 public class DebugConsole : MonoBehaviour
 {
