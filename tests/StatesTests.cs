@@ -61,6 +61,7 @@ public class StatesTests : EngineTest
         Assert.NotNull(Scene.FindMarker("Venue_Garage"));
         Frames(40);
         Assert.Equal(GameLogic.States.HuntModePlay, State);
+        Assert.DoesNotContain(Program.Screen(), line => line.EndsWith("Press any button"));
         // The main view shows the bread from above, and the level's playlist plays on the music group.
         var view = game.MainCamera.transform;
         var toBread = game.Bread.Model.RootRigidbody.transform.position - view.position;
@@ -77,6 +78,7 @@ public class StatesTests : EngineTest
         Frames(180);
         Assert.Equal(GameLogic.States.RunGame, State);
         Assert.NotNull(Scene.FindMarker(Scenes.MainMenu));
+        Assert.Contains(Program.Screen(), line => line.EndsWith("Press any button"));
 
         Input.Press(KeyCode.Return);
         Frames(60);
@@ -99,6 +101,8 @@ public class StatesTests : EngineTest
         SteamAPI.TestSignIn("Tester");
         Program.Start(Program.BootScene);
         Frames(120);
+        // The progress loaded in the boot fills the calendar's Story page.
+        Assert.NotEmpty(LTGame.MainMenuLogic.Data.CalendarController.GetComponentsInChildren<InteractableCalendarDayUI>());
         Input.Press(KeyCode.Return);
         Frames(60);
         Assert.True(LTProgress.IsLoaded);
@@ -173,7 +177,14 @@ public class StatesTests : EngineTest
         page.Find("Video/Shadows").GetComponentInChildren<MenuSelector>().RightButton.onClick.Invoke();
         Assert.NotEqual(shadows, Preferences.ShadowQuality);
         Assert.Equal(ControlSchemes.KeyboardAndMouse, Preferences.ControlScheme);
-        // By keys: up to the scheme's selector, left to the gamepad, down to its first toggle, flipped.
+        // The display's resolutions: left picks the next smaller one.
+        var resolution = page.Find("Video/Resolution").GetComponentInChildren<MenuSelector>();
+        resolution.LeftButton.onClick.Invoke();
+        Assert.Equal(Screen.resolutions.Length - 2, resolution.Selection);
+        // By keys: up to the scheme's selector, down to the mouse sensitivity, whose left steps it down a tenth.
+        Keys(KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow);
+        Assert.Equal(0.5f, Preferences.MouseViewSensitivity, 3);
+        // Then up to the scheme's selector, left to the gamepad, down to its first toggle, flipped.
         Keys(KeyCode.UpArrow, KeyCode.LeftArrow, KeyCode.DownArrow, KeyCode.Return);
         Assert.Equal(ControlSchemes.Gamepad, Preferences.ControlScheme);
         Assert.Equal(1, PlayerPrefs.GetInt("InvertXGamepad"));
@@ -236,28 +247,32 @@ public class StatesTests : EngineTest
         GameObject.Find("ExitSign").SendMessage("OnMouseDown");
         Assert.True(LTGame.Instance.MainSettingsMenu.IsOpen);
         Assert.Equal(OverlayMenuOptions.Quit, LTGame.Instance.MainSettingsMenu.Options.Selection);
+        Keys(KeyCode.Return);
+        Assert.True(Application.QuitRequested);
         Keys(KeyCode.Escape);
         GameObject.Find("CreditsSign").SendMessage("OnMouseDown");
         Frames(180);
         Assert.Equal(MainMenuStates.Credits, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Assert.Contains(Program.Screen(), line => line.StartsWith("MainMenu/Credits/Name: "));
     }
 
     [Fact]
-    public void KeysReachLevelSelectWhoseCalendarStaysLockedWithoutASteamUser()
+    public void KeysReachModeSelectWhoseModesStayLockedWithoutASteamUser()
     {
         KeysToCommunity();
         Keys(KeyCode.Return);
         Frames(180);
         Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        // Story too is locked until progress loads: Return stays on mode select.
         Keys(KeyCode.Return);
         Frames(180);
-        Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
         var calendar = LTGame.MainMenuLogic.Data.CalendarController;
         Assert.Equal(0, calendar.transform.Find("PagePlane").childCount);
         Assert.All(calendar.CalendarCover.GameModes, mode => Assert.True(mode.UI.LockedMarker.activeSelf));
         Keys(KeyCode.Escape);
         Frames(180);
-        Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Assert.Equal(MainMenuStates.Community, LTGame.MainMenuLogic.StateMachine.CurrentState);
     }
 
     [Fact]
@@ -277,9 +292,22 @@ public class StatesTests : EngineTest
         KeysToCommunity();
         Keys(KeyCode.Return);
         Frames(180);
-        Keys(KeyCode.Return);
+        // Demolish is locked: Return on it stays on mode select.
+        Keys(KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.Return);
+        Frames(180);
+        Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Keys(KeyCode.LeftArrow, KeyCode.LeftArrow, KeyCode.Return);
         Frames(180);
         Assert.Equal(MainMenuStates.LevelSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Keys(KeyCode.Escape);
+        Frames(180);
+        Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
+        Keys(KeyCode.Return);
+        Frames(180);
+        // The open console's Return is its own, not the calendar's.
+        Keys(KeyCode.BackQuote, KeyCode.Return, KeyCode.BackQuote);
+        Frames(120);
+        Assert.Equal(GameLogic.States.MainMenu, State);
         Keys(KeyCode.Return);
         for (int i = 0; i < 600 && LTGame.Instance.CurrentLevel == null; i++) Frames(1);
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
