@@ -201,11 +201,7 @@ public static partial class Scenes
             Child(button.gameObject, "Label").AddComponent<Text>().text = choice.Key;
             var handler = choice.Value;
             button.onClick.AddListener(() => handler());
-            if (previous != null)
-            {
-                previous.navigation = new Navigation { selectOnUp = previous.navigation.selectOnUp, selectOnDown = button };
-                button.navigation = new Navigation { selectOnUp = previous };
-            }
+            if (previous != null) SettingsScreenNavigation.LinkUpDown(previous, button);
 
             previous = button;
         }

@@ -127,11 +127,7 @@ public static partial class Scenes
             Child(button.gameObject, "Label").AddComponent<Text>().text = option.Key;
             var signal = option.Value;
             button.onClick.AddListener(() => signal());
-            if (previous != null)
-            {
-                previous.navigation = new Navigation { selectOnUp = previous.navigation.selectOnUp, selectOnDown = button };
-                button.navigation = new Navigation { selectOnUp = previous };
-            }
+            if (previous != null) SettingsScreenNavigation.LinkUpDown(previous, button);
 
             previous = button;
         }
