@@ -102,8 +102,8 @@ using UnityEngine;
 
         float fov = FOVCurve.Evaluate(hT);
 
-        // The default FOVCurve rises from 0 to 45, and its value at hT goes to GetFieldOfViewAtT.
-        pov.FOV = Camera.GetFieldOfViewAtT(fov);
+        // The default FOVCurve rises from 0 to 45, and its value at hT becomes the field of view.
+        pov.FOV = fov;
       }
 
       return pov;
