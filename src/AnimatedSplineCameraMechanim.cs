@@ -15,7 +15,10 @@ public class AnimatedSplineCameraMechanim : AnimatedSplineCameraBase {
     // Use this for initialization
     void Start() {
 
-        m_animator = GetComponent<Animator>() ?? gameObject.AddComponent<Animator>();
+        m_animator = GetComponent<Animator>();
+        if (m_animator == null) {
+            m_animator = gameObject.AddComponent<Animator>();
+        }
         m_animator.speed = 0;
         m_animator.applyRootMotion = false;
         m_animator.runtimeAnimatorController = AnimController;

@@ -54,7 +54,8 @@ public class BreadDamageEffector : MonoBehaviour
 
     private void Update()
     {
-        HurtOverlayImage = HurtOverlayImage ?? ZenriVik.LTGame.Instance.HurtOverlay.OverlayImage;
+        if (HurtOverlayImage == null)
+            HurtOverlayImage = ZenriVik.LTGame.Instance.HurtOverlay.OverlayImage;
 
         var playable = GameManager.Instance.Playable;
         // Ratio of hurt time to ramp time, held to 0..1: 0.5 s hurt of a 2 s ramp gives 0.25.
