@@ -17,6 +17,8 @@ public class ApplyWindCloth : MonoBehaviour {
 	{
 		// This is overwritten every frame, so any other external acceleration set on this cloth
 		// does not persist.
+		if (globalWind == null)
+			return;
 		cloth.externalAcceleration = globalWind.transform.forward * Time.deltaTime * globalWind.windMain;
 	}
 }
