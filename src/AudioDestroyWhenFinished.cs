@@ -6,8 +6,8 @@ public class AudioDestroyWhenFinished : MonoBehaviour
 
     void Update()
     {
-        // Also fires on pause, since a paused source reports not playing.
-        if (_source == null || !_source.isPlaying)
+        // A paused source reports not playing but keeps its playback position.
+        if (_source == null || (!_source.isPlaying && _source.time == 0f))
             GameObject.Destroy(gameObject);
     }
 

@@ -113,6 +113,11 @@ public class AudioTests : EngineTest, IDisposable
         Frames(60);
         Assert.True(handle.IsPlaying);
         Assert.Equal(new Vector3(4, 0, 0), Sources("Boom")[0].transform.position);
+        Frames(1);
+        handle.TogglePause();
+        Frames(2);
+        Assert.True(handle.Active);
+        handle.TogglePause();
 
         handle.DontDestroyWhenFinished();
         Frames(1);
