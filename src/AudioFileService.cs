@@ -64,7 +64,7 @@ public class AudioFileService : MonoBehaviour, IAudioFileService, IService
             else
             {
                 // An id whose variants all have weight 0 still gets an entry. Its array is then
-                // empty, and lookup would index an empty array.
+                // empty, and lookup returns null for it.
                 audioFilesById.Add(id, new LinkedList<AudioFile>());
                 gameObjectsById.Add(id, go);
             }
@@ -104,6 +104,10 @@ public class AudioFileService : MonoBehaviour, IAudioFileService, IService
         }
 
         var files = this._files[audioFileId];
+        if (files.Length == 0)
+        {
+            return null;
+        }
         res = files[UnityEngine.Random.Range(0, files.Length)];
 
         return res;

@@ -80,6 +80,9 @@ public class AudioTests : EngineTest, IDisposable
     {
         for (int i = 0; i < 20; i++) Assert.Equal(0.5f, m_files.GetRandomAudioFile("Boom").AudioClip.length);
         Assert.Null(m_files.GetRandomAudioFile("Nothing"));
+        var muted = new GameObject("Muted");
+        File(muted, "Hush", 1f, 0);
+        Assert.Null(muted.AddComponent<AudioFileService>().GetRandomAudioFile("Hush"));
         Assert.All(m_files.GetComponentsInChildren<AudioFile>(true), f => Assert.False(f.gameObject.activeSelf));
     }
 
