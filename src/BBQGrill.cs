@@ -19,6 +19,8 @@ public class BBQGrill : MonoBehaviour
     [ExposedMethod("IgniteBbq")]
     public string igniteBbq = "Ignite BBQ";
 
+    private bool _isLit;
+
     void Start()
     {
         // The burner collider and fire stay off until lit. The shared coal material is reset
@@ -32,11 +34,16 @@ public class BBQGrill : MonoBehaviour
     }
 
     /// <summary>
-    /// Calling this again restarts the coal heating coroutine alongside any earlier one and replays
-    /// both sounds, including another looping crackle.
+    /// Calling this again after the grill is lit does nothing, so the coal heating coroutine and
+    /// both sounds, including the looping crackle, start only once.
     /// </summary>
     public void IgniteBbq()
     {
+        if (_isLit)
+        {
+            return;
+        }
+        _isLit = true;
         _grillBurner.enabled = true;
         foreach (GameObject fireParticle in _fireParticles)
         {

@@ -15,7 +15,7 @@ public class BreadTests : EngineTest, IDisposable
     public BreadTests()
     {
         var library = new GameObject("Audio");
-        foreach (var id in new[] { "BreadAttach", "BreadDettach", "BreadAttachDynamic", "BreadDettachDynamic", "BreadBurning", "BreadRocket", "BreadHurting" })
+        foreach (var id in new[] { "BreadAttach", "BreadDettach", "BreadAttachDynamic", "BreadDettachDynamic", "BreadBurning", "BreadRocket", "BreadHurting", "FireCracklingLoop" })
         {
             var file = new GameObject(id).AddComponent<AudioFile>();
             file.transform.SetParent(library.transform, false);
@@ -522,6 +522,8 @@ public class BreadTests : EngineTest, IDisposable
         Assert.True(matches[1]._ignited);
         matches[1].SendMessage("OnTriggerEnter", grill.GetComponent<Collider>());
         Assert.True(burner.enabled);
+        matches[0].SendMessage("OnTriggerEnter", grill.GetComponent<Collider>());
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.name == "Sound - FireCracklingLoop");
     }
 
     [Fact]
