@@ -17,6 +17,6 @@ public class BreadBody : MonoBehaviour
         var body = rb.GetComponent<BreadBody>();
 
         // A BreadBody on the rigidbody wins over a section's Body.
-        return body ?? (section != null ? section.Body : null);
+        return body != null ? body : (section != null ? section.Body : null);
     }
 }

@@ -26,7 +26,7 @@ public class ToasterActivator : MonoBehaviour
         {
             _breadPresent = true;
             // BreadControl may sit on the collider or on a parent.
-            m_bread = other.GetComponent<BreadControl>() ?? other.gameObject.GetComponentInParent<BreadControl>();
+            m_bread = other.gameObject.GetComponentInParent<BreadControl>();
             if (m_bread != null)
             {
                 // Each enter subscribes, and only the matching exit unsubscribes.
