@@ -18,6 +18,11 @@ public class BreadDistanceTracker : MonoBehaviour
         m_previousPosition = newPosition;
     }
 
+    private void Start()
+    {
+        m_previousPosition = transform.position;
+    }
+
     private void Update()
     {
         m_distance += Vector3.Distance(transform.position, m_previousPosition);
