@@ -13,7 +13,7 @@ public class BreadGamepadController : BreadGenericController
 
     protected override bool IsResetButtonPressed
     {
-        get { return m_inputContext.GenericGamepad.Button(Engine.Input.Devices.Generic.Buttons.Action2).JustPressed; }
+        get { return m_inputContext.GenericGamepad != null && m_inputContext.GenericGamepad.Button(Engine.Input.Devices.Generic.Buttons.Action2).JustPressed; }
     }
 
     protected override bool IsAttemptingPivotOnCorner(BreadControl.BreadCorner corner)
@@ -30,6 +30,6 @@ public class BreadGamepadController : BreadGenericController
     protected override bool HasPresentOnPlateButtonJustBeenPressed
     {
         // Clicking either stick presents the bread on the plate.
-        get { return m_inputContext.GenericGamepad.Button(Engine.Input.Devices.Generic.Buttons.RightStick).JustPressed || m_inputContext.GenericGamepad.Button(Engine.Input.Devices.Generic.Buttons.LeftStick).JustPressed; }
+        get { return m_inputContext.GenericGamepad != null && (m_inputContext.GenericGamepad.Button(Engine.Input.Devices.Generic.Buttons.RightStick).JustPressed || m_inputContext.GenericGamepad.Button(Engine.Input.Devices.Generic.Buttons.LeftStick).JustPressed); }
     }
 }
