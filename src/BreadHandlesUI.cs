@@ -61,9 +61,9 @@ public class BreadHandlesUI : MonoBehaviour
 
     public void SetCorner(BreadCorners breadCorners, BreadControl.BreadCorner corner, float scale)
     {
-        // Only active children are gathered, so a corner made inactive earlier drops out of the
-        // array and shifts the indices used by GetCorner.
-        _cornerUIs = GetComponentsInChildren<BreadCornerHandleUI>();
+        // Inactive children are gathered too, so a corner made inactive earlier can be found and
+        // shown again.
+        _cornerUIs = GetComponentsInChildren<BreadCornerHandleUI>(true);
         var results = _cornerUIs.Where((ui, i) =>
         {
             return ui.ExpectedCornerType == breadCorners;
