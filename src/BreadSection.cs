@@ -142,10 +142,9 @@ public class BreadSection : MonoBehaviour
                         GameServices.Try<IAudioService>(x =>
                         {
                             _burningSfx = x.Play3DSoundFollowingTransform("BreadBurning", transform);
-                            // The volume set here runs only when a new sound starts; the sound is
-                            // later faded out by one per second.
+                            // A new sound starts silent and fades in by three per second while
+                            // the burn goes on; it is later faded out by one per second.
                             _burningSfx.Volume = 0f;
-                            _burningSfx.Volume += Time.deltaTime * 3f;
                         });
                     }
 
@@ -204,6 +203,10 @@ public class BreadSection : MonoBehaviour
                 }
                 // Keeps only the fractional part, so 2.3 carries 0.3 into the next frame.
                 burnAmount -= Mathf.Floor(burnAmount);
+            }
+            if (textureEffector.type == DynamicBreadTexture.Type.Burn && _burningSfx != null && _burningSfx.Active)
+            {
+                _burningSfx.Volume = Mathf.Clamp01(_burningSfx.Volume + Time.deltaTime * 3f);
             }
         }
         else if (_burningSfx != null && _burningSfx.Active)

@@ -173,7 +173,10 @@ public class BreadTests : EngineTest, IDisposable
         effector.burnStrength = 60f;
         var section = m_bread.sections.First(s => s.section == DynamicBreadTexture.BreadSectionBasic.BL);
         section.SendMessage("OnTriggerEnter", burner);
-        Frames(60);
+        Frames(30);
+        // The burning sound fades in while the burn goes on.
+        Assert.Equal(1f, Get<Assets.Scripts.Core.IAudioHandle>(section, "_burningSfx").Volume);
+        Frames(30);
         var texture = m_bread.health.GetComponent<DynamicBreadTexture>();
         Assert.True(texture.GetToastStateForSection(DynamicBreadTexture.BreadSection.BBL) > 0.5f);
         Assert.Equal(0f, texture.GetToastStateForSection(DynamicBreadTexture.BreadSection.TBL));
