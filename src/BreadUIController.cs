@@ -47,13 +47,13 @@ public class BreadUIController : MonoBehaviour
 
             bool canGrab = canPivot && Bread.AllowGrabs && corner.CanGrabSomething;
 
-            // Overwritten below by line 283, so the overlay options have no effect on the pivot
+            // Applied below, after CanGrab, so the overlay options decide the pivot
             // handle's visibility.
-            cornerUI.UI.PivotUI.Visible = GameManager.Instance.ShowControlOverlays && !GameManager.Instance.ControlOverlaysHiddenByOption && !isDynamicAttached;
+            bool pivotVisible = GameManager.Instance.ShowControlOverlays && !GameManager.Instance.ControlOverlaysHiddenByOption && !isDynamicAttached;
             cornerUI.UI.PivotUI.Grabbing = isAttached;
             cornerUI.UI.PivotUI.CanGrab = canPivot;
             // Set after CanGrab so the opacity chosen on a show already uses the new grab state.
-            cornerUI.UI.PivotUI.Visible = !isDynamicAttached;
+            cornerUI.UI.PivotUI.Visible = pivotVisible;
 
             // The hold hint shows while a grab is possible or already held, and only when the
             // overlays are on.

@@ -540,5 +540,18 @@ public class UITests : EngineTest
         Game.User[0].Input.KeyBindings.SetBinding(TraversalKeyBindings.Actions.GrabTL, KeyCode.G);
         Frames(1);
         Assert.Contains("Story_Kitchen/Bread/BreadHandlesUI(Clone)/TL/Label/Hold/Key: G", Program.Screen());
+        // The overlays go on, as a level's intro puts them; the option that hides them hides the pivot
+        // markers too. Both are put back before the asserts, so no later test inherits them.
+        var pivot = LTGame.Instance.Bread.HandlesUI.CornerUIs[0].UI.PivotUI;
+        GameManager.Instance.ShowControlOverlays = true;
+        Frames(1);
+        bool shown = pivot.Visible;
+        Preferences.ControlsOverlayHidden = 1;
+        Frames(1);
+        bool hidden = !pivot.Visible;
+        Preferences.ControlsOverlayHidden = 0;
+        GameManager.Instance.ShowControlOverlays = false;
+        Assert.True(shown);
+        Assert.True(hidden);
     }
 }
