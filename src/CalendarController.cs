@@ -97,6 +97,7 @@ public class CalendarController : MonoBehaviour
     protected void OnDestroy()
     {
         LTProgress.Loaded -= OnProgressLoaded;
+        GameServices.Try<IErrorService>(errors => errors.RemoveListener<SteamConnectionError>(OnSteamDisconnected));
     }
 
     /// <summary>
@@ -121,6 +122,11 @@ public class CalendarController : MonoBehaviour
 
     private void OnSteamConnectionRestored(IError error)
     {
+        if (this == null)
+        {
+            return;
+        }
+
         Invoke("PopulateCalendar", 0.1f);
         Debug.Log("Steam connection restored.");
     }
@@ -522,14 +528,24 @@ public class CalendarController : MonoBehaviour
                     _breadTypes.CurrentSelectedButton.GamepadDeHighlight();
                 }
 
-                // With no day UIs, the cursor stays on bread types.
+                // With no day UIs or no unlocked Monday, the cursor stays on bread types.
                 if (_dayUIs.Count > 0)
                 {
-                    _cursorCurrentArea = UIArea.Weekdays;
                     if (!_selectedDay.HasValue)
                     {
                         SelectedDay = CalendarWeekdays.Monday;
                     }
+
+                    if (_selectedDay.HasValue)
+                    {
+                        _cursorCurrentArea = UIArea.Weekdays;
+                    }
+                }
+
+                // Only free roam shows bread types; elsewhere the cursor goes back to the mode tabs.
+                if (_cursorCurrentArea == UIArea.BreadTypes && SelectedGameMode != LTGameMode.FreeRoam)
+                {
+                    _cursorCurrentArea = UIArea.GameModes;
                 }
 
                 break;

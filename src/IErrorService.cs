@@ -8,4 +8,6 @@ public interface IErrorService : IGameService
     void Report<T>(T error) where T : IError;
 
     void AddListener<T>(Action<T> onError) where T : IError;
+
+    void RemoveListener<T>(Action<T> onError) where T : IError;
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Steamworks;
 using UnityEngine;
@@ -125,6 +126,16 @@ public class StatesTests : EngineTest
         for (int i = 0; i < 600 && State != GameLogic.States.GamePlay; i++) Frames(1);
         // The intro's door closes on the intro note's mixer group.
         Assert.Equal("IntroNote", UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(s => s.name == "Sound - DoorClose").outputAudioMixerGroup.name);
+        // Steam drops and comes back in the level: the menu's calendar, unloaded with the menu, no longer hears it.
+        var logged = new List<string>();
+        Action<LogType, string> log = (type, text) => logged.Add(text);
+        UnityEngine.Debug.Logged += log;
+        SteamAPI.TestSignOut();
+        Frames(2);
+        UnityEngine.Debug.Logged -= log;
+        Assert.DoesNotContain("Steam is disconnected", logged);
+        SteamAPI.TestSignIn("Tester");
+        Frames(40);
         LTGame.Broadcast(new ReturnToMenuSignal());
         Frames(180);
         Assert.Equal(GameLogic.States.MainMenu, State);
@@ -311,6 +322,30 @@ public class StatesTests : EngineTest
         Keys(KeyCode.Return);
         for (int i = 0; i < 600 && LTGame.Instance.CurrentLevel == null; i++) Frames(1);
         Assert.Equal("Story_Kitchen", LTGame.Instance.CurrentLevel.SceneName);
+    }
+
+    [Fact]
+    public void OnACalendarWhoseMondayIsLockedTheArrowsStayOnTheModeTabs()
+    {
+        SteamAPI.TestSignIn("Tester");
+        KeysToCommunity();
+        // The story's lounge cleared before its kitchen opens demolish, whose Monday (the kitchen) stays locked.
+        LTProgress.OnWholemealLevelCleared(LTVenue.Lounge, EGrades.A, 100f, 0f, 60f);
+        Keys(KeyCode.Return);
+        Frames(180);
+        Keys(KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.Return);
+        Frames(180);
+        var calendar = LTGame.MainMenuLogic.Data.CalendarController;
+        Assert.Equal(LTGameMode.Demolish, calendar.SelectedGameMode);
+        var logged = new List<string>();
+        Action<LogType, string> log = (type, text) => logged.Add(text);
+        UnityEngine.Debug.Logged += log;
+        Keys(KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.LeftArrow, KeyCode.UpArrow);
+        UnityEngine.Debug.Logged -= log;
+        Assert.DoesNotContain(logged, line => line.Contains("CalendarController"));
+        Keys(KeyCode.Escape);
+        Frames(180);
+        Assert.Equal(MainMenuStates.ModeSelect, LTGame.MainMenuLogic.StateMachine.CurrentState);
     }
 
     [Fact]
