@@ -62,6 +62,9 @@ using UnityEngine;
       // The projection will be off it's own camera
       camera.UpdateView();
 
+      m_renderCamera.Apply(camera.POV);
+      m_renderCamera.enabled = true;
+
       // Get render target
       RenderTexture activeRenderTexture = RenderTexture.active;
 
@@ -75,7 +78,6 @@ using UnityEngine;
       Texture2D image = new Texture2D(ActualCamera.targetTexture.width, ActualCamera.targetTexture.height);
       image.ReadPixels(new Rect(0, 0, ActualCamera.targetTexture.width, ActualCamera.targetTexture.height), 0, 0);
       image.Apply();
-      image.width = 2;
 
       m_renderCamera.enabled = false;
 

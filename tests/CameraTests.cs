@@ -192,6 +192,9 @@ public class CameraTests : EngineTest
         Assert.Equal(new Vector3(1, 2, 3), actual.transform.position);
         Assert.Equal(30f, actual.fieldOfView);
         Assert.Equal(32, texture.width);
+        var image = renderer.Render(Fixed("Shot2", new Vector3(4, 5, 6), 45f));
+        Assert.Equal(new Vector3(4, 5, 6), actual.transform.position);
+        Assert.Equal(32, image.width);
 
         var texture2 = CameraSnapshot.Render(actual, 64, 48, 1);
         Assert.Equal(48, texture2.height);
