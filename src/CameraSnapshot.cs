@@ -31,6 +31,7 @@ public class CameraSnapshot
 		RenderTexture cachedRenderTexture = RenderTexture.active;
 		
 		var previousMask = snapshotCamera.cullingMask;
+		var previousTarget = snapshotCamera.targetTexture;
 		var cachedCameraState = snapshotCamera.enabled;
 		int width = texture.width;
 		int height = texture.height;
@@ -48,7 +49,7 @@ public class CameraSnapshot
 		// Apply uploads the read pixels to the GPU without rebuilding mipmaps.
 		texture.Apply (false, false);
 		
-		snapshotCamera.targetTexture = cachedRenderTexture;
+		snapshotCamera.targetTexture = previousTarget;
 		snapshotCamera.cullingMask = previousMask;
 		
 		// Revert RenderTexture for regular screenshotting purposes.

@@ -196,9 +196,11 @@ public class CameraTests : EngineTest
         Assert.Equal(new Vector3(4, 5, 6), actual.transform.position);
         Assert.Equal(32, image.width);
 
+        var target = actual.targetTexture;
         var texture2 = CameraSnapshot.Render(actual, 64, 48, 1);
         Assert.Equal(48, texture2.height);
         Assert.True(actual.enabled);
+        Assert.Same(target, actual.targetTexture);
         Assert.Null(RenderTexture.active);
     }
 
