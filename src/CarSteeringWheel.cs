@@ -28,10 +28,10 @@ public class CarSteeringWheel : MonoBehaviour
     {
         // Euler z comes back in 0 to 360, so a value like 350 is mapped to -10 to keep the angle
         // signed.
-        TurnAngle = transform.localEulerAngles.z - _initialRotation;
-        if (TurnAngle > 180)
-            TurnAngle = TurnAngle - 360;
+        var angle = transform.localEulerAngles.z - _initialRotation;
+        if (angle > 180)
+            angle = angle - 360;
         // The sign is flipped so the angle points the same way as the axle turn it drives.
-        TurnAngle = -TurnAngle;
+        _turnAngle = -angle;
     }
 }

@@ -125,6 +125,15 @@ public class StoryTests : EngineTest, IDisposable
         Frames(180);
         Assert.False(driver.IsClutching);
         Assert.Equal(new Color(.5f, 0f, 0f, 1f), driver.Car.LeftTailLight.material.m_colors["_EmissionColor"]);
+        // A steering wheel turned 10° keeps the front axle turned 10° the other way, frame after frame.
+        driver.Car.SteeringWheel = new GameObject("Wheel").AddComponent<CarSteeringWheel>();
+        driver.Car.FrontAxel = new GameObject("Axle").AddComponent<CarAxel>();
+        Frames(1);
+        driver.Car.SteeringWheel.transform.localEulerAngles = new Vector3(0f, 0f, 10f);
+        Frames(2);
+        Assert.Equal(-10f, driver.Car.FrontAxel.TurnAngle, 3);
+        Frames(1);
+        Assert.Equal(-10f, driver.Car.FrontAxel.TurnAngle, 3);
         var road = UnityEngine.Object.FindObjectOfType<MovingRoadSurface>();
         road.SendMessage("OnCollisionEnter", new Collision { collider = LTGame.Instance.Bread.Model.RootRigidbody.GetComponent<Collider>() });
         Frames(400);
