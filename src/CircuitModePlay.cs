@@ -239,6 +239,7 @@ public class CircuitModePlay : BasePlayState {
     /// </summary>
     protected override void OnEnter() {
         m_raceTimer = 0;
+        _lastCheckpoint = null;
         _splitTimesList.Clear();
         GameManager.Instance.PermitCameraInput = true;
         base.OnEnter();
