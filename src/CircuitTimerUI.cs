@@ -15,13 +15,13 @@ public class CircuitTimerUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Formats as minutes, seconds, milliseconds; "D2" only pads, so milliseconds can take three
-    /// digits: 61.5 gives "01:01:500". Hours are dropped, so 3661 seconds shows as "01:01:00".
+    /// Formats as minutes, seconds, milliseconds; milliseconds are padded to three
+    /// digits: 61.5 gives "01:01:500". Hours are dropped, so 3661 seconds shows as "01:01:000".
     /// </summary>
     public static string FormatTime(float time, string delimiter = ":")
     {
         System.TimeSpan ts = System.TimeSpan.FromSeconds(time);
-        return ts.Minutes.ToString("D2") + delimiter + ts.Seconds.ToString("D2") + delimiter + ts.Milliseconds.ToString("D2");
+        return ts.Minutes.ToString("D2") + delimiter + ts.Seconds.ToString("D2") + delimiter + ts.Milliseconds.ToString("D3");
     }
   
     public void Reveal(bool immediate = false)

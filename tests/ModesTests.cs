@@ -249,6 +249,8 @@ public class ModesTests : EngineTest
         for (int i = 0; i < 1200 && State != GameLogic.States.CircuitModeCountdown; i++) Frames(1);
         var best = LTProgress.GetBestGradeFloatAttributeForLevel(LTVenue.Garden, LTGameMode.Circuit, LTPlaySessionAttribute.BestTime);
         Assert.Equal(CircuitTimerUI.FormatTime(best), LTGame.Instance.HUDView.CircuitHUD.BestTimeUI.ValueText.text);
+        // Milliseconds take three digits: 62 ms is not read as 620.
+        Assert.Equal("01:15:062", CircuitTimerUI.FormatTime(75.0625f));
     }
 
     [Fact]
