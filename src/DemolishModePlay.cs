@@ -68,7 +68,7 @@ public class DemolishModePlay : BasePlayState
         // Returns -1 if no threshold has been reached.
         int insideCurrentIndex = scores.FindIndex(score => score <= _scoring.Score);
         int outsideCurrentIndex = Math.Max(0, insideCurrentIndex - 1);
-        float currentScorePct = (outsideCurrentIndex == insideCurrentIndex) ? 0 :
+        float currentScorePct = (insideCurrentIndex < 0 || outsideCurrentIndex == insideCurrentIndex) ? 0 :
             (_scoring.Score - scores[insideCurrentIndex]) / (scores[outsideCurrentIndex] - scores[insideCurrentIndex]);
 
         Game.HUDView.RampageHUD.Grades.ProgressPct = currentScorePct;
