@@ -21,7 +21,7 @@ public class DetatchableSuspendedObject : MonoBehaviour
                 rigidbody.isKinematic = false;
 
                 // Apply balance force
-                var localVel = transform.TransformVector(collision.relativeVelocity);
+                var localVel = collision.relativeVelocity;
                 if (localVel.y > 0)
                     localVel.y = 0;
                 rigidbody.AddForce(localVel*0.8f, ForceMode.Impulse);

@@ -579,6 +579,8 @@ public class BreadTests : EngineTest, IDisposable
             pans[i].isKinematic = true;
             pans[i].transform.SetParent(rack.transform);
         }
+        // A rack turned sideways: the push follows the hit's world velocity, not the rack's axes.
+        rack.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 
         pans[0].gameObject.AddComponent<DetatchableSuspendedObject>().SendMessage("OnCollisionEnter", hit(Vector3.up, new Vector3(1f, 2f, 0f)));
         Assert.False(pans[1].isKinematic);
