@@ -256,6 +256,12 @@ public class CameraTests : EngineTest
         Assert.Same(nodeB, circuit.ActiveNode);
         Assert.Equal(new Vector3(0, 0, 10), view.position);
         Assert.False(circuit.TransitionTo("A"));
+
+        circuit.ActiveNode = nodeA;
+        done = null;
+        Assert.True(circuit.TransitionTo("B", t => { }));
+        Frames(48);
+        Assert.Null(done);
     }
 
     [Fact]

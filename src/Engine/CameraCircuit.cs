@@ -15,6 +15,7 @@ namespace Engine {
         public bool BlockInterruptions;
 
         private CameraCircuitTransition m_pendingTransition;
+        private object m_transitionToken;
 
         private void Start() {
 
@@ -135,6 +136,8 @@ namespace Engine {
         private void ExecuteTransition( CameraCircuitTransition transition, Action<CameraCircuitTransition> onCompleteAction ) {
 
             CameraCircuitTransition actualTransition = transition;
+            object token = new object();
+            m_transitionToken = token;
 
             // An interrupted transition's camera is switched off so only the new transition's
             // camera stays active.
@@ -144,7 +147,13 @@ namespace Engine {
             // On completion the blender moves from the transition camera to the target node's
             // camera over BlendIn. ActiveNode changes only here, and the caller's callback runs
             // last.
-            actualTransition.Completed += ( transitionedCamera ) => {
+            Action<CameraCircuitTransition> onCompleted = null;
+            onCompleted = ( transitionedCamera ) => {
+
+                actualTransition.Completed -= onCompleted;
+                if (token != m_transitionToken)
+                    return;
+                m_transitionToken = null;
 
                 CameraBlender.Transition( transition.TargetNode.Camera, new TimedBlendFactor( transition.BlendIn ));
                 ActiveNode = transition.TargetNode;
@@ -155,6 +164,7 @@ namespace Engine {
                 if (onCompleteAction != null)
                     onCompleteAction.Invoke( transition );
             };
+            actualTransition.Completed += onCompleted;
 
             actualTransition.gameObject.SetActive( true );
             actualTransition.Play();
