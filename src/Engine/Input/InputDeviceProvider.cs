@@ -15,9 +15,8 @@ namespace Engine.Input
     public InputDeviceProvider(params IDevice[] devices)
     {
       foreach (var device in devices) {
-        // T is inferred as IDevice here, so each device overwrites the previous one and only the
-        // last is kept.
-        this.AllocateDevice(device);
+        // T would be inferred as IDevice here, so each device is keyed by its runtime type instead.
+        m_allocatedDevices[device.GetType()] = device;
       }
     }
 
