@@ -160,8 +160,10 @@ namespace Engine
     /// <param name="scene">The scene to register.</param>
     public void SetLoaded(Scene scene)
     {
-      // For scenes present without a queued load; it also clears the active loader.
+      // For scenes present without a queued load; the active loader is kept.
+      var activeLoader = this.m_activeloader;
       this.OnSceneLoaded(scene);
+      this.m_activeloader = activeLoader;
     }
 
     /// <summary>
@@ -176,6 +178,7 @@ namespace Engine
         var request = this.m_requests.Dequeue();
         if (this.m_loadedScenesByName.ContainsKey(request.SceneName))
         {
+          request.Complete -= this.OnSceneLoaded;
           request.ForceRaiseCompletedEvent(this.m_loadedScenesByName[request.SceneName]);
           continue;
         }
