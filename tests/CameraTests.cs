@@ -131,6 +131,7 @@ public class CameraTests : EngineTest
         Assert.InRange(pov.Position.x, 1f, 4f);
         Assert.Equal(45f, pov.FOV, 3);
         Assert.Equal(22.5f, pov.Orientation.eulerAngles.y, 2);
+        Assert.Equal(spline.Interpolate(0.5f), splineCamera.GetPOVAtT(0.5f).Position);
     }
 
     [Fact]

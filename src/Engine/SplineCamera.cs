@@ -32,11 +32,11 @@ namespace Engine {
             // when both give a POV. Otherwise it follows the spline's up vector.
             if (firstCamera != null && firstCamera.POV != null && lastCamera != null && lastCamera.POV != null) {
 
-                orientation = Quaternion.Slerp( firstCamera.POV.Orientation, lastCamera.POV.Orientation, Time );
+                orientation = Quaternion.Slerp( firstCamera.POV.Orientation, lastCamera.POV.Orientation, t );
             }
             else {
 
-                Vector3 up = _pathSpline.GetOrientationUpFast( Time );
+                Vector3 up = _pathSpline.GetOrientationUpFast( t );
 
                 // LookRotation needs a non-zero direction, so a zero up vector falls back to
                 // forward. An up of (0,1,0) gives a view pointing straight up.
@@ -46,9 +46,9 @@ namespace Engine {
 
             // The offset is rotated into camera space. An offset of (0,0,-2) sits two units behind
             // along the view direction.
-            pov.Position = _pathSpline.Interpolate( Time ) + orientation * _positionOffset;
+            pov.Position = _pathSpline.Interpolate( t ) + orientation * _positionOffset;
             pov.Orientation = orientation;
-            pov.FOV = GetFieldOfViewAtT( Time );
+            pov.FOV = GetFieldOfViewAtT( t );
 
             return pov;
         }
