@@ -84,9 +84,7 @@ namespace Engine
                     return true;
                 }
 
-                // End is called here and again in the CurrentActivity setter via StartActivity, so
-                // the old activity receives End twice.
-                CurrentActivity.End(transition.TargetActivity);
+                // End is called on the old activity by the CurrentActivity setter via StartActivity.
                 StartActivity(transition.TargetActivity);
 
                 if (onCompleteCallback != null) onCompleteCallback(this, transition.TargetActivity);
@@ -124,19 +122,25 @@ namespace Engine
                 }
                 // The completion delegate can run synchronously inside Attempt, before the lines
                 // below. In that case CurrentActivity is already the target, and IsTransitioning
-                // is left true.
+                // is not set.
+                bool completed = false;
                 if (transition.Attempt(delegate(UIActivityTransition action)
                 {
+                    completed = true;
                     StartActivity(nextActivity);
 
                     if (onCompleteCallback != null) onCompleteCallback(this, nextActivity);
                 }))
                 {
                     // These run only after Attempt has accepted the transition and started its
-                    // actions.
+                    // actions. While they run, the old activity has ended; the setter's later End
+                    // on it does nothing.
                     nextActivity.OnTransitioningTo();
-                    IsTransitioning = true;
-                    CurrentActivity.End(nextActivity);
+                    if (!completed)
+                    {
+                        IsTransitioning = true;
+                        CurrentActivity.End(nextActivity);
+                    }
                     return true;
                 }
             }
