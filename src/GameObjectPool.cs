@@ -119,6 +119,8 @@ public class GameObjectPool : MonoBehaviour, IGameObjectPool
   public GameObject Spawn(Vector3 position = new Vector3(), Quaternion rotation = new Quaternion(), Action<GameObject> constructor = null)
   {
     var instance = this.Retrieve();
+    if (instance == null)
+      return null;
     
     instance.transform.position = position;
     instance.transform.rotation = rotation;
@@ -180,11 +182,11 @@ public class GameObjectPool : MonoBehaviour, IGameObjectPool
 
     var lastIndex = this.m_unallocatedInstances.Count - 1;
     var lastAvailable = this.m_unallocatedInstances[lastIndex];
-    // A destroyed entry compares equal to null, stays in the free list and is returned as null.
+    // A destroyed entry compares equal to null, is dropped from the free list and is returned as null.
+    this.m_unallocatedInstances.RemoveAt(lastIndex);
     if (lastAvailable != null)
     {
       this.m_allocatedInstances.Add(lastAvailable);
-      this.m_unallocatedInstances.RemoveAt(lastIndex);
     }
 
     return lastAvailable;
@@ -201,8 +203,9 @@ public class GameObjectPool : MonoBehaviour, IGameObjectPool
       throw new Exception("Instance was not allocated from this pool.");
     }
 
-    // Recycling an instance twice adds it to the free list twice.
+    // An instance already in the free list is not added again.
     this.m_allocatedInstances.Remove(instance);
-    this.m_unallocatedInstances.Add(instance);
+    if (!this.m_unallocatedInstances.Contains(instance))
+      this.m_unallocatedInstances.Add(instance);
   }
 }

@@ -180,11 +180,11 @@ public class MultiGameObjectPool : MonoBehaviour, IGameObjectPool
     // The int overload excludes the upper bound: with 3 free instances randomIdx is 0, 1 or 2.
     var randomIdx = UnityEngine.Random.Range(0, this.m_unallocatedInstances.Count);
     var newlyAllocated = this.m_unallocatedInstances[randomIdx];
-    // A destroyed entry compares equal to null and stays in the free list.
+    // A destroyed entry compares equal to null and is dropped from the free list.
+    this.m_unallocatedInstances.RemoveAt(randomIdx);
     if (newlyAllocated != null)
     {
       this.m_allocatedInstances.Add(newlyAllocated);
-      this.m_unallocatedInstances.RemoveAt(randomIdx);
     }
 
     return newlyAllocated;
@@ -206,7 +206,8 @@ public class MultiGameObjectPool : MonoBehaviour, IGameObjectPool
     instance.transform.parent = this.transform;
 
     this.m_allocatedInstances.Remove(instance);
-    this.m_unallocatedInstances.Add(instance);
+    if (!this.m_unallocatedInstances.Contains(instance))
+      this.m_unallocatedInstances.Add(instance);
 
 
   }

@@ -297,11 +297,13 @@ public class AudioTests : EngineTest, IDisposable
         Assert.True(spawned.activeSelf);
         Assert.Equal(new Vector3(0, 1, 0), spawned.transform.position);
         spawned.GetComponent<PooledObject>().Recycle();
+        // Recycled twice, it is free once: the next two spawns hand out two members.
+        spawned.GetComponent<PooledObject>().Recycle();
         Assert.False(spawned.activeSelf);
         Assert.Equal(0, pool.AllocatedCount);
 
         Assert.Same(spawned, pool.Spawn());
-        Assert.NotNull(pool.Spawn());
+        Assert.NotSame(spawned, Assert.IsType<GameObject>(pool.Spawn()));
         Assert.Equal(pool.Capacity, pool.AllocatedCount);
         Assert.Throws<Exception>(() => pool.DeSpawn(new GameObject("Stranger")));
     }
