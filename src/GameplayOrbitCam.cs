@@ -110,14 +110,13 @@ public class GameplayOrbitCam : OrbitCamera
 			Debug.DrawRay(backRay.origin, castRotation * rightFeeler * magnitude, Color.green);
 			Debug.DrawRay(backRay.origin, castRotation * leftFeeler * magnitude, Color.green);
 		}
-		// Without a hit the distance stays at Zoom. A center hit sets the full ray length, not the
-		// hit distance.
+		// Without a hit the distance stays at Zoom. A center hit sets the hit distance.
 		float centerDistance = this.Zoom;
 		RaycastHit hitInfo;
 		Ray castRay = new Ray(backRay.origin, castRotation * Vector3.forward);
 		if (Physics.SphereCast(castRay, this.sphereCastRadius, out hitInfo, magnitude, this.cullingMask.value))
 		{
-			centerDistance = magnitude;
+			centerDistance = hitInfo.distance;
 		}
 		BlendStack<GameplayOrbitCam.CastFanEntry> blendStack = new BlendStack<GameplayOrbitCam.CastFanEntry>();
 		GameplayOrbitCam.CastFanEntry centerEntry = new GameplayOrbitCam.CastFanEntry();
