@@ -17,11 +17,15 @@ public class ImageStreamer : MonoBehaviour, IService, IGameService
     var request = new HTTP.Request("GET", url);
     yield return request.Send();
 
-    // A transport exception is only logged; failAction runs for a non-200 status, an unaccepted
+    // A transport exception is logged; failAction runs for it, a non-200 status, an unaccepted
     // content type or bytes LoadImage rejects.
     if (request.exception != null)
     {
       Debug.LogError(request.exception);
+      if (failAction != null)
+      {
+        failAction();
+      }
     }
     else
     {

@@ -115,6 +115,10 @@ public class ServerTests : EngineTest, IDisposable
         streamer.FromUrl(url, texture, t => loaded = null, () => failed = true);
         Until(() => failed);
         Assert.Equal(4, texture.width);
+
+        failed = false;
+        streamer.FromUrl("http://127.0.0.1/news.png", texture, t => loaded = null, () => failed = true);
+        Until(() => failed);
     }
 
     [Fact]
