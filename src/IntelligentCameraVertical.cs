@@ -104,7 +104,10 @@ public class IntelligentCameraVertical : ThirdPersonCamera {
 		
 		// The temporary transform only generates directions; it is destroyed once the world
 		// directions are cached.
-		Destroy(tmp.gameObject);
+		if (Application.isPlaying)
+			Destroy(tmp.gameObject);
+		else
+			DestroyImmediate(tmp.gameObject);
 	}
 
 
@@ -168,7 +171,7 @@ public class IntelligentCameraVertical : ThirdPersonCamera {
 			// because ... if the blocker is before the targets position it will invert the camera situation
 			// and you could potentially look on the wrong side of the target without being able to see the target :(
 			// Nobody likes that (though some might find humor in it)
-			if( ! plane.GetSide( rh.transform.position ) )
+			if( ! plane.GetSide( rh.point ) )
 			{
 				continue;
 			}
@@ -217,7 +220,7 @@ public class IntelligentCameraVertical : ThirdPersonCamera {
 		angleX += x; 
 		angleX %= 360f;
 		if (ClampYaw)
-			angleX = Mathf.Clamp(angleX, (-YawClamp + YawCorrection), (YawClamp + YawCorrection));// EXTERNAL horizontal axis
+			angleX = YawCorrection + Mathf.Clamp(Mathf.DeltaAngle(YawCorrection, angleX), -YawClamp, YawClamp);// EXTERNAL horizontal axis
 		// Pitch input is only applied when ClampPitch is set; otherwise aY keeps the current angle
 		// and y is ignored.
 		float aY = angleY; // internal vertical angle 
@@ -402,6 +405,7 @@ public class IntelligentCameraVertical : ThirdPersonCamera {
 		var end = Quaternion.LookRotation( -direction ).eulerAngles;
 		angleX = end.y;
 		angleY = end.x;
+		if (angleY > 180f) angleY -= 360f;
 	}
 
 	void OnDrawGizmosSelected () {

@@ -84,7 +84,10 @@ public class IntelligentCameraVerticalEd : ThirdPersonCamera
             rayTargets[i].worldDirection = dummy.forward;
             dummy.Rotate(interval, 0, 0, Space.Self);
         }
-        Destroy(dummy.gameObject);
+        if (Application.isPlaying)
+            Destroy(dummy.gameObject);
+        else
+            DestroyImmediate(dummy.gameObject);
     }
 
     public void Input(float x, float y)
