@@ -37,7 +37,7 @@ public class NoticeboardImageLoader : MonoBehaviour
 
         // Allocates 2048 by 2048 with mipmaps only after a URL arrives, so nothing is held if the
         // lookup never succeeds.
-        _texture = new Texture2D(Width, Height, TextureFormat.Alpha8, true);
+        _texture = new Texture2D(Width, Height, TextureFormat.RGBA32, true);
         GameServices.Get<ImageStreamer>().FromUrl(url, _texture, OnImageLoaded, OnImageLoadFailed);
     }
 

@@ -4,6 +4,7 @@ namespace UnityEngine
     public enum TextureFormat
     {
         Alpha8 = 1,
-        RGB24 = 3
+        RGB24 = 3,
+        RGBA32 = 4
     }
 }
