@@ -49,9 +49,8 @@ public class LocalScaleTweener : MonoBehaviour
 	
 	public void Stop()
 	{
-		// Tweens are created with this component as their target, so pausing by _target does not
-		// address them; only the IsPlaying flag stops Update from applying values.
-		HOTween.Pause(_target);
+		// Tweens are created with this component as their target, so they are paused by it.
+		HOTween.Pause(this);
 		IsPlaying = false;
 	}
 	

@@ -50,7 +50,7 @@ public class PositionTweener : UITweener
 	
 	public void Stop()
 	{
-		HOTween.Pause(_target);
+		HOTween.Pause(this);
 		IsPlaying = false;
 	}
 	

@@ -49,7 +49,7 @@ public class ScaleTweener : UITweener
 	
 	public void Stop()
 	{
-		HOTween.Pause(_target);
+		HOTween.Pause(this);
 		IsPlaying = false;
 	}
 	
