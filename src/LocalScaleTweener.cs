@@ -95,8 +95,8 @@ public class LocalScaleTweener : MonoBehaviour
 				.UpdateType(UpdateType.TimeScaleIndependentUpdate)
 				.OnComplete(OnTweenComplete);
 			
-			// Each active axis gets its own tween sharing one duration; each tween's completion
-			// clears IsPlaying, so the first axis to finish stops Update from applying the others.
+			// Each active axis gets its own tween sharing one duration; IsPlaying is cleared once
+			// the last of them completes.
 			HOTween.To(this, customDuration, parms);
 		}
 		
@@ -215,7 +215,7 @@ public class LocalScaleTweener : MonoBehaviour
 	private void OnTweenComplete(TweenEvent pCallbackData)
 	{
 		_target.localScale = new Vector3(ScaleX, ScaleY, ScaleZ);
-		IsPlaying = false;
+		IsPlaying = HOTween.IsTweening(this);
 	}
 
 	private void Update()

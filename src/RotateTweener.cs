@@ -44,6 +44,8 @@ public class RotateTweener : UITweener
 	
 	public bool		IsPlaying { get; private set; }
 	
+	private int		_runningTweens;
+	
 	public float	Pitch = 1.0f;
 	public float	Yaw = 1.0f;
 	public float	Roll = 1.0f;
@@ -55,7 +57,7 @@ public class RotateTweener : UITweener
 	
 	public void Stop()
 	{
-		HOTween.Pause(_target);
+		HOTween.Kill(this);
 		IsPlaying = false;
 	}
 	
@@ -90,6 +92,7 @@ public class RotateTweener : UITweener
 		
 		// Init our start and end conditions
 		InitTween();
+		_runningTweens = (PitchTween.Active ? 1 : 0) + (YawTween.Active ? 1 : 0) + (RollTween.Active ? 1 : 0);
 		
 		if (PitchTween.Active)
 		{
@@ -135,8 +138,12 @@ public class RotateTweener : UITweener
 	private void OnTweenComplete(TweenEvent pCallbackData)
 	{
 		_target.localRotation = Quaternion.Euler(Pitch, Yaw, Roll);
-		// With Looping, each completion restarts the whole tween from the rotation read at that
-		// moment, so a relative tween keeps turning further each cycle.
+		// With Looping, once every axis completes the whole tween restarts from the rotation read at
+		// that moment, so a relative tween keeps turning further each cycle.
+		if (--_runningTweens > 0)
+		{
+			return;
+		}
 		if (Looping && IsPlaying)
 		{
 			PlayTween();

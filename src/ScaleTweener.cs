@@ -106,8 +106,8 @@ public class ScaleTweener : UITweener
 			HOTween.To(this, customDuration, parms);
 		}
 
-		// Any axis completing clears IsPlaying, so axes with longer delays may stop being applied
-		// before they finish.
+		// IsPlaying is cleared once no axis is still tweening, so axes with longer delays are applied
+		// until they finish.
 		IsPlaying = true;
 	}
 	
@@ -178,7 +178,7 @@ public class ScaleTweener : UITweener
 	private void OnTweenComplete(TweenEvent pCallbackData)
 	{
 		_target.localScale = new Vector3(ScaleX, ScaleY, ScaleZ);
-		IsPlaying = false;
+		IsPlaying = HOTween.IsTweening(this);
 	}
 	
 	private void Update()

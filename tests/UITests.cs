@@ -509,6 +509,13 @@ public class UITests : EngineTest
         Assert.Equal(0f, panel.anchoredPosition.x);
         Assert.Equal(1f, panel.localScale.x);
         Assert.Equal(90f, panel.localRotation.eulerAngles.z, 3);
+
+        turn.YawTween = new RotateTweener.Component { Active = true, Tween = new RotateTweener.TweenStyle { Target = 45f, Curve = linear } };
+        turn.RollTween.Tween.Delay = 0.25f;
+        turn.RollTween.Tween.Target = 0f;
+        turn.PlayTween();
+        Frames(40);
+        Assert.InRange(panel.localRotation.eulerAngles.z, 5f, 25f);
     }
 
     [Fact]

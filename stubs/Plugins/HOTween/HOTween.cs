@@ -47,6 +47,21 @@ namespace Holoville.HOTween
             s_tweens.Clear();
         }
 
+        /// <summary>Stops the tweens whose target is this object, without their OnComplete; returns how many.</summary>
+        public static int Kill(object p_target)
+        {
+            int killed = 0;
+            foreach (var t in s_tweens.ToArray())
+                if (ReferenceEquals(t.m_target, p_target)) { Remove(t); killed++; }
+            return killed;
+        }
+
+        /// <summary>True while a live tween whose target is this object is not paused.</summary>
+        public static bool IsTweening(object p_target)
+        {
+            return s_tweens.Exists(t => !t.m_killed && !t.m_paused && ReferenceEquals(t.m_target, p_target));
+        }
+
         /// <summary>Halts the tweens whose target is this object, where they stand.</summary>
         public static void Pause(object p_target)
         {
