@@ -38,7 +38,8 @@ public class RotationSpeedDial : MonoBehaviour {
         // Only reacts when the dial has turned since the last applied change.
         if (System.Math.Abs(_previousRotationZ - transform.rotation.z) > .0001)
         {
-            if (transform.eulerAngles.z < _dialStart)
+            if (transform.eulerAngles.z < _dialStart || (transform.eulerAngles.z > _dialEnd &&
+                Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.z, _dialStart)) < Mathf.Abs(Mathf.DeltaAngle(transform.eulerAngles.z, _dialEnd))))
             {
                 transform.eulerAngles = new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, _dialStart);
             }
@@ -49,7 +50,7 @@ public class RotationSpeedDial : MonoBehaviour {
             }
             // With _dialStart 0 and _dialEnd 180, a dial at 90 gives 0.5, so the velocity is
             // halfway between min and max.
-            float dialPosition = ((float)transform.eulerAngles.z - _dialStart) / _dialEnd;
+            float dialPosition = ((float)transform.eulerAngles.z - _dialStart) / (_dialEnd - _dialStart);
 
             var newVelocity = _minSpeed + (_speedDifference * dialPosition);
             _motor.targetVelocity = newVelocity;
