@@ -170,14 +170,22 @@ public class RemoteImageService : MonoBehaviour, IRemoteService
 			string route = string.Format("/image/shared/{0}?auth_ticket={1}", imageUploadUrl, authTicket);
 
 			UserService.OnResponseHandler callback = delegate(string response, int code) {
-				// onResult is called only when the file exists; otherwise the caller is never
-				// notified.
-				RemoteFileMetadata fileMeta = JsonConvert.DeserializeObject<RemoteFileMetadata>(response);
-				if (fileMeta.exists){
-					Debug.Log(String.Format("File uploaded for key: {0}", fileMeta.key));
-					if (onResult != null)
-						onResult(fileMeta);
+				// onResult is called whether or not the file exists, with null for a reply that
+				// carries no metadata, so the caller learns of a failed upload.
+				RemoteFileMetadata fileMeta = null;
+				try
+				{
+					fileMeta = JsonConvert.DeserializeObject<RemoteFileMetadata>(response);
 				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
+				if (fileMeta != null && fileMeta.exists){
+					Debug.Log(String.Format("File uploaded for key: {0}", fileMeta.key));
+				}
+				if (onResult != null)
+					onResult(fileMeta);
 			};
 			UserService.Get(route, callback, false);
 		});

@@ -73,11 +73,14 @@ public class SharingService : MonoBehaviour, IService, IGameService, ISharingSer
 		bool gotURL = false;
 		RemoteImageService.UploadUrl uploadUrl = null;
 
-		// No fail callback is given, so a failed URL request leaves this loop waiting forever.
-		Remote.Service <RemoteImageService>().GetUploadUrl (ContentTypes.Png, url => {
-			uploadUrl = url;
-			gotURL = true;
-		});
+		// On failure CancelShare stops every coroutine, so this wait loop ends instead of hanging.
+		Remote.Request <RemoteImageService>(
+			service => service.GetUploadUrl (ContentTypes.Png, url => {
+				uploadUrl = url;
+				gotURL = true;
+			}, CancelShare),
+			() => CancelShare ()
+		);
 	
 		while (!gotURL) {
 			yield return null;
@@ -92,6 +95,8 @@ public class SharingService : MonoBehaviour, IService, IGameService, ISharingSer
 			remoteService.checkRemoteFileExists (uploadUrl.key, meta => {
 				if (meta != null && meta.exists)
 				imageUploaded = true;
+				else
+					CancelShare ();
 			});
 		});
 	
@@ -149,12 +154,15 @@ public class SharingService : MonoBehaviour, IService, IGameService, ISharingSer
 		Remote.Request <RemoteImageService>(
 			service => service.GetUploadUrl(ContentTypes.Gif, url => {
 				uploadUrl = url;
-				// A null URL still sets gotURL, and reading uploadUrl.key afterwards would then
+				// A null URL cancels the share, since reading uploadUrl.key afterwards would
 				// throw.
-				if (url == null) 
+				if (url == null) {
 					Debug.Log ("URL is Null");
+					CancelShare();
+					return;
+				}
 				gotURL = true;
-			}),
+			}, CancelShare),
 			() => {
 				Debug.Log ("Failed.");
 				CancelShare();
@@ -176,6 +184,8 @@ public class SharingService : MonoBehaviour, IService, IGameService, ISharingSer
 			remoteService.checkRemoteFileExists(uploadUrl.key, meta => {
 				if (meta != null && meta.exists)
 					imageUploaded = true;
+				else
+					CancelShare();
 			});
 		}); 
 		
