@@ -34,8 +34,9 @@ public class SkyboxManager : MonoBehaviour {
 	
 	void Start() {
 		SkyboxManager[] skyboxManagers = FindObjectsOfType<SkyboxManager>();
-		// When several managers exist, either this one disables the others or it disables itself.
-		// If two of them both override, they switch each other off.
+		// When several managers exist, either this one disables the others or it disables itself
+		// when another overrides or has a lower instance ID. If two of them both override, they
+		// switch each other off.
 		if(skyboxManagers.Length > 1) {
 			Debug.LogWarning("Existing skybox manager exists!", skyboxManagers[0]);
 			if(overrideExistingSkyboxManager) {
@@ -45,7 +46,11 @@ public class SkyboxManager : MonoBehaviour {
 					}
 				}
 			} else {
-				EnableManager = false;
+				foreach(SkyboxManager skyboxManager in skyboxManagers) {
+					if(skyboxManager != this && (skyboxManager.overrideExistingSkyboxManager || skyboxManager.GetInstanceID() < GetInstanceID())) {
+						EnableManager = false;
+					}
+				}
 			}
 		}
 		

@@ -320,6 +320,12 @@ public class AudioTests : EngineTest, IDisposable
         Assert.True(RenderSettings.fog);
         Assert.Equal(50f, RenderSettings.fogEndDistance);
         Assert.False(second.EnableManager);
+        UnityEngine.Object.DestroyImmediate(first.gameObject);
+        UnityEngine.Object.DestroyImmediate(second.gameObject);
+        var third = new GameObject("Sky3").AddComponent<SkyboxManager>();
+        var fourth = new GameObject("Sky4").AddComponent<SkyboxManager>();
+        Frames(1);
+        Assert.NotEqual(third.EnableManager, fourth.EnableManager);
 
         var lamp = new GameObject("Lamp");
         var toggle = lamp.AddComponent<ToggleByQualitySetting>();
