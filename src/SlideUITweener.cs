@@ -76,7 +76,7 @@ public class SlideUITweener : MonoBehaviour
 	*/
 	public void Stop() 
 	{
-		HOTween.Pause (_target); 
+		HOTween.Pause (this); 
 		IsPlaying = false;
 	}
 	
