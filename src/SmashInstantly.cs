@@ -16,10 +16,12 @@ public class SmashInstantly : MonoBehaviour {
 	private float _explosionRadius = 1f;
 
 	Collision smasher;
+	bool smashed;
 
 	void OnCollisionEnter(Collision other) {
 
-		if(other.gameObject.layer == LayerMask.NameToLayer("Toast")) {
+		if(!smashed && other.gameObject.layer == LayerMask.NameToLayer("Toast")) {
+			smashed = true;
 			smasher = other;
 			Smash();
 		}

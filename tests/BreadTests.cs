@@ -218,6 +218,13 @@ public class BreadTests : EngineTest, IDisposable
             Assert.Same(smashable, smashed.Smashable);
             Assert.Same(hit, smashed.Smashable.Smasher);
             Assert.Equal("Shards", smashed.New.name.Replace("(Clone)", ""));
+
+            var plate = Box("Plate", new Vector3(-5f, 0f, 0f), Vector3.one).gameObject.AddComponent<SmashInstantly>();
+            Set(plate, "smashedPrefab", new GameObject("Pieces"));
+            Set(plate, "_maSoundFile", "");
+            plate.SendMessage("OnCollisionEnter", hit);
+            plate.SendMessage("OnCollisionEnter", hit);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "Pieces(Clone)");
         }
         finally
         {
