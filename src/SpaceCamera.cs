@@ -108,8 +108,8 @@ public class SpaceCamera : ThirdPersonCamera
     {
 		// FaceDirection stores the look angles as the next input.
 		m_desiredEA = Quaternion.LookRotation(direction).eulerAngles;
-		angleX = m_desiredEA.x;
-		angleY = m_desiredEA.y;
+		angleX = m_desiredEA.y;
+		angleY = -m_desiredEA.x;
 		angleZ = m_desiredEA.z;
 
     }
