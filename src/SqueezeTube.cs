@@ -90,7 +90,7 @@ public class SqueezeTube : MonoBehaviour {
         // At full weight the collider, the blend shape and the strands stop changing.
         if (smr.GetBlendShapeWeight(0) < 100)
         {
-            float newColliderY = ExtensionMethods.Remap(squeezeAmount, 100, 0, _minColliderY, colliderOrigScale.y);
+            float newColliderY = ExtensionMethods.Remap(Mathf.Clamp(squeezeAmount, 0.0f, 100.0f), 100, 0, _minColliderY, colliderOrigScale.y);
             _squishyCollider.localScale = new Vector3(colliderOrigScale.x, newColliderY, colliderOrigScale.z);
             smr.SetBlendShapeWeight(0, Mathf.Clamp(squeezeAmount, 0.0f, 100.0f));
             // The strand length comes from this hit's gain, capped at 20. The cast truncates, so a
