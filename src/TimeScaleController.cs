@@ -6,7 +6,9 @@ public class TimeScaleController : MonoBehaviour {
 	public float TimeScale {
 		get { return Time.timeScale; }
 		set {
+			_timeScale = value;
 			Time.timeScale = value;
+			Time.fixedDeltaTime = _fixedDelta*value;
 		}
 	}
 	
@@ -25,8 +27,7 @@ public class TimeScaleController : MonoBehaviour {
 	{
 		// Kills every HOTween tween, not only earlier warps.
 		HOTween.Kill();
-		// Tweens the _timeScale field; Update copies it to Time every frame, so setting TimeScale
-		// directly is overwritten.
+		// Tweens the _timeScale field; Update copies it to Time every frame.
 		var moveParms = new TweenParms().Prop("_timeScale" , desiredScale );
 		HOTween.To(this , duration , moveParms);
 	}
