@@ -22,10 +22,10 @@ public class TransformCamera : CameraBase
     protected override void OnPOVSet (POV pov)
     {
         base.OnPOVSet (pov);
-        // Moves this object's own transform, which may differ from _transform when one was
+        // Moves _transform, which is this object's own transform unless another one was
         // assigned.
-        transform.position = pov.Position;
-        transform.rotation = pov.Orientation;
+        _transform.position = pov.Position;
+        _transform.rotation = pov.Orientation;
         Fov = pov.FOV;
     }
 
