@@ -154,32 +154,34 @@ public class UIActivityTransition
         // States are reset on every run, so the same transition can be executed again; adding the
         // same action twice would throw on Add.
         m_states.Clear();
+        // Every non-null action gets a state entry before any is attempted, so the completion
+        // check below can index m_states for any non-null action without a missing key.
         foreach (UIAction action in m_actions)
         {
-            // Every action gets a state entry before it is attempted, so the completion check
-            // below can index m_states for any action without a missing key.
-            m_states.Add(action, RunState.None);
-
+            if (action != null)
+                m_states.Add(action, RunState.None);
+        }
+        bool completed = false;
+        // Every non-null action Complete or Fail (none when the list is empty or all null).
+        Func<bool> allDone = () => m_actions.All(ranAction => ranAction == null
+                                                              || m_states[ranAction] == RunState.Complete
+                                                              || m_states[ranAction] == RunState.Fail);
+        foreach (UIAction action in m_actions)
+        {
             if (action != null)
             {
                 m_states[action] = RunState.Running;
                 var actionCopy = action;
-                // Completion fires only once every action is Complete or Fail. An action that
-                // fails to start is marked Fail after its Attempt returns, so if all actions fail
-                // synchronously, onTransitionComplete never runs.
+                // Completion fires once every action is Complete or Fail. An action that fails to
+                // start is marked Fail after its Attempt returns; the check after this loop covers
+                // a run whose last action failed, or that had no action.
                 var callback = new Action<UIAction>(delegate(UIAction completedAction)
                 {
                     m_states[actionCopy] = RunState.Complete;
-                    // This check iterates m_actions, which can hold null entries. Those are in
-                    // m_states as None, so a null action blocks completion for good.
-                    if (m_actions.All(delegate(UIAction ranAction)
+                    // Null entries in m_actions have no entry in m_states and are skipped.
+                    if (!completed && allDone() && onTransitionComplete != null)
                     {
-                        return m_states[ranAction] == RunState.Complete
-                               || m_states[ranAction] == RunState.Fail;
-                    }
-                    )
-                    && onTransitionComplete != null)
-                    {
+                        completed = true;
                         onTransitionComplete(this);
                     }
                 });
@@ -189,6 +191,12 @@ public class UIActivityTransition
                     m_states[action] = RunState.Fail;
                 }
             }
+        }
+
+        if (!completed && allDone() && onTransitionComplete != null)
+        {
+            completed = true;
+            onTransitionComplete(this);
         }
     }
 }
