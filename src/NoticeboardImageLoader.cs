@@ -9,6 +9,7 @@ public class NoticeboardImageLoader : MonoBehaviour
 {
     private const int Width = 2048;
     private const int Height = 2048;
+    private const float RetryDelay = 5f;
 
     // The texture loaded by the call to the webservice
     private Texture2D _texture;
@@ -55,14 +56,14 @@ public class NoticeboardImageLoader : MonoBehaviour
     }
     
     /// <summary>
-    /// Logs an error and requests the image information again
+    /// Logs an error and requests the image information again after a delay
     /// </summary>
     private void OnFail()
     {
         Debug.LogError("Failed to retrieve news image URL");
-        // Retries immediately with no delay or limit, so a backend that keeps failing is asked
-        // again on every failure.
-        Server.Remote.Service<NoticeboardService>().GetLatest(OnSuccess, OnFail);
+        // Retries after RetryDelay seconds with no limit, so a backend that keeps failing, or no
+        // network, is asked again every few seconds rather than every frame.
+        Invoke("Start", RetryDelay);
     }
     
     /// <summary>

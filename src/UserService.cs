@@ -155,12 +155,16 @@ public class UserService : MonoBehaviour
 				return true;
 			}
 			
-			// A request that threw never calls the callback, so a caller waiting on it gets
-			// nothing.
+			// A request that threw reaches the callback with an empty response and status 0,
+			// unless disconnectOnFail is set.
 			if (disconnectOnFail)
 			{
 				// http/network error, or possibly server disconnect
 				Debug.Log(request.uri + "\nrequest failed with exception, disconnecting...");
+			}
+			else if (callback != null)
+			{
+				callback(string.Empty, 0);
 			}
 
 			Debug.Log(request.uri + "\n" + request.exception.ToString());

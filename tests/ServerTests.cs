@@ -74,6 +74,10 @@ public class ServerTests : EngineTest, IDisposable
         Frames(10);
         Assert.Equal(403, refused);
         Assert.Equal(0, withheld);
+
+        int unreachable = -1;
+        users.DoGet("http://127.0.0.1/", "noticeboard/latest", (text, code) => unreachable = code, false);
+        Until(() => unreachable == 0);
     }
 
     [Fact]
