@@ -18,6 +18,8 @@ public class WaterBodyAudio : MonoBehaviour
     /// </summary>
     readonly Dictionary<Rigidbody, Vector3> _immersedCollidersLastKnownPosition = new Dictionary<Rigidbody, Vector3>();
     readonly HashSet<Rigidbody> _justEntered = new HashSet<Rigidbody>();
+    readonly Dictionary<Rigidbody, float> _enteredAtTime = new Dictionary<Rigidbody, float>();
+    readonly Dictionary<Rigidbody, Collider> _enteredBy = new Dictionary<Rigidbody, Collider>();
 
     protected void OnTriggerStay(Collider c)
     {
@@ -28,8 +30,12 @@ public class WaterBodyAudio : MonoBehaviour
         {
             _immersedCollidersLastKnownPosition.Add(rb, rb.transform.position);
             _justEntered.Add(rb);
+            _enteredAtTime[rb] = Time.fixedTime;
+            _enteredBy[rb] = c;
         }
-        else if (_justEntered.Contains(rb))
+        // Another collider of the body in the entry step has no movement to measure yet; the
+        // entering collider's own next stay is always a later step.
+        else if (_justEntered.Contains(rb) && (_enteredAtTime[rb] != Time.fixedTime || _enteredBy[rb] == c))
         {
             var mag = (rb.transform.position - _immersedCollidersLastKnownPosition[rb]).magnitude;
 
@@ -98,6 +104,8 @@ public class WaterBodyAudio : MonoBehaviour
 
             // Removing the entry lets the next entry start fresh.
             _immersedCollidersLastKnownPosition.Remove(rb);
+            _enteredAtTime.Remove(rb);
+            _enteredBy.Remove(rb);
         }
         else
         {

@@ -232,6 +232,16 @@ public class AudioTests : EngineTest, IDisposable
         water.SendMessage("OnTriggerExit", collider);
         Assert.Single(Sources("WaterDripping"));
         Assert.Empty(Sources("WaterSplashOut"));
+        // A second collider of the body stays in the entry step: the next step still splashes.
+        var crumb = new GameObject("Crumb").AddComponent<Collider>();
+        crumb.transform.SetParent(body.transform, false);
+        water.SendMessage("OnTriggerStay", collider);
+        water.SendMessage("OnTriggerStay", crumb);
+        Frames(1);
+        body.transform.position = new Vector3(0, -2, 0);
+        water.SendMessage("OnTriggerStay", crumb);
+        water.SendMessage("OnTriggerStay", collider);
+        Assert.Equal(2, Sources("WaterSplashIn").Length);
 
         var chain = new GameObject("Chain").AddComponent<JointBreakSound>();
         Set(chain, "_breakClip", "Boom");
