@@ -259,7 +259,6 @@ namespace ZenriVik.Server.Analytics {
             }
             if (level_start_time != 0) {
                 level_last_duration = getTimeSinceSessionStartSecs() - level_start_time;
-                total_level_time += level_last_duration;
             }
             // parameters must not be null here either.
             if (parameters.ContainsKey("pos")) {
@@ -280,8 +279,8 @@ namespace ZenriVik.Server.Analytics {
             } else {
                 payload.Add("cleared-already", "0");
             }
-            // With no recorded start this difference is the whole time since launch.
-            int duration = getTimeSinceSessionStartSecs() - level_start_time;
+            // With no recorded start the duration stays zero.
+            int duration = level_start_time > 0 ? getTimeSinceSessionStartSecs() - level_start_time : 0;
             if (duration > 0) {
                 total_level_time += duration;
                 payload.Add("time", total_level_time.ToString());
@@ -485,6 +484,7 @@ namespace ZenriVik.Server.Analytics {
         public Dictionary<string, int> restartsByMode { get; private set; }
 
         public void reset() {
+            allRestarts += counter;
             counter = 0;
             levelId = null;
             modeId = null;
@@ -559,7 +559,6 @@ namespace ZenriVik.Server.Analytics {
         /// </summary>
         public void SendPendingEvent() {
             if (modeId != null && levelId != null) {
-                allRestarts += counter;
                 service.SendLevelEndEvent(gameMode, venue, counter);
                 reset();
             }
@@ -680,7 +679,7 @@ public class EventStateManager
             string data = System.Text.Encoding.UTF8.GetString(dataBytes);
             // The whole file is parsed as one JSON object; the "ts" entry and each
             // "_payload-<event>" entry are kept side by side in this table.
-            _eventDataHt = (Hashtable)MiniJSON.jsonDecode(data);
+            _eventDataHt = MiniJSON.jsonDecode(data) as Hashtable ?? new Hashtable();
         }
     }
     private static string EVENT_DATA_FILE = "eventdata";
