@@ -179,6 +179,14 @@ public class SteamSaveTests : EngineTest, IDisposable
         var auth = Remote.Services.Get<SteamAuthenticationService>();
         Assert.True(auth.isValidUser());
         Assert.Matches("^[0-9a-f]{32}$", auth.getHexTicket());
+
+        auth.cancelTicket();
+        Assert.False(auth.isValidUser());
+        string ticket = null;
+        auth.getToken(t => ticket = t);
+        Frames(5);
+        Assert.True(auth.isValidUser());
+        Assert.Equal(auth.getHexTicket(), ticket);
     }
 
     [Fact]

@@ -72,8 +72,7 @@ namespace ZenriVik.Server.Auth
 			}
 			
 			/// <summary>
-			/// Valid is never reset, so after one success later failures still report valid, and no
-			/// callback runs on failure.
+			/// Valid follows the latest result; on failure OnResponse is called with null.
 			/// </summary>
 			private void OnSteamAuthenticationReceived(GetAuthSessionTicketResponse_t ticket) {
 				if(ticket.m_eResult == EResult.k_EResultOK){ //not sure if it will fail i just save it for futrue
@@ -81,7 +80,11 @@ namespace ZenriVik.Server.Auth
 					Debug.Log("Steam auth is valid");
 					
 				}else{
+					valid = false;
 					Debug.Log("Steam auth failed: code: "+ticket.m_eResult);
+					if(m_onResponse != null){
+						m_onResponse(null);
+					}
 				}
 				
 				if(valid && m_onResponse != null){			
@@ -104,8 +107,7 @@ namespace ZenriVik.Server.Auth
 		}
 		
 		/// <summary>
-		/// The failed callback runs only when Steamworks is not initialised; a rejected ticket
-		/// never calls either callback.
+		/// The failed callback runs when Steamworks is not initialised or the ticket is rejected.
 		/// </summary>
 		public void getToken(Action<string> OnResponse, Action failed = null){
 			
@@ -117,13 +119,22 @@ namespace ZenriVik.Server.Auth
 				return;
 			}
 
+			if(m_steamRequest == null){
+				m_steamRequest = new AuthenticateSteamUserRequest();
+			}
+
 			m_steamRequest.Deploy((ticket)=> {
 				
-				// Hex is only produced on success, so the ticket is never null here.
+				// Hex is only produced on success; a null ticket means the request failed.
 				if(ticket != null){
 					hasToken = true;
+					OnResponse(ticket);
+				}else{
+					hasToken = false;
+					if(failed != null){
+						failed();
+					}
 				}
-				OnResponse(ticket);
 			});
 		}
 		
@@ -145,8 +156,7 @@ namespace ZenriVik.Server.Auth
 			if(m_steamRequest != null){
 				
 				m_steamRequest.CancelTicket();
-				// Once cancelled, the request is gone, and getToken or isValidUser would throw on
-				// the null reference.
+				// Once cancelled, the request is gone; getToken creates a new one.
 				m_steamRequest = null;
 				hasToken = false;
 			}
