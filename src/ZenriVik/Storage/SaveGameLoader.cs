@@ -17,7 +17,7 @@ namespace ZenriVik.Storage
     public class SaveGameLoader
     {
         // Used to parse the save timestamp.
-        private const String c_timeFormat = "ddMMyyyy-hh:mm:ss";
+        private const String c_timeFormat = "ddMMyyyy-HH:mm:ss";
 
         string m_header;
         byte[] m_headerBytes;
