@@ -49,9 +49,8 @@ public class LocalScaleTweener : MonoBehaviour
 	
 	public void Stop()
 	{
-		// Tweens are created with this component as their target, so pausing by _target does not
-		// address them; only the IsPlaying flag stops Update from applying values.
-		HOTween.Pause(_target);
+		// Tweens are created with this component as their target, so they are paused by it.
+		HOTween.Pause(this);
 		IsPlaying = false;
 	}
 	
@@ -96,8 +95,8 @@ public class LocalScaleTweener : MonoBehaviour
 				.UpdateType(UpdateType.TimeScaleIndependentUpdate)
 				.OnComplete(OnTweenComplete);
 			
-			// Each active axis gets its own tween sharing one duration; each tween's completion
-			// clears IsPlaying, so the first axis to finish stops Update from applying the others.
+			// Each active axis gets its own tween sharing one duration; IsPlaying is cleared once
+			// the last of them completes.
 			HOTween.To(this, customDuration, parms);
 		}
 		
@@ -216,7 +215,7 @@ public class LocalScaleTweener : MonoBehaviour
 	private void OnTweenComplete(TweenEvent pCallbackData)
 	{
 		_target.localScale = new Vector3(ScaleX, ScaleY, ScaleZ);
-		IsPlaying = false;
+		IsPlaying = HOTween.IsTweening(this);
 	}
 
 	private void Update()

@@ -80,6 +80,9 @@ public class AudioTests : EngineTest, IDisposable
     {
         for (int i = 0; i < 20; i++) Assert.Equal(0.5f, m_files.GetRandomAudioFile("Boom").AudioClip.length);
         Assert.Null(m_files.GetRandomAudioFile("Nothing"));
+        var muted = new GameObject("Muted");
+        File(muted, "Hush", 1f, 0);
+        Assert.Null(muted.AddComponent<AudioFileService>().GetRandomAudioFile("Hush"));
         Assert.All(m_files.GetComponentsInChildren<AudioFile>(true), f => Assert.False(f.gameObject.activeSelf));
     }
 
@@ -113,6 +116,11 @@ public class AudioTests : EngineTest, IDisposable
         Frames(60);
         Assert.True(handle.IsPlaying);
         Assert.Equal(new Vector3(4, 0, 0), Sources("Boom")[0].transform.position);
+        Frames(1);
+        handle.TogglePause();
+        Frames(2);
+        Assert.True(handle.Active);
+        handle.TogglePause();
 
         handle.DontDestroyWhenFinished();
         Frames(1);
@@ -224,6 +232,16 @@ public class AudioTests : EngineTest, IDisposable
         water.SendMessage("OnTriggerExit", collider);
         Assert.Single(Sources("WaterDripping"));
         Assert.Empty(Sources("WaterSplashOut"));
+        // A second collider of the body stays in the entry step: the next step still splashes.
+        var crumb = new GameObject("Crumb").AddComponent<Collider>();
+        crumb.transform.SetParent(body.transform, false);
+        water.SendMessage("OnTriggerStay", collider);
+        water.SendMessage("OnTriggerStay", crumb);
+        Frames(1);
+        body.transform.position = new Vector3(0, -2, 0);
+        water.SendMessage("OnTriggerStay", crumb);
+        water.SendMessage("OnTriggerStay", collider);
+        Assert.Equal(2, Sources("WaterSplashIn").Length);
 
         var chain = new GameObject("Chain").AddComponent<JointBreakSound>();
         Set(chain, "_breakClip", "Boom");
@@ -289,11 +307,13 @@ public class AudioTests : EngineTest, IDisposable
         Assert.True(spawned.activeSelf);
         Assert.Equal(new Vector3(0, 1, 0), spawned.transform.position);
         spawned.GetComponent<PooledObject>().Recycle();
+        // Recycled twice, it is free once: the next two spawns hand out two members.
+        spawned.GetComponent<PooledObject>().Recycle();
         Assert.False(spawned.activeSelf);
         Assert.Equal(0, pool.AllocatedCount);
 
         Assert.Same(spawned, pool.Spawn());
-        Assert.NotNull(pool.Spawn());
+        Assert.NotSame(spawned, Assert.IsType<GameObject>(pool.Spawn()));
         Assert.Equal(pool.Capacity, pool.AllocatedCount);
         Assert.Throws<Exception>(() => pool.DeSpawn(new GameObject("Stranger")));
     }
@@ -310,6 +330,12 @@ public class AudioTests : EngineTest, IDisposable
         Assert.True(RenderSettings.fog);
         Assert.Equal(50f, RenderSettings.fogEndDistance);
         Assert.False(second.EnableManager);
+        UnityEngine.Object.DestroyImmediate(first.gameObject);
+        UnityEngine.Object.DestroyImmediate(second.gameObject);
+        var third = new GameObject("Sky3").AddComponent<SkyboxManager>();
+        var fourth = new GameObject("Sky4").AddComponent<SkyboxManager>();
+        Frames(1);
+        Assert.NotEqual(third.EnableManager, fourth.EnableManager);
 
         var lamp = new GameObject("Lamp");
         var toggle = lamp.AddComponent<ToggleByQualitySetting>();

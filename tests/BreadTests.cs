@@ -15,7 +15,7 @@ public class BreadTests : EngineTest, IDisposable
     public BreadTests()
     {
         var library = new GameObject("Audio");
-        foreach (var id in new[] { "BreadAttach", "BreadDettach", "BreadAttachDynamic", "BreadDettachDynamic", "BreadBurning", "BreadRocket", "BreadHurting" })
+        foreach (var id in new[] { "BreadAttach", "BreadDettach", "BreadAttachDynamic", "BreadDettachDynamic", "BreadBurning", "BreadRocket", "BreadHurting", "FireCracklingLoop" })
         {
             var file = new GameObject(id).AddComponent<AudioFile>();
             file.transform.SetParent(library.transform, false);
@@ -173,7 +173,10 @@ public class BreadTests : EngineTest, IDisposable
         effector.burnStrength = 60f;
         var section = m_bread.sections.First(s => s.section == DynamicBreadTexture.BreadSectionBasic.BL);
         section.SendMessage("OnTriggerEnter", burner);
-        Frames(60);
+        Frames(30);
+        // The burning sound fades in while the burn goes on.
+        Assert.Equal(1f, Get<Assets.Scripts.Core.IAudioHandle>(section, "_burningSfx").Volume);
+        Frames(30);
         var texture = m_bread.health.GetComponent<DynamicBreadTexture>();
         Assert.True(texture.GetToastStateForSection(DynamicBreadTexture.BreadSection.BBL) > 0.5f);
         Assert.Equal(0f, texture.GetToastStateForSection(DynamicBreadTexture.BreadSection.TBL));
@@ -215,6 +218,13 @@ public class BreadTests : EngineTest, IDisposable
             Assert.Same(smashable, smashed.Smashable);
             Assert.Same(hit, smashed.Smashable.Smasher);
             Assert.Equal("Shards", smashed.New.name.Replace("(Clone)", ""));
+
+            var plate = Box("Plate", new Vector3(-5f, 0f, 0f), Vector3.one).gameObject.AddComponent<SmashInstantly>();
+            Set(plate, "smashedPrefab", new GameObject("Pieces"));
+            Set(plate, "_maSoundFile", "");
+            plate.SendMessage("OnCollisionEnter", hit);
+            plate.SendMessage("OnCollisionEnter", hit);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == "Pieces(Clone)");
         }
         finally
         {
@@ -522,6 +532,8 @@ public class BreadTests : EngineTest, IDisposable
         Assert.True(matches[1]._ignited);
         matches[1].SendMessage("OnTriggerEnter", grill.GetComponent<Collider>());
         Assert.True(burner.enabled);
+        matches[0].SendMessage("OnTriggerEnter", grill.GetComponent<Collider>());
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.name == "Sound - FireCracklingLoop");
     }
 
     [Fact]
@@ -574,6 +586,8 @@ public class BreadTests : EngineTest, IDisposable
             pans[i].isKinematic = true;
             pans[i].transform.SetParent(rack.transform);
         }
+        // A rack turned sideways: the push follows the hit's world velocity, not the rack's axes.
+        rack.transform.rotation = Quaternion.Euler(0f, 90f, 0f);
 
         pans[0].gameObject.AddComponent<DetatchableSuspendedObject>().SendMessage("OnCollisionEnter", hit(Vector3.up, new Vector3(1f, 2f, 0f)));
         Assert.False(pans[1].isKinematic);

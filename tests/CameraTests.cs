@@ -131,6 +131,7 @@ public class CameraTests : EngineTest
         Assert.InRange(pov.Position.x, 1f, 4f);
         Assert.Equal(45f, pov.FOV, 3);
         Assert.Equal(22.5f, pov.Orientation.eulerAngles.y, 2);
+        Assert.Equal(spline.Interpolate(0.5f), splineCamera.GetPOVAtT(0.5f).Position);
     }
 
     [Fact]
@@ -192,10 +193,15 @@ public class CameraTests : EngineTest
         Assert.Equal(new Vector3(1, 2, 3), actual.transform.position);
         Assert.Equal(30f, actual.fieldOfView);
         Assert.Equal(32, texture.width);
+        var image = renderer.Render(Fixed("Shot2", new Vector3(4, 5, 6), 45f));
+        Assert.Equal(new Vector3(4, 5, 6), actual.transform.position);
+        Assert.Equal(32, image.width);
 
+        var target = actual.targetTexture;
         var texture2 = CameraSnapshot.Render(actual, 64, 48, 1);
         Assert.Equal(48, texture2.height);
         Assert.True(actual.enabled);
+        Assert.Same(target, actual.targetTexture);
         Assert.Null(RenderTexture.active);
     }
 
@@ -251,6 +257,12 @@ public class CameraTests : EngineTest
         Assert.Same(nodeB, circuit.ActiveNode);
         Assert.Equal(new Vector3(0, 0, 10), view.position);
         Assert.False(circuit.TransitionTo("A"));
+
+        circuit.ActiveNode = nodeA;
+        done = null;
+        Assert.True(circuit.TransitionTo("B", t => { }));
+        Frames(48);
+        Assert.Null(done);
     }
 
     [Fact]

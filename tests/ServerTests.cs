@@ -74,6 +74,10 @@ public class ServerTests : EngineTest, IDisposable
         Frames(10);
         Assert.Equal(403, refused);
         Assert.Equal(0, withheld);
+
+        int unreachable = -1;
+        users.DoGet("http://127.0.0.1/", "noticeboard/latest", (text, code) => unreachable = code, false);
+        Until(() => unreachable == 0);
     }
 
     [Fact]
@@ -115,6 +119,10 @@ public class ServerTests : EngineTest, IDisposable
         streamer.FromUrl(url, texture, t => loaded = null, () => failed = true);
         Until(() => failed);
         Assert.Equal(4, texture.width);
+
+        failed = false;
+        streamer.FromUrl("http://127.0.0.1/news.png", texture, t => loaded = null, () => failed = true);
+        Until(() => failed);
     }
 
     [Fact]

@@ -509,6 +509,13 @@ public class UITests : EngineTest
         Assert.Equal(0f, panel.anchoredPosition.x);
         Assert.Equal(1f, panel.localScale.x);
         Assert.Equal(90f, panel.localRotation.eulerAngles.z, 3);
+
+        turn.YawTween = new RotateTweener.Component { Active = true, Tween = new RotateTweener.TweenStyle { Target = 45f, Curve = linear } };
+        turn.RollTween.Tween.Delay = 0.25f;
+        turn.RollTween.Tween.Target = 0f;
+        turn.PlayTween();
+        Frames(40);
+        Assert.InRange(panel.localRotation.eulerAngles.z, 5f, 25f);
     }
 
     [Fact]
@@ -540,5 +547,18 @@ public class UITests : EngineTest
         Game.User[0].Input.KeyBindings.SetBinding(TraversalKeyBindings.Actions.GrabTL, KeyCode.G);
         Frames(1);
         Assert.Contains("Story_Kitchen/Bread/BreadHandlesUI(Clone)/TL/Label/Hold/Key: G", Program.Screen());
+        // The overlays go on, as a level's intro puts them; the option that hides them hides the pivot
+        // markers too. Both are put back before the asserts, so no later test inherits them.
+        var pivot = LTGame.Instance.Bread.HandlesUI.CornerUIs[0].UI.PivotUI;
+        GameManager.Instance.ShowControlOverlays = true;
+        Frames(1);
+        bool shown = pivot.Visible;
+        Preferences.ControlsOverlayHidden = 1;
+        Frames(1);
+        bool hidden = !pivot.Visible;
+        Preferences.ControlsOverlayHidden = 0;
+        GameManager.Instance.ShowControlOverlays = false;
+        Assert.True(shown);
+        Assert.True(hidden);
     }
 }
