@@ -8,9 +8,9 @@ public static partial class Scenes
     /// The core scene's parts for these modes: the main camera's effects, the zero-gravity starting volume's prefab and
     /// intro popup, and the tutorial's respawn point.
     /// </summary>
-    static void BuildModes14Core(GameObject root, GameLogic logic)
+    static void BuildZeroGravityAndTutorialCore(GameObject root, GameLogic logic)
     {
-        var prefabs = Child(root, "Modes14Prefabs");
+        var prefabs = Child(root, "ZeroGravityPrefabs");
         prefabs.SetActive(false);
         var start = Child(prefabs, "StartingArea");
         start.AddComponent<BoxCollider>().isTrigger = true;
@@ -66,7 +66,7 @@ public static partial class Scenes
     /// What a zero-gravity or tutorial level holds beside its bread: the plate, and the zero
     /// gravity with the thrusters' fuel metered, or the tutorial's bread and note volumes.
     /// </summary>
-    static void BuildModes14Level(LevelAsset asset, GameObject level, BreadControl bread)
+    static void BuildZeroGravityAndTutorialLevel(LevelAsset asset, GameObject level, BreadControl bread)
     {
         if (asset.GameMode != LTGameMode.ZeroGravity && asset.GameMode != LTGameMode.Tutorial) return;
         var plate = Child(level, "Plate");

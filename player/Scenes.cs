@@ -354,7 +354,7 @@ public static partial class Scenes
         demolishEnd.EndScreenUI = demolishEnd.GetComponentInChildren<DemolishModeEndScreenUI>(true);
         Set(logic.DemolishModePlayState, "_endLevelController", demolishEnd);
         Set(logic.DemolishModePlayState, "_dropPrefab", ScoreDrop(prefabs));
-        BuildModes14Core(root, logic);
+        BuildZeroGravityAndTutorialCore(root, logic);
         logicGo.SetActive(true);
         root.AddComponent<LTCore>();
         var hurtOverlay = Child(root, "HurtOverlay").AddComponent<HurtOverlay>();
@@ -1013,7 +1013,7 @@ public static partial class Scenes
         bread.transform.SetParent(go.transform, true);
         level.PlayableBread = bread.GetComponent<PlayableBread>();
         BuildModeParts(asset, go, bread);
-        BuildModes14Level(asset, go, bread);
+        BuildZeroGravityAndTutorialLevel(asset, go, bread);
         go.SetActive(true);
     }
 
