@@ -5,9 +5,9 @@ using Xunit;
 using ZenriVik;
 
 /// <summary>Zero gravity, free roam and the tutorial, each level started as the player starts it.</summary>
-public class ModesTests14 : EngineTest
+public class ZeroGravityFreeRoamTutorialTests : EngineTest
 {
-    public ModesTests14()
+    public ZeroGravityFreeRoamTutorialTests()
     {
         LTCore.IsLoaded = false;
     }
