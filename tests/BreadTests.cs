@@ -278,7 +278,7 @@ public class BreadTests : EngineTest, IDisposable
         var sliceSurface = Box("Underside", slice.transform.position, Vector3.one * 0.1f, sticky);
         sliceSurface.transform.SetParent(slice.transform, true);
         sliceSurface.transform.rotation = Quaternion.Euler(180f, 0f, 0f);
-        var surface = sliceSurface.gameObject.AddComponent<StickySurface>();
+        sliceSurface.gameObject.AddComponent<StickySurface>();
         var cheese = slice.AddComponent<StickyCheeseSlice>();
         sliceSurface.SendMessage("OnTriggerEnter", breadSurface);
         Frames(1);
