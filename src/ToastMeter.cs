@@ -24,8 +24,8 @@ public class ToastMeter : MonoBehaviour
     [SerializeField] private Color _fullCoverageTextOutlineColor;
     [SerializeField] private Color _burnTextColor;
     [SerializeField] private Color _burnTextOutlineColor;
-    [SerializeField][Range(0f, 0.7f)] private float _fullCoverageTextColorLerpStart;
-    [SerializeField][Range(0.7f, 1f)] private float _burnTextColorLerpTarget;
+    [SerializeField][Range(0f, BreadHealth.MinimumCoverageToEndLevel)] private float _fullCoverageTextColorLerpStart;
+    [SerializeField][Range(BreadHealth.MinimumCoverageToEndLevel, 1f)] private float _burnTextColorLerpTarget;
 
     private Vector3 _originalPos;
     private RectTransform _transform;
@@ -137,8 +137,8 @@ public class ToastMeter : MonoBehaviour
             {
                 // A toast state of 0.7 counts as full coverage, so 0.35 shows "50%"; burning
                 // pushes the text above 100%.
-                float percentBottomState = gameManager.breadHealth.toastStateBottom / 0.7f;
-                float percentTopState = gameManager.breadHealth.toastStateTop / 0.7f;
+                float percentBottomState = gameManager.breadHealth.toastStateBottom / BreadHealth.MinimumCoverageToEndLevel;
+                float percentTopState = gameManager.breadHealth.toastStateTop / BreadHealth.MinimumCoverageToEndLevel;
                 if (percentBottomState > 0 || percentTopState > 0)
                 {
                     // Display the percentage
@@ -186,16 +186,16 @@ public class ToastMeter : MonoBehaviour
     /// </summary>
     private void UpdateLabelColors(float state, Text text, Outline outline)
     {
-        if (state > 0.7f)
+        if (state > BreadHealth.MinimumCoverageToEndLevel)
         {
             // A burn target of exactly 0.7 divides by zero; the Range attribute allows it.
-            float roastLerp = Mathf.Clamp01((state - 0.7f) / (_burnTextColorLerpTarget - 0.7f));
+            float roastLerp = Mathf.Clamp01((state - BreadHealth.MinimumCoverageToEndLevel) / (_burnTextColorLerpTarget - BreadHealth.MinimumCoverageToEndLevel));
             text.color = Color.Lerp(_fullCoverageTextColor, _burnTextColor, roastLerp);
             outline.effectColor = Color.Lerp(_fullCoverageTextOutlineColor, _burnTextOutlineColor, roastLerp);
         }
         else
         {
-            float lerp = Mathf.Clamp01((state - _fullCoverageTextColorLerpStart) / (0.7f - _fullCoverageTextColorLerpStart));
+            float lerp = Mathf.Clamp01((state - _fullCoverageTextColorLerpStart) / (BreadHealth.MinimumCoverageToEndLevel - _fullCoverageTextColorLerpStart));
             text.color = Color.Lerp( _startTextColor, _fullCoverageTextColor, lerp);
             outline.effectColor = Color.Lerp(_startTextOutlineColor, _fullCoverageTextOutlineColor, lerp);
         }
