@@ -45,7 +45,7 @@ public class GameCamera : CameraBase
     {
         CameraModifier modifier = ModifierChain.Find(m => m is T);
         // Returns false and null when no modifier of that type is in the chain.
-        out_modifier = modifier != null ? (T) modifier : (T) null;
+        out_modifier = modifier != null ? (T) modifier : null;
         return out_modifier != null;
     }
 

@@ -97,6 +97,6 @@ public class QuaternionQuantizer
         var mappedVal = ReadBits(src, nBits, ref curPos);
         var range = 1 << nBits;
         // The clamp keeps the result inside -1..1. The top code decodes to slightly less than 1.
-        return Mathf.Clamp((((float)mappedVal/(float)range) - 0.5f)*2.0f, -1.0f, 1.0f);
+        return Mathf.Clamp((((float)mappedVal/range) - 0.5f)*2.0f, -1.0f, 1.0f);
     }
 }

@@ -96,7 +96,7 @@ public class SpreadingMenu : MonoBehaviour, IUIScreen {
 			// Scale factor between the texture height and the preview height. A 1080 px tall shot
 			// in a 270 px tall box gives 4, so a 1920 px wide shot becomes 480 px wide and keeps
 			// its aspect ratio.
-			float widthToHeigthRationImage = (float)(_snapshotCache.CurrentSnapshot().height) / _snapshotImage.rectTransform.sizeDelta.y;
+			float widthToHeigthRationImage = _snapshotCache.CurrentSnapshot().height / _snapshotImage.rectTransform.sizeDelta.y;
 			_snapshotImage.rectTransform.sizeDelta = new Vector2(_snapshotCache.CurrentSnapshot().width / widthToHeigthRationImage, _snapshotImage.rectTransform.sizeDelta.y);
 			_snapshotImage.texture = _snapshotCache.CurrentSnapshot();
 		} else {
