@@ -182,7 +182,7 @@ public class BreadTests : EngineTest, IDisposable
         Assert.Equal(0f, texture.GetToastStateForSection(DynamicBreadTexture.BreadSection.TBL));
         Assert.Equal(0f, m_bread.health.toastStateTop);
         var percent = Get<UnityEngine.UI.Text>(meter, "_bottomToastPercentage").text;
-        Assert.Equal(Mathf.Min(99f, 100f * m_bread.health.toastStateBottom / 0.7f).ToString("0") + "%", percent);
+        Assert.Equal(Mathf.Min(99f, 100f * m_bread.health.toastStateBottom / BreadHealth.MinimumCoverageToEndLevel).ToString("0") + "%", percent);
         Assert.NotEqual("0%", percent);
     }
 
