@@ -20,7 +20,8 @@ namespace UnityEngine.UI
             get { return m_Value; }
             set
             {
-                value = wholeNumbers ? (float)System.Math.Round(Mathf.Clamp(value, minValue, maxValue)) : Mathf.Clamp(value, minValue, maxValue);
+                value = Mathf.Clamp(value, minValue, maxValue);
+                if (wholeNumbers) value = (float)System.Math.Round(value);
                 if (m_Value == value) return;
                 m_Value = value;
                 onValueChanged.Invoke(value);
