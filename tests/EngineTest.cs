@@ -58,6 +58,17 @@ public abstract class EngineTest : IDisposable
         for (int i = 0; i < count; i++) PlayerLoop.Step();
     }
 
+    /// <summary>The messages logged while the action runs.</summary>
+    protected static System.Collections.Generic.List<string> LogsDuring(Action action)
+    {
+        var logged = new System.Collections.Generic.List<string>();
+        Action<LogType, string> log = (type, text) => logged.Add(text);
+        UnityEngine.Debug.Logged += log;
+        try { action(); }
+        finally { UnityEngine.Debug.Logged -= log; }
+        return logged;
+    }
+
     public void Dispose()
     {
         PlayerLoop.Reset();

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Steamworks;
 using UnityEngine;
@@ -127,12 +126,7 @@ public class StatesTests : EngineTest
         // The intro's door closes on the intro note's mixer group.
         Assert.Equal("IntroNote", UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(s => s.name == "Sound - DoorClose").outputAudioMixerGroup.name);
         // Steam drops and comes back in the level: the menu's calendar, unloaded with the menu, no longer hears it.
-        var logged = new List<string>();
-        Action<LogType, string> log = (type, text) => logged.Add(text);
-        UnityEngine.Debug.Logged += log;
-        SteamAPI.TestSignOut();
-        Frames(2);
-        UnityEngine.Debug.Logged -= log;
+        var logged = LogsDuring(() => { SteamAPI.TestSignOut(); Frames(2); });
         Assert.DoesNotContain("Steam is disconnected", logged);
         SteamAPI.TestSignIn("Tester");
         Frames(40);
@@ -337,11 +331,7 @@ public class StatesTests : EngineTest
         Frames(180);
         var calendar = LTGame.MainMenuLogic.Data.CalendarController;
         Assert.Equal(LTGameMode.Demolish, calendar.SelectedGameMode);
-        var logged = new List<string>();
-        Action<LogType, string> log = (type, text) => logged.Add(text);
-        UnityEngine.Debug.Logged += log;
-        Keys(KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.LeftArrow, KeyCode.UpArrow);
-        UnityEngine.Debug.Logged -= log;
+        var logged = LogsDuring(() => Keys(KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.Return, KeyCode.LeftArrow, KeyCode.UpArrow));
         Assert.DoesNotContain(logged, line => line.Contains("CalendarController"));
         Keys(KeyCode.Escape);
         Frames(180);

@@ -162,11 +162,7 @@ public class SteamSaveTests : EngineTest, IDisposable
         var provider = new SteamAchievementsProvider();
         SteamAPI.TestSignIn("Tester");
         provider.UnlockAchievement(LTAchievements.APPOneStoryLevel);
-        var logged = new List<string>();
-        Action<LogType, string> log = (type, text) => logged.Add(text);
-        UnityEngine.Debug.Logged += log;
-        Connect();
-        UnityEngine.Debug.Logged -= log;
+        var logged = LogsDuring(Connect);
         bool achieved;
         Assert.True(SteamUserStats.GetAchievement("APPOneStoryLevel", out achieved) && achieved);
         Assert.Contains("Achievement Stored: APPOneStoryLevel", logged);
