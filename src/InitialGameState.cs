@@ -17,8 +17,11 @@ public class InitialGameState : ZenriVik.GameState
     [SerializeField]
     private float _padSplashOutDuration = 0.5f;
 
+    private bool m_dismissed;
+
     protected override void OnEnter()
     {
+        m_dismissed = false;
         ZenriVik.LTGame.Instance.HUDView.StatsBar.Hide(immediate: true);
         // Fades in from the menu scene; the pad prompt slides in once the transition completes.
         GameServices.Get<ZenriVik.Services.ILevelTransition>()
@@ -49,12 +52,13 @@ public class InitialGameState : ZenriVik.GameState
     #region State logic
     protected override void OnExecute()
     {
-        // Checked every frame while the state is active, so input can arrive again before the
-        // coroutine leaves the state.
-        if ( Engine.Input.InputDevices.Mouse.AnyButton((button) => button.JustPressed)
+        // Checked every frame while the state is active, so only the first input dismisses the
+        // splash; a held key or a second press before the coroutine leaves the state is ignored.
+        if ( !m_dismissed && ( Engine.Input.InputDevices.Mouse.AnyButton((button) => button.JustPressed)
             || InputManager.ActiveDevice.AnyButton.WasPressed
-            || Input.anyKey)
+            || Input.anyKey ))
         {
+            m_dismissed = true;
             HidePadSplash();
             StartCoroutine(ShowLogoCoroutine());
         }

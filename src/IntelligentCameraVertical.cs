@@ -221,11 +221,9 @@ public class IntelligentCameraVertical : ThirdPersonCamera {
 		angleX %= 360f;
 		if (ClampYaw)
 			angleX = YawCorrection + Mathf.Clamp(Mathf.DeltaAngle(YawCorrection, angleX), -YawClamp, YawClamp);// EXTERNAL horizontal axis
-		// Pitch input is only applied when ClampPitch is set; otherwise aY keeps the current angle
-		// and y is ignored.
-		float aY = angleY; // internal vertical angle 
+		// Pitch input is always applied; with ClampPitch it is held to PitchClampLow..PitchClamp.
+		float aY = angleY + y; // internal vertical angle plus the EXTERNAL vertical axis
 		if (ClampPitch) {
-			aY = angleY + y; // EXTERNAL vertical axis
 			aY = Mathf.Clamp(aY, PitchClampLow, PitchClamp);	
 		}
 

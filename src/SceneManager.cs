@@ -140,10 +140,10 @@ public class SceneManager : MonoBehaviour
 
 		LoadLevel(levelToLoad, (level) =>
 		{
-			// The caller's callback runs before SetLoadedLevel, so LoadedLTVenue and CurrentLevel
-			// still hold the old values inside it.
-			onLoaded.SafeInvoke(level);
+			// SetLoadedLevel runs before the caller's callback, so LoadedLTVenue and CurrentLevel
+			// already hold the new level inside it.
 			SetLoadedLevel(levelToLoad, level, mode);
+			onLoaded.SafeInvoke(level);
 		});
 	}
 

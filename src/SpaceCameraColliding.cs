@@ -122,7 +122,11 @@ public class SpaceCameraColliding : ThirdPersonCamera
 
     public override void FaceDirection(Vector3 direction)
     {
+		// FaceDirection stores the look angles as the next input, which CalculatePOV reads back
+		// into m_desiredEA.
 		m_desiredEA = Quaternion.LookRotation(direction).eulerAngles;
-		
+		angleX = m_desiredEA.y;
+		angleY = m_desiredEA.x;
+		angleZ = m_desiredEA.z;
     }
 }

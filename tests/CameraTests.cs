@@ -59,9 +59,24 @@ public class CameraTests : EngineTest
         director.Transition(b, new TimedBlendFactor(new BlendParams(0.5f)));
         Frames(15);
         Assert.InRange(unityCamera.transform.position.x, 4f, 6f);
+        Assert.InRange(unityCamera.fieldOfView, 44f, 46f);
         Frames(20);
         Assert.Equal(new Vector3(10, 0, 0), unityCamera.transform.position);
         Assert.Equal(50f, unityCamera.fieldOfView);
+    }
+
+    [Fact]
+    public void TheCollidingSpaceCameraTurnsTowardADirectionItIsToldToFace()
+    {
+        var space = new GameObject("Space").AddComponent<SpaceCameraColliding>();
+        space.IdealDistance = 5f;
+        var view = Director(space).transform;
+        Frames(30);
+        Vector3 forward = view.forward;
+
+        space.FaceDirection(Vector3.right);
+        Frames(30);
+        Assert.True(Vector3.Angle(forward, view.forward) > 30f, view.forward.ToString());
     }
 
     [Fact]
@@ -285,5 +300,21 @@ public class CameraTests : EngineTest
         }
 
         Assert.True(play.angleX < yaw - 30f, play.angleX + " from " + yaw);
+
+        // Unclamped, and with no obstructor steering it, the stick still pitches the camera.
+        ((IntelligentCameraVertical)play).ClampPitch = false;
+        ((IntelligentCameraVertical)play).BlockObstructors = false;
+        float pitch = play.angleY;
+        InControl.InputManager.ActiveDevice.RightStickY.Value = 1f;
+        try
+        {
+            Frames(30);
+        }
+        finally
+        {
+            InControl.InputManager.ActiveDevice.RightStickY.Value = 0f;
+        }
+
+        Assert.True(Mathf.Abs(play.angleY - pitch) > 10f, play.angleY + " from " + pitch);
     }
 }

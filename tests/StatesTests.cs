@@ -46,6 +46,12 @@ public class StatesTests : EngineTest
         Assert.Null(Scene.FindMarker("Story_Kitchen"));
         Assert.Null(Scene.FindMarker("Venue_Kitchen"));
         Assert.NotNull(Scene.FindMarker(Scenes.MainMenu));
+
+        // A level's load callback already sees it as the loaded level.
+        LTVenue? seen = null;
+        game.SceneManager.LoadLevel(LTVenue.Kitchen, LTGameMode.Story, level => seen = game.SceneManager.LoadedLTVenue);
+        Frames(60);
+        Assert.Equal(LTVenue.Kitchen, seen);
     }
 
     [Fact]
@@ -93,6 +99,20 @@ public class StatesTests : EngineTest
         Frames(30);
         Assert.InRange(view.position.z, logo.z + 1f, logo.z + 17f);
         Assert.InRange(Vector3.Angle(Vector3.forward, view.forward), 0f, 1f);
+    }
+
+    [Fact]
+    public void AKeyHeldOnThePromptLeavesItOnceAndTheMenuMovesOnFromTheLogo()
+    {
+        Program.Start(Program.BootScene);
+        Frames(180);
+        Input.Hold(KeyCode.Return);
+        Frames(32);
+        Assert.Equal(GameLogic.States.MainMenu, State);
+        LTGame.MainMenuLogic.Goto(MainMenuStates.Title);
+        Frames(40);
+        Input.Release(KeyCode.Return);
+        Assert.Equal(MainMenuStates.Title, LTGame.MainMenuLogic.StateMachine.CurrentState);
     }
 
     [Fact]

@@ -72,8 +72,7 @@ namespace Engine
       // w=0.3, B w=1], the result is Blend(B, A, 0.3), 30% toward A. The last child's own weight
       // is never used.
       POV first_POV = first.Camera.POV;
-      // With a single child, this is that camera's own POV instance, so the FOV assignment below
-      // changes it.
+      // With a single child, this is that camera's own POV instance, returned unchanged.
       POV current_POV = first_POV;
      
       for(int i = Children.Count - 2; i >= 0; --i) {
@@ -81,9 +80,6 @@ namespace Engine
         POV entry_POV = entry.Camera.POV;
         current_POV = POV.Blend(current_POV, entry_POV, entry.Weight);
       }
-
-      // Any blended FOV is replaced, so the result is always 60.
-      current_POV.FOV = 60f;
 
       POV = current_POV;
     }
