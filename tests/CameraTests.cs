@@ -280,6 +280,20 @@ public class CameraTests : EngineTest
         Assert.Null(done);
     }
 
+    /// <summary>Holds a gamepad axis at full for half a second of frames, then lets it go.</summary>
+    static void PushForHalfASecond(InControl.InputControl axis)
+    {
+        axis.Value = 1f;
+        try
+        {
+            Frames(30);
+        }
+        finally
+        {
+            axis.Value = 0f;
+        }
+    }
+
     [Fact]
     public void TheGamepadsRightStickTurnsThePlayCameraInvertedAsSaved()
     {
@@ -289,31 +303,16 @@ public class CameraTests : EngineTest
         Frames(60);
         var play = ZenriVik.LTGame.Instance.Bread.Camera.PlayCamera;
         float yaw = play.angleX;
-        InControl.InputManager.ActiveDevice.RightStickX.Value = 1f;
-        try
-        {
-            Frames(30);
-        }
-        finally
-        {
-            InControl.InputManager.ActiveDevice.RightStickX.Value = 0f;
-        }
+        PushForHalfASecond(InControl.InputManager.ActiveDevice.RightStickX);
 
         Assert.True(play.angleX < yaw - 30f, play.angleX + " from " + yaw);
 
         // Unclamped, and with no obstructor steering it, the stick still pitches the camera.
-        ((IntelligentCameraVertical)play).ClampPitch = false;
-        ((IntelligentCameraVertical)play).BlockObstructors = false;
+        var vertical = (IntelligentCameraVertical)play;
+        vertical.ClampPitch = false;
+        vertical.BlockObstructors = false;
         float pitch = play.angleY;
-        InControl.InputManager.ActiveDevice.RightStickY.Value = 1f;
-        try
-        {
-            Frames(30);
-        }
-        finally
-        {
-            InControl.InputManager.ActiveDevice.RightStickY.Value = 0f;
-        }
+        PushForHalfASecond(InControl.InputManager.ActiveDevice.RightStickY);
 
         Assert.True(Mathf.Abs(play.angleY - pitch) > 10f, play.angleY + " from " + pitch);
     }
